@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AvaterBase : Photon.MonoBehaviour {
+
+	protected virtual void Started()
+	{
+
+	}
+}

@@ -1,0 +1,995 @@
+using com.shephertz.app42.gaming.multiplayer.client.events;
+using ExitGames.Client.Photon;
+using AldaRex;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public class PhotonShanKoeMeeManager : PhotonCardgameManager
+{
+    public PhotonShanKoeMeeManager()
+    {
+    }
+
+    private static PhotonShanKoeMeeManager s_Instance = null;
+
+    public static PhotonShanKoeMeeManager instance
+    {
+        get
+        {
+            if (s_Instance == null)
+            {
+                s_Instance = FindObjectOfType(typeof(PhotonShanKoeMeeManager)) as PhotonShanKoeMeeManager;
+
+                if (s_Instance == null)
+                    Debug.Log("Could not locate an PhotonShanKoeMeeManager object. \n You have to have exactly one PhotonShanKoeMeeManager in the scene.");
+            }
+            return s_Instance;
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        // release reference on exit
+        s_Instance = null;
+    }
+
+    protected override void AssignAvater()
+    {
+        game_type = "shan_koe_mee";
+        base.AssignAvater();
+    }
+
+	protected override IEnumerator DistributeCards()
+	{
+		Box_CardBet.instance.Hide();
+		ResetIdleTime();
+		storedCards.Clear();
+		yield return new WaitForSeconds(1f);
+		PhotonUtility.SetRoomPropertiesArray(new string[3]
+		{
+			PhotonEnums.Room.IsDistributingCards,
+			PhotonEnums.Room.BankerCardIndex,
+			PhotonEnums.Room.FirstCallPlayer
+		}, new object[3]
+		{
+			true,
+			0,
+			string.Empty
+		});
+		curCardIndex = 0;
+		if (curDealer == null)
+		{
+			curDealer = PhotonNetwork.masterClient;
+		}
+		int[] nextPlayerIndexes = GetNextPlayerIndexes();
+		if (IsDealer())
+		{
+			PhotonUtility.SetRoomProperties(PhotonEnums.Room.Indexes, nextPlayerIndexes);
+			cardsWthType = Shuffle();
+			SyncCardsWithServer();
+			System.Collections.Hashtable hashtable = new System.Collections.Hashtable();
+			Debug.Log("Dealer Distributing Cards");
+			int[] array = nextPlayerIndexes;
+			foreach (int num in array)
+			{
+				PhotonPlayer photonPlayerFromSlotIndex = PhotonUtility.GetPhotonPlayerFromSlotIndex(num);
+				if (photonPlayerFromSlotIndex != null)
+				{
+					bool playerProperties = PhotonUtility.GetPlayerProperties<bool>(photonPlayerFromSlotIndex, PhotonEnums.Player.Active);
+					bool playerProperties2 = PhotonUtility.GetPlayerProperties<bool>(photonPlayerFromSlotIndex, PhotonEnums.Player.NextRoundIn);
+					int playerProperties3 = PhotonUtility.GetPlayerProperties<int>(photonPlayerFromSlotIndex, PhotonEnums.Player.NumCards);
+					if (playerProperties && playerProperties2)
+					{
+						int num2 = 2;
+						if (GlobalVariables.gameType == GameType.KoeMee)
+						{
+							num2 = 3;
+						}
+						if (playerProperties3 < num2)
+						{
+							string value = cardsWthType[curCardIndex] + "," + cardsWthType[curCardIndex + 1];
+							if (num2 == 3)
+							{
+								value = value + "," + cardsWthType[curCardIndex + 2];
+							}
+							hashtable[photonPlayerFromSlotIndex.UserId] = value;
+							storedCards[photonPlayerFromSlotIndex.UserId] = value;
+							curCardIndex += num2;
+						}
+					}
+				}
+			}
+			photonView.RPC(PhotonEnums.RPC.CardReceivedRPC, PhotonTargets.All, AldaRex.PR_Extensions.toJson(hashtable), nextPlayerIndexes);
+			PhotonUtility.SetRoomPropertiesArray(new string[2]
+			{
+				PhotonEnums.Room.FirstTimeCards,
+				PhotonEnums.Room.CurCardIndex
+			}, new object[2]
+			{
+				AldaRex.PR_Extensions.toJson(hashtable),
+				curCardIndex
+			});
+			yield return new WaitForSeconds(1f);
+			PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, curCardIndex);
+			if (PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.Cards) == string.Empty)
+			{
+				SyncCardsWithServer();
+			}
+			yield return new WaitForSeconds(4f);
+			int[] array2 = new int[6];
+			PhotonPlayer[] array3 = new PhotonPlayer[6];
+			List<PhotonPlayer> list = new List<PhotonPlayer>();
+			List<string> list2 = new List<string>();
+			AvaterCardManager.instance.CalculateEarlyScores(GameType.ShanKoeMee, ref array2, ref array3);
+			int num3 = 0;
+			foreach (int num4 in array2)
+			{
+				if (GlobalVariables.gameType == GameType.ShanKoeMee)
+				{
+					if ((num4 == 8 || num4 == 9) && array3[num3] != null)
+					{
+						list.Add(array3[num3]);
+						list2.Add(array3[num3].UserId);
+					}
+				}
+				else if (GlobalVariables.gameType != GameType.KoeMee && GlobalVariables.gameType == GameType.Blackjack && (num4 == 98 || num4 == 99) && array3[num3] != null)
+				{
+					list.Add(array3[num3]);
+					list2.Add(array3[num3].UserId);
+				}
+				num3++;
+			}
+			yield return new WaitForSeconds(0.5f);
+			if (list2.Contains(PhotonNetwork.player.UserId))
+			{
+				yield return new WaitForSeconds(5f);
+				MakeGameRoundFinished();
+				yield break;
+			}
+			if (list2.Count > 0)
+			{
+				string[] winnerIDs = list2.ToArray();
+				photonView.RPC(PhotonEnums.RPC.EarlyWinnersRPC, PhotonTargets.All, PhotonNetwork.player, winnerIDs);
+				yield return new WaitForSeconds(5f);
+				int numNextRoundPlayers = GetNumNextRoundPlayers();
+				Debug.Log("Next Round Players left : " + numNextRoundPlayers);
+				if (numNextRoundPlayers <= 1)
+				{
+					yield return new WaitForSeconds(3f);
+					int roomProperties = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+					if (roomProperties <= 0)
+					{
+						PhotonNetworkManager.instance.ChangeDealer();
+					}
+					else
+					{
+						Debug.Log("Calling GameRoundFinishedRPC to trigger Round End Behaviour");
+						MakeGameRoundFinished();
+					}
+					yield break;
+				}
+			}
+		}
+		int curplayerIndex = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurPlayerIndex);
+		PhotonPlayer nextPlayer = null;
+
+		GetNextActivePlayerIndex(ref curplayerIndex, nextPlayerIndexes, out nextPlayer);
+
+		if (nextPlayer != null)
+		{
+			PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurPlayer, nextPlayer.UserId);
+			if (GlobalVariables.bShowPhotonDebug)
+			{
+				Debug.Log("Setting current player! " + nextPlayer.UserId);
+				Debug.Log("Calling StartTimerRPC " + curplayerIndex);
+				Debug.Log("Calling ShowCardDecisionRPC " + curplayerIndex);
+			}
+			photonView.RPC(PhotonEnums.RPC.StartTimerRPC, PhotonTargets.All, nextPlayer);
+			photonView.RPC(PhotonEnums.RPC.ShowCardDecisionRPC, PhotonTargets.All, nextPlayer);
+		}
+		else
+		{
+			Debug.Log("Photon player doesn't exist in slot index of : " + curplayerIndex);
+		}
+		yield return new WaitForSeconds(0.5f);
+		PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, curCardIndex);
+		if (PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.Cards) == string.Empty)
+		{
+			SyncCardsWithServer();
+		}
+		UpdateBankMoney();
+		StartCoroutine(PhotonCardgameManager.instance.SyncFirstTimeCards());
+	}
+
+	protected override IEnumerator RoundEndBehavior()
+	{
+		Debug.Log("RoundEndBehavior");
+		ResetIdleTime();
+		Invoke("ResetRoundEndBehaviour", 20f);
+		if (bRoundEndBehaviourStarting)
+		{
+			yield break;
+		}
+		bRoundEndBehaviourStarting = true;
+		earlyCardsAssigned = false;
+		Box_CatchDraw.instance.Hide();
+		bool playerProperties = PhotonUtility.GetPlayerProperties<bool>(PhotonNetwork.player, PhotonEnums.Player.Active);
+		if (!playerProperties)
+		{
+			Debug.Log("Player is not active and resetting properties for next round");
+			ResetPlayerProperties();
+			if (!PhotonNetwork.isMasterClient)
+			{
+				yield break;
+			}
+		}
+		if (!bFolded)
+		{
+			AvaterCardManager.instance.ShowAllCardPoints();
+		}
+		yield return new WaitForSeconds(3f);
+		string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+		PhotonPlayer dealer = PhotonUtility.GetPhotonPlayerFromID(roomProperties);
+		string finalScoresString = GetFinalScoresString();
+		AvaterManager.instance.ShowAvaterFinalScores(finalScoresString);
+		Box_MyAvater.instance.ShowFinalScores(finalScoresString);
+		yield return new WaitForSeconds(1f);
+		bool isDealer = IsDealer();
+		if (isDealer)
+		{
+			AvaterManager.instance.ShowDealerStatus();
+		}
+		yield return new WaitForSeconds(3f);
+		if (isDealer)
+		{
+			StartCoroutine(AutoPlayForDisconnectedBehaviour());
+		}
+		if (PhotonNetwork.isMasterClient)
+		{
+			List<PhotonPlayer> list = new List<PhotonPlayer>();
+			PhotonPlayer[] playerList = PhotonNetwork.playerList;
+			foreach (PhotonPlayer photonPlayer in playerList)
+			{
+				bool playerProperties2 = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
+				if (dealer.UserId != photonPlayer.UserId && playerProperties2)
+				{
+					list.Add(photonPlayer);
+				}
+			}
+			list.Sort(new SortByScoreHelper());
+			Debug.Log("Masterclient checking winning money for each players sorted by highest scores");
+			float delay = 0.5f;
+			foreach (PhotonPlayer player in list)
+			{
+				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
+				if (playerActive)
+				{
+					Debug.Log("Now Preparing to calculate whether won or lost");
+					bool flag = false;
+					bool bDraw = false;
+					flag = CalculateWinLost(dealer, player, out bDraw);
+					AddWinningMoneyBankGame(player, dealer, flag, bDraw, delay);
+					delay += 1f;
+					yield return new WaitForSeconds(0.5f);
+				}
+			}
+			yield return new WaitForSeconds(2f);
+			bool bDealerFinished = false;
+			bool bWarningStarted = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.WarningStarted);
+			int bankMoney = 0;
+			bankMoney = offlineBankMoney;
+			bool bWonBank = false;
+			Debug.Log("Check warnings!");
+			if (!bWarningStarted)
+			{
+				if (bankMoney >= (int)GlobalVariables.MinBetAmount * 10 * 3)
+				{
+					PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningStarted, true);
+					photonView.RPC(PhotonEnums.RPC.WarningStartedRPC, PhotonTargets.All, dealer);
+					yield return new WaitForSeconds(5f);
+				}
+			}
+			else
+			{
+				int num = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WarningCount);
+				num++;
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningCount, num);
+				if (num >= 3)
+				{
+					bDealerFinished = true;
+					if (bankMoney > 0)
+					{
+						bWonBank = true;
+						yield return new WaitForSeconds(2f);
+					}
+				}
+				else
+				{
+					photonView.RPC(PhotonEnums.RPC.WarningStartedRPC, PhotonTargets.All, dealer);
+					yield return new WaitForSeconds(5f);
+				}
+			}
+			if (bankMoney <= 0)
+			{
+				Debug.Log("Dealer done and bank money is : " + bankMoney);
+				bDealerFinished = true;
+			}
+            if (bDealerFinished)
+			{
+				Debug.Log("Dealer finished and now changing to a new dealer");
+				int playerProperties3 = PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.SlotIndex);
+				int nextSlotIndex = GetNextSlotIndexFromIndex(playerProperties3);
+				PhotonPlayer photonPlayerFromSlot = GetPhotonPlayerFromSlot(nextSlotIndex);
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, photonPlayerFromSlot.UserId);
+				photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, dealer, photonPlayerFromSlot,bWonBank);
+			}
+			else
+			{
+				curCardIndex = 0;
+				yield return new WaitForSeconds(0.5f);
+				RestartGameRound();
+			}
+		}
+		yield return new WaitForSeconds(4f);
+		ResetRoundProperties();
+		AvaterManager.instance.HideBetMoney();
+		ResetPlayerProperties();
+		yield return new WaitForSeconds(5f);
+		bRoundEndBehaviourStarting = false;
+	}
+
+	protected override IEnumerator RoundEndBehaviorEarly()
+	{
+		ResetIdleTime();
+		Debug.Log("Round end early behavior");
+		Box_CatchDraw.instance.Hide();
+		PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player, new string[2]
+		{
+			PhotonEnums.Player.Active,
+			PhotonEnums.Player.Finished
+		}, new object[2]
+		{
+			false,
+			true
+		});
+		if (!bFolded)
+		{
+			AvaterCardManager.instance.ShowAllCardPoints();
+		}
+		yield return new WaitForSeconds(3f);
+		earlyCardsAssigned = false;
+		string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+		PhotonPlayer dealer = PhotonUtility.GetPhotonPlayerFromID(roomProperties);
+		string finalScoresString = GetFinalScoresString();
+		AvaterManager.instance.ShowAvaterFinalScores(finalScoresString);
+		yield return new WaitForSeconds(1f);
+		ShowWinLostStatus(dealer);
+		if (IsDealer())
+		{
+			AvaterManager.instance.ShowDealerStatus();
+		}
+		yield return new WaitForSeconds(2f);
+		AvaterCardManager.instance.HideAllCards();
+		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(2f);
+		photonView.RPC(PhotonEnums.RPC.UpdateBankMoneyRPC, PhotonTargets.All);
+		ResetRoundProperties();
+		AvaterManager.instance.HideBetMoney();
+		txtTotalBet.AnimateValue(PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney));
+	}
+
+	protected override IEnumerator SurrenderBehavior(PhotonPlayer surrenderedPlayer)
+	{
+		if (IsDealer())
+		{
+			AvaterManager.instance.ShowDealerStatus();
+		}
+		else
+		{
+			AvaterManager.instance.ShowAvaterFold();
+		}
+		yield return new WaitForSeconds(1f);
+		if (PhotonNetwork.isMasterClient)
+		{
+			ResetRoundProperties();
+			int playerProperties = PhotonUtility.GetPlayerProperties<int>(surrenderedPlayer, PhotonEnums.Player.CurBetMoney);
+			AddBankMoney(playerProperties);
+		}
+		yield return new WaitForSeconds(2f);
+		photonView.RPC(PhotonEnums.RPC.UpdateBankMoneyRPC, PhotonTargets.All);
+		ResetPlayerProperties();
+	}
+
+	private IEnumerator AutoPlayForDisconnectedBehaviour()
+	{
+		if (!IsDealer())
+		{
+			yield break;
+		}
+		float delayTime = 1f;
+		int dealerPlayerScores = 0;
+		int dealerNumCards = 0;
+		int dealerPlayerMultiple = 0;
+		string dealerPlayerID = string.Empty;
+		string dealerCards = string.Empty;
+		PhotonPlayer dealerPlayer = PhotonNetworkManager.instance.GetDealerPlayer();
+		try
+		{
+			dealerPlayerScores = PhotonUtility.GetPlayerProperties<int>(dealerPlayer, PhotonEnums.Player.Scores);
+			dealerPlayerID = PhotonUtility.GetPlayerProperties<string>(dealerPlayer, PhotonEnums.Player.PlayerID);
+			dealerCards = PhotonUtility.GetPlayerProperties<string>(dealerPlayer, PhotonEnums.Player.Cards);
+			dealerNumCards = PhotonUtility.GetPlayerProperties<int>(dealerPlayer, PhotonEnums.Player.NumCards);
+			dealerPlayerMultiple = PhotonUtility.GetPlayerProperties<int>(dealerPlayer, PhotonEnums.Player.Multiple);
+			if (dealerPlayerScores <= 3 && dealerNumCards < 3)
+			{
+				Debug.Log("Dealer requirement not fulfill and preparing to draw!");
+				int roomProperties = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurCardIndex);
+				string strCards = cardsWthType[roomProperties].ToString();
+				string text = dealerCards + "," + strCards;
+				int multiple = CalculateMultiplePoints(text);
+				int scores = AvaterCardManager.instance.CalculateShanKoeMeeScores(text);
+				Debug.Log("Drawing a new card for the dealer : " + strCards);
+				Debug.Log("Dealer New Scores : " + scores);
+				PhotonUtility.SetPlayerPropertiesArray(dealerPlayer, new string[4]
+				{
+					PhotonEnums.Player.Cards,
+					PhotonEnums.Player.NumCards,
+					PhotonEnums.Player.Scores,
+					PhotonEnums.Player.Multiple
+				}, new object[4]
+				{
+					text,
+					3,
+					scores,
+					multiple
+				});
+				roomProperties++;
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, roomProperties);
+				delayTime += 0.5f;
+				Debug.Log("Dealer drawing card completed");
+			}
+		}
+		catch (Exception ex)
+		{
+			Debug.Log(ex.Message);
+		}
+		yield return new WaitForSeconds(delayTime);
+		List<PhotonPlayer> myDisconnectedPlayers = new List<PhotonPlayer>();
+		foreach (PhotonPlayer disconnectedPlayer in this.disconnectedPlayers)
+		{
+			myDisconnectedPlayers.Add(disconnectedPlayer);
+		}
+		string strNewDealerCards = PhotonUtility.GetPlayerProperties<string>(dealerPlayer, PhotonEnums.Player.Cards);
+		foreach (PhotonPlayer myDisconnectedPlayer in myDisconnectedPlayers)
+		{
+			try
+			{
+				int playerProperties = PhotonUtility.GetPlayerProperties<int>(myDisconnectedPlayer, PhotonEnums.Player.CurBetMoney);
+				string playerProperties2 = PhotonUtility.GetPlayerProperties<string>(myDisconnectedPlayer, PhotonEnums.Player.PlayerID);
+				string playerProperties3 = PhotonUtility.GetPlayerProperties<string>(myDisconnectedPlayer, PhotonEnums.Player.Cards);
+				int myDisconnectedPlayerMulitple = PhotonUtility.GetPlayerProperties<int>(myDisconnectedPlayer, PhotonEnums.Player.Multiple);
+				Debug.Log("Disconnected Player BetMoney : " + playerProperties);
+				bool bDraw = false;
+				bool bWon = CalculateWinLost(dealerPlayer, myDisconnectedPlayer, out bDraw);
+				int wonAmount = playerProperties * (myDisconnectedPlayerMulitple + 1);
+                float com = wonAmount * GlobalVariables.commision;
+                GlobalVariables.finalCommision = (int)com;
+					
+				int wonGemsAmount = wonAmount;
+
+				if (GlobalVariables.bIsCoins)
+					wonGemsAmount = 0;
+				else
+					wonAmount = 0;
+
+				if (bWon)
+				{
+					Debug.Log("Disconnected Player won and adding credits");
+					int playerCreditDifference = wonAmount;
+					int playerGemsDifference = wonGemsAmount;
+
+					if (offlineBankMoney < (wonAmount - playerProperties))
+					{
+						playerCreditDifference = offlineBankMoney + playerProperties;
+					}
+					if (offlineBankMoney < (wonGemsAmount - playerProperties))
+					{
+						playerGemsDifference = offlineBankMoney + playerProperties;
+					}
+					if (GlobalVariables.bIsCoins)
+					{
+						PR_PlayerBase.AddCreditsForPlayer(playerProperties2, playerCreditDifference - (int)GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+					}
+
+					else
+					{
+						PR_PlayerBase.AddGemsForPlayer(playerProperties2, playerGemsDifference - (int)GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+					}
+
+                if (PR_Profile.CurRoomID != string.Empty)
+                    {
+                        PR_MultiplayerRoom.MarkAsRefunded(PR_Profile.CurRoomID, playerProperties2);
+                    }
+					
+					if (GlobalVariables.bIsCoins)
+						SendAddBankMoneyRPC(-wonAmount+playerProperties);
+					else
+						SendAddBankMoneyRPC(-wonGemsAmount+playerProperties);
+
+					Debug.Log("Disconnected Player won the round while disconnected and adding game event");
+
+					wonAmount -= playerProperties;
+
+					if (GlobalVariables.bIsCoins)
+					{
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, playerCreditDifference - playerProperties);
+					}
+					else
+					{
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, 0, playerGemsDifference - playerProperties);
+					}
+				}
+				else
+				{
+					if (dealerPlayerMultiple > 1)
+					{
+						playerProperties *= dealerPlayerMultiple - 1;
+					
+						if (GlobalVariables.bIsCoins){
+							PR_PlayerBase.AddCreditsForPlayer(playerProperties2, -playerProperties, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+
+						}
+						else
+						{
+							PR_PlayerBase.AddGemsForPlayer(playerProperties2, -playerProperties, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+						}
+					}
+						SendAddBankMoneyRPC(playerProperties);
+					Debug.Log("Disconnected player lost the round and Adding game event for him");
+					if (GlobalVariables.bIsCoins)
+					{
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, dealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, -wonAmount + playerProperties);
+					}
+					else
+					{
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, dealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, 0, -wonGemsAmount + playerProperties);
+					}
+				}
+			}
+			catch (Exception ex2)
+			{
+				Debug.Log(ex2.Message);
+			}
+			ResetPlayerProperties(myDisconnectedPlayer);
+			yield return new WaitForSeconds(1f);
+		}
+	}
+
+	private bool CalculateWinLost(PhotonPlayer dealer, PhotonPlayer player, out bool bDraw)
+	{
+		bool bWon = false;
+		bDraw = false;
+		switch (GlobalVariables.gameType)
+		{
+			case GameType.ShanKoeMee:
+				bWon = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
+				break;
+			case GameType.Blackjack:
+				bWon = AvaterCardManager.instance.IsPlayerWonForTwentyOne(dealer, player, out bDraw);
+				break;
+			case GameType.KoeMee:
+				bWon = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
+				break;
+		}
+		return bWon;
+	}
+
+	public int CalculateScoresFromCards(List<Card> cards)
+	{
+		int num = 0;
+		int num2 = 0;
+		string empty = string.Empty;
+		string empty2 = string.Empty;
+		foreach (Card card in cards)
+		{
+			if (card.gameObject.activeSelf)
+			{
+				num += card.points;
+				num2++;
+				empty = empty + card.cardType + ",";
+				empty2 = empty2 + card.points.ToString() + ",";
+			}
+		}
+		if (num2 < 3)
+		{
+			return 0;
+		}
+		if (num >= 30)
+		{
+			num -= 30;
+		}
+		if (num >= 20)
+		{
+			num -= 20;
+		}
+		else if (num >= 10)
+		{
+			num -= 10;
+		}
+		return num;
+	}
+
+	public int CalculateMultiplePoints(string strCardInfos)
+	{
+		List<CardBrief> list = new List<CardBrief>();
+		string[] array = strCardInfos.Split(',');
+		string[] array2 = array;
+		foreach (string text in array2)
+		{
+			string[] array3 = text.Split('_');
+			if (array3.Length > 1)
+			{
+				int pointSize = -1;
+				CardType cardTypeAndPoints = CardsManager.instance.GetCardTypeAndPoints(text, out pointSize);
+				CardBrief item = new CardBrief(cardTypeAndPoints, pointSize);
+				list.Add(item);
+			}
+		}
+		return AvaterCardManager.instance.CalculateMultiplePoints(list);
+	}
+
+	protected override IEnumerator CallThreeCardsBehaviors(PhotonPlayer dealer)
+	{
+		Debug.Log("CallThreeCardsBehaviors");
+		ResetIdleTime();
+		AvaterCardManager.instance.ShowAllCardPoints();
+        yield return new WaitForSeconds(2f);
+        string finalScoresString = GetFinalScoresString();
+		AvaterManager.instance.ShowAvaterFinalScores(finalScoresString);
+		yield return new WaitForSeconds(1f);
+		if (GlobalVariables.gameType == GameType.ShanKoeMee || GlobalVariables.gameType == GameType.KoeMee)
+		{
+			AvaterManager.instance.CalculateWinLostShanKoeMee(dealer);
+		}
+		else
+		{
+			AvaterManager.instance.CalculateWinLostBlackJack(dealer);
+		}
+		yield return new WaitForSeconds(1f);
+		PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player, new string[5]
+		{
+			PhotonEnums.Player.NumCards,
+			PhotonEnums.Player.NextRoundIn,
+			PhotonEnums.Player.Active,
+			PhotonEnums.Player.Cards,
+			PhotonEnums.Player.Scores
+		}, new object[5]
+		{
+			0,
+			false,
+			false,
+			string.Empty,
+			0
+		});
+		AvaterManager.instance.HideBetMoney();
+	}
+
+	protected override IEnumerator DisconnectedPlayerBehavior(PhotonPlayer disconnectedPlayer)
+	{
+        int numPlayers = GetNumActivePlayers();
+		string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+
+		if (PhotonNetwork.isMasterClient)
+		{
+			string playerProperties = PhotonUtility.GetPlayerProperties<string>(disconnectedPlayer, PhotonEnums.Player.PlayerID);
+			int val = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+			val = Mathf.Clamp(val, 0, (int)GlobalVariables.MinBetAmount * 10);
+			if (PhotonNetwork.player != null && disconnectedPlayer.UserId == PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer))
+			{
+				if (GlobalVariables.bIsCoins)
+				{
+					PR_PlayerBase.AddCreditsForPlayer(playerProperties, val, "refund_credits", "banker", GlobalVariables.gameType.ToString());
+				}
+				else
+				{
+					PR_PlayerBase.AddGemsForPlayer(playerProperties, val,"refund_gems", "banker", GlobalVariables.gameType.ToString());
+				}
+			}
+			if (roomProperties == PhotonNetwork.player.UserId)
+			{
+				ChangeMasterClient(roomProperties);
+			}
+		}
+		if (IsDealer())
+		{
+			if (disconnectedPlayer.UserId != roomProperties)
+			{
+				Debug.Log("Added disconnected player : " + disconnectedPlayer.UserId);
+				disconnectedPlayers.Add(disconnectedPlayer);
+			}
+			int disconnectedPlayerScores = PhotonUtility.GetPlayerProperties<int>(disconnectedPlayer, PhotonEnums.Player.Scores);
+			int disconnectedPlayerBetMoney = PhotonUtility.GetPlayerProperties<int>(disconnectedPlayer, PhotonEnums.Player.CurBetMoney);
+			int disconnectedPlayerNumCards = PhotonUtility.GetPlayerProperties<int>(disconnectedPlayer, PhotonEnums.Player.NumCards);
+			if (disconnectedPlayerScores <= 3 && disconnectedPlayerNumCards < 3)
+			{
+				int scores = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurCardIndex);
+				if (scores < cardsWthType.Count)
+				{
+					string strCards = cardsWthType[scores].ToString();
+					string text = PhotonUtility.GetPlayerProperties<string>(disconnectedPlayer, PhotonEnums.Player.Cards) + "," + strCards;
+					int newMultiplePoints = CalculateMultiplePoints(text);
+					int newScores = AvaterCardManager.instance.CalculateShanKoeMeeScores(text);
+					Debug.Log("Drawing a new card for the player " + strCards + " and new multiple points " + newMultiplePoints);
+					Debug.Log("Player new scores " + newScores);
+					PhotonUtility.SetPlayerPropertiesArray(disconnectedPlayer, new string[4]
+					{
+						PhotonEnums.Player.Cards,
+						PhotonEnums.Player.NumCards,
+						PhotonEnums.Player.Scores,
+						PhotonEnums.Player.Multiple
+					}, new object[4]
+					{
+						text,
+						3,
+						newScores,
+						newMultiplePoints
+					});
+					scores++;
+					PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, scores);
+					Debug.Log("Drawing card completed");
+					yield return new WaitForSeconds(1f);
+				}
+			}
+			if (numPlayers <= 1)
+			{
+				StartCoroutine(AutoPlayForDisconnectedBehaviour());
+			}
+		}
+		StartCoroutine(base.DisconnectedPlayerBehavior(disconnectedPlayer));
+		yield return new WaitForSeconds(1f);
+		string roomProperties2 = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurPlayer);
+		if (disconnectedPlayer.UserId == roomProperties2)
+		{
+			GoToNextPlayerTurn();
+		}
+		yield break;
+	}
+
+	[PunRPC]
+	protected override void GameStartedRPC(PhotonPlayer dealer)
+	{
+		ResetIdleTime();
+		AvaterManager.instance.HideBetMoney();
+		if (PhotonNetwork.isMasterClient && PhotonNetwork.playerList.Length < 2)
+		{
+			CheckPlayersDelay();
+			return;
+		}
+		if (!CanPlayNextRound())
+		{
+			return;
+		}
+		Box_CatchDraw.instance.Hide();
+		Box_WaitingNextRound.instance.Hide();
+		int playerCreditsLeft = PlayerUtility.GetPlayerCreditsLeft();
+		PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player, new string[3]
+		{
+			PhotonEnums.Player.Active,
+			PhotonEnums.Player.NextRoundIn,
+			PhotonEnums.Player.Money
+		}, new object[3]
+		{
+			true,
+			true,
+			(long)playerCreditsLeft
+		});
+		PR_Events.FirePlayerRefreshEvent(true);
+		if (PhotonNetwork.isMasterClient)
+		{
+			photonView.RPC(PhotonEnums.RPC.ShowCardBetRPC, PhotonTargets.All, dealer);
+		}
+	}
+
+	private string GetFinalScoresString()
+	{
+		string empty;
+		if (GlobalVariables.gameType == GameType.ShanKoeMee || GlobalVariables.gameType == GameType.KoeMee)
+		{
+			empty = AvaterCardManager.instance.GetFinalScoresString(GameType.ShanKoeMee, true);
+		}
+		else
+		{
+			empty = AvaterCardManager.instance.GetFinalScoresString(GameType.Blackjack, true);
+		}
+		return empty;
+	}
+
+	protected override void ResetPlayerProperties()
+	{
+		PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player, new string[5]
+		{
+			PhotonEnums.Player.NumCards,
+			PhotonEnums.Player.NextRoundIn,
+			PhotonEnums.Player.Active,
+			PhotonEnums.Player.Cards,
+			PhotonEnums.Player.Scores
+		}, new object[5]
+		{
+			0,
+			false,
+			true,
+			string.Empty,
+			0
+		});
+		txtTotalBet.AnimateValue(PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney));
+	}
+
+	public override void GoToNextPlayerTurn()
+	{
+		if (GlobalVariables.bShowPhotonDebug)
+		{
+			Debug.Log("Going to next player's turn");
+		}
+		int[] roomProperties = PhotonUtility.GetRoomProperties<int[]>(PhotonEnums.Room.Indexes);
+		string roomProperties2 = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+		int curPlayerIndex = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurPlayerIndex);
+		curPlayerIndex++;
+		PhotonPlayer nextPlayer = null;
+		int playerIndex = GetNextActivePlayerIndex(ref curPlayerIndex, roomProperties, out nextPlayer);
+
+		if (nextPlayer != null)
+		{
+			Debug.Log("Setting Current Player : " + nextPlayer.UserId);
+			Debug.Log("Calling StartTimerRPC " + playerIndex);
+			Debug.Log("Calling ShowCardDecisionRPC " + playerIndex);
+			photonView.RPC(PhotonEnums.RPC.StartTimerRPC, PhotonTargets.All, nextPlayer);
+			photonView.RPC(PhotonEnums.RPC.ShowCardDecisionRPC, PhotonTargets.All, nextPlayer);
+			PhotonUtility.SetRoomPropertiesArray(new string[2]
+			{
+				PhotonEnums.Room.CurPlayerIndex,
+				PhotonEnums.Room.CurPlayer
+			}, new object[2]
+			{
+				curPlayerIndex,
+				nextPlayer.UserId
+			});
+			StartCoroutine(SetNextPlayerProperties(curPlayerIndex, nextPlayer.UserId));
+		}
+		else
+		{
+			Debug.Log("Photon player doesn't exist in slot index of : " + curPlayerIndex);
+			MakeGameRoundFinished();
+		}
+	}
+
+	private IEnumerator SetNextPlayerProperties(int curPlayerIndex, string userID)
+	{
+		yield return new WaitForSeconds(2f);
+		PhotonUtility.SetRoomPropertiesArray(new string[2]
+		{
+			PhotonEnums.Room.CurPlayerIndex,
+			PhotonEnums.Room.CurPlayer
+		}, new object[2]
+		{
+			curPlayerIndex,
+			userID
+		});
+	}
+
+	protected override IEnumerator CheckCurrentDealerStatus(PhotonPlayer dealer)
+	{
+		bool isDealer = IsDealer();
+		if (isDealer)
+		{
+			AvaterManager.instance.ShowDealerStatus();
+		}
+		yield return new WaitForSeconds(2f);
+		if (isDealer)
+		{
+			List<PhotonPlayer> list = new List<PhotonPlayer>();
+			PhotonPlayer[] playerList = PhotonNetwork.playerList;
+			foreach (PhotonPlayer photonPlayer in playerList)
+			{
+				bool playerProperties = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
+				if (dealer.UserId != photonPlayer.UserId && playerProperties)
+				{
+					list.Add(photonPlayer);
+				}
+			}
+			list.Sort(new SortByScoreHelper());
+			float delay = 0.5f;
+			foreach (PhotonPlayer player in list)
+			{
+				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
+				if (playerActive)
+				{
+					bool flag = false;
+					bool bDraw = false;
+					switch (GlobalVariables.gameType)
+					{
+						case GameType.ShanKoeMee:
+							flag = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
+							break;
+						case GameType.Blackjack:
+							flag = AvaterCardManager.instance.IsPlayerWonForTwentyOne(dealer, player, out bDraw);
+							break;
+						case GameType.KoeMee:
+							flag = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
+							break;
+					}
+					if (flag)
+					{
+						delay += 1f;
+					}
+					AddWinningMoneyBankGame(player, dealer, flag, bDraw, delay);
+				}
+			}
+			yield return new WaitForSeconds(2f);
+			bool bDealerFinished = false;
+			bool bWarningStarted = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.WarningStarted);
+			int bankMoney = 0;
+			bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+			bool bWonBank = false;
+			if (!bWarningStarted)
+			{
+				if (bankMoney >= (int)GlobalVariables.MinBetAmount * 10 * 3)
+				{
+					PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningStarted, true);
+					photonView.RPC(PhotonEnums.RPC.WarningStartedRPC, PhotonTargets.All, dealer);
+					yield return new WaitForSeconds(5f);
+				}
+			}
+			else
+			{
+				int num = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WarningCount);
+				num++;
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningCount, num);
+				if (num >= 3)
+				{
+					bDealerFinished = true;
+					if (bankMoney > 0)
+					{
+						bWonBank = true;
+					}
+				}
+				else
+				{
+					photonView.RPC(PhotonEnums.RPC.WarningStartedRPC, PhotonTargets.All, dealer);
+					yield return new WaitForSeconds(5f);
+				}
+			}
+			if (bankMoney <= 0)
+			{
+				Debug.Log("Dealer done and bank money is : " + bankMoney);
+				bDealerFinished = true;
+			}
+			if (bDealerFinished)
+			{
+				int playerProperties2 = PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.SlotIndex);
+				int nextSlotIndex = GetNextSlotIndexFromIndex(playerProperties2);
+				PhotonPlayer nextDealer = GetPhotonPlayerFromSlot(nextSlotIndex);
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, nextDealer.UserId);
+				Debug.Log("Next dealer to chage : " + nextDealer.NickName);
+				photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, dealer, nextDealer, bWonBank);
+				string notification = string.Format(Localisation.instance.GetText("ID_PushWonBankShan"), GlobalVariables.User.name);
+				if (GlobalVariables.gameType == GameType.Blackjack)
+				{
+					 notification = string.Format(Localisation.instance.GetText("ID_PushWonBankTwentyOne"), GlobalVariables.User.name);
+				}
+				AldaRex.PR_PushNotification.SendPushToFriends(notification,string.Empty,string.Empty);
+				PR_SocialPost.AddNewPost("ShanKoeMee Tournaments", notification, "post");
+			}
+			else
+			{
+				curCardIndex = 0;
+				yield return new WaitForSeconds(0.5f);
+				RestartGameRound();
+			}
+		}
+		yield break;
+	}
+
+}
