@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RebuildUI;
 
 /// <summary>
 /// Private room setup; bank slider units are 1000 credits or 5 gems.

@@ -65,6 +65,8 @@ public class Box_DailyLoginBonus : Box_FacebookWrapper
             return;
 		
 		JArray bonus = new JArray();
+		if (string.IsNullOrEmpty(configDailyLoginBonus.text))
+			configDailyLoginBonus = Resources.Load<TextAsset>("configDailyLoginBonus");
 		try
 		{
 			bonus = JArray.Parse(configDailyLoginBonus.text);

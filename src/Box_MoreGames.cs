@@ -31,6 +31,8 @@ public class Box_MoreGames : HUDBox
 	#region Other
 	public Transform parentItem;
 	public ArrayList itemList;
+	public EnhancedUI.EnhancedScroller.EnhancedScroller scroller;
+	private EnhancedUI.SmallList<PR_Advertisement> nb = new EnhancedUI.SmallList<PR_Advertisement>();
 	#endregion
 
 	#region Override

@@ -32,7 +32,8 @@ public class Box_SSOLogin : HUDBox
 	protected override void Started()
 	{
 		base.Started();
-		if (!GlobalVariables.bAuthorised)
+		// only a stored session is authorised; without one the login menu signs in first
+		if (!GlobalVariables.bAuthorised && PR_User.LoggedIn)
 			Invoke("Authorize", 1.0f);
 	}
 	

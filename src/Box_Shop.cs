@@ -3,7 +3,6 @@ using System.Collections;
 using AldaRex;
 using Newtonsoft.Json.Linq;
 using System;
-using MiraVik.Localisation;
 using UnityEngine.UI;
 
 /// <summary>

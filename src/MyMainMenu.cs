@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 using Newtonsoft.Json.Linq;
 using AldaRex;
-using Com.Cylatec.UISystems;
 
 /// <summary>
 /// Main menu screen; routes to games, shop, rewards, profile, settings and rooms, and keeps rank,

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.shephertz.app42.paas.sdk.csharp.storage;
-using MiniJSON;
 using Newtonsoft.Json.Linq;
 
 namespace AldaRex {

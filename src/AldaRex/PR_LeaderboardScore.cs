@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.shephertz.app42.paas.sdk.csharp.storage;
-using MiniJSON;
 using Newtonsoft.Json.Linq;
 
 namespace AldaRex {

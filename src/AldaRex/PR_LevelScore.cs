@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using com.shephertz.app42.paas.sdk.csharp.storage;
-using MiniJSON;
 using Newtonsoft.Json.Linq;
 
 namespace AldaRex {

@@ -9,6 +9,7 @@ namespace PhotonEnums
         public static string BuuGyee = "buu_gyee";
         public static string DiceTraditional = "dice_traditional";
         public static string DiceInternational = "dice_international";
+        public static string Dice = "dice_traditional";
         public static string KoeMee = "koe_mee";
         public static string ShanKoeMee = "shan_koe_mee";
         public static string Show = "show";

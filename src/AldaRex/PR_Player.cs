@@ -1,0 +1,181 @@
+using System;
+using UnityEngine;
+using System.Collections;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace AldaRex {
+	/// <summary>
+	/// A player record of the game's web server (balances, profile, custom data). PR_Player.Player is
+	/// the signed-in player, read from the stored PR_Profile.Player.
+	/// </summary>
+	public class PR_Player : PR_PlayerBase {
+		public string user_id = string.Empty;
+		public string name = string.Empty;
+		public string fb_id = string.Empty;
+		public string country_code = string.Empty;
+		public string status_message = string.Empty;
+		public string referral_code = string.Empty;
+		public string referee_code = string.Empty;
+		public string role = string.Empty;
+		public string clan_id = string.Empty;
+		public string tournament_id = string.Empty;
+		public string banned_reason = string.Empty;
+
+		public long credits = 0;
+		public long gems = 0;
+		public long money_points = 0;
+		public long tickets = 0;
+		public long exp = 0;
+		public long bank_credits = 0;
+		public long bank_gems = 0;
+		public long temporary_credits = 0;
+		public long temporary_gems = 0;
+
+		public JObject key_value_data = new JObject();
+		public JObject custom_data = new JObject();
+		public JObject clan_info = new JObject();
+		public JObject referee_player = new JObject();
+		public JArray items = new JArray();
+		public JArray sellable_item_ids = new JArray();
+
+		/// <summary>
+		/// The JSON that this record was read from.
+		/// </summary>
+		JObject m_Data = new JObject();
+
+		static PR_Player s_Player = null;
+		static string s_PlayerJson = null;
+
+		//////////////////////////////////////////////////////////////////////////////////
+		// Constructor & Destructor
+		//////////////////////////////////////////////////////////////////////////////////
+		public PR_Player() : base() {
+		}
+
+		public PR_Player(JObject data) {
+			SetData(data);
+		}
+
+		public override void SetData(JObject data) {
+			base.SetData(data);
+			if (data == null)
+				return;
+			m_Data = data;
+			this.user_id = PR_Utility.ParseString(data, "user_id");
+			this.name = PR_Utility.ParseString(data, "name");
+			this.fb_id = PR_Utility.ParseString(data, "fb_id");
+			this.country_code = PR_Utility.ParseString(data, "country_code");
+			this.status_message = PR_Utility.ParseString(data, "status_message");
+			this.referral_code = PR_Utility.ParseString(data, "referral_code");
+			this.referee_code = PR_Utility.ParseString(data, "referee_code");
+			this.role = PR_Utility.ParseString(data, "role");
+			this.clan_id = PR_Utility.ParseString(data, "clan_id");
+			this.tournament_id = PR_Utility.ParseString(data, "tournament_id");
+			this.banned_reason = PR_Utility.ParseString(data, "banned_reason");
+			this.credits = PR_Utility.ParseLong(data, "credits");
+			this.gems = PR_Utility.ParseLong(data, "gems");
+			this.money_points = PR_Utility.ParseLong(data, "money_points");
+			this.tickets = PR_Utility.ParseLong(data, "tickets");
+			this.exp = PR_Utility.ParseLong(data, "exp");
+			this.bank_credits = PR_Utility.ParseLong(data, "bank_credits");
+			this.bank_gems = PR_Utility.ParseLong(data, "bank_gems");
+			this.temporary_credits = PR_Utility.ParseLong(data, "temporary_credits");
+			this.temporary_gems = PR_Utility.ParseLong(data, "temporary_gems");
+			this.key_value_data = PR_Utility.ParseHashtable(data, "key_value_data");
+			this.custom_data = PR_Utility.ParseHashtable(data, "custom_data");
+			this.clan_info = PR_Utility.ParseHashtable(data, "clan_info");
+			this.referee_player = PR_Utility.ParseHashtable(data, "referee_player");
+			this.items = PR_Utility.ParseArray(data, "items");
+			this.sellable_item_ids = PR_Utility.ParseArray(data, "sellable_item_ids");
+		}
+
+		public bool isVIP() {
+			return role == "vip";
+		}
+
+		public string toJson() {
+			return m_Data.ToString(Formatting.Indented);
+		}
+
+		public string toJsonMinify() {
+			return m_Data.ToString(Formatting.None);
+		}
+
+		/// <summary>
+		/// The player's items (their skus) as one comma-separated string, for "does the player own X" checks.
+		/// </summary>
+		public string itemListString() {
+			System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
+			foreach (JToken item in items)
+				list.Add(item.ToString());
+			return string.Join(",", list);
+		}
+
+		//////////////////////////////////////////////////////////////////////////////////
+		// Static
+		//////////////////////////////////////////////////////////////////////////////////
+
+		/// <summary>
+		/// The signed-in player (null when none is stored); read again when the stored JSON changes.
+		/// </summary>
+		public static PR_Player Player {
+			get {
+				string json = PR_Profile.Player;
+				if (string.IsNullOrEmpty(json)) {
+					s_Player = null;
+					s_PlayerJson = null;
+					return null;
+				}
+				if (s_Player == null || json != s_PlayerJson) {
+					try {
+						s_Player = new PR_Player(JObject.Parse(json));
+					} catch (JsonException) {
+						Debug.Log("The stored player can not be read");
+						s_Player = null;
+					}
+					s_PlayerJson = json;
+				}
+				return s_Player;
+			}
+		}
+
+		public static PR_Player Current {
+			get { return Player; }
+		}
+
+		/// <summary>
+		/// The signed-in player's id, empty when none.
+		/// </summary>
+		public static new string ID {
+			get {
+				PR_Player player = Player;
+				return player == null ? string.Empty : player.my_id;
+			}
+		}
+
+		public static void GetPlayerInfo(string player_id, Func<WWW,int> callbackFunction = null) {
+			PR_Player instance = new PR_Player();
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("player_id", player_id);
+			if (callbackFunction == null) {
+				Get ("/player/info", data, instance.callBackDefault);
+			} else {
+				Get ("/player/info", data, callbackFunction);
+			}
+		}
+
+		/// <summary>
+		/// Reads the signed-in player again; the stored player is replaced and announced before the
+		/// callback runs.
+		/// </summary>
+		public static void RefreshPlayerData(Func<WWW,int> callbackFunction = null) {
+			PR_Player instance = new PR_Player();
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			instance.mt = callbackFunction;
+			Get ("/player", data, instance.callBackUpdatePlayer);
+		}
+	}
+}

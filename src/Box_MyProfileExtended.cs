@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's own profile. The main menu closes while it is open; back brings the main menu back.
+/// </summary>
+public class Box_MyProfileExtended : HUDBox
+{
+	private static Box_MyProfileExtended s_Instance = null;
+
+	public static Box_MyProfileExtended instance
+	{
+		get
+		{
+			if (s_Instance == null)
+			{
+				s_Instance = FindObjectOfType(typeof(Box_MyProfileExtended)) as Box_MyProfileExtended;
+				if (s_Instance == null)
+					Debug.Log("Could not locate an MenuManager object. \n You have to have exactly one MenuManager in the scene.");
+			}
+			return s_Instance;
+		}
+	}
+
+	void OnApplicationQuit()
+	{
+		s_Instance = null;
+	}
+
+	protected override void onBack()
+	{
+		Hide();
+		MainMenuManager.instance.CreateBox(MenuType.MainMenu);
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The dashboard's tabs.
+/// </summary>
+public enum DashboarTabType
+{
+	None,
+	Socials
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using AldaRex;
+
+/// <summary>
+/// The client's shared state between menus, boxes and game scenes. Each client is its own process, so
+/// these statics are per client.
+/// </summary>
+public static class GlobalVariables
+{
+	// who drives this client: the setting CONTROLLER_TYPE (Player | Bot), Player when unset
+	public static ControllerType controllerType = GetControllerTypeFromSetting();
+
+	public static GameType gameType = GameType.ShanKoeMee;
+	public static MenuType lastMenu = MenuType.MainMenu;
+
+	public static PR_Player Player = null;
+	public static PR_User User = null;
+	public static bool bAuthorised = false;
+
+	// the last level score posted (PR_LevelScore), kept for the offline cache if the post fails
+	public static string type = string.Empty;
+	public static Hashtable custom_data = new Hashtable();
+
+	public static int MinBetAmount = 0;
+	public static bool bIsCoins = true;
+	public static float commision = 0f;
+	public static int finalCommision = 0;
+
+	public static bool bInGame = false;
+	public static bool bShowingPopupBox = false;
+
+	public static Hashtable roomData = new Hashtable();
+	public static RoomOptions roomOptions = new RoomOptions();
+	public static EnvironmentType environment = EnvironmentType.Public;
+	public static bool bLobbyRoomOwner = false;
+	public static bool bPlayingWithFriends = false;
+	public static Hashtable avaters_data = new Hashtable();
+
+	// the main menu's application check (MyMainMenu.callbackAppInfo): done once a session
+	public static bool bUpdatedChecked = false;
+	public static string curPromotionID = string.Empty;
+	public static Newtonsoft.Json.Linq.JObject daily_bonus = new Newtonsoft.Json.Linq.JObject();
+	public static Newtonsoft.Json.Linq.JObject hourly_bonus = new Newtonsoft.Json.Linq.JObject();
+	public static Newtonsoft.Json.Linq.JObject daily_quest = new Newtonsoft.Json.Linq.JObject();
+	public static DateTime daily_bonus_time;
+	public static DateTime hourly_bonus_time;
+	public static DateTime daily_quest_time;
+	public static Newtonsoft.Json.Linq.JArray dataArrayBossFights = new Newtonsoft.Json.Linq.JArray();
+	public static Newtonsoft.Json.Linq.JArray dataArrayClanWars = new Newtonsoft.Json.Linq.JArray();
+	public static Newtonsoft.Json.Linq.JArray dataArrayTournaments = new Newtonsoft.Json.Linq.JArray();
+	public static Newtonsoft.Json.Linq.JArray dataArrayClaimableItems = new Newtonsoft.Json.Linq.JArray();
+	public static Newtonsoft.Json.Linq.JArray dataArrayDailyQuests = new Newtonsoft.Json.Linq.JArray();
+	public static int timeElapsedInSeconds = 0;
+	// the game picked on the main menu is Show played all-in
+	public static bool bAllIn = false;
+
+	static ControllerType GetControllerTypeFromSetting()
+	{
+		string setting = Environment.GetEnvironmentVariable("CONTROLLER_TYPE");
+		ControllerType type;
+		if (!string.IsNullOrEmpty(setting) && Enum.TryParse(setting, true, out type))
+			return type;
+		return ControllerType.Player;
+	}
+
+	// the game of a room property (PhotonEnums.GameType strings) or of an enum name
+	public static GameType GetGameTypeFromString(string strGameType)
+	{
+		switch (strGameType)
+		{
+		case "shan_koe_mee": return GameType.ShanKoeMee;
+		case "blackjack":
+		case "twenty_one": return GameType.Blackjack;
+		case "koe_mee": return GameType.KoeMee;
+		case "buu_gyee": return GameType.BuuGyi;
+		case "show": return GameType.Show;
+		case "texas_poker": return GameType.TexasPoker;
+		case "dice_traditional": return GameType.DiceTraditional;
+		case "dice_international": return GameType.DiceInternational;
+		case "slot": return GameType.Slot;
+		case "roulette": return GameType.Roulette;
+		}
+		GameType type;
+		if (!string.IsNullOrEmpty(strGameType) && Enum.TryParse(strGameType, true, out type))
+			return type;
+		return GameType.ShanKoeMee;
+	}
+}

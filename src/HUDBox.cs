@@ -1,0 +1,98 @@
+using UnityEngine;
+
+/// <summary>
+/// A box (dialog or panel) of the game's UI framework. A box lives in its scene the whole time and is
+/// found through its singleton; Show brings it up (bActive) and Hide takes it down. Its back button
+/// (btnBack) and the phone's back key call onBack, which hides it. Subclasses hook in through Awaked,
+/// Started (after which the back button is wired), OnScriptEnable and OnScriptDisable.
+/// </summary>
+public class HUDBox : MonoBehaviour
+{
+	public UI_Button btnBack;
+
+	// true while the box is shown
+	protected bool bActive = false;
+
+	void Awake()
+	{
+		Awaked();
+	}
+
+	void Start()
+	{
+		Started();
+	}
+
+	void OnEnable()
+	{
+		OnScriptEnable();
+	}
+
+	void OnDisable()
+	{
+		OnScriptDisable();
+	}
+
+	void Update()
+	{
+		if (bActive && Input.GetKeyDown(KeyCode.Escape))
+		{
+			onBack();
+		}
+	}
+
+	// a new scene has come up: a popup box of the old one does not stay up
+	void OnLevelWasLoaded(int level)
+	{
+		DeactivatePopupBox();
+	}
+
+	protected virtual void Awaked()
+	{
+	}
+
+	protected virtual void Started()
+	{
+		if (btnBack != null)
+		{
+			btnBack.AddEventListener(gameObject, "onBack", "onSelectionChanged");
+		}
+	}
+
+	protected virtual void OnScriptEnable()
+	{
+	}
+
+	protected virtual void OnScriptDisable()
+	{
+	}
+
+	public virtual void Show()
+	{
+		bActive = true;
+	}
+
+	// bHideOnly: back only closes the box and opens no menu behind it (boxes that offer it override this)
+	public virtual void Show(bool bHideOnly)
+	{
+		Show();
+	}
+
+	public virtual void Hide()
+	{
+		bActive = false;
+	}
+
+	protected virtual void DeactivatePopupBox()
+	{
+		if (bActive)
+		{
+			Hide();
+		}
+	}
+
+	protected virtual void onBack()
+	{
+		Hide();
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The menus IngameMenuManager creates in a game scene.
+/// </summary>
+public enum IngameMenuType
+{
+	HUDMenu,
+	SummaryMenu
+}

@@ -1,0 +1,111 @@
+using System;
+using UnityEngine;
+using AldaRex;
+
+/// <summary>
+/// Puts up the menus of the Menu scene, one at a time. A menu is a GameObject under the manager that
+/// carries the menu class of the MenuType (see GetMenuClass); CreateMenu/CreateBox take the current menu
+/// down and put the named one up, DestroyBox only takes the current one down. On start the manager puts
+/// up the main menu for a signed-in account and the login menu otherwise.
+/// </summary>
+public class MainMenuManager : MonoBehaviour
+{
+	private static MainMenuManager s_Instance = null;
+
+	public static MainMenuManager instance
+	{
+		get
+		{
+			if (s_Instance == null)
+			{
+				s_Instance = FindObjectOfType(typeof(MainMenuManager)) as MainMenuManager;
+				if (s_Instance == null)
+					Debug.Log("Could not locate an MainMenuManager object. \n You have to have exactly one MainMenuManager in the scene.");
+			}
+			return s_Instance;
+		}
+	}
+
+	public static MainMenuManager Instance
+	{
+		get { return instance; }
+	}
+
+	void OnApplicationQuit()
+	{
+		s_Instance = null;
+	}
+
+	private Menu curMenu = null;
+
+	// A stored session is authorised first: Box_SSOLogin then puts up the main menu, or the login menu.
+	void Start()
+	{
+		if (!PR_User.LoggedIn)
+			CreateMenu(MenuType.LoginMenu);
+	}
+
+	void OnEnable()
+	{
+		PR_Events.onUserAuthorised += onUserAuthorised;
+	}
+
+	void OnDisable()
+	{
+		PR_Events.onUserAuthorised -= onUserAuthorised;
+	}
+
+	// a session that has ended (log out) or was refused: back to the login menu
+	void onUserAuthorised(bool val)
+	{
+		if (!val)
+			CreateMenu(MenuType.LoginMenu);
+	}
+
+	public void CreateMenu(MenuType menuType)
+	{
+		CreateBox(menuType);
+	}
+
+	public void CreateBox(MenuType menuType)
+	{
+		DestroyBox();
+		Type menuClass = GetMenuClass(menuType.ToString());
+		if (menuClass == null)
+		{
+			Debug.LogWarning("MainMenuManager: there is no menu " + menuType);
+			return;
+		}
+		GameObject menuObject = new GameObject(menuClass.Name);
+		menuObject.transform.SetParent(transform);
+		curMenu = menuObject.AddComponent(menuClass) as Menu;
+		Debug.Log("Menu coming up: " + menuType + " (" + menuClass.Name + ")");
+	}
+
+	public void DestroyBox()
+	{
+		if (curMenu != null)
+		{
+			curMenu.DestroyMenu();
+		}
+		curMenu = null;
+	}
+
+	/// <summary>
+	/// The game's Menu class for a menu name: the class of that name, or one named after it in the
+	/// game's other ways: "My" + name (MyMainMenu), "InGame" + name (InGameHUDMenu), "Menu_" + name
+	/// without "Menu" (Menu_SocialRooms), or the plural (LeaderboardsMenu). Null when there is none.
+	/// </summary>
+	public static Type GetMenuClass(string name)
+	{
+		string stem = name.EndsWith("Menu") ? name.Substring(0, name.Length - 4) : name;
+		string[] candidates = { name, "My" + name, "InGame" + name, "Menu_" + stem, stem + "sMenu" };
+		foreach (string candidate in candidates)
+		{
+			Type type = typeof(MainMenuManager).Assembly.GetType(candidate);
+			if (type != null && typeof(Menu).IsAssignableFrom(type))
+				return type;
+		}
+		return null;
+	}
+}

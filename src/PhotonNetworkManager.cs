@@ -1,0 +1,916 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using AldaRex;
+
+/// <summary>
+/// The base of every table manager (PhotonCardgameManager, PhotonDiceGameManager, ...). It seats the
+/// players of the room (each player holds its slot in the slot_index player property; the dealer is
+/// the CurDealer room property, or the master client while none is set), counts and finds players,
+/// resets the room and player properties between rounds, and moves the money of a round.
+/// </summary>
+public class PhotonNetworkManager : Photon.PunBehaviour
+{
+    private static PhotonNetworkManager s_Instance = null;
+
+    public static PhotonNetworkManager instance
+    {
+        get
+        {
+            if (s_Instance == null)
+            {
+                s_Instance = FindObjectOfType(typeof(PhotonNetworkManager)) as PhotonNetworkManager;
+
+                if (s_Instance == null)
+                    Debug.Log("Could not locate an PhotonNetworkManager object. \n You have to have exactly one PhotonNetworkManager in the scene.");
+            }
+            return s_Instance;
+        }
+    }
+
+    public const int MaxSlots = 6;
+
+    public float cardTime = 0.5f;
+    public Transform[] spawnPoints;
+    public AnimatedValueText txtTotalBet;
+    public string game_type = string.Empty;
+    public int offlineBankMoney = 0;
+    public List<PhotonPlayer> disconnectedPlayers = new List<PhotonPlayer>();
+
+    protected bool bRoundEndBehaviourStarting = false;
+    protected float lastActionTime = 0;
+    protected PhotonPlayer timerPlayer = null;
+    protected int chipsOnTable = 0;
+
+    private string seatedRoomName = null;
+    private string lastSeatsLog = null;
+
+    private void OnApplicationQuit()
+    {
+        s_Instance = null;
+    }
+
+    private void OnDestroy()
+    {
+        if (s_Instance == this)
+        {
+            s_Instance = null;
+        }
+    }
+
+    void Start()
+    {
+        Started();
+    }
+
+    protected virtual void Started()
+    {
+        ResetIdleTime();
+    }
+
+    public void ResetIdleTime()
+    {
+        lastActionTime = Time.time;
+    }
+
+    #region Loading a table
+
+    public void LoadShanKoeMeeGame() { LoadCardGame(GameType.ShanKoeMee); }
+    public void LoadBlackjackGame() { LoadCardGame(GameType.Blackjack); }
+    public void LoadKoeMeeGame() { LoadCardGame(GameType.KoeMee); }
+    public void LoadShowGame() { LoadCardGame(GlobalVariables.gameType == GameType.Show_AllIns ? GameType.Show_AllIns : GameType.Show); }
+    public void LoadBuGyeeGame() { LoadCardGame(GameType.BuuGyi); }
+    public void LoadTexasPokerGame() { LoadCardGame(GameType.TexasPoker); }
+    public void LoadDiceGame() { LoadCardGame(GameType.DiceTraditional); }
+
+    // Roulette and the slot machine are tables of their own scene.
+    public void LoadRouletteGame()
+    {
+        GlobalVariables.gameType = GameType.Roulette;
+        SceneManager.LoadScene("Game_Roulette");
+    }
+
+    public void LoadSlotGame()
+    {
+        GlobalVariables.gameType = GameType.Slot;
+        SceneManager.LoadScene("Game_Slot");
+    }
+
+    private void LoadCardGame(GameType gameType)
+    {
+        GlobalVariables.gameType = gameType;
+        PrepareGame();
+    }
+
+    /// <summary>
+    /// Seats the local player at the table of the current room: the lowest free slot, the player's id
+    /// and money as player properties, then its avatar. Joining a round that runs waits for the next.
+    /// Called once the room is joined; a second call in the same room only shows the seats again.
+    /// </summary>
+    public void PrepareGame()
+    {
+        if (PhotonNetwork.room == null)
+        {
+            Debug.Log("PrepareGame: not in a room");
+            return;
+        }
+        ResetIdleTime();
+
+        if (seatedRoomName == PhotonNetwork.room.Name && PhotonUtility.HasSlot(PhotonNetwork.player))
+        {
+            LogSeats();
+            return;
+        }
+        seatedRoomName = PhotonNetwork.room.Name;
+        disconnectedPlayers.Clear();
+
+        bool bGameStarted = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.GameStarted);
+        PR_Player player = GlobalVariables.Player != null ? GlobalVariables.Player : PR_Player.Player;
+        string playerID = player != null ? player.my_id : PhotonNetwork.player.UserId;
+        long money = player != null ? (long)player.credits : 0;
+        if (string.IsNullOrEmpty(PhotonNetwork.player.NickName) && player != null)
+        {
+            PhotonNetwork.player.NickName = player.name;
+        }
+
+        PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player,
+            new string[] { PhotonEnums.Player.SlotIndex, PhotonEnums.Player.PlayerID, PhotonEnums.Player.UserID, PhotonEnums.Player.Money,
+                PhotonEnums.Player.Active, PhotonEnums.Player.NextRoundIn, PhotonEnums.Player.Folded, PhotonEnums.Player.Finished,
+                PhotonEnums.Player.CurBetMoney, PhotonEnums.Player.Cards, PhotonEnums.Player.NumCards, PhotonEnums.Player.Scores },
+            new object[] { GetFreeSlotIndex(), playerID, PhotonNetwork.player.UserId, money,
+                !bGameStarted, true, false, false,
+                0, string.Empty, 0, 0 });
+
+        Debug.Log(string.Format("Seated in room {0} at slot {1}", PhotonNetwork.room.Name, PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex)));
+        AssignAvater();
+        CheckPlayersDelay();
+    }
+
+    /// <summary>The seat of the local player. The game managers name their table's avatar in game_type first.</summary>
+    protected virtual void AssignAvater()
+    {
+        LogSeats();
+    }
+
+    /// <summary>The lowest slot that no other player of the room holds.</summary>
+    protected int GetFreeSlotIndex()
+    {
+        int maxSlots = PhotonNetwork.room != null && PhotonNetwork.room.MaxPlayers > 0 ? PhotonNetwork.room.MaxPlayers : MaxSlots;
+        List<int> taken = new List<int>();
+        foreach (PhotonPlayer other in PhotonNetwork.otherPlayers)
+        {
+            if (PhotonUtility.HasSlot(other))
+            {
+                taken.Add(PhotonUtility.GetPlayerProperties<int>(other, PhotonEnums.Player.SlotIndex));
+            }
+        }
+        for (int i = 0; i < maxSlots; i++)
+        {
+            if (!taken.Contains(i))
+            {
+                return i;
+            }
+        }
+        return maxSlots - 1;
+    }
+
+    /// <summary>
+    /// Two players who joined at the same moment can pick the same slot: the one who came later
+    /// (the higher player id) moves to the next free slot.
+    /// </summary>
+    private void ResolveSlotConflict()
+    {
+        if (PhotonNetwork.room == null || seatedRoomName != PhotonNetwork.room.Name || !PhotonUtility.HasSlot(PhotonNetwork.player))
+        {
+            return;
+        }
+        int mySlot = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex);
+        foreach (PhotonPlayer other in PhotonNetwork.otherPlayers)
+        {
+            if (other.ID < PhotonNetwork.player.ID && PhotonUtility.HasSlot(other) &&
+                PhotonUtility.GetPlayerProperties<int>(other, PhotonEnums.Player.SlotIndex) == mySlot)
+            {
+                int newSlot = GetFreeSlotIndex();
+                Debug.Log(string.Format("Slot {0} is taken by {1}, moving to slot {2}", mySlot, other.NickName, newSlot));
+                PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.SlotIndex, newSlot);
+                return;
+            }
+        }
+    }
+
+    /// <summary>Writes the seats of the room to the log (slot, name, money, dealer mark) when they change.</summary>
+    public void LogSeats()
+    {
+        if (PhotonNetwork.room == null)
+        {
+            return;
+        }
+        PhotonPlayer dealer = GetDealerPlayer();
+        List<PhotonPlayer> players = GetSortedPlayerList();
+        if (players.Count == 0)
+        {
+            return;
+        }
+        System.Text.StringBuilder sb = new System.Text.StringBuilder();
+        sb.Append(string.Format("Seats in room {0} ({1}):", PhotonNetwork.room.Name, players.Count));
+        foreach (PhotonPlayer player in players)
+        {
+            string name = string.IsNullOrEmpty(player.NickName) ? PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID) : player.NickName;
+            sb.Append(string.Format(" [slot {0}: {1}, money {2}{3}{4}]",
+                PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.SlotIndex),
+                name,
+                PhotonUtility.GetPlayerProperties<long>(player, PhotonEnums.Player.Money),
+                (dealer != null && dealer.UserId == player.UserId) ? ", dealer" : string.Empty,
+                player.IsLocal ? ", me" : string.Empty));
+        }
+        string log = sb.ToString();
+        if (log != lastSeatsLog)
+        {
+            lastSeatsLog = log;
+            Debug.Log(log);
+        }
+    }
+
+    #endregion
+
+    #region Players
+
+    /// <summary>The seated players, by slot.</summary>
+    public List<PhotonPlayer> GetSortedPlayerList()
+    {
+        return PhotonUtility.GetSortedPlayersBySlotIndex();
+    }
+
+    public int GetNumPlayers()
+    {
+        return GetSortedPlayerList().Count;
+    }
+
+    public int GetNumActivePlayers()
+    {
+        return GetSortedPlayerList().Count(p => PhotonUtility.GetPlayerProperties<bool>(p, PhotonEnums.Player.Active));
+    }
+
+    public int GetNumNextRoundPlayers()
+    {
+        return GetSortedPlayerList().Count(p => PhotonUtility.GetPlayerProperties<bool>(p, PhotonEnums.Player.NextRoundIn));
+    }
+
+    /// <summary>Active players other than the dealer who hold three cards.</summary>
+    public int GetThreeCardsPlayers()
+    {
+        return GetThreeCardsPlayers(null);
+    }
+
+    /// <summary>Active players other than the dealer and the given player who hold three cards.</summary>
+    public int GetThreeCardsPlayers(PhotonPlayer exceptPlayer)
+    {
+        PhotonPlayer dealer = GetDealerPlayer();
+        return GetSortedPlayerList().Count(p =>
+            PhotonUtility.GetPlayerProperties<bool>(p, PhotonEnums.Player.Active) &&
+            PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.NumCards) >= 3 &&
+            (dealer == null || p.UserId != dealer.UserId) &&
+            (exceptPlayer == null || p.UserId != exceptPlayer.UserId));
+    }
+
+    public int GetNumCardsFromProperties()
+    {
+        return PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.NumCards);
+    }
+
+    public PhotonPlayer GetPhotonPlayerFromSlot(int slotIndex)
+    {
+        return PhotonUtility.GetPhotonPlayerFromSlotIndex(slotIndex);
+    }
+
+    public PhotonPlayer GetPhotonPlayerFromUserID(string userID)
+    {
+        return PhotonUtility.GetPhotonPlayerFromID(userID);
+    }
+
+    /// <summary>The next occupied slot after slotIndex, going round the table; slotIndex itself when nobody else sits.</summary>
+    public int GetNextSlotIndexFromIndex(int slotIndex)
+    {
+        List<int> slots = GetSortedPlayerList().Select(p => PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.SlotIndex)).ToList();
+        foreach (int slot in slots)
+        {
+            if (slot > slotIndex)
+            {
+                return slot;
+            }
+        }
+        return slots.Count > 0 ? slots[0] : slotIndex;
+    }
+
+    public PhotonPlayer GetFirstPlayer()
+    {
+        return GetSortedPlayerList().FirstOrDefault();
+    }
+
+    /// <summary>The player named by the CurDealer room property, or the master client while none is set.</summary>
+    public PhotonPlayer GetDealerPlayer()
+    {
+        string dealerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+        if (string.IsNullOrEmpty(dealerID))
+        {
+            return PhotonNetwork.masterClient;
+        }
+        return PhotonUtility.GetPhotonPlayerFromID(dealerID);
+    }
+
+    public void ClearPlayerProperties(PhotonPlayer player, string key)
+    {
+        PhotonUtility.SetPlayerProperties(player, key, null);
+    }
+
+    /// <summary>A player left the slot: the seats are shown without it.</summary>
+    public void RemovePlayerFromSlot(int slotIndex)
+    {
+        Debug.Log("Slot " + slotIndex + " is free");
+        Invoke("LogSeats", 0.5f);
+    }
+
+    public void ChangeMasterClient(string userID)
+    {
+        PhotonPlayer newMaster = GetPhotonPlayerFromUserID(userID);
+        if (PhotonNetwork.isMasterClient && newMaster != null && !newMaster.IsLocal)
+        {
+            PhotonNetwork.SetMasterClient(newMaster);
+        }
+    }
+
+    /// <summary>The master hands the bank to the player in the slot after the dealer.</summary>
+    public void ChangeDealer()
+    {
+        if (!PhotonNetwork.isMasterClient)
+        {
+            return;
+        }
+        PhotonPlayer curDealer = GetDealerPlayer();
+        int curSlot = PhotonUtility.GetPlayerProperties<int>(curDealer, PhotonEnums.Player.SlotIndex);
+        PhotonPlayer nextDealer = GetPhotonPlayerFromSlot(GetNextSlotIndexFromIndex(curSlot));
+        if (nextDealer == null)
+        {
+            nextDealer = GetFirstPlayer();
+        }
+        if (nextDealer == null)
+        {
+            return;
+        }
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, nextDealer.UserId);
+        photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, curDealer, nextDealer, false);
+    }
+
+    /// <summary>The master sends an idle player away from the table.</summary>
+    public void KickPlayer(PhotonPlayer player, PhotonView view)
+    {
+        if (PhotonNetwork.isMasterClient && player != null && !player.IsLocal)
+        {
+            Debug.Log("Kicking idle player " + player.NickName);
+            photonView.RPC("KickedRPC", player);
+        }
+    }
+
+    /// <summary>The kicked player leaves the room; the menu takes it back.</summary>
+    [PunRPC]
+    protected void KickedRPC()
+    {
+        Debug.Log("Kicked from the table for being idle");
+        PhotonNetwork.LeaveRoom();
+    }
+
+    #endregion
+
+    #region Rounds
+
+    /// <summary>
+    /// The master looks at the seats after a moment: with two players or more and no round running,
+    /// the round restarts (each table shows its countdown); otherwise it waits for players.
+    /// </summary>
+    public void CheckPlayersDelay()
+    {
+        Invoke("CheckPlayers", 2f);
+    }
+
+    private void CheckPlayers()
+    {
+        LogSeats();
+        if (!PhotonNetwork.isMasterClient || PhotonNetwork.room == null)
+        {
+            return;
+        }
+        bool bGameStarted = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.GameStarted);
+        if (GetNumPlayers() >= 2)
+        {
+            if (!bGameStarted)
+            {
+                RestartGameRound();
+            }
+        }
+        else
+        {
+            Debug.Log("Waiting for players: " + GetNumPlayers() + " seated");
+        }
+    }
+
+    public virtual void StartRound()
+    {
+        ResetIdleTime();
+        PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.CurPlayerIndex, PhotonEnums.Room.GameStarted, PhotonEnums.Room.RoundCompleted },
+                                             new object[] { 0, true, false });
+        photonView.RPC(PhotonEnums.RPC.GameStartedRPC, PhotonTargets.All, GetDealerPlayer());
+    }
+
+    public void RestartGameRound()
+    {
+        if (PhotonNetwork.isMasterClient)
+        {
+            ResetRoundProperties();
+            photonView.RPC(PhotonEnums.RPC.RestartGameRoundRPC, PhotonTargets.All);
+        }
+    }
+
+    public void MakeGameRoundFinished()
+    {
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.RoundCompleted, true);
+        photonView.RPC(PhotonEnums.RPC.GameRoundFinishedRPC, PhotonTargets.All);
+    }
+
+    /// <summary>The master gives the turn to the next active, unfinished player by slot, or ends the round.</summary>
+    public virtual void GoToNextPlayerTurn()
+    {
+        if (!PhotonNetwork.isMasterClient)
+        {
+            return;
+        }
+        PhotonPlayer curPlayer = GetPhotonPlayerFromUserID(PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurPlayer));
+        int curSlot = curPlayer != null ? PhotonUtility.GetPlayerProperties<int>(curPlayer, PhotonEnums.Player.SlotIndex) : -1;
+        PhotonPlayer nextPlayer = GetSortedPlayerList().FirstOrDefault(p =>
+            PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.SlotIndex) > curSlot &&
+            PhotonUtility.GetPlayerProperties<bool>(p, PhotonEnums.Player.Active) &&
+            !PhotonUtility.GetPlayerProperties<bool>(p, PhotonEnums.Player.Finished));
+        if (nextPlayer == null)
+        {
+            MakeGameRoundFinished();
+            return;
+        }
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurPlayer, nextPlayer.UserId);
+        photonView.RPC("GoToNextPlayerTurnRPC", PhotonTargets.All, nextPlayer);
+    }
+
+    public virtual bool CanPlayNextRound()
+    {
+        return PlayerUtility.GetPlayerCreditsLeft() >= (int)GlobalVariables.MinBetAmount;
+    }
+
+    public void StartPlayerTimer()
+    {
+        photonView.RPC(PhotonEnums.RPC.StartTimerRPC, PhotonTargets.All, PhotonNetwork.player);
+    }
+
+    public void StopTimer()
+    {
+        photonView.RPC("StopTimerRPC", PhotonTargets.All, PhotonNetwork.player);
+    }
+
+    [PunRPC]
+    protected void StartTimerRPC(PhotonPlayer player)
+    {
+        ResetIdleTime();
+        timerPlayer = player;
+    }
+
+    [PunRPC]
+    protected void StopTimerRPC(PhotonPlayer player)
+    {
+        if (timerPlayer != null && player != null && timerPlayer.UserId == player.UserId)
+        {
+            timerPlayer = null;
+        }
+    }
+
+    [PunRPC]
+    protected virtual void GameRoundFinishedRPC()
+    {
+        ResetIdleTime();
+        StartCoroutine(RoundEndBehavior());
+    }
+
+    [PunRPC]
+    protected virtual void RestartGameRoundRPC()
+    {
+        ResetIdleTime();
+        ResetPlayerProperties();
+        LogSeats();
+    }
+
+    [PunRPC]
+    protected virtual void CheckRPC(PhotonPlayer curPlayer)
+    {
+        ResetIdleTime();
+    }
+
+    [PunRPC]
+    protected virtual void DivideWinningMoneyRPC(PhotonPlayer curWinningPlayer)
+    {
+        ResetIdleTime();
+    }
+
+    [PunRPC]
+    protected virtual void ShowChangedMasterClientRPC(PhotonPlayer newMasterClient)
+    {
+        ResetIdleTime();
+        Debug.Log("Master client is now " + newMasterClient.NickName);
+    }
+
+    [PunRPC]
+    protected virtual void UpdateBankMoneyRPC()
+    {
+        if (txtTotalBet != null)
+        {
+            txtTotalBet.AnimateValue(PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney));
+        }
+    }
+
+    [PunRPC]
+    public virtual void ResetPlayerPropertiesRPC()
+    {
+        ResetPlayerProperties();
+    }
+
+    [PunRPC]
+    protected void RemoveAvaterFromSlotRPC(int slotIndex)
+    {
+        RemovePlayerFromSlot(slotIndex);
+    }
+
+    [PunRPC]
+    protected void ShowDisconnectedBoxRPC(string playerName)
+    {
+        Debug.Log(playerName + " left the table");
+    }
+
+    /// <summary>The money of a round reaches the player it was sent to: its credits change on the server.</summary>
+    [PunRPC]
+    protected void UpdateScoresRPC(int amount)
+    {
+        ResetIdleTime();
+        if (amount != 0)
+        {
+            PlayerUtility.AddCredits(amount, GlobalVariables.gameType.ToString(), amount > 0 ? "won" : "lost", callbackUpdateCredits);
+        }
+    }
+
+    [PunRPC]
+    protected void AddBankMoneyRPC(int amount)
+    {
+        AddBankMoney(amount);
+    }
+
+    protected virtual IEnumerator RoundEndBehavior()
+    {
+        yield break;
+    }
+
+    protected virtual IEnumerator RoundEndBehaviorEarly()
+    {
+        yield break;
+    }
+
+    protected virtual IEnumerator SurrenderBehavior(PhotonPlayer surrenderedPlayer)
+    {
+        yield break;
+    }
+
+    public virtual void UpdateOfflineMoney(int newVal)
+    {
+        offlineBankMoney = newVal;
+    }
+
+    protected virtual void onMessageBoxOKClicked(int returnedCode)
+    {
+    }
+
+    #endregion
+
+    #region Properties
+
+    /// <summary>The master puts the round keys of the room back to their start; bResetSlots also clears the turn order.</summary>
+    protected virtual void ResetRoomProperties(bool bResetSlots = true)
+    {
+        if (!PhotonNetwork.isMasterClient)
+        {
+            return;
+        }
+        List<string> keys = new List<string> { PhotonEnums.Room.Cards, PhotonEnums.Room.CurCardIndex, PhotonEnums.Room.CurPlayer, PhotonEnums.Room.CurPlayerIndex,
+            PhotonEnums.Room.CurRoundIndex, PhotonEnums.Room.FirstCallPlayer, PhotonEnums.Room.LastDecidingPlayer, PhotonEnums.Room.NumBets,
+            PhotonEnums.Room.NumCompletedTurns, PhotonEnums.Room.MoneyRaised, PhotonEnums.Room.CurBetAmount, PhotonEnums.Room.Debts,
+            PhotonEnums.Room.RoundDebts, PhotonEnums.Room.FirstTimeCards, PhotonEnums.Room.BankerCards, PhotonEnums.Room.BankerCardIndex,
+            PhotonEnums.Room.IsDistributingCards, PhotonEnums.Room.GameStarted, PhotonEnums.Room.RoundCompleted };
+        List<object> values = new List<object> { string.Empty, 0, string.Empty, 0,
+            0, string.Empty, string.Empty, 0,
+            0, false, 0, string.Empty,
+            string.Empty, string.Empty, string.Empty, 0,
+            false, false, true };
+        if (bResetSlots)
+        {
+            keys.Add(PhotonEnums.Room.Indexes);
+            values.Add(new int[0]);
+        }
+        PhotonUtility.SetRoomPropertiesArray(keys.ToArray(), values.ToArray());
+    }
+
+    protected void ResetRoomProperties()
+    {
+        ResetRoomProperties(true);
+    }
+
+    /// <summary>The keys of one round: the deal, the turn and the bet count.</summary>
+    public void ResetRoundProperties()
+    {
+        PhotonUtility.SetRoomPropertiesArray(
+            new string[] { PhotonEnums.Room.CurCardIndex, PhotonEnums.Room.CurPlayerIndex, PhotonEnums.Room.CurPlayer, PhotonEnums.Room.NumBets,
+                PhotonEnums.Room.NumCompletedTurns, PhotonEnums.Room.IsDistributingCards, PhotonEnums.Room.GameStarted, PhotonEnums.Room.RoundCompleted },
+            new object[] { 0, 0, string.Empty, 0,
+                0, false, false, true });
+    }
+
+    protected virtual void ResetPlayerProperties()
+    {
+        ResetPlayerProperties(PhotonNetwork.player);
+    }
+
+    public void ResetPlayerProperties(PhotonPlayer player)
+    {
+        PhotonUtility.SetPlayerPropertiesArray(player,
+            new string[] { PhotonEnums.Player.Active, PhotonEnums.Player.NextRoundIn, PhotonEnums.Player.Folded, PhotonEnums.Player.Finished,
+                PhotonEnums.Player.CurBetMoney, PhotonEnums.Player.Cards, PhotonEnums.Player.NumCards, PhotonEnums.Player.Scores, PhotonEnums.Player.Multiple },
+            new object[] { true, true, false, false,
+                0, string.Empty, 0, 0, 0 });
+    }
+
+    /// <summary>Between the betting rounds of Show: the fold and the money of the round.</summary>
+    public void ResetPlayerRoundProperties(PhotonPlayer player)
+    {
+        PhotonUtility.SetPlayerPropertiesArray(player,
+            new string[] { PhotonEnums.Player.Folded, PhotonEnums.Player.Finished, PhotonEnums.Player.CurBetMoney },
+            new object[] { false, false, 0 });
+    }
+
+    /// <summary>A new betting round: nobody has paid into it yet.</summary>
+    public void ResetMoneyPaid()
+    {
+        if (!PhotonNetwork.isMasterClient)
+        {
+            return;
+        }
+        PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.MoneyRaised, PhotonEnums.Room.MoneyRaisedPlayer, PhotonEnums.Room.RoundDebts },
+                                             new object[] { false, string.Empty, string.Empty });
+    }
+
+    /// <summary>Adds what a player still owes in this betting round to the RoundDebts room property (JSON: user id to amount).</summary>
+    public void AddRoundDebtForPlayer(PhotonPlayer player, int debt)
+    {
+        Dictionary<string, int> debts = ParseDebts(PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.RoundDebts));
+        int current = 0;
+        debts.TryGetValue(player.UserId, out current);
+        debts[player.UserId] = current + debt;
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.RoundDebts, Newtonsoft.Json.JsonConvert.SerializeObject(debts));
+    }
+
+    private static Dictionary<string, int> ParseDebts(string json)
+    {
+        if (string.IsNullOrEmpty(json))
+        {
+            return new Dictionary<string, int>();
+        }
+        try
+        {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, int>>(json) ?? new Dictionary<string, int>();
+        }
+        catch (Exception)
+        {
+            return new Dictionary<string, int>();
+        }
+    }
+
+    #endregion
+
+    #region Money
+
+    public void AddChips(Vector3 position, int amount)
+    {
+        chipsOnTable += Math.Max(amount, 0);
+    }
+
+    public void RemoveChips(Vector3 position, int amount, bool bAnimate)
+    {
+        chipsOnTable = Math.Max(chipsOnTable - amount, 0);
+    }
+
+    /// <summary>The dealer's bank grows (or shrinks) by amount; every client shows it.</summary>
+    public void AddBankMoney(int amount)
+    {
+        offlineBankMoney += amount;
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankMoney, offlineBankMoney);
+        UpdateOfflineMoney(offlineBankMoney);
+        UpdateBankMoney();
+    }
+
+    /// <summary>Sends a change of the bank to the dealer, who keeps it.</summary>
+    public void SendAddBankMoneyRPC(int amount)
+    {
+        PhotonPlayer dealer = GetDealerPlayer();
+        if (dealer == null || dealer.IsLocal)
+        {
+            AddBankMoney(amount);
+        }
+        else
+        {
+            photonView.RPC("AddBankMoneyRPC", dealer, amount);
+        }
+    }
+
+    /// <summary>The pot of the round: the bets that the seated players have put in.</summary>
+    public void SetTotalBankMoney()
+    {
+        if (!PhotonNetwork.isMasterClient)
+        {
+            return;
+        }
+        int total = GetSortedPlayerList().Sum(p => PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.CurBetMoney));
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankMoney, total);
+        UpdateBankMoney();
+    }
+
+    public void UpdateBankMoney()
+    {
+        photonView.RPC(PhotonEnums.RPC.UpdateBankMoneyRPC, PhotonTargets.All);
+    }
+
+    public IEnumerator UpdateBankMoneyWithDelay(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        UpdateBankMoney();
+    }
+
+    /// <summary>
+    /// Settles one player against the bank (Shan Koe Mee, Twenty-One, Koe Mee), on the master. A winner
+    /// gets its bet back and the bet times its multiple from the bank (no more than the bank holds),
+    /// less the commission unless VIP; a draw gets the bet back; a loser's bet goes to the bank, and
+    /// against a dealer's multiple above one the loser pays the bet again for each extra multiple.
+    /// </summary>
+    public void AddWinningMoneyBankGame(PhotonPlayer player, PhotonPlayer dealer, bool bWon, bool bDraw, float delay)
+    {
+        StartCoroutine(AddWinningMoneyBankGameBehaviour(player, dealer, bWon, bDraw, delay));
+    }
+
+    private IEnumerator AddWinningMoneyBankGameBehaviour(PhotonPlayer player, PhotonPlayer dealer, bool bWon, bool bDraw, float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        int bet = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.CurBetMoney);
+        int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+        int playerAmount = 0;
+        int bankAmount = 0;
+        if (bDraw)
+        {
+            playerAmount = bet;
+        }
+        else if (bWon)
+        {
+            int multiple = Math.Max(PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.Multiple), 1);
+            int winnings = Math.Min(bet * multiple, Math.Max(bankMoney, 0));
+            int commission = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.VIP) ? 0 : (int)(winnings * GlobalVariables.commision);
+            playerAmount = bet + winnings - commission;
+            bankAmount = -winnings;
+        }
+        else
+        {
+            int dealerMultiple = dealer != null ? PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.Multiple) : 1;
+            int extra = dealerMultiple > 1 ? bet * (dealerMultiple - 1) : 0;
+            playerAmount = -extra;
+            bankAmount = bet + extra;
+        }
+        Debug.Log(string.Format("Round money: {0} bet {1} {2}, gets {3}, bank {4}", player.NickName, bet, bDraw ? "draw" : (bWon ? "won" : "lost"), playerAmount, bankAmount));
+        SendScores(player, playerAmount);
+        if (bankAmount != 0)
+        {
+            SendAddBankMoneyRPC(bankAmount);
+        }
+    }
+
+    /// <summary>Sends the money of the round to a player, who adds it to its credits.</summary>
+    protected void SendScores(PhotonPlayer player, int amount)
+    {
+        if (amount == 0)
+        {
+            return;
+        }
+        if (player.IsLocal)
+        {
+            UpdateScoresRPC(amount);
+        }
+        else
+        {
+            photonView.RPC(PhotonEnums.RPC.UpdateScoresRPC, player, amount);
+        }
+    }
+
+    /// <summary>Shows the dealer's result of the round on its seat once the bank has settled.</summary>
+    public void ShowWinLostStatus(PhotonPlayer dealer)
+    {
+        int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+        Debug.Log(string.Format("Dealer {0}: bank {1}", dealer != null ? dealer.NickName : string.Empty, bankMoney));
+        UpdateBankMoney();
+    }
+
+    /// <summary>At an early end of Show the bets that nobody called go back to whoever paid them.</summary>
+    public void RefundRemainingMoney()
+    {
+        if (!PhotonNetwork.isMasterClient)
+        {
+            return;
+        }
+        Dictionary<string, int> debts = ParseDebts(PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.RoundDebts));
+        foreach (KeyValuePair<string, int> debt in debts)
+        {
+            PhotonPlayer player = GetPhotonPlayerFromUserID(debt.Key);
+            if (player != null && debt.Value < 0)
+            {
+                SendScores(player, -debt.Value);
+            }
+        }
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.RoundDebts, string.Empty);
+    }
+
+    public void AddTournamentScores(string tournamentID, int scores)
+    {
+        Debug.Log(string.Format("Tournament scores {0} for {1}", scores, string.IsNullOrEmpty(tournamentID) ? "the current tournament" : tournamentID));
+    }
+
+    protected int callbackUpdateCredits(WWW www)
+    {
+        if (string.IsNullOrEmpty(www.error))
+        {
+            PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Money, (long)PlayerUtility.GetPlayerCreditsLeft());
+        }
+        else
+        {
+            Debug.Log("Updating credits failed: " + www.error);
+        }
+        return 0;
+    }
+
+    #endregion
+
+    #region Photon callbacks
+
+    public override void OnPhotonPlayerConnected(PhotonPlayer newPlayer)
+    {
+        ResetIdleTime();
+        Invoke("LogSeats", 0.5f);
+        if (PhotonNetwork.isMasterClient)
+        {
+            CheckPlayersDelay();
+        }
+    }
+
+    public override void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
+    {
+        int slotIndex = PhotonUtility.GetPlayerProperties<int>(otherPlayer, PhotonEnums.Player.SlotIndex);
+        RemovePlayerFromSlot(slotIndex);
+    }
+
+    public override void OnPhotonPlayerPropertiesChanged(object[] playerAndUpdatedProps)
+    {
+        ResolveSlotConflict();
+        LogSeats();
+    }
+
+    public override void OnPhotonCustomRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged)
+    {
+        LogSeats();
+    }
+
+    public override void OnMasterClientSwitched(PhotonPlayer newMasterClient)
+    {
+        if (PhotonNetwork.isMasterClient)
+        {
+            PhotonUtility.SetRoomProperties(PhotonEnums.Room.MasterClientID, PhotonNetwork.player.UserId);
+            photonView.RPC("ShowChangedMasterClientRPC", PhotonTargets.All, newMasterClient);
+        }
+        LogSeats();
+    }
+
+    public override void OnLeftRoom()
+    {
+        seatedRoomName = null;
+        lastSeatsLog = null;
+        disconnectedPlayers.Clear();
+    }
+
+    #endregion
+}

@@ -1,0 +1,49 @@
+// The start: does the engine's part and no more. It fills the scene table, loads the first scene (the one
+// holding SplashMenu), runs the frame loop in real time and leaves the log on standard output.
+// Settings (environment): GAME_SERVER_URL, PHOTON_SERVER, PREFS_DIR, CONTROLLER_TYPE (Player | Bot), BOT_GAME,
+// BOT_STAKE, RUN_SECONDS (how long to run; 0 or unset: until stopped).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Boot
+{
+	public const string FirstScene = "Splash";
+
+	// scene name -> its objects, each given as the components it carries
+	public static void FillScenes()
+	{
+		Host.Scenes = new Dictionary<string, Type[][]>
+		{
+			{ FirstScene, new[] { new[] { typeof(SplashMenu) } } },
+			{ "Menu", new[] { new[] { typeof(MainMenuManager) },
+				new[] { typeof(Box_SSOLogin) }, new[] { typeof(Box_MyProfile) }, new[] { typeof(Box_ProfileDetails) }, new[] { typeof(Box_MoreProfile) },
+				new[] { typeof(MenuPhotonNetworkManager) }, new[] { typeof(PhotonRoomInfoManager) }, new[] { typeof(RoomInfoManager) },
+				new[] { typeof(AIGameController) }, new[] { typeof(Box_Cards) },
+				new[] { typeof(MyConfigurationsManager) }, new[] { typeof(FacebookManager) }, new[] { typeof(AldaRex.PR_PromotionManager) },
+				new[] { typeof(AldaRex.PR_PackageManager) }, new[] { typeof(AldaRex.PR_PushNotificationsManager) }, new[] { typeof(Box_BottomBar) },
+				new[] { typeof(Box_TermsAndConditions) }, new[] { typeof(Box_HourlyChest) }, new[] { typeof(Box_ChatMessages) },
+				new[] { typeof(Box_LeaderboardsFront) }, new[] { typeof(Box_DailyLoginBonus) }, new[] { typeof(Box_Download) },
+				new[] { typeof(Box_Chat) }, new[] { typeof(Box_Dashboard) }, new[] { typeof(Box_CustomerService) },
+				new[] { typeof(Box_ExploreChests) }, new[] { typeof(Box_MyProfileExtended) }, new[] { typeof(SettingsBox) },
+				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) } } },
+		};
+	}
+
+	// One call that starts a client: the scene table and the first scene. The caller runs the frame loop.
+	public static void Start()
+	{
+		FillScenes();
+		SceneManager.LoadScene(FirstScene);
+	}
+
+	public static void Main(string[] args)
+	{
+		Start();
+		float seconds;
+		float.TryParse(Environment.GetEnvironmentVariable("RUN_SECONDS"), out seconds);
+		Host.RunRealtime(seconds);
+		Host.Quit();
+	}
+}

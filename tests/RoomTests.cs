@@ -1,0 +1,200 @@
+// Rooms and seats: the web and realtime server stand-ins run in this process; bots are child processes of the
+// start program (each client keeps its own statics), the player is the client in this process.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class RoomTests : IDisposable
+{
+	private readonly PhotonServer.Server photon = new PhotonServer.Server(0) { Quiet = true }.Start();
+	private readonly GameWebServer.GameServer web = new GameWebServer.GameServer();
+	private readonly string dir = Path.Combine(Path.GetTempPath(), "roomtests-" + Guid.NewGuid().ToString("N"));
+	private readonly List<Bot> bots = new List<Bot>();
+
+	public RoomTests()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		web.Start(webPort);
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
+		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
+	}
+
+	public void Dispose()
+	{
+		foreach (Bot bot in bots)
+			bot.Dispose();
+		if (PhotonNetwork.connected)
+			PhotonNetwork.Disconnect();
+		Host.Reset();
+		photon.Stop();
+		web.Stop();
+	}
+
+	// A bot client: the start program with CONTROLLER_TYPE=Bot, its log read line by line.
+	private class Bot : IDisposable
+	{
+		private readonly Process process;
+		private readonly List<string> lines = new List<string>();
+
+		public Bot(string name, string prefsDir, string game, int stake)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Start.dll") + "\"")
+			{
+				RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			info.Environment["CONTROLLER_TYPE"] = "Bot";
+			info.Environment["BOT_GAME"] = game;
+			info.Environment["BOT_STAKE"] = stake.ToString();
+			info.Environment["PREFS_DIR"] = Path.Combine(prefsDir, name);
+			info.Environment["FB_TEST_USER_ID"] = "fb_" + name;
+			info.Environment["FB_TEST_USER_NAME"] = name;
+			info.Environment["RUN_SECONDS"] = "120";
+			process = Process.Start(info);
+			process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+			process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
+		}
+
+		// The room and number of seats of the last seats line of the log.
+		public Match LastSeats()
+		{
+			lock (lines)
+				return lines.Select(l => Regex.Match(l, @"Seats in room (\S+) \((\d+)\)")).LastOrDefault(m => m.Success);
+		}
+
+		public string Log()
+		{
+			lock (lines)
+				return string.Join("\n", lines);
+		}
+
+		public void Dispose()
+		{
+			try { if (!process.HasExited) process.Kill(true); } catch (Exception) { }
+			process.Dispose();
+		}
+	}
+
+	private static bool Wait(Func<bool> done, int seconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done())
+		{
+			if (clock.Elapsed.TotalSeconds > seconds)
+				return false;
+			System.Threading.Thread.Sleep(100);
+		}
+		return true;
+	}
+
+	// Two bots of the same game and stake: the first finds no room and creates one, the second joins it.
+	private string TwoBotsAtOneTable()
+	{
+		bots.Add(new Bot("bot1", dir, "ShanKoeMee", 100));
+		Assert.True(Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
+		bots.Add(new Bot("bot2", dir, "ShanKoeMee", 100));
+		Func<Bot, bool> seated = b => b.LastSeats() != null && b.LastSeats().Groups[2].Value == "2";
+		Assert.True(Wait(() => bots.All(seated), 60), bots[0].Log() + "\n-----\n" + bots[1].Log());
+		Assert.Equal(bots[0].LastSeats().Groups[1].Value, bots[1].LastSeats().Groups[1].Value);
+		return bots[0].LastSeats().Groups[1].Value;
+	}
+
+	// The player client in this process: signed in with its test identity and connected to the lobby.
+	private void StartPlayer(string name)
+	{
+		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
+		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
+		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
+		Host.Reset();
+		Boot.Start();
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
+		AldaRex.AldaRex.LoginWithFacebook();
+		Assert.True(Host.RunUntil(() => AldaRex.PR_User.LoggedIn, 10));
+		MenuPhotonNetworkManager.instance.Connect();
+		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
+	}
+
+	// the table manager of the room this client joined
+	private static PhotonNetworkManager Table()
+	{
+		return UnityEngine.Object.FindObjectOfType<PhotonNetworkManager>();
+	}
+
+	[Fact]
+	public void QuickJoinCreatesARoomThenTheSecondBotJoinsAndBothSeeBothSeats()
+	{
+		string room = TwoBotsAtOneTable();
+		Assert.Equal(new[] { room }, photon.RoomNames);
+		Assert.StartsWith("ShanKoeMee_", room);
+	}
+
+	[Fact]
+	public void APlayerListsTheBotsRoomJoinsItAndEveryoneSeesThreeSeats()
+	{
+		string room = TwoBotsAtOneTable();
+		StartPlayer("player1");
+		GlobalVariables.gameType = GameType.ShanKoeMee;
+		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
+		RoomSelectionButton button = null;
+		Assert.True(Host.RunUntil(() => (button = UnityEngine.Object.FindObjectsOfType<RoomSelectionButton>().FirstOrDefault(b => b.RoomName == room)) != null, 10));
+		Host.Run(0.5f);
+		Host.Click(button.btnJoin.gameObject);
+		Assert.True(Host.RunUntil(() => Table() != null && Table().GetNumPlayers() == 3, 15));
+		Assert.Equal(room, PhotonNetwork.room.Name);
+		Assert.True(Wait(() => bots.All(b => b.LastSeats().Groups[2].Value == "3"), 20), bots[0].Log());
+		// every seat has its own slot, and one of them is the dealer (the master while no dealer is set)
+		Assert.Equal(3, PhotonNetworkManager.instance.GetSortedPlayerList().Select(p => PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.SlotIndex)).Distinct().Count());
+		Assert.Equal(PhotonNetwork.masterClient, PhotonNetworkManager.instance.GetDealerPlayer());
+	}
+
+	[Fact]
+	public void APrivateRoomCreatedByNameAppearsInAnotherClientsList()
+	{
+		StartPlayer("host1");
+		RoomInfoManager.instance.CreatePrivateRoom(GameType.ShanKoeMee, "friends table", false, 500, "secret");
+		Assert.True(Host.RunUntil(() => Table() != null && Table().GetNumPlayers() == 1, 10));
+
+		// another client, here a raw protocol peer in the lobby, gets the room in its list
+		using (TcpClient tcp = new TcpClient("127.0.0.1", photon.Port))
+		{
+			tcp.ReceiveTimeout = 5000;
+			StreamReader reader = new StreamReader(tcp.GetStream());
+			StreamWriter writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true, NewLine = "\n" };
+			writer.WriteLine("{\"op\":\"hello\",\"userId\":\"lister\",\"nick\":\"lister\"}");
+			writer.WriteLine("{\"op\":\"joinLobby\"}");
+			JsonObject rooms = null;
+			while (rooms == null)
+			{
+				JsonObject m = (JsonObject)JsonNode.Parse(reader.ReadLine());
+				if ((string)m["ev"] == "rooms")
+					rooms = m;
+			}
+			JsonNode listed = ((JsonArray)rooms["list"]).FirstOrDefault(r => (string)r["name"] == "friends table");
+			Assert.NotNull(listed);
+			Assert.Contains("Private", listed["props"].ToJsonString());
+		}
+	}
+
+	[Fact]
+	public void AClientReconnectsAfterLosingTheConnection()
+	{
+		StartPlayer("player2");
+		PhotonNetwork.Disconnect();
+		Assert.True(Host.RunUntil(() => !PhotonNetwork.connected, 5));
+		MenuPhotonNetworkManager.instance.Connect();
+		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
+	}
+}
