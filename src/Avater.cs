@@ -3,13 +3,9 @@ using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
 using AldaRex;
-using DarkTonic.MasterAudio;
-using MyDataTypes;
-using MyUtilityMethods;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MyServerRequests;
 using Photon;
 using ExitGames.Client.Photon;
 
@@ -696,7 +692,8 @@ public class Avater : Photon.MonoBehaviour
         //View player profile if you click on an opponent avater...
         if (myPlayer.UserId != PhotonNetwork.player.UserId)
         {
-            Box_OtherPlayerProfile.instance.Show(myPlayer.toPRPlayer());
+            // Box_OtherPlayerProfile (and the chat and report boxes it opens) is not in the build yet.
+            Debug.Log("View profile of " + myPlayer.NickName);
         }
     }    
 

@@ -21,6 +21,11 @@ public class Box_CustomerService : HUDBox
 		}
 	}
 
+	public static Box_CustomerService Instance
+	{
+		get { return instance; }
+	}
+
 	void OnApplicationQuit()
 	{
 		s_Instance = null;

@@ -12,6 +12,7 @@ public class DailyQuestManager : MonoBehaviour {
 	public static void ResetDailyQuests(){
 		PR_Profile.DailyQuestCompletions = string.Empty;
 		PR_Profile.DailyQuestClaims = string.Empty;
+		Debug.Log("Daily quests reset");
 	}
 
 	public static int GetNumTimesCompleted(string daily_quest_id){

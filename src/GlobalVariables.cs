@@ -55,6 +55,8 @@ public static class GlobalVariables
 	public static int timeElapsedInSeconds = 0;
 	// the game picked on the main menu is Show played all-in
 	public static bool bAllIn = false;
+	// the tournaments, clan wars and boss fights of the leaderboards menu, in that order
+	public static System.Collections.Generic.List<PR_Leaderboard> leaderboardsList = new System.Collections.Generic.List<PR_Leaderboard>();
 
 	static ControllerType GetControllerTypeFromSetting()
 	{

@@ -28,6 +28,17 @@ public class LeaderboardItem : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A score on a tournament, clan war or boss fight leaderboard.
+	/// </summary>
+	public void Initialise(int rank, PR_LeaderboardScore score)
+	{
+		this.rank = rank;
+		txtRank.SetText((rank + 1).ToString(), false);
+		txtName.SetText(score.player_name, false);
+		txtScore.SetText(score.score.ToString(), false);
+	}
+
+	/// <summary>
 	/// Takes the row off its list, back to the pool.
 	/// </summary>
 	public void DeSpawn()

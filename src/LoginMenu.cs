@@ -2,8 +2,9 @@ using UnityEngine;
 using AldaRex;
 
 /// <summary>
-/// The sign-in screen (MenuType.LoginMenu). Its one job: sign in with Facebook; once the game server
-/// has registered the account and opened a session, the session is authorised (Box_SSOLogin), which
+/// The sign-in screen (MenuType.LoginMenu). Its one job: sign in with Facebook, at once when it comes
+/// up (unless the player has just logged out) and again with its button; once the game server has
+/// registered the account and opened a session, the session is authorised (Box_SSOLogin), which
 /// welcomes the player and goes on to the main menu.
 /// </summary>
 public class LoginMenu : Menu
@@ -35,6 +36,13 @@ public class LoginMenu : Menu
 	{
 		base.Started();
 		btnFacebook.AddEventListener(gameObject, "onFacebook", "onSelectionChanged");
+	}
+
+	public override void SetupMenu()
+	{
+		base.SetupMenu();
+		if (!PR_User.LoggedIn && !PR_User.bSignedOut)
+			onFacebook();
 	}
 
 	protected override void OnScriptEnable()

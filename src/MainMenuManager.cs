@@ -6,7 +6,7 @@ using AldaRex;
 /// Puts up the menus of the Menu scene, one at a time. A menu is a GameObject under the manager that
 /// carries the menu class of the MenuType (see GetMenuClass); CreateMenu/CreateBox take the current menu
 /// down and put the named one up, DestroyBox only takes the current one down. On start the manager puts
-/// up the main menu for a signed-in account and the login menu otherwise.
+/// up the login menu when no account is signed in (a stored session goes through Box_SSOLogin first).
 /// </summary>
 public class MainMenuManager : MonoBehaviour
 {
@@ -45,23 +45,6 @@ public class MainMenuManager : MonoBehaviour
 			CreateMenu(MenuType.LoginMenu);
 	}
 
-	void OnEnable()
-	{
-		PR_Events.onUserAuthorised += onUserAuthorised;
-	}
-
-	void OnDisable()
-	{
-		PR_Events.onUserAuthorised -= onUserAuthorised;
-	}
-
-	// a session that has ended (log out) or was refused: back to the login menu
-	void onUserAuthorised(bool val)
-	{
-		if (!val)
-			CreateMenu(MenuType.LoginMenu);
-	}
-
 	public void CreateMenu(MenuType menuType)
 	{
 		CreateBox(menuType);
@@ -69,6 +52,9 @@ public class MainMenuManager : MonoBehaviour
 
 	public void CreateBox(MenuType menuType)
 	{
+		// the main menu needs a signed-in account (after a log out: the login menu)
+		if (menuType == MenuType.MainMenu && !PR_User.LoggedIn)
+			menuType = MenuType.LoginMenu;
 		DestroyBox();
 		Type menuClass = GetMenuClass(menuType.ToString());
 		if (menuClass == null)

@@ -72,8 +72,8 @@ public class Menu : MonoBehaviour
 
 	public virtual void DestroyMenu()
 	{
-		Hide();
 		Destroy(gameObject);
+		Hide();
 	}
 
 	protected virtual void OnScriptEnable()

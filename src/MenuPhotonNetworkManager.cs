@@ -80,13 +80,25 @@ public class MenuPhotonNetworkManager : Photon.PunBehaviour
     public override void OnCreatedRoom()
     {
         Debug.Log("Photon: created room " + PhotonNetwork.room.Name);
+        EnsureTableManager();
         Photon_Events.FireCreatedRoomEvent(true);
     }
 
     public override void OnJoinedRoom()
     {
         Debug.Log(string.Format("Photon: joined room {0} ({1} players)", PhotonNetwork.room.Name, PhotonNetwork.room.PlayerCount));
+        EnsureTableManager();
         Photon_Events.FireJoinedRoomEvent(true);
+    }
+
+    // A menu that created or joined the room itself (JoinRoomsMenu) has not put the game's table
+    // manager in place, which the listeners of these events load the table with.
+    private void EnsureTableManager()
+    {
+        if (FindObjectOfType(typeof(PhotonNetworkManager)) == null && PhotonRoomInfoManager.instance != null)
+        {
+            PhotonRoomInfoManager.instance.InitialiseCardGameScripts();
+        }
     }
 
     public override void OnPhotonJoinRoomFailed(object[] codeAndMsg)

@@ -1,6 +1,6 @@
 /// <summary>
-/// The menus MainMenuManager creates in the Menu scene. A menu is a GameObject carrying the class named
-/// like the value (or "My" + the value, as MyMainMenu for MainMenu).
+/// The menus MainMenuManager creates in the Menu scene. A menu is a GameObject carrying the Menu class
+/// named after the value (MainMenuManager.GetMenuClass: LoginMenu, MyMainMenu, Menu_SocialRooms, ...).
 /// </summary>
 public enum MenuType
 {

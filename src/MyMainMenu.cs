@@ -328,6 +328,7 @@ public class MyMainMenu : Menu
         {
             objStars[i].localScale = new Vector3(1, 1, 1);
         }
+        Debug.Log("Rank : " + rank + " (" + point + " points, icon " + index + ", " + remainPoints + " stars)");
     }
 
     void onLeaveRoom()

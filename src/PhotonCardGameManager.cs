@@ -4,7 +4,6 @@ using UnityEngine;
 using AldaRex;
 using System.Linq;
 using System;
-using PRRequests;
 
 
 public class PhotonCardgameManager : PhotonNetworkManager

@@ -1,4 +1,3 @@
-using com.shephertz.app42.gaming.multiplayer.client.events;
 using ExitGames.Client.Photon;
 using AldaRex;
 using System;

@@ -44,6 +44,12 @@ public class RoomSelectionButton : PoolObject
             return;
         }
         Debug.Log("Joining room " + roomInfo.Name);
+        // Menu_PrivateRooms lists the rooms of every game: the table is the room's game.
+        string gameType = PhotonUtility.ParseString(roomInfo.CustomProperties, PhotonEnums.Room.GameType);
+        if (!string.IsNullOrEmpty(gameType))
+        {
+            GlobalVariables.gameType = GlobalVariables.GetGameTypeFromString(gameType);
+        }
         GlobalVariables.MinBetAmount = PhotonUtility.ParseInt(roomInfo.CustomProperties, PhotonEnums.Room.MinimumBet);
         RoomInfoManager.instance.JoinRoom(roomInfo.Name);
     }

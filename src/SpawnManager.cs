@@ -59,6 +59,16 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<ShopItem>(pos);
 	}
 
+	public FriendRoomSelectionButton SpawnFriendRoomSelectionButton()
+	{
+		return Spawn<FriendRoomSelectionButton>(Vector3.zero);
+	}
+
+	public LeaderboardMainItem SpawnLeaderboardMainItem()
+	{
+		return Spawn<LeaderboardMainItem>(Vector3.zero);
+	}
+
 	public DailyLoginItem SpawnDailyLoginItem()
 	{
 		return Spawn<DailyLoginItem>(Vector3.zero);

@@ -50,6 +50,7 @@ public class SplashMenu : Menu
     IEnumerator loadAsync(string levelName)
     {
         yield return new WaitForSeconds(1f);
+        DontDestroyOnLoad(gameObject); // outlives the splash scene to see the load through
         AsyncOperation operation = SceneManager.LoadSceneAsync(levelName);
 
         while (!operation.isDone)
@@ -58,6 +59,7 @@ public class SplashMenu : Menu
             progressBar.SetAmount(operation.progress);
         }
         Debug.Log("load done");
+        Destroy(gameObject);
     }
 
     private void CheckPermissions()

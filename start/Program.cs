@@ -19,6 +19,7 @@ public static class Boot
 			{ FirstScene, new[] { new[] { typeof(SplashMenu) } } },
 			{ "Menu", new[] { new[] { typeof(MainMenuManager) },
 				new[] { typeof(Box_SSOLogin) }, new[] { typeof(Box_MyProfile) }, new[] { typeof(Box_ProfileDetails) }, new[] { typeof(Box_MoreProfile) },
+				new[] { typeof(PlayerInfoSetter) }, new[] { typeof(IconManager) },
 				new[] { typeof(MenuPhotonNetworkManager) }, new[] { typeof(PhotonRoomInfoManager) }, new[] { typeof(RoomInfoManager) },
 				new[] { typeof(AIGameController) }, new[] { typeof(Box_Cards) },
 				new[] { typeof(MyConfigurationsManager) }, new[] { typeof(FacebookManager) }, new[] { typeof(AldaRex.PR_PromotionManager) },
@@ -27,7 +28,9 @@ public static class Boot
 				new[] { typeof(Box_LeaderboardsFront) }, new[] { typeof(Box_DailyLoginBonus) }, new[] { typeof(Box_Download) },
 				new[] { typeof(Box_Chat) }, new[] { typeof(Box_Dashboard) }, new[] { typeof(Box_CustomerService) },
 				new[] { typeof(Box_ExploreChests) }, new[] { typeof(Box_MyProfileExtended) }, new[] { typeof(SettingsBox) },
-				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) } } },
+				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) },
+				new[] { typeof(AldaRex.PR_IAPManager) }, new[] { typeof(Box_MyAvater) },
+				new[] { typeof(Box_LeaderboardInfo) } } },
 		};
 	}
 

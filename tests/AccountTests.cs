@@ -31,6 +31,7 @@ public class AccountTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		PlayerPrefs.DeleteAll();
 		GlobalVariables.bAuthorised = false;
+		PR_User.bSignedOut = false;
 		GlobalVariables.Player = null;
 		GlobalVariables.User = null;
 	}
@@ -38,6 +39,7 @@ public class AccountTests : IDisposable
 	public void Dispose()
 	{
 		Host.Reset();
+		PR_User.bSignedOut = false;
 		server.Stop();
 		try { Directory.Delete(prefs, true); } catch (IOException) { }
 	}
@@ -65,6 +67,7 @@ public class AccountTests : IDisposable
 		PR_Profile.AccessToken = (string)data["access_token"];
 		PR_Profile.User = data["user"].ToString();
 		PR_Profile.Player = data["player"].ToString();
+		PlayerProfile.LifeStartTime = DateTime.UtcNow.ToString("o");
 		return data;
 	}
 
@@ -75,7 +78,7 @@ public class AccountTests : IDisposable
 		Assert.True(Host.RunUntil(() => Find<LoginMenu>() != null, 20));
 		Assert.False(PR_User.LoggedIn);
 
-		Host.Click(Find<LoginMenu>().btnFacebook.gameObject);
+		// the login menu signs in as it comes up
 		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised, 20));
 		Assert.True(PR_User.LoggedIn);
 		Assert.Equal(FbName, PR_Player.Player.name);
@@ -91,7 +94,8 @@ public class AccountTests : IDisposable
 		Boot.Start();
 		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised, 20));
 		Assert.Equal("Welcome " + FbName, Box_SSOLogin.instance.txtStatus.Text);
-		Assert.False(string.IsNullOrEmpty(GlobalVariables.Player.referral_code));
+		// a player without a referral code is given one
+		Assert.True(Host.RunUntil(() => !string.IsNullOrEmpty(GlobalVariables.Player.referral_code), 10));
 		Assert.True(Host.RunUntil(MainMenuIsUp, 10));
 		Assert.Null(Find<LoginMenu>());
 	}
@@ -109,6 +113,19 @@ public class AccountTests : IDisposable
 	}
 
 	[Fact]
+	public void BannedPlayerIsStoppedWithTheReason()
+	{
+		JObject data = StoreSession();
+		JObject player = server.Players[(string)data["player"]["_id"]];
+		player["banned"] = true;
+		player["banned_reason"] = "Cheating";
+		Boot.Start();
+		Assert.True(Host.RunUntil(() => UI_MessageBox.instance.txtMessage.Text.Contains("Cheating"), 20));
+		Assert.False(GlobalVariables.bAuthorised);
+		Assert.Null(Find<LoginMenu>());
+	}
+
+	[Fact]
 	public void LoggingOutEndsTheSessionAndReturnsToTheLoginMenu()
 	{
 		string token = (string)StoreSession()["access_token"];
@@ -120,7 +137,13 @@ public class AccountTests : IDisposable
 		Assert.True(Host.RunUntil(() => Find<LoginMenu>() != null, 10));
 		Request authorise = new Request { Method = "POST", Path = "/user/authorize" };
 		authorise.Params["access_token"] = token;
-		Assert.Equal(401, (int)server.Handle(authorise)["code"]);
+		Assert.True(Host.RunUntil(() => (int)server.Handle(authorise)["code"] == 401, 10));
+
+		// after a log out the login menu waits for its button
+		Host.Run(3);
+		Assert.False(PR_User.LoggedIn);
+		Host.Click(Find<LoginMenu>().btnFacebook.gameObject);
+		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised && PR_User.LoggedIn, 20));
 	}
 
 	[Fact]

@@ -73,6 +73,7 @@ public class MainMenuTests : IDisposable
 		JObject data = (JObject)server.Handle(request)["data"];
 		if (customData != null)
 			server.Players[(string)data["player"]["_id"]]["custom_data"] = customData;
+		PlayerProfile.LifeStartTime = DateTime.UtcNow.ToString("o");
 		PR_Profile.AccessToken = (string)data["access_token"];
 		PR_Profile.User = data["user"].ToString();
 		PR_Profile.Player = server.Players[(string)data["player"]["_id"]].ToString();
@@ -91,6 +92,7 @@ public class MainMenuTests : IDisposable
 	// the main menu up again after a screen took it down
 	MyMainMenu Menu()
 	{
+		Host.Step();
 		if (Find<MyMainMenu>() == null)
 			MainMenuManager.instance.CreateBox(MenuType.MainMenu);
 		Assert.True(Host.RunUntil(() => Find<MyMainMenu>() != null && Shown(Find<MyMainMenu>()), 5));
@@ -169,8 +171,12 @@ public class MainMenuTests : IDisposable
 		StartMenu();
 		Assert.Equal(EndOfToday(), PR_Profile.LastDailyQuestEndTime);
 		DailyQuestManager.AddCompletionToDailyQuest("q1");
+		// a new start: the process's statics begin again, the device's prefs stay
 		PhotonNetwork.Disconnect();
 		Host.Reset();
+		GlobalVariables.bAuthorised = false;
+		GlobalVariables.Player = null;
+		GlobalVariables.User = null;
 		GlobalVariables.bUpdatedChecked = false;
 		StartMenu();
 		Assert.Equal(1, DailyQuestManager.GetNumTimesCompleted("q1"));
@@ -198,7 +204,7 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void RoomAndTournamentButtonsOpenTheirMenus()
+	public void RoomButtonsOpenTheirMenus()
 	{
 		SignIn();
 		StartMenu();
@@ -206,6 +212,13 @@ public class MainMenuTests : IDisposable
 		Assert.True(Host.RunUntil(() => Find<Menu_PrivateRooms>() != null, 5));
 		Host.Click(Menu().btnSocialRooms.gameObject);
 		Assert.True(Host.RunUntil(() => Find<Menu>()?.GetType().Name == "Menu_SocialRooms", 5));
+	}
+
+	[Fact]
+	public void TournamentsButtonOpensTheLeaderboards()
+	{
+		SignIn();
+		StartMenu();
 		Host.Click(Menu().btnTournaments.gameObject);
 		Assert.True(Host.RunUntil(() => Find<Menu>()?.GetType().Name == "LeaderboardsMenu", 5));
 	}
@@ -230,8 +243,7 @@ public class MainMenuTests : IDisposable
 		MyMainMenu menu = StartMenu();
 		menu.SendMessage("onBack");
 		Assert.True(Shown(UI_MessageBox.instance));
-		menu.SendMessage("onBack");
-		menu.SendMessage("onMessageBoxOKClicked", 1);
+		Host.Click(UI_MessageBox.instance.btnOK.gameObject);
 		Assert.True(Host.QuitRequested);
 	}
 
@@ -240,6 +252,8 @@ public class MainMenuTests : IDisposable
 	{
 		SignIn();
 		StartMenu();
+		// the menu reconnects where a table manager is in place (a game was picked)
+		PhotonRoomInfoManager.instance.InitialiseCardGameScripts();
 		PhotonNetwork.Disconnect();
 		Assert.True(Host.RunUntil(() => !PhotonNetwork.connected, 5));
 		Host.Pause(false);

@@ -158,13 +158,27 @@ public class RoomTests : IDisposable
 		// every seat has its own slot, and one of them is the dealer (the master while no dealer is set)
 		Assert.Equal(3, PhotonNetworkManager.instance.GetSortedPlayerList().Select(p => PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.SlotIndex)).Distinct().Count());
 		Assert.Equal(PhotonNetwork.masterClient, PhotonNetworkManager.instance.GetDealerPlayer());
+
+		// the first bot (master, so dealer) goes away: its seat goes and the dealer mark passes on
+		bots[0].Dispose();
+		Assert.True(Host.RunUntil(() => Table().GetNumPlayers() == 2, 15));
+		Assert.NotEqual("bot1", Table().GetDealerPlayer().NickName);
+		Assert.True(Wait(() => bots[1].LastSeats().Groups[2].Value == "2", 10), bots[1].Log());
 	}
 
 	[Fact]
 	public void APrivateRoomCreatedByNameAppearsInAnotherClientsList()
 	{
 		StartPlayer("host1");
-		RoomInfoManager.instance.CreatePrivateRoom(GameType.ShanKoeMee, "friends table", false, 500, "secret");
+		GlobalVariables.gameType = GameType.ShanKoeMee;
+		GlobalVariables.environment = EnvironmentType.Private;
+		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
+		Host.Run(0.5f);
+		JoinRoomsMenu menu = UnityEngine.Object.FindObjectOfType<JoinRoomsMenu>();
+		menu.inputRoomName.text = "friends table";
+		menu.inputPassword.text = "secret";
+		menu.inputPasswordConfirm.text = "secret";
+		Host.Click(menu.btnCreateNewRoom.gameObject);
 		Assert.True(Host.RunUntil(() => Table() != null && Table().GetNumPlayers() == 1, 10));
 
 		// another client, here a raw protocol peer in the lobby, gets the room in its list
@@ -185,6 +199,7 @@ public class RoomTests : IDisposable
 			JsonNode listed = ((JsonArray)rooms["list"]).FirstOrDefault(r => (string)r["name"] == "friends table");
 			Assert.NotNull(listed);
 			Assert.Contains("Private", listed["props"].ToJsonString());
+			Assert.Contains("secret", listed["props"].ToJsonString());
 		}
 	}
 

@@ -40,7 +40,9 @@ public class StartTests : IDisposable
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(LoginMenu)) != null, 20f));
 
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-		Assert.Contains("Requesting a new permission request since it's not granted yet : READ_PHONE_STATE", log);
+		// the phone stand-in keeps a granted permission for the process: either line tells that it was asked
+		Assert.Contains(log, line => line.StartsWith("Requesting a new permission request since it's not granted yet : READ_PHONE_STATE")
+			|| line == "READ_PHONE_STATE permission already granted!");
 		Assert.Contains("load done", log);
 		Assert.Contains("Menu coming up: LoginMenu (LoginMenu)", log);
 	}

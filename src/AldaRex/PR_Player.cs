@@ -154,6 +154,19 @@ namespace AldaRex {
 			}
 		}
 
+		/// <summary>
+		/// The players of the given users (the answer's "players" array), at most count_per_page.
+		/// </summary>
+		public static void GetPlayersFromUserIDs(System.Collections.Generic.List<string> user_ids, int count_per_page, string sort_field, int sort_direction, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			PR_Resource.AddAppDetails (ref data);
+			data.Add ("user_ids", string.Join (",", user_ids));
+			data.Add ("count_per_page", count_per_page);
+			data.Add ("sort_field", sort_field);
+			data.Add ("sort_direction", sort_direction);
+			PR_Resource.Get ("/players/by_user_ids", data, callbackFunction);
+		}
+
 		public static void GetPlayerInfo(string player_id, Func<WWW,int> callbackFunction = null) {
 			PR_Player instance = new PR_Player();
 			Hashtable data = new Hashtable ();

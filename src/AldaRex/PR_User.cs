@@ -31,6 +31,14 @@ namespace AldaRex {
 		static PR_User s_User = null;
 		static string s_UserJson = null;
 
+		/// <summary>
+		/// The player logged out during this run (the login menu then waits for them to sign in).
+		/// </summary>
+		public static bool bSignedOut = false;
+
+		// this request authorises the stored session
+		bool bAuthorize = false;
+
 		//////////////////////////////////////////////////////////////////////////////////
 		// Constructor & Destructor
 		//////////////////////////////////////////////////////////////////////////////////
@@ -156,8 +164,10 @@ namespace AldaRex {
 		/// </summary>
 		static void StoreSession(JObject data) {
 			string token = PR_Utility.ParseString(data, "access_token");
-			if (!string.IsNullOrEmpty(token))
+			if (!string.IsNullOrEmpty(token)) {
 				PR_Profile.AccessToken = token;
+				bSignedOut = false;
+			}
 			JObject user = PR_Utility.ParseHashtable(data, "user");
 			if (user.Count > 0)
 				PR_Profile.User = user.ToString(Formatting.None);
@@ -204,6 +214,7 @@ namespace AldaRex {
 			Hashtable data = new Hashtable ();
 			AddAppDetails (ref data);
 			instance.mt = callbackFunction;
+			instance.bAuthorize = true;
 			Post ("/user/authorize", data, instance.callbackSession);
 		}
 
@@ -217,6 +228,7 @@ namespace AldaRex {
 			Hashtable data = new Hashtable ();
 			AddAppDetails (ref data);
 			ClearSession ();
+			bSignedOut = true;
 			instance.mt = callbackFunction;
 			Post ("/user/logout", data, instance.callbackLogout);
 		}
@@ -234,6 +246,8 @@ namespace AldaRex {
 				JObject ret = LoadJData (www.text, out statusCode);
 				if (ret != null && statusCode == HTTP_OK) {
 					StoreSession (ret);
+					if (bAuthorize && PR_Player.Player != null)
+						Debug.Log ("Authorised : " + PR_Player.Player.name + " (player " + PR_Player.ID + ")");
 				} else if (ret != null && statusCode != 401 && statusCode != 402) {
 					// a refused account: its player carries the reason
 					JObject player = PR_Utility.ParseHashtable (ret, "player");

@@ -1,7 +1,8 @@
-// Stand-in for the game's web server: what the main menu asks for. The application record (its keys and the
-// newest bundle code), the configuration, the running promotions, the boss fights, clan wars, tournaments and
-// claimable items that the application check lists, the players' leaderboard by a custom_data field, and the
-// monthly login bonus's item gifts; the "more games" list and the store's sellable items and sticker groups.
+// Stand-in for the game's web server: what the main menu and the screens it opens ask for. The application record
+// (its keys and the newest bundle code), the configuration, the running promotions, the boss fights, clan wars,
+// tournaments and claimable items that the application check lists and their scores, the players' leaderboard by a
+// custom_data field, the players of some users (social rooms), the monthly login bonus's item gifts, the "more
+// games" list and the store's sellable items and sticker groups.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,12 +76,12 @@ namespace GameWebServer
 		[Route("GET", "/combinations/leaderboards")]
 		JObject GetAllLeaderboards(Request request)
 		{
-			return Ok(new JObject
-			{
-				{ "tournaments", new JArray(MenuEvents["tournaments"]) },
-				{ "clan_wars", new JArray(MenuEvents["clan_wars"]) },
-				{ "boss_fights", new JArray(MenuEvents["boss_fights"]) },
-			});
+			// the leaderboards menu reads the three arrays beside "code"
+			JObject answer = Ok();
+			answer["tournaments"] = new JArray(MenuEvents["tournaments"]);
+			answer["clan_wars"] = new JArray(MenuEvents["clan_wars"]);
+			answer["boss_fights"] = new JArray(MenuEvents["boss_fights"]);
+			return answer;
 		}
 
 		[Route("GET", "/configurations")]
@@ -172,6 +173,55 @@ namespace GameWebServer
 		{
 			long count = Math.Max(1, request.Long("count_per_page"));
 			return Ok(new JArray(StickerGroups.Skip((int)(request.Long("page_index") * count)).Take((int)count)));
+		}
+
+		// The players of some users (the social rooms' online friends), answered as "players".
+		[Route("GET", "/players/by_user_ids")]
+		JObject GetPlayersFromUserIds(Request request)
+		{
+			HashSet<string> ids = new HashSet<string>(request["user_ids"].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+			long count = request.Long("count_per_page") > 0 ? request.Long("count_per_page") : 10;
+			JObject answer = Ok();
+			answer["players"] = new JArray(Players.Values.Where(p => ids.Contains((string)p["user_id"])).Take((int)count));
+			return answer;
+		}
+
+		// Scores by leaderboard id (a tournament's, clan war's or boss fight's _id).
+		public readonly Dictionary<string, List<JObject>> LeaderboardScores = new Dictionary<string, List<JObject>>();
+
+		// A page of a leaderboard's scores, highest first: "message" the rows, "count" all of them.
+		JObject Scores(Request request, string idField)
+		{
+			List<JObject> scores;
+			if (!LeaderboardScores.TryGetValue(request[idField], out scores))
+				scores = new List<JObject>();
+			IEnumerable<JObject> rows = scores;
+			if (request["country_code"].Length > 0)
+				rows = rows.Where(r => (string)r["country_code"] == request["country_code"]);
+			List<JObject> sorted = rows.OrderByDescending(r => (double?)r["score"] ?? 0).ToList();
+			long count = request.Long("count_per_page") > 0 ? request.Long("count_per_page") : 10;
+			JObject answer = Ok();
+			answer["message"] = new JArray(sorted.Skip((int)(request.Long("page_index") * count)).Take((int)count));
+			answer["count"] = sorted.Count;
+			return answer;
+		}
+
+		[Route("GET", "/tournament/scores")]
+		JObject GetTournamentScores(Request request)
+		{
+			return Scores(request, "tournament_id");
+		}
+
+		[Route("GET", "/clan_war/scores")]
+		JObject GetClanWarScores(Request request)
+		{
+			return Scores(request, "clan_war_id");
+		}
+
+		[Route("GET", "/boss_fight/scores")]
+		JObject GetBossFightScores(Request request)
+		{
+			return Scores(request, "boss_fight_id");
 		}
 	}
 }

@@ -620,21 +620,36 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public float sleepThreshold { get; set; } = 0.005f;
-		public void AddForce(Vector3 force) { }
-		public void AddForce(Vector3 force, ForceMode mode) { }
-		public void AddForce(float x, float y, float z) { }
-		public void AddForce(float x, float y, float z, ForceMode mode) { }
-		public void AddRelativeForce(Vector3 force) { }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { }
-		public void AddTorque(Vector3 torque) { }
-		public void AddTorque(Vector3 torque, ForceMode mode) { }
-		public void AddTorque(float x, float y, float z) { }
-		public void AddTorque(float x, float y, float z, ForceMode mode) { }
-		public void AddRelativeTorque(Vector3 torque) { }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
-		public void AddForceAtPosition(Vector3 force, Vector3 position) { }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { }
+		// No simulation: a pushed body comes to rest at once, lying flat on the face that was nearest to up.
+		void Settle()
+		{
+			if (isKinematic || gameObject == null) return;
+			Quaternion r = transform.rotation;
+			Vector3[] axes = { r * Vector3.right, r * Vector3.up, r * Vector3.forward };
+			Vector3 best = Vector3.up;
+			float bestDot = float.NegativeInfinity;
+			foreach (Vector3 a in axes)
+				foreach (Vector3 d in new[] { a, -a })
+					if (Vector3.Dot(d, Vector3.up) > bestDot) { bestDot = Vector3.Dot(d, Vector3.up); best = d; }
+			transform.rotation = Quaternion.FromToRotation(best, Vector3.up) * r;
+			velocity = Vector3.zero;
+			angularVelocity = Vector3.zero;
+		}
+		public void AddForce(Vector3 force) { Settle(); }
+		public void AddForce(Vector3 force, ForceMode mode) { Settle(); }
+		public void AddForce(float x, float y, float z) { Settle(); }
+		public void AddForce(float x, float y, float z, ForceMode mode) { Settle(); }
+		public void AddRelativeForce(Vector3 force) { Settle(); }
+		public void AddRelativeForce(Vector3 force, ForceMode mode) { Settle(); }
+		public void AddTorque(Vector3 torque) { Settle(); }
+		public void AddTorque(Vector3 torque, ForceMode mode) { Settle(); }
+		public void AddTorque(float x, float y, float z) { Settle(); }
+		public void AddTorque(float x, float y, float z, ForceMode mode) { Settle(); }
+		public void AddRelativeTorque(Vector3 torque) { Settle(); }
+		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { Settle(); }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { Settle(); }
+		public void AddForceAtPosition(Vector3 force, Vector3 position) { Settle(); }
+		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { Settle(); }
 		public void MovePosition(Vector3 position) { this.position = position; }
 		public void MoveRotation(Quaternion rot) { rotation = rot; }
 		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }

@@ -282,6 +282,11 @@ namespace UnityEngine
 				if (!hasArg) { one = m; converted = pt.IsValueType ? Activator.CreateInstance(pt) : null; continue; }
 				if (arg == null) { if (!pt.IsValueType || Nullable.GetUnderlyingType(pt) != null) { one = m; converted = null; } continue; }
 				if (pt.IsInstanceOfType(arg)) { one = m; converted = arg; continue; }
+				if (pt.IsEnum && (arg is int || arg is long || arg is short || arg is byte || arg.GetType().IsEnum))
+				{
+					try { converted = Enum.ToObject(pt, Convert.ToInt64(arg)); one = m; } catch (Exception) { }
+					continue;
+				}
 				if (arg is IConvertible && (pt.IsPrimitive || pt == typeof(decimal) || pt == typeof(string)))
 				{
 					try { converted = Convert.ChangeType(arg, pt); one = m; } catch (Exception) { }

@@ -547,8 +547,9 @@ namespace UnityEngine
 		public static float PerlinNoise(float x, float y) { return (float)(0.5 + 0.5 * Math.Sin(x * 12.9898 + y * 78.233)); }
 	}
 
-	public static class Random
+	public sealed class Random
 	{
+		Random() { }
 		static System.Random s_Random = new System.Random();
 		static readonly object s_Lock = new object();
 
@@ -560,7 +561,16 @@ namespace UnityEngine
 		public static Vector2 insideUnitCircle { get { float a = Range(0f, 2 * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
 		public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3); } }
 		public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = Range(0f, 2 * Mathf.PI), r = Mathf.Sqrt(1 - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); } }
-		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
+		public static Quaternion rotation
+		{
+			get
+			{
+				// uniform over all rotations
+				double u1 = value, u2 = value * 2 * Math.PI, u3 = value * 2 * Math.PI, a = Math.Sqrt(1 - u1), b = Math.Sqrt(u1);
+				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
+			}
+		}
+		public static Quaternion rotationUniform { get { return rotation; } }
 		public static Color ColorHSV() { return Color.HSVToRGB(value, value, value); }
 	}
 }

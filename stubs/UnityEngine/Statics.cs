@@ -95,7 +95,7 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static bool isFocused { get { return true; } }
 		public static bool isConsolePlatform { get { return false; } }
-		public static string version { get; set; } = Environment.GetEnvironmentVariable("APP_VERSION") ?? "1.0";
+		public static string version { get { return "1.0"; } }
 		public static string unityVersion { get { return "2019.4.0f1"; } }
 		public static string productName { get { return "Game"; } }
 		public static string companyName { get { return "AldaRex"; } }

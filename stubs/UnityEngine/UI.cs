@@ -148,7 +148,7 @@ namespace UnityEngine.UI
 		public float alphaHitTestMinimumThreshold { get; set; }
 		public bool useSpriteMesh { get; set; }
 		public float pixelsPerUnitMultiplier { get; set; } = 1f;
-		public bool hasBorder { get { return sprite != null && sprite.border.sqrMagnitude() > 0; } }
+		public bool hasBorder { get { return sprite != null && sprite.border != Vector4.zero; } }
 		public override Texture mainTexture { get { return overrideSprite == null ? null : overrideSprite.texture; } }
 		public float pixelsPerUnit { get { return sprite == null ? 100f : sprite.pixelsPerUnit; } }
 		public override void SetNativeSize() { if (overrideSprite != null && rectTransform != null) rectTransform.sizeDelta = overrideSprite.rect.size; }
@@ -162,8 +162,6 @@ namespace UnityEngine.UI
 		public virtual float flexibleHeight { get { return -1; } }
 		public virtual int layoutPriority { get { return 0; } }
 	}
-
-	internal static class VecExt { internal static float sqrMagnitude(this Vector4 v) { return v.x * v.x + v.y * v.y + v.z * v.z + v.w * v.w; } }
 
 	public class RawImage : MaskableGraphic
 	{
@@ -557,22 +555,6 @@ namespace UnityEngine.UI
 		public void MoveTextEnd(bool shift) { caretPosition = m_Text.Length; }
 		public void MoveTextStart(bool shift) { caretPosition = 0; }
 		public void ForceLabelUpdate() { }
-		// Types text as a user would: char by char through onValidateInput and the content type, then ends the edit.
-		public void SimulateTyping(string input)
-		{
-			ActivateInputField();
-			foreach (char ch in input ?? "")
-			{
-				char c = ch;
-				if (onValidateInput != null) c = onValidateInput(m_Text, m_Text.Length, c);
-				if (c == '\0') continue;
-				if ((contentType == ContentType.IntegerNumber || contentType == ContentType.Pin) && !char.IsDigit(c) && !(c == '-' && m_Text.Length == 0 && contentType == ContentType.IntegerNumber)) continue;
-				if (contentType == ContentType.DecimalNumber && !char.IsDigit(c) && c != '.' && c != '-') continue;
-				if (m_CharacterLimit > 0 && m_Text.Length >= m_CharacterLimit) break;
-				text = m_Text + c;
-			}
-			DeactivateInputField();
-		}
 	}
 
 	public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
