@@ -621,7 +621,7 @@ public class AvaterCardManager : MonoBehaviour {
 		return multipleValue;
 	}
 
-	public string GetFinalScoresString(GameType gameType, bool bFinal)
+	public string GetFinalScoresString(GameType gameType, bool bFinal = true)
 	{
 		string strFinalScores = string.Empty;
 		int winningPoints = 0; // calculate winner points

@@ -12,12 +12,12 @@ public class AvaterManager : MonoBehaviour
 {
     private static AvaterManager s_Instance = null;
 
-    public Avater AIAvater;
-    public Avater myAvater;
+    [NonSerialized] public Avater AIAvater;
+    [NonSerialized] public Avater myAvater;
     public Transform parentAvaters;
     public RectTransform txtMyAvaterTextSpawnPoint;
     public RectTransform[] textSpawnpoints;
-    public Avater[] avaters;
+    public Avater[] avaters = new Avater[PhotonNetworkManager.MaxSlots];
     public GameObject[] objAvaters;
 
     public static AvaterManager instance
@@ -84,7 +84,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null)
         {
-            myAvater.StartTimer(dealer: false);
+            myAvater.StartTimer(bRemote: false);
         }
     }
 
@@ -122,7 +122,7 @@ public class AvaterManager : MonoBehaviour
 
         if (player.UserId == myAvater.myPlayer.UserId)
         {
-            myAvater.StartTimer(dealer: false);
+            myAvater.StartTimer(bRemote: false);
         }
     }
 
@@ -134,7 +134,7 @@ public class AvaterManager : MonoBehaviour
 
         if (player.UserId == myAvater.myPlayer.UserId)
         {
-            myAvater.StopTimer(dealer: false);
+            myAvater.StopTimer(bRemote: false);
         }
     }
 
@@ -142,7 +142,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.PlaceBet(dealer: false);
+            myAvater.PlaceBet(bRemote: false);
         }
     }
 
@@ -150,7 +150,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowAuto(dealer: false);
+            myAvater.ShowAuto(bRemote: false);
         }
     }
 
@@ -161,7 +161,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowEmoji(type, dealer: false);
+            myAvater.ShowEmoji(type, bRemote: false);
         }
     }
 
@@ -169,7 +169,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowChatMessage(message, string.Empty, string.Empty, dealer: false);
+            myAvater.ShowChatMessage(message, string.Empty, string.Empty, bRemote: false);
         }
     }
 
@@ -242,7 +242,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowFold(dealer: false);
+            myAvater.ShowFold(bRemote: false);
         }
     }
 
@@ -250,7 +250,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.HideFold(dealer: false);
+            myAvater.HideFold(bRemote: false);
         }
     }
 
@@ -258,7 +258,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowScores(scores, dealer: false);
+            myAvater.ShowScores(scores, bRemote: false);
         }
     }
 
@@ -266,7 +266,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.HideScores(dealer: false);
+            myAvater.HideScores(bRemote: false);
         }
     }
 
@@ -274,7 +274,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowBetMoney(money, dealer: false);
+            myAvater.ShowBetMoney(money, bRemote: false);
         }
     }
 
@@ -282,7 +282,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.HideBetMoney(dealer: false);
+            myAvater.HideBetMoney(bRemote: false);
         }
     }
 
@@ -291,7 +291,7 @@ public class AvaterManager : MonoBehaviour
         if (myAvater != null && myAvater.myPlayer != null)
         {
             // Like HideBetMoney, this hides the bet amount on the local seat.
-            myAvater.HideBetMoney(dealer:false);
+            myAvater.HideBetMoney(bRemote: false);
         }
     }
 
@@ -299,7 +299,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowDealerStatus(dealer: false);
+            myAvater.ShowDealerStatus(bRemote: false);
         }
     }
 
@@ -307,7 +307,7 @@ public class AvaterManager : MonoBehaviour
     {
         if (myAvater != null && myAvater.myPlayer != null)
         {
-            myAvater.ShowFinalScores(finalScores, dealer: false);
+            myAvater.ShowFinalScores(finalScores, bRemote: false);
         }
     }
 

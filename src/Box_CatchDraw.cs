@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using RebuildUI;
 
 /// <summary>
 /// Dialog where the local player or dealer chooses check, draw or catch three cards; when shown

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using AldaRex;
-using MiraVik.Localisation;
 
 /// <summary>
 /// Pause panel with room info and the quit or leave-on-next-round option.

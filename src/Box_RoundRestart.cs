@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using AldaRex;
 using System.Collections.Generic;
-using MiraVik.Localisation;
-using MaterialUI;
 
 /// <summary>
 /// The three-second countdown between rounds, which also resets the table for the next round.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using AldaRex;
-using Antares.QRCode;
 
 public class Box_WaitingPlayers : HUDBox 
 {  

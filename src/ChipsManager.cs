@@ -206,7 +206,7 @@ public class ChipsManager : MonoBehaviour
     /// A chipValue of -1 takes every chip on the table. bFinished destroys the chips instead of
     /// flying them to newPos.
     /// </summary>
-    public void RemoveChips(Vector3 newPos, int chipValue, bool bFinished)
+    public void RemoveChips(Vector3 newPos, int chipValue = -1, bool bFinished = false)
     {
         if (myPosition == Vector3.zero)
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RootMotion.Dynamics;
 using AldaRex;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -31,6 +31,16 @@ public static class GlobalVariables
 	public static bool bInGame = false;
 	public static bool bShowingPopupBox = false;
 
+	// a table: the gift picked to send to a seat, leaving after this round, the money of the round
+	public static PR_IngameGift ingameGift = null;
+	public static bool bQuitOnNextRound = false;
+	public static int playerBetMoney = 0;
+	public static int moneyPaidForTheRound = 0;
+	public static bool hasDebtForRound = false;
+	public static int curBetAmount = 0;
+	public static bool bShowAds = false;
+	public static bool bShowPhotonDebug = false;
+
 	public static Hashtable roomData = new Hashtable();
 	public static RoomOptions roomOptions = new RoomOptions();
 	public static EnvironmentType environment = EnvironmentType.Public;

@@ -61,6 +61,13 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         }
     }
 
+    // The seats of players already in the room arrive as soon as it is joined: the pool that makes them
+    // is there from the start.
+    void Awake()
+    {
+        AvaterPrefabPool.Register();
+    }
+
     void Start()
     {
         Started();
@@ -152,8 +159,19 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     /// <summary>The seat of the local player. The game managers name their table's avatar in game_type first.</summary>
     protected virtual void AssignAvater()
     {
+        AvaterPrefabPool.Register();
+        if (myAvaterObject == null)
+        {
+            int slotIndex = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex);
+            Vector3 pos = spawnPoints != null && slotIndex >= 0 && slotIndex < spawnPoints.Length && spawnPoints[slotIndex] != null ? spawnPoints[slotIndex].position : Vector3.zero;
+            myAvaterObject = PhotonNetwork.Instantiate(AvaterPrefabPool.AvaterPrefab, pos, Quaternion.identity, 0);
+        }
         LogSeats();
     }
+
+    // the local player's seat object (an Avater every client of the room sees)
+    private GameObject myAvaterObject = null;
+    private string lastAvatersLog = null;
 
     /// <summary>The lowest slot that no other player of the room holds.</summary>
     protected int GetFreeSlotIndex()
@@ -231,6 +249,21 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         {
             lastSeatsLog = log;
             Debug.Log(log);
+        }
+
+        // the seat objects (Avater) of the room's players, as this client has them
+        System.Text.StringBuilder sbAvaters = new System.Text.StringBuilder();
+        Avater[] avaters = FindObjectsOfType<Avater>().Where(a => a.photonView != null && a.photonView.owner != null).OrderBy(a => PhotonUtility.GetPlayerProperties<int>(a.photonView.owner, PhotonEnums.Player.SlotIndex)).ToArray();
+        sbAvaters.Append(string.Format("Avaters in room {0} ({1}):", PhotonNetwork.room.Name, avaters.Length));
+        foreach (Avater avater in avaters)
+        {
+            sbAvaters.Append(string.Format(" [slot {0}: {1}{2}]", PhotonUtility.GetPlayerProperties<int>(avater.photonView.owner, PhotonEnums.Player.SlotIndex), avater.photonView.owner.NickName, avater.photonView.isMine ? ", mine" : string.Empty));
+        }
+        string avatersLog = sbAvaters.ToString();
+        if (avaters.Length > 0 && avatersLog != lastAvatersLog)
+        {
+            lastAvatersLog = avatersLog;
+            Debug.Log(avatersLog);
         }
     }
 
@@ -800,6 +833,27 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         {
             SendAddBankMoneyRPC(bankAmount);
         }
+    }
+
+    /// <summary>
+    /// Show, Texas Poker and Bu Gyi, on the master: the pot of the round goes to the best hand (the first of
+    /// winnersList), less the commission unless VIP.
+    /// </summary>
+    public void AddWinningMoney(List<PokerHandComparer> winnersList)
+    {
+        if (!PhotonNetwork.isMasterClient || winnersList == null || winnersList.Count == 0)
+        {
+            return;
+        }
+        PhotonPlayer winner = GetPhotonPlayerFromUserID(winnersList[0].userID);
+        if (winner == null)
+        {
+            return;
+        }
+        int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+        int commission = PhotonUtility.GetPlayerProperties<bool>(winner, PhotonEnums.Player.VIP) ? 0 : (int)(bankMoney * GlobalVariables.commision);
+        Debug.Log(string.Format("Round money: {0} wins the pot {1}, gets {2}", winner.NickName, bankMoney, bankMoney - commission));
+        SendScores(winner, bankMoney - commission);
     }
 
     /// <summary>Sends the money of the round to a player, who adds it to its credits.</summary>

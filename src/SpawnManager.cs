@@ -69,6 +69,21 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<LeaderboardMainItem>(Vector3.zero);
 	}
 
+	public Chip SpawnChip(Vector3 pos)
+	{
+		return Spawn<Chip>(pos);
+	}
+
+	public DamageText SpawnDamageText(Vector3 pos)
+	{
+		return Spawn<DamageText>(pos);
+	}
+
+	public IngameGiftItem SpawnIngameGiftItem(Vector3 pos)
+	{
+		return Spawn<IngameGiftItem>(pos);
+	}
+
 	public DailyLoginItem SpawnDailyLoginItem()
 	{
 		return Spawn<DailyLoginItem>(Vector3.zero);

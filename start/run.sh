@@ -8,6 +8,7 @@ cd "$(dirname "$0")/.."
 mode=${1:-player}; clients=${2:-1}
 export GAME_SERVER_PORT=${GAME_SERVER_PORT:-5080} PHOTON_SERVER_PORT=${PHOTON_SERVER_PORT:-5055}
 export GAME_SERVER_URL=http://127.0.0.1:$GAME_SERVER_PORT PHOTON_SERVER=127.0.0.1:$PHOTON_SERVER_PORT
+export BOT_GAME=${BOT_GAME:-ShanKoeMee} BOT_STAKE=${BOT_STAKE:-100}
 out=artifacts
 dotnet build start/Start.csproj -v q -o $out/start >/dev/null
 dotnet build stubs/GameServer/GameServer.csproj -v q -o $out/gameserver >/dev/null

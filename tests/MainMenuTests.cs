@@ -230,6 +230,7 @@ public class MainMenuTests : IDisposable
 		StartMenu();
 		Host.Click(Menu().btnTexasPoker.gameObject);
 		Assert.Equal(GameType.TexasPoker, GlobalVariables.gameType);
+		Assert.True(Host.RunUntil(() => Find<GameSelectionMenu>() != null, 5));
 		Host.Click(Menu().btnTwentyOne.gameObject);
 		Assert.Equal(GameType.Blackjack, GlobalVariables.gameType);
 		Host.Click(Menu().btnBuuGyi.gameObject);

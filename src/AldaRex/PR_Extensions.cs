@@ -44,6 +44,10 @@ namespace AldaRex {
 			return result;
 		}
 
+		public static string ParseString(this Hashtable data, string key) {
+			return PR_Utility.ParseString(data, key);
+		}
+
 		public static string ParseString(this JObject data, string key) {
 			return PR_Utility.ParseString(data, key);
 		}

@@ -102,6 +102,31 @@ namespace AldaRex {
 		/// On 200 the answer is the player: it is stored, copied to GlobalVariables and announced. The
 		/// caller's callback runs in every case.
 		/// </summary>
+		/// <summary>
+		/// Credits (or gems) for another player, who is no longer at the table (a round settled after it left).
+		/// </summary>
+		public static void AddCreditsForPlayer(string player_id, long amount, string reason, string detail, string game_type, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("player_id", player_id);
+			data.Add ("amount", amount);
+			data.Add ("reason", reason);
+			data.Add ("detail", detail);
+			data.Add ("game_type", game_type);
+			Post ("/player/credits/add_for_player", data, callbackFunction);
+		}
+
+		public static void AddGemsForPlayer(string player_id, long amount, string reason, string detail, string game_type, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("player_id", player_id);
+			data.Add ("amount", amount);
+			data.Add ("reason", reason);
+			data.Add ("detail", detail);
+			data.Add ("game_type", game_type);
+			Post ("/player/gems/add_for_player", data, callbackFunction);
+		}
+
 		protected int callBackUpdatePlayer(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;

@@ -256,5 +256,33 @@ namespace AldaRex {
 				return DateTime.MinValue;
 			return DateTimeOffset.FromUnixTimeSeconds(ToLong(value)).UtcDateTime;
 		}
+
+		/// <summary>
+		/// Five cards of consecutive points among the cards (the Ace also counts after the King);
+		/// highestCard is the top card of the highest such run.
+		/// </summary>
+		public static bool IsSequential(Card[] cards, ref Card highestCard) {
+			Dictionary<int, Card> byPoints = new Dictionary<int, Card>();
+			foreach (Card card in cards) {
+				if (card != null && card.points > 0 && !byPoints.ContainsKey(card.points))
+					byPoints[card.points] = card;
+			}
+			if (byPoints.ContainsKey(1))
+				byPoints[14] = byPoints[1];
+			for (int top = 14; top >= 5; top--) {
+				bool run = true;
+				for (int p = top; p > top - 5; p--) {
+					if (!byPoints.ContainsKey(p)) {
+						run = false;
+						break;
+					}
+				}
+				if (run) {
+					highestCard = byPoints[top];
+					return true;
+				}
+			}
+			return false;
+		}
 	}
 }
