@@ -66,18 +66,22 @@ namespace AldaRex {
 		/// The data object of an answer as a Hashtable (the whole body when it has no "data" object).
 		/// </summary>
 		public static Hashtable LoadData(string text, out int statusCode) {
-			statusCode = -1;
-			Hashtable body = MiniJSONL.jsonDecode(text) as Hashtable;
-			if (body == null) {
-				Debug.Log("Could not read the server's answer : " + text);
+			Hashtable body = DecodeBody(text, out statusCode);
+			if (body == null)
 				return null;
-			}
-			statusCode = PR_Utility.ParseInt(body, "code");
 			Hashtable data = body["data"] as Hashtable;
 			return data != null ? data : body;
 		}
 
 		public static ArrayList LoadDataArray(string text, out int statusCode) {
+			Hashtable body = DecodeBody(text, out statusCode);
+			if (body == null)
+				return null;
+			ArrayList data = body["data"] as ArrayList;
+			return data != null ? data : new ArrayList();
+		}
+
+		static Hashtable DecodeBody(string text, out int statusCode) {
 			statusCode = -1;
 			Hashtable body = MiniJSONL.jsonDecode(text) as Hashtable;
 			if (body == null) {
@@ -85,8 +89,7 @@ namespace AldaRex {
 				return null;
 			}
 			statusCode = PR_Utility.ParseInt(body, "code");
-			ArrayList data = body["data"] as ArrayList;
-			return data != null ? data : new ArrayList();
+			return body;
 		}
 
 		public static JObject LoadJData(string text, out int statusCode) {
