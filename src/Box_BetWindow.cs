@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using AldaRex;
 
-public class Box_BetWindow : HUDBox 
+public class Box_BetWindow : Box_CardBet
 {
 	public UI_Button btnBet01;
 	public UI_Button btnBet02;

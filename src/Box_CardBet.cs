@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The bet box of a banker game (Shan Koe Mee, Twenty-One, Koe Mee): a player who lets it run out (onFold) sits the round out with no bet (-1).
+/// The bet box of a banker game (Shan Koe Mee, Twenty-One, Koe Mee), as the seat's timer and the round
+/// name it: Box_BetWindow is that box. A player who lets it run out (onFold) sits the round out with no
+/// bet (-1).
 /// </summary>
 public class Box_CardBet : HUDBox
 {

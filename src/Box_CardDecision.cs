@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The draw-or-keep box of a banker game; onCheck keeps the cards in hand.
+/// The draw-or-keep box of a banker game, as the seat's timer names it: Box_CatchDraw is that box, and
+/// onCheck, the automatic move when the turn runs out, keeps the cards in hand.
 /// </summary>
-public class Box_CardDecision : HUDBox
+public abstract class Box_CardDecision : HUDBox
 {
 	private static Box_CardDecision s_Instance = null;
 
@@ -26,10 +27,5 @@ public class Box_CardDecision : HUDBox
 		s_Instance = null;
 	}
 
-	public void onCheck()
-	{
-		Hide();
-		Box_MyAvater.instance.StopTimer();
-		PhotonCardgameManager.instance.Check(PhotonNetwork.player);
-	}
+	public abstract void onCheck();
 }

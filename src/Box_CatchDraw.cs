@@ -6,7 +6,7 @@ using UnityEngine;
 /// Dialog where the local player or dealer chooses check, draw or catch three cards; when shown
 /// through Show alone, the buttons are hidden and a coroutine picks the move after a delay.
 /// </summary>
-public class Box_CatchDraw : HUDBox
+public class Box_CatchDraw : Box_CardDecision
 {
 	#region singleton
 	/// <summary>
@@ -57,7 +57,8 @@ public class Box_CatchDraw : HUDBox
 	/// </summary>
 	public override void Show()
 	{
-		if(GlobalVariables.gameType == GameType.KoeMee)
+		// already up: its decision is on the way
+		if(GlobalVariables.gameType == GameType.KoeMee || bActive)
 			return;
 		
 		string strCardInfos			= PhotonUtility.GetPlayerProperties<string>(PhotonNetwork.player, PhotonEnums.Player.Cards);
@@ -424,7 +425,7 @@ public class Box_CatchDraw : HUDBox
 		
 		AvaterManager.instance.StartTimer(PhotonNetwork.player);
 	}
-	void onCheck()
+	public override void onCheck()
 	{
 		Debug.Log("Checking in from catch draw box");
 		
@@ -454,7 +455,7 @@ public class Box_CatchDraw : HUDBox
 		
 		InitialiseDealerDecisions();
 	}
-	void onCatch()
+	void onCatchAll()
 	{
 		StartCoroutine(PhotonCardgameManager.instance.CallThreeCards(PhotonNetwork.player));
 	}
@@ -473,7 +474,7 @@ public class Box_CatchDraw : HUDBox
 		
 		if(GlobalVariables.gameType == GameType.ShanKoeMee)
 		{
-			// Calls onCatchAll by name through Invoke; it is looked up at run time.
+			// A full hand catches every three-card player (onCatchAll, by name through Invoke).
 			if(numCards >= 3)
 				Invoke("onCatchAll", 0.6f);
 		}

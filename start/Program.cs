@@ -34,7 +34,7 @@ public static class Boot
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },
-				new[] { typeof(Box_CardBet) }, new[] { typeof(Box_CardDecision) }, new[] { typeof(Box_CardDecisionDealer) }, new[] { typeof(Box_CatchDraw) },
+				new[] { typeof(Box_CardDecisionDealer) }, new[] { typeof(Box_CatchDraw) },
 				new[] { typeof(Box_ShowRaise) }, new[] { typeof(Box_DiceBet) }, new[] { typeof(Box_MasterClientChanged) }, new[] { typeof(Box_NewDealer) },
 				new[] { typeof(Box_Pause) }, new[] { typeof(Box_PlayerConnected) }, new[] { typeof(Box_PlayerScore) }, new[] { typeof(Box_RoundRestart) },
 				new[] { typeof(Box_Status) }, new[] { typeof(Box_ViewCard) }, new[] { typeof(Box_WaitingNextRound) }, new[] { typeof(Box_WaitingPlayers) },
