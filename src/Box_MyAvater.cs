@@ -64,18 +64,35 @@ public class Box_MyAvater : HUDBox
 		Debug.Log("My seat: slot " + PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex));
 	}
 
-	/// <summary>The local player bets amount this round (the bet window, or -1 for no bet).</summary>
+	/// <summary>
+	/// The local player bets amount this round (the bet window, or -1 for no bet), at most its credits:
+	/// the bet leaves the credits now and the round's result brings back what it wins.
+	/// </summary>
 	public void onPlaceBet(int amount)
 	{
 		StopTimer();
+		// no more than the player has
+		amount = Mathf.Min(amount, PlayerUtility.GetPlayerCreditsLeft());
 		if (amount > 0)
 		{
 			PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.CurBetMoney, amount);
+			PlayerUtility.AddCredits(-amount, GlobalVariables.gameType.ToString(), "bet", callbackUpdateCredits);
 			if (myAvater != null)
 				myAvater.ShowBetMoney(amount);
 		}
 		Debug.Log("Bet placed : " + amount);
 		PhotonCardgameManager.instance.PlayerBetPlaced(PhotonNetwork.player, amount);
+	}
+
+	int callbackUpdateCredits(WWW www)
+	{
+		if (string.IsNullOrEmpty(www.error))
+		{
+			Debug.Log("Credits now: " + PlayerUtility.GetPlayerCreditsLeft());
+			PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Money, (long)PlayerUtility.GetPlayerCreditsLeft());
+			AvaterManager.instance.UpdatePlayerInfo();
+		}
+		return 0;
 	}
 
 	public void StartTimer(float duration, bool bBet = false)

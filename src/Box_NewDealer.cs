@@ -43,6 +43,8 @@ public class Box_NewDealer : HUDBox
             txtNewDealer.text = newDealer.name + " is the new dealer! GoodLuck!";
         }
 
+        Debug.Log(txtNewDealer.text);
+
         // Hide is invoked by name, so renaming Hide breaks the timed close.
         Invoke("Hide", 4);
     }

@@ -88,7 +88,7 @@ public class Box_ViewCard : HUDBox
 				int scores = AvaterCardManager.instance.CalculateShanKoeMeeScores (allMyCards);
 				if (scores == 8 || scores == 9) {
 					AvaterManager.instance.ShowAuto ();
-				} else {
+				} else if (curPlayer == PhotonNetwork.player.UserId) {
 					if (PhotonCardgameManager.instance.IsDealer ()) {
 						Box_CatchDraw.instance.ShowDealerDecisions ();
 					} else

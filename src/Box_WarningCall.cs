@@ -29,6 +29,7 @@ public class Box_WarningCall : HUDBox
 	{
 		base.Show ();
 		int warningCount = PhotonUtility.GetRoomProperties<int> (PhotonEnums.Room.WarningCount);
+		Debug.Log ("Bank warning " + (warningCount + 1));
 		switch (warningCount) {
 		case 0:
 			txtWarningTitle.SetText ("ID_FirstWarning", true);

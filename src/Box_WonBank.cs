@@ -47,6 +47,7 @@ public class Box_WonBank : HUDBox
 		}
 			
 		txtAmount.text = MyUtility.GetBankerCurrency (bankMoney);
+		Debug.Log (txtNewDealer.text + " " + bankMoney);
 		Invoke ("Hide", 5);
 	}
 }

@@ -499,7 +499,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
         foreach (PhotonPlayer player in PhotonNetwork.playerList)
         {
             int numCards = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.NumCards);
-            if (numCards >= 3)
+            if (numCards >= 3 && player.UserId != curPlayer.UserId)
             {
                 playerList.Add(player);
             }
@@ -1080,6 +1080,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
             strMyCards += cardTypes[i] + ",";
         }
         PhotonUtility.AddToPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Cards, strMyCards, ",");
+        Debug.Log("My cards : " + strMyCards);
 
         if (!earlyCardsAssigned && cardTypes.Length > 1)
         {
@@ -1178,6 +1179,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
     protected virtual void CardDrawRPC(PhotonPlayer player, string cardInfos)
     {
         ResetIdleTime();
+        Debug.Log(player.NickName + " draws " + cardInfos);
         string[] cardTypes = cardInfos.Split(new char[] { ',' });
         int num_cards = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.NumCards);
         num_cards += cardTypes.Length;
@@ -1503,6 +1505,8 @@ public class PhotonCardgameManager : PhotonNetworkManager
         {
             int betAmount = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.CurBetMoney);
             PlayerUtility.AddCredits(betAmount, PhotonNetwork.room.Name, "dealer_left", callbackUpdateCredits);
+            // the bet is back: nothing of this round is left to settle
+            PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.CurBetMoney, 0);
             PhotonNetworkManager.instance.RemoveChips(AvaterManager.instance.GetTextSpawnpointPosition(), betAmount, false);
             ResetRoomProperties(false);
             yield return new WaitForSeconds(0.5f);

@@ -440,13 +440,37 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         {
             if (!bGameStarted)
             {
-                RestartGameRound();
+                if (IsBankerGame() && !HasSeatedDealer())
+                {
+                    // the first player puts up the bank before the first round (ChangeDealerRPC restarts the round)
+                    PhotonPlayer firstPlayer = GetFirstPlayer();
+                    PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.CurDealer, PhotonEnums.Room.GameStarted }, new object[] { firstPlayer.UserId, true });
+                    photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, firstPlayer, firstPlayer, false);
+                }
+                else
+                {
+                    RestartGameRound();
+                }
             }
         }
         else
         {
+            // no round runs until a second player sits
+            PhotonUtility.SetRoomProperties(PhotonEnums.Room.GameStarted, false);
             Debug.Log("Waiting for players: " + GetNumPlayers() + " seated");
         }
+    }
+
+    /// <summary>Shan Koe Mee, Twenty-One and Koe Mee: a dealer holds the bank that every player plays against.</summary>
+    public static bool IsBankerGame()
+    {
+        return GlobalVariables.gameType == GameType.ShanKoeMee || GlobalVariables.gameType == GameType.Blackjack || GlobalVariables.gameType == GameType.KoeMee;
+    }
+
+    private bool HasSeatedDealer()
+    {
+        string dealerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+        return !string.IsNullOrEmpty(dealerID) && GetSortedPlayerList().Any(p => p.UserId == dealerID);
     }
 
     public virtual void StartRound()
@@ -509,11 +533,13 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         photonView.RPC("StopTimerRPC", PhotonTargets.All, PhotonNetwork.player);
     }
 
+    /// <summary>The seat of the player whose turn it is runs its timer (each client its own seat).</summary>
     [PunRPC]
     protected void StartTimerRPC(PhotonPlayer player)
     {
         ResetIdleTime();
         timerPlayer = player;
+        AvaterManager.instance.StartTimer(player);
     }
 
     [PunRPC]
@@ -523,6 +549,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         {
             timerPlayer = null;
         }
+        AvaterManager.instance.StopTimer(player);
     }
 
     [PunRPC]
@@ -586,15 +613,25 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         Debug.Log(playerName + " left the table");
     }
 
-    /// <summary>The money of a round reaches the player it was sent to: its credits change on the server.</summary>
+    /// <summary>The scores of a round (points, not money) reach the player they were sent to.</summary>
     [PunRPC]
     protected void UpdateScoresRPC(int amount)
     {
         ResetIdleTime();
+        AddTournamentScores(string.Empty, amount);
+    }
+
+    /// <summary>The money of a round reaches the player it was sent to: its credits change on the server.</summary>
+    [PunRPC]
+    protected void AddWinningMoneyRPC(PhotonPlayer dealer, int amount, string result)
+    {
+        ResetIdleTime();
+        Debug.Log(string.Format("My round money: {0:+0;-0;0} ({1})", amount, result));
         if (amount != 0)
         {
-            PlayerUtility.AddCredits(amount, GlobalVariables.gameType.ToString(), amount > 0 ? "won" : "lost", callbackUpdateCredits);
+            PlayerUtility.AddCredits(amount, GlobalVariables.gameType.ToString(), result, callbackUpdateCredits);
         }
+        ShowWinLostStatus(dealer);
     }
 
     [PunRPC]
@@ -642,12 +679,12 @@ public class PhotonNetworkManager : Photon.PunBehaviour
             PhotonEnums.Room.CurRoundIndex, PhotonEnums.Room.FirstCallPlayer, PhotonEnums.Room.LastDecidingPlayer, PhotonEnums.Room.NumBets,
             PhotonEnums.Room.NumCompletedTurns, PhotonEnums.Room.MoneyRaised, PhotonEnums.Room.CurBetAmount, PhotonEnums.Room.Debts,
             PhotonEnums.Room.RoundDebts, PhotonEnums.Room.FirstTimeCards, PhotonEnums.Room.BankerCards, PhotonEnums.Room.BankerCardIndex,
-            PhotonEnums.Room.IsDistributingCards, PhotonEnums.Room.GameStarted, PhotonEnums.Room.RoundCompleted };
+            PhotonEnums.Room.IsDistributingCards, PhotonEnums.Room.RoundCompleted };
         List<object> values = new List<object> { string.Empty, 0, string.Empty, 0,
             0, string.Empty, string.Empty, 0,
             0, false, 0, string.Empty,
             string.Empty, string.Empty, string.Empty, 0,
-            false, false, true };
+            false, true };
         if (bResetSlots)
         {
             keys.Add(PhotonEnums.Room.Indexes);
@@ -666,9 +703,9 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     {
         PhotonUtility.SetRoomPropertiesArray(
             new string[] { PhotonEnums.Room.CurCardIndex, PhotonEnums.Room.CurPlayerIndex, PhotonEnums.Room.CurPlayer, PhotonEnums.Room.NumBets,
-                PhotonEnums.Room.NumCompletedTurns, PhotonEnums.Room.IsDistributingCards, PhotonEnums.Room.GameStarted, PhotonEnums.Room.RoundCompleted },
+                PhotonEnums.Room.NumCompletedTurns, PhotonEnums.Room.IsDistributingCards, PhotonEnums.Room.RoundCompleted },
             new object[] { 0, 0, string.Empty, 0,
-                0, false, false, true });
+                0, false, true });
     }
 
     protected virtual void ResetPlayerProperties()
@@ -678,6 +715,11 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 
     public void ResetPlayerProperties(PhotonPlayer player)
     {
+        // the hand of a player who left stays until the dealer has settled it
+        if (disconnectedPlayers.Contains(player))
+        {
+            return;
+        }
         PhotonUtility.SetPlayerPropertiesArray(player,
             new string[] { PhotonEnums.Player.Active, PhotonEnums.Player.NextRoundIn, PhotonEnums.Player.Folded, PhotonEnums.Player.Finished,
                 PhotonEnums.Player.CurBetMoney, PhotonEnums.Player.Cards, PhotonEnums.Player.NumCards, PhotonEnums.Player.Scores, PhotonEnums.Player.Multiple },
@@ -791,10 +833,11 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// Settles one player against the bank (Shan Koe Mee, Twenty-One, Koe Mee), on the master. A winner
-    /// gets its bet back and the bet times its multiple from the bank (no more than the bank holds),
-    /// less the commission unless VIP; a draw gets the bet back; a loser's bet goes to the bank, and
-    /// against a dealer's multiple above one the loser pays the bet again for each extra multiple.
+    /// Settles one player against the bank (Shan Koe Mee, Twenty-One, Koe Mee), on the master; the bet left
+    /// the player's credits when it was placed. A winner gets the bet times its multiple plus one, no more
+    /// than the bank and the bet, less the commission on it unless VIP; a draw gets the bet back; a loser's
+    /// bet goes to the bank, and against a dealer's multiple above one the loser pays the bet again for each
+    /// extra multiple, no more than the credits it has left.
     /// </summary>
     public void AddWinningMoneyBankGame(PhotonPlayer player, PhotonPlayer dealer, bool bWon, bool bDraw, float delay)
     {
@@ -806,6 +849,8 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         yield return new WaitForSeconds(delay);
         int bet = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.CurBetMoney);
         int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+        int multiple = Math.Max(PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.Multiple), 1);
+        int dealerMultiple = dealer != null ? Math.Max(PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.Multiple), 1) : 1;
         int playerAmount = 0;
         int bankAmount = 0;
         if (bDraw)
@@ -814,21 +859,25 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         }
         else if (bWon)
         {
-            int multiple = Math.Max(PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.Multiple), 1);
-            int winnings = Math.Min(bet * multiple, Math.Max(bankMoney, 0));
-            int commission = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.VIP) ? 0 : (int)(winnings * GlobalVariables.commision);
-            playerAmount = bet + winnings - commission;
-            bankAmount = -winnings;
+            int wonAmount = bet * (multiple + 1);
+            GlobalVariables.finalCommision = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.VIP) ? 0 : (int)(wonAmount * GlobalVariables.commision);
+            int credit = Math.Min(wonAmount, Math.Max(bankMoney, 0) + bet);
+            playerAmount = credit - GlobalVariables.finalCommision;
+            bankAmount = -(credit - bet);
         }
         else
         {
-            int dealerMultiple = dealer != null ? PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.Multiple) : 1;
-            int extra = dealerMultiple > 1 ? bet * (dealerMultiple - 1) : 0;
+            int extra = Math.Min(bet * (dealerMultiple - 1), Math.Max((int)PhotonUtility.GetPlayerProperties<long>(player, PhotonEnums.Player.Money), 0));
             playerAmount = -extra;
             bankAmount = bet + extra;
         }
-        Debug.Log(string.Format("Round money: {0} bet {1} {2}, gets {3}, bank {4}", player.NickName, bet, bDraw ? "draw" : (bWon ? "won" : "lost"), playerAmount, bankAmount));
-        SendScores(player, playerAmount);
+        Debug.Log(string.Format("Round result: {0} [{1}] {2} x{3} against dealer {4} [{5}] {6} x{7}: {8}, bet {9}, player {10:+0;-0;0}, bank {11:+0;-0;0}",
+            player.NickName, PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.Cards).TrimEnd(','),
+            PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.Scores), multiple,
+            dealer != null ? dealer.NickName : string.Empty, dealer != null ? PhotonUtility.GetPlayerProperties<string>(dealer, PhotonEnums.Player.Cards).TrimEnd(',') : string.Empty,
+            dealer != null ? PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.Scores) : 0, dealerMultiple,
+            bDraw ? "draw" : (bWon ? "won" : "lost"), bet, playerAmount, bankAmount));
+        SendMoney(player, dealer, playerAmount, bDraw ? "draw" : (bWon ? "won" : "lost"));
         if (bankAmount != 0)
         {
             SendAddBankMoneyRPC(bankAmount);
@@ -853,32 +902,41 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
         int commission = PhotonUtility.GetPlayerProperties<bool>(winner, PhotonEnums.Player.VIP) ? 0 : (int)(bankMoney * GlobalVariables.commision);
         Debug.Log(string.Format("Round money: {0} wins the pot {1}, gets {2}", winner.NickName, bankMoney, bankMoney - commission));
-        SendScores(winner, bankMoney - commission);
+        SendMoney(winner, null, bankMoney - commission, "won");
     }
 
-    /// <summary>Sends the money of the round to a player, who adds it to its credits.</summary>
-    protected void SendScores(PhotonPlayer player, int amount)
+    /// <summary>Sends the money of the round to a player, who adds it to its credits and shows its result.</summary>
+    protected void SendMoney(PhotonPlayer player, PhotonPlayer dealer, int amount, string result)
     {
-        if (amount == 0)
-        {
-            return;
-        }
         if (player.IsLocal)
         {
-            UpdateScoresRPC(amount);
+            AddWinningMoneyRPC(dealer, amount, result);
         }
         else
         {
-            photonView.RPC(PhotonEnums.RPC.UpdateScoresRPC, player, amount);
+            photonView.RPC("AddWinningMoneyRPC", player, dealer, amount, result);
         }
     }
 
-    /// <summary>Shows the dealer's result of the round on its seat once the bank has settled.</summary>
+    /// <summary>Each seat shows its own result against the dealer (won, lost or draw, and the multiple).</summary>
     public void ShowWinLostStatus(PhotonPlayer dealer)
     {
-        int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
-        Debug.Log(string.Format("Dealer {0}: bank {1}", dealer != null ? dealer.NickName : string.Empty, bankMoney));
-        UpdateBankMoney();
+        if (dealer == null)
+        {
+            return;
+        }
+        switch (GlobalVariables.gameType)
+        {
+            case GameType.ShanKoeMee:
+                AvaterManager.instance.CalculateWinLostShanKoeMee(dealer);
+                break;
+            case GameType.KoeMee:
+                AvaterManager.instance.CalculateWinLostKoeMee(dealer);
+                break;
+            case GameType.Blackjack:
+                AvaterManager.instance.CalculateWinLostBlackJack(dealer);
+                break;
+        }
     }
 
     /// <summary>At an early end of Show the bets that nobody called go back to whoever paid them.</summary>
@@ -894,7 +952,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
             PhotonPlayer player = GetPhotonPlayerFromUserID(debt.Key);
             if (player != null && debt.Value < 0)
             {
-                SendScores(player, -debt.Value);
+                SendMoney(player, null, -debt.Value, "refund");
             }
         }
         PhotonUtility.SetRoomProperties(PhotonEnums.Room.RoundDebts, string.Empty);
@@ -909,6 +967,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     {
         if (string.IsNullOrEmpty(www.error))
         {
+            Debug.Log("Credits now: " + PlayerUtility.GetPlayerCreditsLeft());
             PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Money, (long)PlayerUtility.GetPlayerCreditsLeft());
         }
         else

@@ -562,6 +562,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			{
 				Debug.Log(ex2.Message);
 			}
+			// settled once: the next round does not settle it again
+			this.disconnectedPlayers.Remove(myDisconnectedPlayer);
 			ResetPlayerProperties(myDisconnectedPlayer);
 			yield return new WaitForSeconds(1f);
 		}
@@ -657,6 +659,10 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		{
 			AvaterManager.instance.CalculateWinLostBlackJack(dealer);
 		}
+		// a caught hand is settled now: it leaves the round before its end
+		bool bDraw = false;
+		bool bWon = CalculateWinLost(dealer, PhotonNetwork.player, out bDraw);
+		AddWinningMoneyBankGame(PhotonNetwork.player, dealer, bWon, bDraw, 0f);
 		yield return new WaitForSeconds(1f);
 		PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player, new string[5]
 		{
