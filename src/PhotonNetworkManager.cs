@@ -146,10 +146,10 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player,
             new string[] { PhotonEnums.Player.SlotIndex, PhotonEnums.Player.PlayerID, PhotonEnums.Player.UserID, PhotonEnums.Player.Money,
                 PhotonEnums.Player.Active, PhotonEnums.Player.NextRoundIn, PhotonEnums.Player.Folded, PhotonEnums.Player.Finished,
-                PhotonEnums.Player.CurBetMoney, PhotonEnums.Player.Cards, PhotonEnums.Player.NumCards, PhotonEnums.Player.Scores },
+                PhotonEnums.Player.CurBetMoney, PhotonEnums.Player.Cards, PhotonEnums.Player.NumCards, PhotonEnums.Player.Scores, PhotonEnums.Player.VIP },
             new object[] { GetFreeSlotIndex(), playerID, PhotonNetwork.player.UserId, money,
                 !bGameStarted, true, false, false,
-                0, string.Empty, 0, 0 });
+                0, string.Empty, 0, 0, player != null && player.isVIP() });
 
         Debug.Log(string.Format("Seated in room {0} at slot {1}", PhotonNetwork.room.Name, PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex)));
         AssignAvater();
@@ -375,14 +375,14 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         }
     }
 
-    /// <summary>The master hands the bank to the player in the slot after the dealer.</summary>
+    /// <summary>The master (or the dealer, whose bank is empty) hands the bank to the player in the slot after the dealer.</summary>
     public void ChangeDealer()
     {
-        if (!PhotonNetwork.isMasterClient)
+        PhotonPlayer curDealer = GetDealerPlayer();
+        if (!PhotonNetwork.isMasterClient && (curDealer == null || !curDealer.IsLocal))
         {
             return;
         }
-        PhotonPlayer curDealer = GetDealerPlayer();
         int curSlot = PhotonUtility.GetPlayerProperties<int>(curDealer, PhotonEnums.Player.SlotIndex);
         PhotonPlayer nextDealer = GetPhotonPlayerFromSlot(GetNextSlotIndexFromIndex(curSlot));
         if (nextDealer == null)
@@ -835,7 +835,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     /// <summary>
     /// Settles one player against the bank (Shan Koe Mee, Twenty-One, Koe Mee), on the master; the bet left
     /// the player's credits when it was placed. A winner gets the bet times its multiple plus one, no more
-    /// than the bank and the bet, less the commission on it unless VIP; a draw gets the bet back; a loser's
+    /// than the bank and the bet, less the commission on what it gets unless VIP; a draw gets the bet back; a loser's
     /// bet goes to the bank, and against a dealer's multiple above one the loser pays the bet again for each
     /// extra multiple, no more than the credits it has left.
     /// </summary>
@@ -848,6 +848,12 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     {
         yield return new WaitForSeconds(delay);
         int bet = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.CurBetMoney);
+        if (bet <= 0)
+        {
+            // no bet on the table (none placed, given back, or settled already when the dealer caught the hand)
+            yield break;
+        }
+        PhotonUtility.SetPlayerProperties(player, PhotonEnums.Player.CurBetMoney, 0);
         int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
         int multiple = Math.Max(PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.Multiple), 1);
         int dealerMultiple = dealer != null ? Math.Max(PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.Multiple), 1) : 1;
@@ -859,9 +865,8 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         }
         else if (bWon)
         {
-            int wonAmount = bet * (multiple + 1);
-            GlobalVariables.finalCommision = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.VIP) ? 0 : (int)(wonAmount * GlobalVariables.commision);
-            int credit = Math.Min(wonAmount, Math.Max(bankMoney, 0) + bet);
+            int credit = Math.Min(bet * (multiple + 1), Math.Max(bankMoney, 0) + bet);
+            GlobalVariables.finalCommision = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.VIP) ? 0 : (int)(credit * GlobalVariables.commision);
             playerAmount = credit - GlobalVariables.finalCommision;
             bankAmount = -(credit - bet);
         }

@@ -23,7 +23,7 @@ fi
 for i in $(seq 1 "$clients"); do
   ( export PREFS_DIR=${PREFS_DIR:-.prefs/$mode$i} CONTROLLER_TYPE=$([ "$mode" = bot ] && echo Bot || echo Player)
     export FB_TEST_USER_ID=${FB_TEST_USER_ID:-$mode$i} FB_TEST_USER_NAME=${FB_TEST_USER_NAME:-"${mode^} $i"}
-    dotnet $out/start/Start.dll 2>&1 | sed "s/^/[$mode$i] /" ) & pids+=($!)
+    dotnet $out/start/Start.dll 2>&1 | sed -u "s/^/[$mode$i] /" ) & pids+=($!)
   sleep 2
 done
 wait "${pids[@]: -$clients}"
