@@ -246,7 +246,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		{
 			StartCoroutine(AutoPlayForDisconnectedBehaviour());
 		}
-		if (PhotonNetwork.isMasterClient)
+		// a dealer who left the table has given the bets back: nothing to settle against
+		if (PhotonNetwork.isMasterClient && dealer != null)
 		{
 			List<PhotonPlayer> list = new List<PhotonPlayer>();
 			PhotonPlayer[] playerList = PhotonNetwork.playerList;

@@ -1,0 +1,425 @@
+// The banker card games (Shan Koe Mee, Twenty-One, Koe Mee) at the table: whole rounds through the game's own
+// managers, with the web and realtime server stand-ins hosted here, bots as child processes of the start program
+// (RoomTests.Bot) and the player as the client in this process, run in real time beside them; then the rules the
+// rounds rest on.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BankerGameTests : IDisposable
+{
+	readonly PhotonServer.Server photon = new PhotonServer.Server(0) { Quiet = true }.Start();
+	readonly GameWebServer.GameServer web = new GameWebServer.GameServer();
+	readonly string dir = Path.Combine(Path.GetTempPath(), "bankertests-" + Guid.NewGuid().ToString("N"));
+	readonly List<RoomTests.Bot> bots = new List<RoomTests.Bot>();
+	readonly List<string> log = new List<string>();
+
+	public BankerGameTests()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		web.Start(webPort);
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
+		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
+		GlobalVariables.bQuitOnNextRound = false;
+		Application.logMessageReceived += OnLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		foreach (RoomTests.Bot bot in bots)
+			bot.Dispose();
+		if (PhotonNetwork.connected)
+			PhotonNetwork.Disconnect();
+		Host.Reset();
+		photon.Stop();
+		web.Stop();
+	}
+
+	void OnLog(string message, string stackTrace, LogType type)
+	{
+		lock (log)
+			log.Add(message);
+	}
+
+	string[] Log()
+	{
+		lock (log)
+			return log.ToArray();
+	}
+
+	static string[] Lines(RoomTests.Bot bot)
+	{
+		return bot.Log().Split('\n');
+	}
+
+	// the credits the web server stand-in holds for the player of that name
+	long Credits(string name)
+	{
+		lock (web.Players)
+			return (long)web.Players.Values.First(p => (string)p["name"] == name)["credits"];
+	}
+
+	// runs this client in real time (its timers run beside the bots') until done
+	static bool Realtime(Func<bool> done, float seconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done())
+		{
+			if (clock.Elapsed.TotalSeconds > seconds)
+				return false;
+			Host.RunRealtime(0.05f);
+		}
+		return true;
+	}
+
+	// The player client in this process, signed in and in the lobby, then seated at the room through the room list.
+	void SeatPlayer(string name, GameType gameType, string room)
+	{
+		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
+		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
+		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
+		Host.Reset();
+		Boot.Start();
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
+		AldaRex.AldaRex.LoginWithFacebook();
+		Assert.True(Host.RunUntil(() => AldaRex.PR_User.LoggedIn, 10));
+		MenuPhotonNetworkManager.instance.Connect();
+		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
+		GlobalVariables.gameType = gameType;
+		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
+		RoomSelectionButton button = null;
+		Assert.True(Host.RunUntil(() => (button = UnityEngine.Object.FindObjectsOfType<RoomSelectionButton>().FirstOrDefault(b => b.RoomName == room)) != null, 10));
+		Host.Run(0.5f);
+		Host.Click(button.btnJoin.gameObject);
+		Assert.True(Realtime(() => PhotonNetworkManager.instance != null && PhotonNetworkManager.instance.GetNumPlayers() >= 2, 15));
+	}
+
+	static readonly Regex RoundResult = new Regex(@"Round result: (.+?) \[.*: (won|lost|draw), bet (\d+), player ([-+]?\d+), bank");
+
+	[Fact]
+	public void APlayerBetsDrawsAndIsPaidAtAShanKoeMeeTableWithTwoBots()
+	{
+		bots.Add(new RoomTests.Bot("bot1", dir, "ShanKoeMee", 100, 300));
+		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
+		bots.Add(new RoomTests.Bot("bot2", dir, "ShanKoeMee", 100, 300));
+		SeatPlayer("player1", GameType.ShanKoeMee, bots[0].LastSeats().Groups[1].Value);
+		Box_BetWindow betWindow = Box_BetWindow.instance;
+		Box_CatchDraw catchDraw = Box_CatchDraw.instance;
+
+		bool bBet = false, bDrawn = false;
+		for (int round = 0; round < 4 && !(bBet && bDrawn); round++)
+		{
+			int endsSeen = Ends(bots[0]);
+			int[] resultsSeen = RoundResults().Select(r => r.Count).ToArray();
+			Assert.True(Realtime(() => betWindow.bActive || Table().IsDealer() && PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.NumBets) > 0, 90), string.Join("\n", Log()));
+			Dictionary<string, long> before = new[] { "bot1", "bot2", "player1" }.ToDictionary(n => n, Credits);
+			if (betWindow.bActive)
+			{
+				// the biggest bet is the bank, when the bank holds less than 50 minimum bets
+				int bank = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+				Assert.Equal(MyUtility.toShortCurrency(Math.Min(bank, 50 * 100), true), betWindow.btnBet08.txtLabel.Text);
+				Host.Click(betWindow.btnBet02.gameObject);
+				bBet = true;
+				Assert.True(Realtime(() => Credits("player1") == before["player1"] - 300, 5));
+			}
+			// my turn: a third card (a hand of 8 or 9 checks by itself)
+			Assert.True(Realtime(() => Shown(catchDraw) || Ends(bots[0]) > endsSeen, 90), string.Join("\n", Log()));
+			if (Shown(catchDraw))
+			{
+				Realtime(() => false, 1);
+				Host.Click(catchDraw.btnDraw.gameObject);
+				Assert.True(Realtime(() => PhotonUtility.GetPlayerProperties<string>(PhotonNetwork.player, PhotonEnums.Player.Cards).Split(',').Count(c => c.Length > 0) == 3, 10));
+				bDrawn = true;
+			}
+			// the round ends: each seat's credits changed by its bet and what its result says
+			Assert.True(Realtime(() => Ends(bots[0]) > endsSeen, 90), bots[0].Log());
+			List<Match> results = RoundResults().SelectMany((r, i) => r.Skip(resultsSeen[i])).ToList();
+			Assert.NotEmpty(results);
+			foreach (Match result in results)
+			{
+				string name = result.Groups[1].Value;
+				Assert.Equal(before[name] - int.Parse(result.Groups[3].Value) + int.Parse(result.Groups[4].Value), Credits(name));
+			}
+		}
+		Assert.True(bBet && bDrawn, string.Join("\n", Log()));
+
+		// leaving while others play waits for the end of the round, then the main menu comes back
+		Box_Pause.instance.Show();
+		Host.Click(Box_Pause.instance.btnQuitGame.gameObject);
+		Assert.True(GlobalVariables.bQuitOnNextRound);
+		Assert.True(Realtime(() => PhotonNetwork.room == null && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 30), string.Join("\n", Log()));
+		Assert.False(GlobalVariables.bQuitOnNextRound);
+	}
+
+	// Two bots play a round of Twenty-One: the logs show the bets, the cards, the turns and the results, and each
+	// player's credits on the server changed by its bet and what its result says.
+	[Fact]
+	public void TwoBotsPlayARoundOfTwentyOneAndArePaidAsTheResultsSay()
+	{
+		bots.Add(new RoomTests.Bot("bot1", dir, "Blackjack", 100));
+		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
+		bots.Add(new RoomTests.Bot("bot2", dir, "Blackjack", 100));
+		Assert.True(RoomTests.Wait(() => Ends(bots[0]) > 0, 110), bots[0].Log() + "\n-----\n" + bots[1].Log());
+		Match result = RoundResults().SelectMany(r => r).Single();
+		Assert.Equal("bot2", result.Groups[1].Value);
+		Assert.Equal(10000 - int.Parse(result.Groups[3].Value) + int.Parse(result.Groups[4].Value), Credits("bot2"));
+		Assert.Equal(9000, Credits("bot1"));
+		string log2 = bots[1].Log();
+		Assert.Contains("Bet placed : " + result.Groups[3].Value, log2);
+		Assert.Matches(@"My cards : \w+_\w+,\w+_\w+,", log2);
+		Assert.Matches("Showing catch/draw box for blackjack", log2);
+		Assert.Contains("My round money: " + (result.Groups[4].Value == "0" ? "0" : result.Groups[4].Value), log2);
+	}
+
+	// A Koe Mee round of three bots, one of which is killed once the cards are dealt: the round still ends, the two
+	// left are paid as their results say and the dealer settles the leaver's hand on the server.
+	[Fact]
+	public void AKoeMeeRoundEndsAndPaysWhenABotIsKilledAfterTheDeal()
+	{
+		bots.Add(new RoomTests.Bot("bot1", dir, "KoeMee", 100));
+		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
+		bots.Add(new RoomTests.Bot("bot2", dir, "KoeMee", 100));
+		bots.Add(new RoomTests.Bot("bot3", dir, "KoeMee", 100));
+		Assert.True(RoomTests.Wait(() => bots[2].Log().Contains("My cards"), 90), bots[0].Log() + "\n-----\n" + bots[2].Log());
+		int bet = int.Parse(Regex.Match(bots[2].Log(), @"Bet placed : (\d+)").Groups[1].Value);
+		bots[2].Dispose();
+		Assert.True(RoomTests.Wait(() => Ends(bots[0]) > 0 && bots[0].Log().Contains("Disconnected Player BetMoney"), 60), bots[0].Log());
+		RoomTests.Wait(() => web.GameEvents.Count > 0, 5);
+		Match result = RoundResults().SelectMany(r => r).Single();
+		Assert.Equal("bot2", result.Groups[1].Value);
+		Assert.Equal(10000 - int.Parse(result.Groups[3].Value) + int.Parse(result.Groups[4].Value), Credits("bot2"));
+		JObject gameEvent = web.GameEvents.Single();
+		Assert.Equal("KoeMee", (string)gameEvent["game_type"]);
+		Assert.Equal(3, ((string)gameEvent["player_cards"]).Split(',').Count(c => c.Length > 0));
+		Assert.Contains("Disconnected Player BetMoney : " + bet, bots[0].Log());
+		// a won hand is paid to the leaver (its bet back and what the bank holds of the win); a lost one keeps
+		// the bet it had put down
+		if (bots[0].Log().Contains("Disconnected Player won"))
+			Assert.True(Credits("bot3") > 10000 - bet);
+		else
+			Assert.True(Credits("bot3") <= 10000 - bet);
+	}
+
+	// The player alone at a Shan Koe Mee table of its own (master and dealer), run as fast as the frames go.
+	PhotonShanKoeMeeManager SitAlone(string name)
+	{
+		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
+		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
+		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
+		Host.Reset();
+		Boot.Start();
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
+		AldaRex.AldaRex.LoginWithFacebook();
+		Assert.True(Host.RunUntil(() => AldaRex.PR_User.LoggedIn, 10));
+		MenuPhotonNetworkManager.instance.Connect();
+		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
+		GlobalVariables.gameType = GameType.ShanKoeMee;
+		GlobalVariables.MinBetAmount = 100;
+		GlobalVariables.bIsCoins = true;
+		PhotonRoomInfoManager.instance.InitialiseCardGameScripts();
+		RoomInfoManager.instance.JoinRandomRoom(EnvironmentType.Public, false, 0);
+		Assert.True(Host.RunUntil(() => PhotonShanKoeMeeManager.instance != null && PhotonShanKoeMeeManager.instance.GetNumPlayers() == 1, 10));
+		return PhotonShanKoeMeeManager.instance;
+	}
+
+	// A dealer whose bank reaches three times what it put up is warned at the end of each round; the third warning
+	// ends its turn: it takes the bank (and gift points) and the bank goes to the next seat, which puts up a new one.
+	// An emptied bank hands over at once.
+	[Fact]
+	public void TheBankIsWarnedThreeTimesThenWonAndHandedOnOrHandedOnWhenEmpty()
+	{
+		PhotonShanKoeMeeManager table = SitAlone("banker1");
+		PhotonPlayer me = PhotonNetwork.player;
+		table.photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, me, me, false);
+		Assert.True(Host.RunUntil(() => Credits("banker1") == 9000 && PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney) == 1000, 10));
+		Assert.Equal(me.UserId, PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer));
+		Host.Run(8);
+
+		table.AddBankMoney(2000);
+		for (int warning = 1; warning <= 3; warning++)
+		{
+			table.MakeGameRoundFinished();
+			Assert.True(Host.RunUntil(() => Log().Contains("Bank warning " + warning), 10), string.Join("\n", Log()));
+			Host.Run(12);
+			Assert.Equal(9000, Credits("banker1"));
+		}
+		table.MakeGameRoundFinished();
+		Assert.True(Host.RunUntil(() => Log().Contains("You just won the bank. 3000"), 20), string.Join("\n", Log()));
+		Assert.True(Host.RunUntil(() => Credits("banker1") == 9000 + 3000 - 1000, 20), string.Join("\n", Log()));
+		lock (web.Players)
+			Assert.Equal(3000 * 5 / 1000, (long)web.Players.Values.First(p => (string)p["name"] == "banker1")["custom_data"]["gift_points"]);
+		Assert.True(Host.RunUntil(() => PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney) == 1000, 10));
+		Assert.False(PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.WarningStarted));
+		Assert.Equal(0, PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WarningCount));
+		Host.Run(8);
+
+		// the bank emptied: the turn ends at once, with nothing won
+		table.AddBankMoney(-1000);
+		int newDealers = Log().Count(l => l == "You're now a new dealer");
+		table.MakeGameRoundFinished();
+		Assert.True(Host.RunUntil(() => Log().Count(l => l == "You're now a new dealer") > newDealers, 20), string.Join("\n", Log()));
+		Assert.True(Host.RunUntil(() => Credits("banker1") == 11000 - 1000, 10));
+		Assert.Equal(1, Log().Count(l => l.Contains("just won the bank")));
+	}
+
+	// The bet window offers at most the bank (and at most 50 minimum bets); a bet leaves the credits at once.
+	[Fact]
+	public void TheBiggestBetIsTheBankAndABetLeavesTheCredits()
+	{
+		SitAlone("bettor1");
+		Box_BetWindow betWindow = Box_BetWindow.instance;
+		PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankMoney, 100000);
+		Assert.True(Host.RunUntil(() => PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney) == 100000, 5));
+		betWindow.Show();
+		Assert.Equal(MyUtility.toShortCurrency(5000, true), betWindow.btnBet08.txtLabel.Text);
+		betWindow.Hide();
+		PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankMoney, 700);
+		Assert.True(Host.RunUntil(() => PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney) == 700, 5));
+		betWindow.Show();
+		Assert.Equal(MyUtility.toShortCurrency(700, true), betWindow.btnBet08.txtLabel.Text);
+		Host.Click(betWindow.btnBet08.gameObject);
+		Assert.False(betWindow.bActive);
+		Assert.Equal(700, PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.CurBetMoney));
+		Assert.True(Host.RunUntil(() => Credits("bettor1") == 10000 - 700, 5));
+	}
+
+	// A player who lets the 15 s bet timer run out sits the round out with no bet; one who lets the 18 s turn timer
+	// run out keeps the cards (checks).
+	[Fact]
+	public void AnIdlePlayersBetTimerBetsNothingAndItsTurnTimerChecks()
+	{
+		SitAlone("idle1");
+		Assert.True(Host.RunUntil(() => AvaterManager.instance.myAvater != null, 5));
+		// the deal put this seat in the turn order, and it is its turn
+		PhotonUtility.SetRoomProperties(PhotonEnums.Room.Indexes, new[] { PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex) });
+		Box_CatchDraw.instance.ShowDecisions();
+		PhotonNetworkManager.instance.StartPlayerTimer();
+		Host.Run(17);
+		Assert.True(Shown(Box_CatchDraw.instance));
+		Assert.True(Host.RunUntil(() => !Shown(Box_CatchDraw.instance), 5));
+		Assert.Contains("Calling CheckRPC", Log());
+		// (alone at the table, the check ends the round and the next one waits for players)
+		Host.Run(20);
+
+		Box_BetWindow.instance.Show();
+		AvaterManager.instance.ShowPlaceBet();
+		Host.Run(14);
+		Assert.True(Box_BetWindow.instance.bActive);
+		Host.Run(2);
+		Assert.False(Box_BetWindow.instance.bActive);
+		Assert.Equal(0, PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.CurBetMoney));
+		Assert.Equal(10000, Credits("idle1"));
+	}
+
+	// Hands of the banker games, as the seats score them and the master judges them against the dealer.
+	static PhotonPlayer Hand(int id, string cards, int scores, int multiple)
+	{
+		PhotonPlayer player = new PhotonPlayer(false, id, "p" + id);
+		player.CustomProperties[PhotonEnums.Player.Cards] = cards;
+		player.CustomProperties[PhotonEnums.Player.Scores] = scores;
+		player.CustomProperties[PhotonEnums.Player.Multiple] = multiple;
+		return player;
+	}
+
+	static AvaterCard Seat(params string[] cards)
+	{
+		AvaterCard seat = new GameObject("seat").AddComponent<AvaterCard>();
+		seat.myPlayer = new PhotonPlayer(false, 9, "seat");
+		foreach (Card card in seat.cards)
+			card.points = -1;
+		for (int i = 0; i < cards.Length; i++)
+			seat.AssignCard(i, cards[i]);
+		return seat;
+	}
+
+	static AvaterCardManager Rules()
+	{
+		Host.Reset();
+		new GameObject("cards").AddComponent<CardsManager>();
+		AvaterCardManager rules = new GameObject("rules").AddComponent<AvaterCardManager>();
+		rules.AssignAvaterCard(new GameObject("mine").AddComponent<AvaterCard>());
+		Host.Step();
+		return rules;
+	}
+
+	[Fact]
+	public void ShanKoeMeeCountsTheLastDigitPaysSuitsAndTriplesAndTwoCardEightsAndNinesWinEarly()
+	{
+		AvaterCardManager rules = Rules();
+		Assert.Equal(9, rules.CalculateShanKoeMeeScores("Heart_King,Spade_Nine,"));
+		Assert.Equal(0, rules.CalculateShanKoeMeeScores("Heart_Five,Club_Five,"));
+		Assert.Equal(2, rules.CalculateShanKoeMeeScores("Club_Six,Club_Seven,Club_Nine,"));
+		Assert.Equal(8, Seat("Spade_Ace", "Heart_Seven").CalculateScoresforShanKoeMee());
+		Assert.Equal(1, Seat("Heart_Seven", "Club_Seven", "Spade_Seven").CalculateScoresforShanKoeMee());
+		Func<string, int> multiple = cards => rules.CalculateMultiplePoints(cards.Split(',').Select(c => new CardBrief(c)).ToList());
+		Assert.Equal(1, multiple("Club_Two,Heart_Six"));
+		Assert.Equal(2, multiple("Club_Two,Club_Six"));
+		Assert.Equal(3, multiple("Spade_Two,Spade_Three,Spade_Four"));
+		Assert.Equal(5, multiple("Heart_Seven,Club_Seven,Spade_Seven"));
+
+		// more points win; a two-card 8 or 9 (Shan) beats a higher three-card hand; equal points: fewer cards win
+		Assert.True(rules.IsPlayerWonForShanKoeMee(Hand(1, "Heart_Two,Club_Five,", 7, 1), Hand(2, "Spade_Three,Club_Four,Heart_Ace,", 8, 1)));
+		Assert.False(rules.IsPlayerWonForShanKoeMee(Hand(1, "Heart_Two,Club_Seven,", 9, 1), Hand(2, "Spade_Three,Club_Four,", 7, 1)));
+		Assert.True(rules.IsPlayerWonForShanKoeMee(Hand(1, "Heart_Two,Club_Four,Spade_Three,", 9, 1), Hand(2, "Spade_Three,Club_Five,", 8, 1)));
+		Assert.False(rules.IsPlayerWonForShanKoeMee(Hand(1, "Heart_Two,Club_Five,", 7, 1), Hand(2, "Spade_Three,Club_Two,Heart_Two,", 7, 1)));
+		// a triple (5X) beats any hand without one
+		Assert.True(rules.IsPlayerWonForShanKoeMee(Hand(1, "Heart_Four,Club_Five,", 9, 1), Hand(2, "Heart_Seven,Club_Seven,Spade_Seven,", 1, 5)));
+	}
+
+	[Fact]
+	public void TwentyOneCountsAcesAsElevenOrOneBustsAboveTwentyOneAndEqualHandsDraw()
+	{
+		AvaterCardManager rules = Rules();
+		Assert.Equal(99, Seat("Spade_Ace", "Heart_Ace").CalculateScoresforBlackjack());
+		Assert.Equal(98, Seat("Spade_Ace", "Heart_Ten").CalculateScoresforBlackjack());
+		Assert.Equal(17, Seat("Spade_Ace", "Heart_Six").CalculateScoresforBlackjack());
+		Assert.Equal(-1, Seat("Spade_Five", "Heart_Nine", "Club_King").CalculateScoresforBlackjack());
+		Assert.Equal(97, Seat("Spade_Two", "Heart_Three", "Club_Four", "Diamond_Five", "Spade_Six").CalculateScoresforBlackjack());
+
+		bool bDraw;
+		Assert.True(rules.IsPlayerWonForTwentyOne(Hand(1, "", 20, 1), Hand(2, "", 21, 1), out bDraw));
+		Assert.False(bDraw);
+		Assert.False(rules.IsPlayerWonForTwentyOne(Hand(1, "", 17, 1), Hand(2, "", 17, 1), out bDraw));
+		Assert.True(bDraw);
+		// below 15 (the dealer) or 16 (a player) a hand counts as nothing: two such hands draw
+		Assert.False(rules.IsPlayerWonForTwentyOne(Hand(1, "", 14, 1), Hand(2, "", 15, 1), out bDraw));
+		Assert.True(bDraw);
+		Assert.False(rules.IsPlayerWonForTwentyOne(Hand(1, "", 98, 1), Hand(2, "", 20, 1), out bDraw));
+		Assert.False(bDraw);
+	}
+
+	static int Ends(RoomTests.Bot master)
+	{
+		return Lines(master).Count(l => l.Contains("Check warnings!"));
+	}
+
+	// the settlements that each client logged (the master's, or a caught hand's own)
+	List<List<Match>> RoundResults()
+	{
+		return bots.Select(b => Lines(b)).Concat(new[] { Log() })
+			.Select(lines => lines.Select(l => RoundResult.Match(l)).Where(m => m.Success).ToList()).ToList();
+	}
+
+	static PhotonCardgameManager Table()
+	{
+		return PhotonCardgameManager.instance;
+	}
+
+	static bool Shown(HUDBox box)
+	{
+		return (bool)typeof(HUDBox).GetField("bActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
+	}
+}
