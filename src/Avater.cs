@@ -692,8 +692,7 @@ public class Avater : Photon.MonoBehaviour
         //View player profile if you click on an opponent avater...
         if (myPlayer.UserId != PhotonNetwork.player.UserId)
         {
-            // Box_OtherPlayerProfile (and the chat and report boxes it opens) is not in the build yet.
-            Debug.Log("View profile of " + myPlayer.NickName);
+            Box_OtherPlayerProfile.instance.Show(myPlayer.toPRPlayer());
         }
     }    
 

@@ -4,9 +4,9 @@ using AldaRex;
 /// <summary>
 /// A tab of the dashboard (news, friends, clan, referrals, ...), switched on while it is the tab shown.
 /// Each time it is switched on it may refresh (bCanRefresh) and loads its list (onRefresh); a moment
-/// later it may initialise (bCanInitialise), for the tabs that wait for that. A dashboard refresh
-/// (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in through
-/// OnScriptEnable and OnScriptDisable.
+/// later it may initialise (bCanInitialise) and loads again, for the tabs that wait for that. A
+/// dashboard refresh (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in
+/// through OnScriptEnable and OnScriptDisable.
 /// </summary>
 public class DashboardBox : MonoBehaviour
 {
@@ -42,6 +42,7 @@ public class DashboardBox : MonoBehaviour
 	void MakeCanInitialise()
 	{
 		bCanInitialise = true;
+		onRefresh();
 	}
 
 	void onDashboardRefresh(bool bForceRefresh)

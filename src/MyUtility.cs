@@ -64,4 +64,10 @@ public static class MyUtility
 		string url = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.ProfileIconURL);
 		return url == null ? string.Empty : url;
 	}
+
+	/// <summary>A player's profile picture, as the player published it (profile_icon_url of its key_value_data).</summary>
+	public static string ProfileIconURL(AldaRex.PR_Player player)
+	{
+		return player == null ? string.Empty : AldaRex.PR_Utility.ParseString(player.key_value_data, PhotonEnums.Player.ProfileIconURL, false);
+	}
 }

@@ -50,6 +50,20 @@ public static class PhotonUtility
 
     #endregion
 
+    #region Players
+
+    /// <summary>The game server's player and user of a Photon player (their PlayerID and UserID properties) with its name.</summary>
+    public static AldaRex.PR_Player toPRPlayer(this PhotonPlayer player)
+    {
+        AldaRex.PR_Player prPlayer = new AldaRex.PR_Player();
+        prPlayer.my_id = GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+        prPlayer.user_id = GetPlayerProperties<string>(player, PhotonEnums.Player.UserID);
+        prPlayer.name = player.NickName;
+        return prPlayer;
+    }
+
+    #endregion
+
     #region Player properties
 
     public static T GetPlayerProperties<T>(PhotonPlayer player, string key)

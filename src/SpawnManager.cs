@@ -84,6 +84,16 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<IngameGiftItem>(pos);
 	}
 
+	public btnEmoji SpawnBtnEmoji()
+	{
+		return Spawn<btnEmoji>(Vector3.zero);
+	}
+
+	public btnGift SpawnBtnGift()
+	{
+		return Spawn<btnGift>(Vector3.zero);
+	}
+
 	public DailyLoginItem SpawnDailyLoginItem()
 	{
 		return Spawn<DailyLoginItem>(Vector3.zero);

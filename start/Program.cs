@@ -31,6 +31,13 @@ public static class Boot
 				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) },
 				new[] { typeof(AldaRex.PR_IAPManager) }, new[] { typeof(Box_MyAvater) },
 				new[] { typeof(Box_LeaderboardInfo) },
+				// other players and chat
+				new[] { typeof(Box_OtherPlayerProfile) }, new[] { typeof(Box_ShowOnlineStatus) }, new[] { typeof(Box_Report) },
+				new[] { typeof(Box_CreditsTransfer) }, new[] { typeof(Box_BlockedPlayers) }, new[] { typeof(Box_SearchPlayers) },
+				new[] { typeof(Box_Search) }, new[] { typeof(Box_Social) }, new[] { typeof(Box_Friends) }, new[] { typeof(Box_FriendRequests) },
+				new[] { typeof(Box_FacebookFriends) }, new[] { typeof(Box_PrivateChat) }, new[] { typeof(DalroMex.UI.Box_ChatList) },
+				new[] { typeof(DalroMex.UI.Box_Stickers) }, new[] { typeof(Box_IngameChat), typeof(PhotonView) }, new[] { typeof(Box_Emojis) },
+				new[] { typeof(EmojiManager) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },

@@ -74,4 +74,17 @@ namespace AldaRex {
 			Get ("/friends", data, callbackFunction);
 		}
 	}
+
+	/// <summary>
+	/// A Facebook friend of the player, as the Graph API lists them (id, name).
+	/// </summary>
+	public class PR_FacebookFriend : PR_Resource {
+		public string fb_id = string.Empty;
+		public string name = string.Empty;
+
+		public PR_FacebookFriend(JObject data) {
+			this.fb_id = PR_Utility.ParseString(data, "id");
+			this.name = PR_Utility.ParseString(data, "name");
+		}
+	}
 }

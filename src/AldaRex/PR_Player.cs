@@ -21,6 +21,7 @@ namespace AldaRex {
 		public string clan_id = string.Empty;
 		public string tournament_id = string.Empty;
 		public string banned_reason = string.Empty;
+		public string player_name_from = string.Empty;
 
 		public long credits = 0;
 		public long gems = 0;
@@ -73,6 +74,7 @@ namespace AldaRex {
 			this.clan_id = PR_Utility.ParseString(data, "clan_id");
 			this.tournament_id = PR_Utility.ParseString(data, "tournament_id");
 			this.banned_reason = PR_Utility.ParseString(data, "banned_reason");
+			this.player_name_from = PR_Utility.ParseString(data, "player_name_from");
 			this.credits = PR_Utility.ParseLong(data, "credits");
 			this.gems = PR_Utility.ParseLong(data, "gems");
 			this.money_points = PR_Utility.ParseLong(data, "money_points");
@@ -177,6 +179,37 @@ namespace AldaRex {
 			} else {
 				Get ("/player/info", data, callbackFunction);
 			}
+		}
+
+		/// <summary>
+		/// The users of the game, a page at a time.
+		/// </summary>
+		public static void GetPlayers(int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("page_index", page_index);
+			data.Add ("count_per_page", count_per_page);
+			Get ("/users", data, callbackFunction);
+		}
+
+		public static void ReportPlayer(string player_id, string message, Func<WWW,int> callbackFunction = null) {
+			PR_Player instance = new PR_Player();
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("player_id", player_id);
+			data.Add ("message", message);
+			Post ("/player/report", data, callbackFunction == null ? instance.callBackDefault : callbackFunction);
+		}
+
+		/// <summary>
+		/// Bans the signed-in player for the reason given.
+		/// </summary>
+		public static void BanPlayer(string reason, Func<WWW,int> callbackFunction = null) {
+			PR_Player instance = new PR_Player();
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("reason", reason);
+			Post ("/player/ban", data, callbackFunction == null ? instance.callBackDefault : callbackFunction);
 		}
 
 		/// <summary>

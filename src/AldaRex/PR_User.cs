@@ -273,6 +273,45 @@ namespace AldaRex {
 			Get ("/user", data, instance.callbackUser);
 		}
 
+		/// <summary>
+		/// Users whose name holds the text (or, with partial false, is the text), a page at a time.
+		/// </summary>
+		public static void FindUser(string text, bool partial, int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("text", text);
+			data.Add ("partial", partial);
+			data.Add ("page_index", page_index);
+			data.Add ("count_per_page", count_per_page);
+			Get ("/users/find", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Blocks a user: their table chat lines are dropped. Answered with the signed-in user, kept before
+		/// the callback runs (as for RemoveBlockUser).
+		/// </summary>
+		public static void BlockUser(string user_id, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("user_id", user_id);
+			Post ("/user/block", data, KeepUser (callbackFunction));
+		}
+
+		public static void RemoveBlockUser(string user_id, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("user_id", user_id);
+			Post ("/user/block/remove", data, KeepUser (callbackFunction));
+		}
+
+		public static void GetBlockedUsers(int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("page_index", page_index);
+			data.Add ("count_per_page", count_per_page);
+			Get ("/user/blocked_users", data, callbackFunction);
+		}
+
 		int callbackSession(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;

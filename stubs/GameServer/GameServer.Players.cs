@@ -1,6 +1,7 @@
-// Stand-in for the game's web server: players among themselves. Friend requests (pending until the user asked asks
-// back; then each is on the other's friends_list) and push notifications to a player or to the session user's
-// friends, kept per user as they were sent. An id naming a user may also be the id of the user's player.
+// Stand-in for the game's web server: players among themselves. The users listed and found by name; friend requests
+// (pending until the user asked asks back; then each is on the other's friends_list); blocks (the session user's
+// blocks_list); reports and push notifications, kept as they were sent. An id naming a user may also be the id of
+// the user's player.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +13,7 @@ namespace GameWebServer
 	{
 		public readonly List<JObject> FriendRequests = new List<JObject>();
 		public readonly List<JObject> PushNotifications = new List<JObject>();
+		public readonly List<JObject> Reports = new List<JObject>();
 
 		// the user of a user id or of a player id, or null
 		JObject UserOf(string id)
@@ -145,6 +147,81 @@ namespace GameWebServer
 					sent.Add(Push(user, friend, request));
 			}
 			return Ok(sent);
+		}
+
+		[Route("GET", "/users")]
+		JObject GetUsers(Request request)
+		{
+			return Page(request, Users.Values);
+		}
+
+		[Route("GET", "/users/find")]
+		JObject FindUsers(Request request)
+		{
+			string text = request["text"];
+			return Page(request, Users.Values.Where(u => request.Bool("partial")
+				? ((string)u["name"]).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0
+				: string.Equals((string)u["name"], text, StringComparison.OrdinalIgnoreCase)));
+		}
+
+		[Route("POST", "/user/block")]
+		JObject BlockUser(Request request)
+		{
+			JObject user = SessionUser(request);
+			if (user == null)
+				return Error(401, "Unknown session");
+			JObject other = UserOf(request["user_id"]);
+			if (other == null || other == user)
+				return Error(404, "No such user");
+			if (!IdList(user, "blocks_list").Any(b => (string)b == (string)other["_id"]))
+				IdList(user, "blocks_list").Add(other["_id"]);
+			Touch(user);
+			return Ok(user);
+		}
+
+		[Route("POST", "/user/block/remove")]
+		JObject RemoveBlockUser(Request request)
+		{
+			JObject user = SessionUser(request);
+			if (user == null)
+				return Error(401, "Unknown session");
+			JObject other = UserOf(request["user_id"]);
+			if (other == null)
+				return Error(404, "No such user");
+			foreach (JToken id in IdList(user, "blocks_list").Where(b => (string)b == (string)other["_id"]).ToList())
+				id.Remove();
+			Touch(user);
+			return Ok(user);
+		}
+
+		[Route("GET", "/user/blocked_users")]
+		JObject GetBlockedUsers(Request request)
+		{
+			JObject user = SessionUser(request);
+			if (user == null)
+				return Error(401, "Unknown session");
+			HashSet<string> ids = new HashSet<string>(IdList(user, "blocks_list").Select(b => (string)b));
+			return Page(request, Users.Values.Where(u => ids.Contains((string)u["_id"])));
+		}
+
+		[Route("POST", "/player/report")]
+		JObject ReportPlayer(Request request)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			JObject reported = Players.GetValueOrDefault(request["player_id"]);
+			if (reported == null && UserOf(request["player_id"]) != null)
+				reported = Players.GetValueOrDefault((string)UserOf(request["player_id"])["player_id"]);
+			if (reported == null)
+				return Error(404, "No such player");
+			JObject report = new JObject
+			{
+				{ "_id", NewId() }, { "player_id_from", player["_id"] }, { "player_id", reported["_id"] },
+				{ "message", request["message"] }, { "created_at", Now() },
+			};
+			Reports.Add(report);
+			return Ok(report);
 		}
 	}
 }

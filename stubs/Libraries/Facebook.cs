@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity), a sign-in and sharing service that is not rebuilt.
 // Login succeeds at once with a local test identity (FB_TEST_USER_ID / FB_TEST_USER_NAME, by default one
 // derived from PREFS_DIR or the machine, so two clients differ), kept across runs like the SDK's cached token.
-// The Graph API knows "me" (id and name) and an empty "me/friends"; sharing and app requests answer
-// cancelled. Callbacks come on the next frame.
+// The Graph API knows "me" (id and name) and "me/friends", the test identities that FB_TEST_FRIENDS names
+// ("id:name,id:name"; none by default); sharing and app requests answer cancelled. Callbacks come on the next frame.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -153,9 +153,15 @@ namespace Facebook.Unity
 				result = new Result(new Dictionary<string, object> { { "id", UserId }, { "name", UserName } });
 			else if (method == HttpMethod.GET && path == "me/friends")
 			{
+				List<object> friends = new List<object>();
+				foreach (string friend in (Environment.GetEnvironmentVariable("FB_TEST_FRIENDS") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					string[] idName = friend.Split(new[] { ':' }, 2);
+					friends.Add(new Dictionary<string, object> { { "id", idName[0].Trim() }, { "name", idName.Length > 1 ? idName[1].Trim() : idName[0].Trim() } });
+				}
 				result = new Result(new Dictionary<string, object> {
-					{ "data", new object[0] }, { "summary", new Dictionary<string, object> { { "total_count", 0 } } } });
-				result.ResultList = new List<object>();
+					{ "data", friends }, { "summary", new Dictionary<string, object> { { "total_count", friends.Count } } } });
+				result.ResultList = friends;
 			}
 			else
 				result = new Result(null, "Unsupported request: " + method + " " + query);
