@@ -140,6 +140,8 @@ namespace UnityEngine
 		internal static bool s_InFrame, s_QuitRequested, s_QuitSent;
 		const int MaxFillDepth = 2;
 		const int PlaceholderArrayLength = 6;
+		// an array of assets (sprites, clips: one per emoji, card or rank) holds as many as the largest such set
+		const int PlaceholderAssetArrayLength = 32;
 
 		// ---------------- frame loop ----------------
 		internal static void Step()
@@ -747,7 +749,8 @@ namespace UnityEngine
 			{
 				Type et = ft.GetElementType();
 				if (!Placeable(et)) return null;
-				Array arr = Array.CreateInstance(et, PlaceholderArrayLength);
+				bool assets = et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et);
+				Array arr = Array.CreateInstance(et, assets ? PlaceholderAssetArrayLength : PlaceholderArrayLength);
 				for (int i = 0; i < arr.Length; i++) arr.SetValue(Placeholder(owner, et, name + i, false), i);
 				return arr;
 			}
