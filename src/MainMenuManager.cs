@@ -55,13 +55,13 @@ public class MainMenuManager : MonoBehaviour
 		// the main menu needs a signed-in account (after a log out: the login menu)
 		if (menuType == MenuType.MainMenu && !PR_User.LoggedIn)
 			menuType = MenuType.LoginMenu;
-		DestroyBox();
 		Type menuClass = GetMenuClass(menuType.ToString());
 		if (menuClass == null)
 		{
 			Debug.LogWarning("MainMenuManager: there is no menu " + menuType);
 			return;
 		}
+		DestroyBox();
 		GameObject menuObject = new GameObject(menuClass.Name);
 		menuObject.transform.SetParent(transform);
 		curMenu = menuObject.AddComponent(menuClass) as Menu;
