@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ExitGames.UtilityScripts;
 using AldaRex;
 using Canis.UI;
 
@@ -76,9 +75,9 @@ public class Box_MoreUserInfo : HUDBox
         base.Show();
 
         PR_User user = new PR_User();
-        // The in-game name is taken from the message's PostedDeviceID field.
-        user.userInGameName = player.PostedDeviceID;
-        user.ID = player.PostByUserID;
+        // The in-game name is the sender's name; the id is the sender's player (the server takes either id).
+        user.userInGameName = player.player_name;
+        user.ID = player.player_id;
         Show(user, screenPos);
     }
 
@@ -101,8 +100,8 @@ public class Box_MoreUserInfo : HUDBox
         base.Show();
 
         PR_User user = new PR_User();
-        user.userInGameName = player.UserInGameName;
-        user.ID = player.ID;
+        user.userInGameName = player.name;
+        user.ID = player.my_id;
 
         m_user = user;
 
@@ -181,7 +180,7 @@ public class Box_MoreUserInfo : HUDBox
     void onTransferCredits()
     {
         if(m_player != null)
-            Box_CreditsTransfer.instance.Show(m_player.ID, false);
+            Box_CreditsTransfer.instance.Show(m_player.my_id, false);
         else if(m_user != null)
             Box_CreditsTransfer.instance.Show(m_user.ID, true);
         this.Hide();
@@ -207,9 +206,9 @@ public class Box_MoreUserInfo : HUDBox
 
             // The local player's name is formatted into the push text, so no push is sent while
             // the name is empty.
-            if (!string.IsNullOrEmpty(GlobalVariables.Current.playerName))
+            if (!string.IsNullOrEmpty(GlobalVariables.Player.name))
             {
-                string message = string.Format(Localisation.instance.GetText("ID_NewFriendRequestMessage"), GlobalVariables.Current.playerName);
+                string message = string.Format(Localisation.instance.GetText("ID_NewFriendRequestMessage"), GlobalVariables.Player.name);
                 PR_PushNotification.SendPushToPlayer(m_user.ID, message);
             }
         }
@@ -226,7 +225,7 @@ public class Box_MoreUserInfo : HUDBox
         {
             this.Hide();
             BusyIndicatorBox.instance.Show();
-            PR_Player.ReportPlayer(m_player.ID,"He's cheating the game!", callbackReport);
+            PR_Player.ReportPlayer(m_player.my_id,"He's cheating the game!", callbackReport);
         }
     }
 

@@ -99,4 +99,9 @@ public class HUDBox : MonoBehaviour
 	{
 		Hide();
 	}
+
+	// a touch on the screen beside the box (boxes that close on it override this)
+	protected virtual void OnCancelledOnScreen3D(Canis.UI.TouchInfo3D info)
+	{
+	}
 }

@@ -62,6 +62,16 @@ public static class PhotonUtility
         return prPlayer;
     }
 
+    /// <summary>The game server's user of a Photon player (its UserID property), its player and name.</summary>
+    public static AldaRex.PR_User toPRUser(this PhotonPlayer player)
+    {
+        AldaRex.PR_User user = new AldaRex.PR_User();
+        user.my_id = user.userid = GetPlayerProperties<string>(player, PhotonEnums.Player.UserID);
+        user.player_id = GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+        user.name = user.userInGameName = player.NickName;
+        return user;
+    }
+
     #endregion
 
     #region Player properties
