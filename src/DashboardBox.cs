@@ -6,9 +6,9 @@ using EnhancedUI.EnhancedScroller;
 /// <summary>
 /// A tab of the dashboard (news, friends, clan, referrals, ...), switched on while it is the tab shown.
 /// Each time it is switched on it may refresh (bCanRefresh) and loads its list (onRefresh); a moment
-/// later it may initialise (bCanInitialise), for the tabs that wait for that. A dashboard refresh
-/// (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in through
-/// OnScriptEnable and OnScriptDisable. A tab with a list keeps its rows in _data (also named dataList)
+/// later it may initialise (bCanInitialise) and loads again, for the tabs that wait for that. A
+/// dashboard refresh (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in
+/// through OnScriptEnable and OnScriptDisable. A tab with a list keeps its rows in _data (also named dataList)
 /// and shows them through its scroller, one copy of cellViewPrefab (the scene sets it) for each row.
 /// </summary>
 public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
@@ -55,6 +55,7 @@ public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
 	void MakeCanInitialise()
 	{
 		bCanInitialise = true;
+		onRefresh();
 	}
 
 	void onDashboardRefresh(bool bForceRefresh)
