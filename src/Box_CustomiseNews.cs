@@ -6,7 +6,7 @@ using AldaRex;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public class Box_CustomiseNews : MonoBehaviour 
+public class Box_CustomiseNews : DashboardBox
 {
 	private static Box_CustomiseNews mInstance = null;
 	public static Box_CustomiseNews Instance

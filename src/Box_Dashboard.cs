@@ -43,6 +43,20 @@ public class Box_Dashboard : HUDBox
 		Show();
 	}
 
+	// the tabs are the dashboard's children: hiding it switches the tab shown off, showing it switches that tab on
+	// again (and it reloads)
+	public override void Show()
+	{
+		base.Show();
+		gameObject.SetActive(true);
+	}
+
+	public override void Hide()
+	{
+		base.Hide();
+		gameObject.SetActive(false);
+	}
+
 	protected override void onBack()
 	{
 		Hide();

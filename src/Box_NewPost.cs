@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Canis.UI;
 using AldaRex;
 
 /// <summary>
@@ -51,7 +50,7 @@ public class Box_NewPost : HUDBox
 
         m_postModel = postModel;
         inputFieldTitle.text = postModel.title;
-        inputFieldPostDetails.text = postModel.details;
+        inputFieldPostDetails.text = postModel.text;
     }
 
     /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Canis.UI;
-using Canis;
 using AldaRex;
 
 /// <summary>
@@ -67,16 +65,16 @@ public class Box_NewsDetails : HUDBox
         m_newsModel = newsModel;
         
         txtTitle.text = newsModel.title;
-        txtCategory.text = newsModel.category;
+        txtCategory.text = newsModel.strCategories;
         txtDescription.text = newsModel.description;
-        txtDate.text = newsModel.postDate.ToShortDateString();
+        txtDate.text = newsModel.posted_at.ToShortDateString();
 
         // The author name comes from the "title" entry of the author hashtable.
         txtAuthor.text = "posted by :" + PR_Utility.ParseString(PR_Utility.ParseHashtable(newsModel.author,"title"),"mm",false);
 
         // Shows the placeholder sprite until the remote image replaces it.
         imgIcon.imgIcon.texture = avaterIcon.texture;
-        imgIcon.LoadImage(newsModel.image, false, null);
+        imgIcon.LoadImage(newsModel.ImageLarge, false, null);
 
         // Layout must settle after the new text is set, so resizing runs as a coroutine.
         StartCoroutine(UpdateContentSize());
@@ -110,7 +108,7 @@ public class Box_NewsDetails : HUDBox
 
     void onReadOnOriginalSite()
     {
-        Application.OpenURL(m_newsModel.url);
+        Application.OpenURL(m_newsModel.original_link);
     }
 
     void onValueUpdate(Vector3 values)

@@ -161,8 +161,7 @@ public class Box_SocialPostDetails : HUDBox
 
         BusyIndicatorBox.Instance.Show();
 
-        // The label changes before the reply, but bShared stays false, so another tap before a
-        // reload sends a second share.
+        bShared = true;
         btnShare.SetText("Shared");
 
         AldaRex.PR_SocialPost.SharePost(socialPost.id, "Check it out!", callbackSocial);

@@ -58,7 +58,6 @@ public class Box_Timeline : DashboardBox
 			//If process was successful then continue getting data
 			if(responseCode == 200)
 			{
-				arrNewsCategoryItem.Clear();
 				dataList.Clear();
 		
 				foreach (JObject data in dataArray)

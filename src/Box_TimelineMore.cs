@@ -66,7 +66,7 @@ public class Box_TimelineMore : HUDBox
     {
         Hide();
 
-        Box_NewPost.Instance.Show(socialPost);
+        Box_NewPost.instance.Show(socialPost);
     }
 
     /// <summary>

@@ -30,6 +30,8 @@ public static class GlobalVariables
 
 	public static bool bInGame = false;
 	public static bool bShowingPopupBox = false;
+	// a news tab skips its next reload (an article was opened from it)
+	public static bool bDontRefresh = false;
 
 	// a table: the gift picked to send to a seat, leaving after this round, the money of the round
 	public static PR_IngameGift ingameGift = null;

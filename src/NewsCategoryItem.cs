@@ -25,7 +25,7 @@ public class NewsCategoryItem : PoolObject
         objChecked.SetActive(false);
         this.category = category;
         // The name field is passed through ParseString with the "mm" key before display.
-        txtName.text = AldaRex.PR_Utility.ParseString(category.name, "mm");
+        txtName.text = AldaRex.PR_Utility.ParseString(category.title, "mm");
 
         bool bChecked = CheckStatus();
         if (bChecked)

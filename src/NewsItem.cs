@@ -44,10 +44,10 @@ public class NewsItem : EnhancedScrollerCellViewItem
         this.news = news;
         if (news != null)
         {
-            txtName.text = news.name;
-            txtCategory.text = news.category_name;
+            txtName.text = news.title;
+            txtCategory.text = news.strCategories;
 
-            imgIcon.LoadImage(news.image_thumbnail);
+            imgIcon.LoadImage(news.ImageSmall);
         }
     }
 
@@ -57,6 +57,6 @@ public class NewsItem : EnhancedScrollerCellViewItem
         GlobalVariables.bDontRefresh = true;
 
         Box_Dashboard.Instance.Hide();
-        Box_NewsDetails.Instance.Show(news);
+        Box_NewsDetails.instance.Show(news);
     }
 }

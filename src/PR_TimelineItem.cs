@@ -132,7 +132,7 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
 
         BusyIndicatorBox.Instance.Show();
 
-        // bShared is not set, so repeated taps before the next refill send more share requests.
+        bShared = true;
         btnShare.SetText("Shared");
         btnShare.SetIconColor(Color.blue);
 

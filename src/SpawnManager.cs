@@ -89,6 +89,16 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<DailyLoginItem>(Vector3.zero);
 	}
 
+	public CommentItem SpawnCommentItem(Vector3 pos)
+	{
+		return Spawn<CommentItem>(pos);
+	}
+
+	public NewsCategoryItem SpawnNewsCategoryItem(Vector3 pos)
+	{
+		return Spawn<NewsCategoryItem>(pos);
+	}
+
 	public T Spawn<T>(Vector3 pos) where T : Component
 	{
 		T item = null;

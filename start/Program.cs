@@ -31,6 +31,8 @@ public static class Boot
 				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) },
 				new[] { typeof(AldaRex.PR_IAPManager) }, new[] { typeof(Box_MyAvater) },
 				new[] { typeof(Box_LeaderboardInfo) },
+				new[] { typeof(Box_SocialPostDetails) }, new[] { typeof(Box_TimelineMore) }, new[] { typeof(Box_NewPost) },
+				new[] { typeof(Box_Comments) }, new[] { typeof(Box_NewsDetails) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },
@@ -42,10 +44,42 @@ public static class Boot
 		};
 	}
 
+	// The dashboard's tabs: children of Box_Dashboard, switched off until their tab button switches them on, each
+	// with the prefab of its list's cells.
+	static readonly Type[][] DashboardTabs =
+	{
+		new[] { typeof(Box_Timeline), typeof(PR_TimelineItem) }, new[] { typeof(Box_FriendsTimeline), typeof(PR_TimelineItem) },
+		new[] { typeof(Box_Notifications), typeof(NotificationItem) }, new[] { typeof(Box_AllNews), typeof(NewsItem) },
+		new[] { typeof(Box_LocalNews), typeof(NewsItem) }, new[] { typeof(Box_InternationalNews), typeof(NewsItem) },
+		new[] { typeof(Box_CustomiseNews) },
+	};
+
+	static void AddDashboardTabs(Scene scene, LoadSceneMode mode)
+	{
+		Box_Dashboard dashboard = UnityEngine.Object.FindObjectOfType<Box_Dashboard>();
+		if (dashboard == null)
+			return;
+		foreach (Type[] tab in DashboardTabs)
+		{
+			GameObject go = new GameObject(tab[0].Name);
+			go.SetActive(false);
+			go.transform.SetParent(dashboard.transform, false);
+			DashboardBox box = (DashboardBox)go.AddComponent(tab[0]);
+			if (tab.Length < 2)
+				continue;
+			GameObject cell = new GameObject(tab[1].Name);
+			cell.SetActive(false);
+			cell.transform.SetParent(go.transform, false);
+			box.cellViewPrefab = (EnhancedScrollerCellViewItem)cell.AddComponent(tab[1]);
+		}
+	}
+
 	// One call that starts a client: the scene table and the first scene. The caller runs the frame loop.
 	public static void Start()
 	{
 		FillScenes();
+		SceneManager.sceneLoaded -= AddDashboardTabs;
+		SceneManager.sceneLoaded += AddDashboardTabs;
 		SceneManager.LoadScene(FirstScene);
 	}
 

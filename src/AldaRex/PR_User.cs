@@ -154,6 +154,42 @@ namespace AldaRex {
 			return User != null && !string.IsNullOrEmpty(category_id) && User.subscribed_news_channels.Contains(category_id);
 		}
 
+		/// <summary>
+		/// Adds a news category to the user's subscribed_news_channels (the news that GetNews gives);
+		/// the user that comes back is kept before the callback runs.
+		/// </summary>
+		public static void SubscribeNewsChannel(string category_news_id, Func<WWW,int> callbackFunction = null) {
+			NewsChannel ("/user/news_channel/subscribe", category_news_id, callbackFunction);
+		}
+
+		public static void UnSubscribeNewsChannel(string category_news_id, Func<WWW,int> callbackFunction = null) {
+			NewsChannel ("/user/news_channel/unsubscribe", category_news_id, callbackFunction);
+		}
+
+		static void NewsChannel(string path, string category_news_id, Func<WWW,int> callbackFunction) {
+			PR_User instance = new PR_User();
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("category_news_id", category_news_id);
+			instance.mt = callbackFunction;
+			Post (path, data, instance.callbackNewsChannel);
+		}
+
+		int callbackNewsChannel(WWW www) {
+			if (string.IsNullOrEmpty (www.error)) {
+				int statusCode = -1;
+				JObject ret = LoadJData (www.text, out statusCode);
+				if (ret != null && statusCode == HTTP_OK) {
+					PR_Profile.User = ret.ToString (Formatting.None);
+					GlobalVariables.User = User;
+				}
+			}
+			if (mt != null) {
+				mt.Invoke (www);
+			}
+			return 0;
+		}
+
 		static ArrayList ReadList(string json) {
 			ArrayList list = MiniJSONL.jsonDecode(json) as ArrayList;
 			return list != null ? list : new ArrayList();
@@ -169,8 +205,10 @@ namespace AldaRex {
 				bSignedOut = false;
 			}
 			JObject user = PR_Utility.ParseHashtable(data, "user");
-			if (user.Count > 0)
+			if (user.Count > 0) {
 				PR_Profile.User = user.ToString(Formatting.None);
+				PR_Profile.FriendIDs = PR_Utility.ParseArray(user, "friends_list").ToString(Formatting.None);
+			}
 			JObject player = PR_Utility.ParseHashtable(data, "player");
 			if (player.Count > 0)
 				PR_Profile.Player = player.ToString(Formatting.None);
