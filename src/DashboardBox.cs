@@ -39,6 +39,12 @@ public class DashboardBox : MonoBehaviour
 		bCanInitialise = true;
 	}
 
+	// brings the tab up: switched on (and so refreshed, as each time it is switched on)
+	public virtual void Show()
+	{
+		gameObject.SetActive(true);
+	}
+
 	void onDashboardRefresh(bool bForceRefresh)
 	{
 		if (gameObject.activeSelf)

@@ -112,6 +112,16 @@ namespace AldaRex {
 			return string.Join(",", list);
 		}
 
+		/// <summary>
+		/// Whether the player has bought the clan logo pack (an item of theirs).
+		/// </summary>
+		public bool isClanIconPackBought(string pack) {
+			foreach (JToken item in items)
+				if (item.ToString() == pack)
+					return true;
+			return false;
+		}
+
 		//////////////////////////////////////////////////////////////////////////////////
 		// Static
 		//////////////////////////////////////////////////////////////////////////////////
@@ -177,6 +187,18 @@ namespace AldaRex {
 			} else {
 				Get ("/player/info", data, callbackFunction);
 			}
+		}
+
+		/// <summary>
+		/// Gives the signed-in player an item (item_id, of a type such as "icon_pack"); the player comes back.
+		/// </summary>
+		public static void AddItem(string item_id, string type, string detail, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("item_id", item_id);
+			data.Add ("type", type);
+			data.Add ("detail", detail);
+			new PR_Player ().SendUpdate ("/player/items/add", data, callbackFunction);
 		}
 
 		/// <summary>
