@@ -14,6 +14,11 @@ public class DashboardBox : MonoBehaviour
 	protected bool bCanInitialise = false;
 	protected bool bInitialised = false;
 
+	// the rows of the tab's list and its scroller
+	protected EnhancedUI.SmallList<PR_Resource> _data = new EnhancedUI.SmallList<PR_Resource>();
+	protected EnhancedUI.SmallList<PR_Resource> dataList = new EnhancedUI.SmallList<PR_Resource>();
+	public EnhancedUI.EnhancedScroller.EnhancedScroller scroller;
+
 	// how long after being switched on the tab may initialise
 	protected float fInitialiseDelay = 0.2f;
 

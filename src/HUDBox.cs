@@ -10,6 +10,10 @@ public class HUDBox : MonoBehaviour
 {
 	public UI_Button btnBack;
 
+	// the rows of a list box and its scroller
+	protected EnhancedUI.SmallList<AldaRex.PR_Resource> nb = new EnhancedUI.SmallList<AldaRex.PR_Resource>();
+	public EnhancedUI.EnhancedScroller.EnhancedScroller scroller;
+
 	// true while the box is shown
 	protected bool bActive = false;
 

@@ -20,7 +20,7 @@ namespace AldaRex {
 			Post ("/push_notification/friends", hash, callbackFunction);
 		}
 
-		public static void SendPushToPlayer(string user_id, string message, string title, string data, Func<WWW,int> callbackFunction = null) {
+		public static void SendPushToPlayer(string user_id, string message, string title = "", string data = "", Func<WWW,int> callbackFunction = null) {
 			Hashtable hash = new Hashtable ();
 			AddAppDetails (ref hash);
 			hash.Add ("user_id", user_id);

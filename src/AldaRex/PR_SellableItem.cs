@@ -12,6 +12,7 @@ namespace AldaRex {
 		public string secondary_type = string.Empty;
 		public string sku = string.Empty;
 		public double price = 0;
+		public JObject images = new JObject();
 
 		public PR_SellableItem() : base() {
 		}
@@ -26,6 +27,7 @@ namespace AldaRex {
 			this.secondary_type = PR_Utility.ParseString(data, "secondary_type");
 			this.sku = PR_Utility.ParseString(data, "sku");
 			this.price = PR_Utility.ParseDouble(data, "price");
+			this.images = PR_Utility.ParseHashtable(data, "images");
 		}
 
 		public IAPItem toIAPItem() {

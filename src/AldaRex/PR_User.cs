@@ -170,12 +170,45 @@ namespace AldaRex {
 			}
 			JObject user = PR_Utility.ParseHashtable(data, "user");
 			if (user.Count > 0)
-				PR_Profile.User = user.ToString(Formatting.None);
+				StoreUser(user);
 			JObject player = PR_Utility.ParseHashtable(data, "player");
 			if (player.Count > 0)
 				PR_Profile.Player = player.ToString(Formatting.None);
 			GlobalVariables.User = User;
 			GlobalVariables.Player = PR_Player.Player;
+		}
+
+		/// <summary>
+		/// Keeps the signed-in user, and its friends and blocked users for IsFriend and IsBlocked.
+		/// </summary>
+		static void StoreUser(JObject user) {
+			PR_Profile.User = user.ToString(Formatting.None);
+			PR_Profile.FriendIDs = PR_Utility.ParseArray(user, "friends_list").ToString(Formatting.None);
+			PR_Profile.BlocksList = PR_Utility.ParseArray(user, "blocks_list").ToString(Formatting.None);
+			GlobalVariables.User = User;
+		}
+
+		/// <summary>
+		/// A callback for requests answered with the signed-in user: a 200 answer's user is kept before
+		/// the caller's callback runs.
+		/// </summary>
+		public static Func<WWW,int> KeepUser(Func<WWW,int> callbackFunction) {
+			PR_User instance = new PR_User();
+			instance.mt = callbackFunction;
+			return instance.callbackKeepUser;
+		}
+
+		int callbackKeepUser(WWW www) {
+			if (string.IsNullOrEmpty (www.error)) {
+				int statusCode = -1;
+				JObject ret = LoadJData (www.text, out statusCode);
+				if (ret != null && statusCode == HTTP_OK)
+					StoreUser (ret);
+			}
+			if (mt != null) {
+				mt.Invoke (www);
+			}
+			return 0;
 		}
 
 		static void ClearSession() {
@@ -274,8 +307,7 @@ namespace AldaRex {
 				int statusCode = -1;
 				JObject ret = LoadJData (www.text, out statusCode);
 				if (ret != null && statusCode == HTTP_OK) {
-					PR_Profile.User = ret.ToString (Formatting.None);
-					GlobalVariables.User = User;
+					StoreUser (ret);
 					PR_Events.FireUserRefreshEvent (true);
 				}
 			}
