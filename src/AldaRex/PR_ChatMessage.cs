@@ -8,7 +8,7 @@ namespace AldaRex {
 	/// One chat line: at a table (game type and room), in a clan or between two players. The sender's
 	/// player id, name, Facebook id and badge come with it; a sticker line carries the sticker's id and url.
 	/// </summary>
-	public class PR_ChatMessage : PR_Resource {
+	public class PR_ChatMessage : BaseEnhancedScrollerData {
 		public string player_id = string.Empty;
 		public string player_name = string.Empty;
 		public string fb_id = string.Empty;
