@@ -120,7 +120,7 @@ public class Box_ChooseClanLogo : HUDBox
 
     void onPack01()
     {
-        if (!PR_Player.Player.isClanIconPackBought("pack01"))
+        if (!PR_Player.Player.isClanIconPackBought("pack_01"))
         {
             objBuyPack.SetActive(true);
         }

@@ -105,7 +105,7 @@ public class Box_ClanChat : HUDBox
         }
         else
         {
-            Box_MyClan.instance.Show();
+            Box_ClanMy.instance.Show();
         }
     }
 
@@ -119,6 +119,16 @@ public class Box_ClanChat : HUDBox
         {
             ToastBox.instance.Show("ID_YouNeedToTypeSomething", true);
         }
+    }
+
+    void onSticker()
+    {
+        Box_Stickers.instance.Show();
+    }
+
+    void ResetSendSticker()
+    {
+        bCanSendSticker = true;
     }
 
     protected bool bCanSendSticker = true;

@@ -178,6 +178,11 @@ public class Box_ClanMy : DashboardBox
             UI_MessageBox.instance.Show(gameObject, "Warning", "You must say something in your message box",
                 MessageBoxType.OK, -1, false);
         }
+        else
+        {
+            BusyIndicatorBox.instance.Show();
+            PR_Clan.CreateNewClanMessage(InputFieldMessage.text, string.Empty, string.Empty, callbackAddMessage);
+        }
     }
     #endregion
     

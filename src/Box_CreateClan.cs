@@ -158,7 +158,8 @@ public class Box_CreateClan : HUDBox
 
                 Hide();
                 
-                Box_MyClan.instance.Show();
+                Box_ClanMy.instance.Show();
+                Messenger<bool>.Invoke("OnClanCreated", true);
             }
             else
             {

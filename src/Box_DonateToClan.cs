@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using AldaRex;
 using Newtonsoft.Json.Linq;
-using Boomlagoon.JSON;
 
 /// <summary>
 /// Popup for donating coins and gems to the player's clan in fixed steps chosen with sliders.
@@ -81,10 +80,11 @@ public class Box_DonateToClan : HUDBox
     {
         BusyIndicatorBox.instance.Show();
         
-        // Both fields must hold integer text. The sliders only ever write multiples of offsetValue
-        // into them.
-        int credits = int.Parse(inputFieldCredits.text);
-        int gems = int.Parse(inputFieldGems.text);
+        // The sliders only ever write multiples of offsetValue into the fields; a field no slider
+        // has written yet (empty) counts as 0.
+        int credits, gems;
+        int.TryParse(inputFieldCredits.text, out credits);
+        int.TryParse(inputFieldGems.text, out gems);
 
         // A donation of zero of both is rejected before sending. The busy indicator shown above is
         // hidden again.

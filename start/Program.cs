@@ -31,6 +31,10 @@ public static class Boot
 				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) },
 				new[] { typeof(AldaRex.PR_IAPManager) }, new[] { typeof(Box_MyAvater) },
 				new[] { typeof(Box_LeaderboardInfo) },
+				// the clan boxes
+				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
+				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
+				new[] { typeof(Box_CheckClanRequests) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },

@@ -17,6 +17,7 @@ namespace AldaRex {
 		public static event Action<bool> onAuctionCreated;
 		public static event Action<bool> onAuctionBid;
 		public static event Action<Sprite> onClanLogoChanged;
+		public static event Action<PR_Clan> onClanInfoUpdated;
 		public static event Action<string> onVerificationCodeReceived;
 		public static event Action<System.Collections.Generic.List<AndroidPermissionRequestResult>> OnAndroidPermissionCallback;
 
@@ -75,6 +76,11 @@ namespace AldaRex {
 		public static void FireClanLogoChanged(Sprite logo) {
 			if (onClanLogoChanged != null)
 				onClanLogoChanged(logo);
+		}
+
+		public static void FireClanInfoUpdated(PR_Clan clan) {
+			if (onClanInfoUpdated != null)
+				onClanInfoUpdated(clan);
 		}
 
 		public static void FireVerificationCodeReceived(string code) {

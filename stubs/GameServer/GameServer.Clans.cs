@@ -24,8 +24,18 @@ namespace GameWebServer
 			return player != null && Clans.TryGetValue((string)player["clan_id"] ?? "", out clan) ? clan : null;
 		}
 
+		// A player becomes a member of a clan (no route does this: the clients neither send nor accept join requests).
+		public void AddClanMember(string clanId, string playerId)
+		{
+			lock (stateLock)
+			{
+				((JArray)Clans[clanId]["members"]).Add(playerId);
+				SetClan(Players[playerId], Clans[clanId]);
+			}
+		}
+
 		// A player joins a clan (or leaves it, clan null).
-		public static void SetClan(JObject player, JObject clan)
+		static void SetClan(JObject player, JObject clan)
 		{
 			player["clan_id"] = clan == null ? "" : (string)clan["_id"];
 			player["clan_info"] = clan == null ? new JObject() : new JObject { { "_id", clan["_id"] }, { "name", clan["name"] }, { "logo_type", clan["logo_type"] } };
