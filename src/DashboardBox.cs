@@ -58,6 +58,12 @@ public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
 		onRefresh();
 	}
 
+	// brings the tab up: switched on (and so refreshed, as each time it is switched on)
+	public virtual void Show()
+	{
+		gameObject.SetActive(true);
+	}
+
 	void onDashboardRefresh(bool bForceRefresh)
 	{
 		if (gameObject.activeSelf)

@@ -33,6 +33,10 @@ public static class Boot
 				new[] { typeof(Box_LeaderboardInfo) },
 				new[] { typeof(Box_SocialPostDetails) }, new[] { typeof(Box_TimelineMore) }, new[] { typeof(Box_NewPost) },
 				new[] { typeof(Box_Comments) }, new[] { typeof(Box_NewsDetails) },
+				// the clan boxes
+				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
+				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
+				new[] { typeof(Box_CheckClanRequests) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },

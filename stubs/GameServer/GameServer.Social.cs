@@ -54,13 +54,11 @@ namespace GameWebServer
 			return record == null ? null : SocialPosts.FirstOrDefault(p => (string)p["_id"] == (string)record["post_id"]);
 		}
 
-		static JArray Page(IEnumerable<JObject> records, Request request)
+		// by updated_at, newest first when the order asked is -1
+		static IEnumerable<JObject> ByUpdate(IEnumerable<JObject> records, Request request)
 		{
-			long count = request.Long("count_per_page") > 0 ? request.Long("count_per_page") : 10;
 			IEnumerable<JObject> sorted = records.OrderBy(r => (string)r["updated_at"]);
-			if (request.Long("order") < 0)
-				sorted = sorted.Reverse();
-			return new JArray(sorted.Skip((int)(request.Long("page_index") * count)).Take((int)count));
+			return request.Long("order") < 0 ? sorted.Reverse() : sorted;
 		}
 
 		[Route("GET", "/social_posts")]
@@ -71,7 +69,7 @@ namespace GameWebServer
 			IEnumerable<JObject> records = SocialPosts.Where(r => ids.Contains((string)r["user_id"])
 				&& ((string)r["type"] == "notification") == notifications
 				&& (request["post_type"].Length == 0 || (string)r["post_type"] == request["post_type"]));
-			return Ok(Page(records.Select(SocialView), request));
+			return Ok(Page(ByUpdate(records.Select(SocialView), request), request));
 		}
 
 		[Route("GET", "/social_post")]
@@ -197,7 +195,7 @@ namespace GameWebServer
 		JObject GetSocialPostComments(Request request)
 		{
 			JObject post = SocialTarget(request);
-			return post == null ? Error(404, "No such post") : Ok(Page(((JArray)post["comments"]).Cast<JObject>(), request));
+			return post == null ? Error(404, "No such post") : Ok(Page(ByUpdate(((JArray)post["comments"]).Cast<JObject>(), request), request));
 		}
 	}
 }
