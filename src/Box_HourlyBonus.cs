@@ -43,6 +43,7 @@ public class Box_HourlyBonus : HUDBox
 	{
 		base.Show();
 		btnClaim.SetInteractable(false);
+		PR_Player.CheckHourlyBonus(callbackHourlyBonus);
 	}
 	
 	private void onClaim()
@@ -51,6 +52,7 @@ public class Box_HourlyBonus : HUDBox
 			return;
 
 		BusyIndicatorBox.instance.Show();
+		PR_Player.ClaimHourlyBonus(callbackHourlyBonusClaim);
 	}
 	
 	private int callbackHourlyBonus(WWW www)

@@ -75,8 +75,6 @@ public class Box_MyProfile : HUDBox {
 		}
 	}
 
-	// The gift boxes are not in the build yet (PR_Gift and its list items are missing); these two
-	// handlers are never wired.
 	void onGetGifts() {
 #if BOX_GIFTS
 		Box_ClaimGifts.instance.Show ();
@@ -85,9 +83,7 @@ public class Box_MyProfile : HUDBox {
 
 
 	void onViewGifts() {
-#if BOX_GIFTS
 		Box_Gifts.instance.Show ();
-#endif
 	}
 
 	protected override void OnScriptEnable ()

@@ -1,5 +1,8 @@
+using System.Collections;
 using UnityEngine;
 using AldaRex;
+using EnhancedUI;
+using EnhancedUI.EnhancedScroller;
 
 /// <summary>
 /// A tab of the dashboard (news, friends, clan, referrals, ...), switched on while it is the tab shown.
@@ -16,6 +19,11 @@ public class DashboardBox : MonoBehaviour
 
 	// how long after being switched on the tab may initialise
 	protected float fInitialiseDelay = 0.2f;
+
+	// the tab's list: the records loaded, the items made for them and the scroller that shows them
+	protected SmallList<object> _data = new SmallList<object>();
+	protected ArrayList itemsList = new ArrayList();
+	public EnhancedScroller scroller;
 
 	void OnEnable()
 	{

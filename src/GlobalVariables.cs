@@ -57,6 +57,8 @@ public static class GlobalVariables
 	public static DateTime daily_bonus_time;
 	public static DateTime hourly_bonus_time;
 	public static DateTime daily_quest_time;
+	// the time left before the daily bonus, as the server's "not yet" answer gives it
+	public static string dailyLoginBonusTime = string.Empty;
 	public static Newtonsoft.Json.Linq.JArray dataArrayBossFights = new Newtonsoft.Json.Linq.JArray();
 	public static Newtonsoft.Json.Linq.JArray dataArrayClanWars = new Newtonsoft.Json.Linq.JArray();
 	public static Newtonsoft.Json.Linq.JArray dataArrayTournaments = new Newtonsoft.Json.Linq.JArray();

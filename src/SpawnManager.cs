@@ -89,6 +89,11 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<DailyLoginItem>(Vector3.zero);
 	}
 
+	public ClaimedGiftItem SpawnClaimedGiftItem()
+	{
+		return Spawn<ClaimedGiftItem>(Vector3.zero);
+	}
+
 	public T Spawn<T>(Vector3 pos) where T : Component
 	{
 		T item = null;

@@ -180,6 +180,44 @@ namespace AldaRex {
 		}
 
 		/// <summary>
+		/// The bonus requests: the server keeps when each bonus is next due. A check answers 200 when it
+		/// is due, otherwise "message" holds the time left; a claim starts the next window and answers
+		/// the player (stored before the callback runs).
+		/// </summary>
+		public static void CheckDailyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily", false, callbackFunction);
+		}
+
+		public static void ClaimDailyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily/claim", true, callbackFunction);
+		}
+
+		public static void UpdateDailyLoginSyncedTime(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily/synced_time", true, callbackFunction);
+		}
+
+		public static void CheckHourlyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly", false, callbackFunction);
+		}
+
+		public static void ClaimHourlyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly/claim", true, callbackFunction);
+		}
+
+		public static void UpdateHourlyLoginSyncedTime(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly/synced_time", true, callbackFunction);
+		}
+
+		static void SendBonus(string path, bool bUpdate, Func<WWW,int> callbackFunction) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			if (bUpdate)
+				new PR_Player ().SendUpdate (path, data, callbackFunction);
+			else
+				Get (path, data, callbackFunction);
+		}
+
+		/// <summary>
 		/// Reads the signed-in player again; the stored player is replaced and announced before the
 		/// callback runs.
 		/// </summary>

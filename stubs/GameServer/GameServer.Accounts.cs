@@ -200,6 +200,7 @@ namespace GameWebServer
 			if (balance + amount < 0)
 				return Error(400, "Not enough " + field);
 			player[field] = balance + amount;
+			RecordReferralWin(player, field, amount, request);
 			Touch(player);
 			return Ok(player);
 		}

@@ -1,8 +1,9 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity), a sign-in and sharing service that is not rebuilt.
 // Login succeeds at once with a local test identity (FB_TEST_USER_ID / FB_TEST_USER_NAME, by default one
 // derived from PREFS_DIR or the machine, so two clients differ), kept across runs like the SDK's cached token.
-// The Graph API knows "me" (id and name) and an empty "me/friends"; sharing and app requests answer
-// cancelled. Callbacks come on the next frame.
+// The Graph API knows "me" (id and name) and an empty "me/friends". A share is posted (cancelled when
+// FB_TEST_SHARE_CANCELLED is "1"); an app request goes to the friends FB_TEST_FRIENDS names (ids separated by
+// commas; none: the dialog is closed, cancelled). Callbacks come on the next frame.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -164,15 +165,33 @@ namespace Facebook.Unity
 
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
 		{
-			Debug.Log("FB: share dialog for " + contentURL + " closed without sharing");
-			Later(callback, (IShareResult)new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
+			if (Environment.GetEnvironmentVariable("FB_TEST_SHARE_CANCELLED") == "1")
+			{
+				Debug.Log("FB: share dialog for " + contentURL + " closed without sharing");
+				Later(callback, (IShareResult)new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
+				return;
+			}
+			Result result = new Result(new Dictionary<string, object> { { "id", UserId + "_" + Guid.NewGuid().ToString("N").Substring(0, 10) } });
+			result.PostId = (string)result.ResultDictionary["id"];
+			Debug.Log("FB: shared " + contentURL + " as post " + result.PostId);
+			Later(callback, (IShareResult)result);
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
 			int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
-			Debug.Log("FB: app request dialog closed without sending");
-			Later(callback, (IAppRequestResult)new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
+			string[] friends = (Environment.GetEnvironmentVariable("FB_TEST_FRIENDS") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+			if (friends.Length == 0)
+			{
+				Debug.Log("FB: app request dialog closed without sending");
+				Later(callback, (IAppRequestResult)new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
+				return;
+			}
+			Result result = new Result(new Dictionary<string, object> { { "request", Guid.NewGuid().ToString("N").Substring(0, 15) }, { "to", friends } });
+			result.RequestID = (string)result.ResultDictionary["request"];
+			result.To = friends;
+			Debug.Log("FB: app request sent to " + string.Join(",", friends));
+			Later(callback, (IAppRequestResult)result);
 		}
 	}
 }
