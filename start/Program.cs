@@ -31,6 +31,7 @@ public static class Boot
 				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) },
 				new[] { typeof(AldaRex.PR_IAPManager) }, new[] { typeof(Box_MyAvater) },
 				new[] { typeof(Box_LeaderboardInfo) },
+				new[] { typeof(Box_PhoneNumVerification) }, new[] { typeof(Box_ConfirmPayment) },
 				new[] { typeof(Box_DailyBonus) }, new[] { typeof(Box_BonusClaimed) }, new[] { typeof(Box_HourlyBonus) },
 				new[] { typeof(Box_EnterReferralCode) }, new[] { typeof(Box_RefereeInfo) }, new[] { typeof(Box_Referral_Players) },
 				new[] { typeof(Box_Referral_Claims) }, new[] { typeof(Box_Gifts) }, new[] { typeof(Box_ScratchCards) },
