@@ -76,9 +76,7 @@ public class Box_MyProfile : HUDBox {
 	}
 
 	void onGetGifts() {
-#if BOX_GIFTS
 		Box_ClaimGifts.instance.Show ();
-#endif
 	}
 
 

@@ -89,6 +89,11 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<DailyLoginItem>(Vector3.zero);
 	}
 
+	public GiftItem SpawnGiftItem()
+	{
+		return Spawn<GiftItem>(Vector3.zero);
+	}
+
 	public ClaimedGiftItem SpawnClaimedGiftItem()
 	{
 		return Spawn<ClaimedGiftItem>(Vector3.zero);

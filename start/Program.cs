@@ -36,6 +36,7 @@ public static class Boot
 				new[] { typeof(Box_EnterReferralCode) }, new[] { typeof(Box_RefereeInfo) }, new[] { typeof(Box_Referral_Players) },
 				new[] { typeof(Box_Referral_Claims) }, new[] { typeof(Box_Gifts) }, new[] { typeof(Box_ScratchCards) },
 				new[] { typeof(Box_GiftDetails) }, new[] { typeof(Box_GiftPointsNeeded) }, new[] { typeof(Box_ClaimRewardPhoneBill) },
+				new[] { typeof(Box_Referral_Sales) }, new[] { typeof(Box_ClaimGifts) }, new[] { typeof(Box_ConfirmClaimBills) }, new[] { typeof(Box_ConfirmClaimGifts) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },
