@@ -21,7 +21,7 @@ public class DashboardBox : MonoBehaviour
 	protected float fInitialiseDelay = 0.2f;
 
 	// the tab's list: the records loaded, the items made for them and the scroller that shows them
-	protected SmallList<object> _data = new SmallList<object>();
+	protected SmallList<PR_Resource> _data = new SmallList<PR_Resource>();
 	protected ArrayList itemsList = new ArrayList();
 	public EnhancedScroller scroller;
 

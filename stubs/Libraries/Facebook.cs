@@ -2,8 +2,8 @@
 // Login succeeds at once with a local test identity (FB_TEST_USER_ID / FB_TEST_USER_NAME, by default one
 // derived from PREFS_DIR or the machine, so two clients differ), kept across runs like the SDK's cached token.
 // The Graph API knows "me" (id and name) and an empty "me/friends". A share is posted (cancelled when
-// FB_TEST_SHARE_CANCELLED is "1"); an app request goes to the friends FB_TEST_FRIENDS names (ids separated by
-// commas; none: the dialog is closed, cancelled). Callbacks come on the next frame.
+// FB_TEST_SHARE_CANCELLED is "1"); an app request goes to the friends FB_TEST_FRIENDS names ("id:name,id:name";
+// none: the dialog is closed, cancelled). Callbacks come on the next frame.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -180,7 +180,8 @@ namespace Facebook.Unity
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
 			int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
-			string[] friends = (Environment.GetEnvironmentVariable("FB_TEST_FRIENDS") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+			string[] friends = Array.ConvertAll((Environment.GetEnvironmentVariable("FB_TEST_FRIENDS") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries),
+				friend => friend.Split(':')[0].Trim());
 			if (friends.Length == 0)
 			{
 				Debug.Log("FB: app request dialog closed without sending");
