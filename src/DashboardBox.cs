@@ -9,10 +9,25 @@ using EnhancedUI.EnhancedScroller;
 /// Each time it is switched on it may refresh (bCanRefresh) and loads its list (onRefresh); a moment
 /// later it may initialise (bCanInitialise), for the tabs that wait for that. A dashboard refresh
 /// (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in through
-/// OnScriptEnable and OnScriptDisable.
+/// OnScriptEnable and OnScriptDisable. A tab with a list keeps its rows (server records) in _data (also
+/// named dataList) and shows them through its scroller, one copy of cellViewPrefab (the scene sets it) for
+/// each row.
 /// </summary>
-public class DashboardBox : MonoBehaviour
+public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
 {
+	public EnhancedScroller scroller;
+	public EnhancedScrollerCellViewItem cellViewPrefab;
+
+	protected SmallList<PR_Resource> _data = new SmallList<PR_Resource>();
+
+	protected SmallList<PR_Resource> dataList
+	{
+		get { return _data; }
+	}
+
+	// the items a tab makes for its rows itself
+	protected ArrayList itemsList = new ArrayList();
+
 	protected bool bCanRefresh = false;
 	protected bool bCanInitialise = false;
 	protected bool bInitialised = false;
@@ -20,10 +35,10 @@ public class DashboardBox : MonoBehaviour
 	// how long after being switched on the tab may initialise
 	protected float fInitialiseDelay = 0.2f;
 
-	// the tab's list: the records loaded, the items made for them and the scroller that shows them
-	protected SmallList<PR_Resource> _data = new SmallList<PR_Resource>();
-	protected ArrayList itemsList = new ArrayList();
-	public EnhancedScroller scroller;
+	void Awake()
+	{
+		scroller.Delegate = this;
+	}
 
 	void OnEnable()
 	{
@@ -47,6 +62,12 @@ public class DashboardBox : MonoBehaviour
 		bCanInitialise = true;
 	}
 
+	// brings the tab up: switched on (and so refreshed, as each time it is switched on)
+	public virtual void Show()
+	{
+		gameObject.SetActive(true);
+	}
+
 	void onDashboardRefresh(bool bForceRefresh)
 	{
 		if (gameObject.activeSelf)
@@ -65,5 +86,22 @@ public class DashboardBox : MonoBehaviour
 
 	protected virtual void OnScriptDisable()
 	{
+	}
+
+	public int GetNumberOfCells(EnhancedScroller scroller)
+	{
+		return _data.Count;
+	}
+
+	public float GetCellViewSize(EnhancedScroller scroller, int dataIndex)
+	{
+		return 100f;
+	}
+
+	public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
+	{
+		EnhancedScrollerCellViewItem cellView = scroller.GetCellView(cellViewPrefab) as EnhancedScrollerCellViewItem;
+		cellView.Initialise(_data[dataIndex] as BaseEnhancedScrollerData);
+		return cellView;
 	}
 }

@@ -49,12 +49,6 @@ namespace GameWebServer
 				RecordReferralSale(player, field, amount, "win", request["reason"]);
 		}
 
-		JArray Page(IEnumerable<JObject> rows, Request request)
-		{
-			long count = request.Long("count_per_page") > 0 ? request.Long("count_per_page") : 20;
-			return new JArray(rows.Skip((int)(request.Long("page_index") * count)).Take((int)count));
-		}
-
 		[Route("GET", "/referral/players")]
 		JObject GetReferralPlayers(Request request)
 		{
