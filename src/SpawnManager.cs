@@ -99,6 +99,16 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<NewsCategoryItem>(pos);
 	}
 
+	public GiftItem SpawnGiftItem()
+	{
+		return Spawn<GiftItem>(Vector3.zero);
+	}
+
+	public ClaimedGiftItem SpawnClaimedGiftItem()
+	{
+		return Spawn<ClaimedGiftItem>(Vector3.zero);
+	}
+
 	public DalroMex.UI.ClanLogoButton SpawnClanLogoButton()
 	{
 		return Spawn<DalroMex.UI.ClanLogoButton>(Vector3.zero);

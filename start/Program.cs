@@ -33,6 +33,13 @@ public static class Boot
 				new[] { typeof(Box_LeaderboardInfo) },
 				new[] { typeof(Box_SocialPostDetails) }, new[] { typeof(Box_TimelineMore) }, new[] { typeof(Box_NewPost) },
 				new[] { typeof(Box_Comments) }, new[] { typeof(Box_NewsDetails) },
+				new[] { typeof(Box_PhoneNumVerification) }, new[] { typeof(Box_ConfirmPayment) },
+				// bonuses, referrals and gifts
+				new[] { typeof(Box_DailyBonus) }, new[] { typeof(Box_BonusClaimed) }, new[] { typeof(Box_HourlyBonus) },
+				new[] { typeof(Box_EnterReferralCode) }, new[] { typeof(Box_RefereeInfo) }, new[] { typeof(Box_Referral_Players) },
+				new[] { typeof(Box_Referral_Claims) }, new[] { typeof(Box_Gifts) }, new[] { typeof(Box_ScratchCards) },
+				new[] { typeof(Box_GiftDetails) }, new[] { typeof(Box_GiftPointsNeeded) }, new[] { typeof(Box_ClaimRewardPhoneBill) },
+				new[] { typeof(Box_Referral_Sales) }, new[] { typeof(Box_ClaimGifts) }, new[] { typeof(Box_ConfirmClaimBills) }, new[] { typeof(Box_ConfirmClaimGifts) },
 				// the clan boxes
 				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
 				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
