@@ -99,6 +99,31 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<DailyLoginItem>(Vector3.zero);
 	}
 
+	public CommentItem SpawnCommentItem(Vector3 pos)
+	{
+		return Spawn<CommentItem>(pos);
+	}
+
+	public NewsCategoryItem SpawnNewsCategoryItem(Vector3 pos)
+	{
+		return Spawn<NewsCategoryItem>(pos);
+	}
+
+	public GiftItem SpawnGiftItem()
+	{
+		return Spawn<GiftItem>(Vector3.zero);
+	}
+
+	public ClaimedGiftItem SpawnClaimedGiftItem()
+	{
+		return Spawn<ClaimedGiftItem>(Vector3.zero);
+	}
+
+	public DalroMex.UI.ClanLogoButton SpawnClanLogoButton()
+	{
+		return Spawn<DalroMex.UI.ClanLogoButton>(Vector3.zero);
+	}
+
 	public T Spawn<T>(Vector3 pos) where T : Component
 	{
 		T item = null;

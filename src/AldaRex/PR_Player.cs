@@ -114,6 +114,16 @@ namespace AldaRex {
 			return string.Join(",", list);
 		}
 
+		/// <summary>
+		/// Whether the player has bought the clan logo pack (an item of theirs).
+		/// </summary>
+		public bool isClanIconPackBought(string pack) {
+			foreach (JToken item in items)
+				if (item.ToString() == pack)
+					return true;
+			return false;
+		}
+
 		//////////////////////////////////////////////////////////////////////////////////
 		// Static
 		//////////////////////////////////////////////////////////////////////////////////
@@ -210,6 +220,56 @@ namespace AldaRex {
 			AddAppDetails (ref data);
 			data.Add ("reason", reason);
 			Post ("/player/ban", data, callbackFunction == null ? instance.callBackDefault : callbackFunction);
+		}
+
+		/// <summary>
+		/// The bonus requests: the server keeps when each bonus is next due. A check answers 200 when it
+		/// is due, otherwise "message" holds the time left; a claim starts the next window and answers
+		/// the player (stored before the callback runs).
+		/// </summary>
+		public static void CheckDailyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily", false, callbackFunction);
+		}
+
+		public static void ClaimDailyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily/claim", true, callbackFunction);
+		}
+
+		public static void UpdateDailyLoginSyncedTime(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily/synced_time", true, callbackFunction);
+		}
+
+		public static void CheckHourlyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly", false, callbackFunction);
+		}
+
+		public static void ClaimHourlyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly/claim", true, callbackFunction);
+		}
+
+		public static void UpdateHourlyLoginSyncedTime(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly/synced_time", true, callbackFunction);
+		}
+
+		static void SendBonus(string path, bool bUpdate, Func<WWW,int> callbackFunction) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			if (bUpdate)
+				new PR_Player ().SendUpdate (path, data, callbackFunction);
+			else
+				Get (path, data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Gives the signed-in player an item (item_id, of a type such as "icon_pack"); the player comes back.
+		/// </summary>
+		public static void AddItem(string item_id, string type, string detail, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("item_id", item_id);
+			data.Add ("type", type);
+			data.Add ("detail", detail);
+			new PR_Player ().SendUpdate ("/player/items/add", data, callbackFunction);
 		}
 
 		/// <summary>
