@@ -84,6 +84,7 @@ public class TableChatTests : IDisposable
 		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_a");
 		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", "Aung");
 		Host.Reset();
+		PhotonNetwork.AuthValues = null;
 		Boot.Start();
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
 		AldaRex.AldaRex.LoginWithFacebook();
