@@ -6,7 +6,7 @@ public class BaseProfile : MonoBehaviour
 	public static void SetIntArrayValueWithIndex(string key, int index, int val)
 	{
 		int[] val_arr = PlayerPrefsX.GetIntArray (key);
-		val_arr [index] += val;
+		val_arr [index] = val;
 		PlayerPrefsX.SetIntArray (key, val_arr);
 		PlayerPrefs.Save ();
 	}

@@ -95,7 +95,6 @@ public class Box_BossFight : HUDBox
 	private System.DateTime remainingTime;
 	void ReduceTime()
 	{
-		remainingTime = remainingTime.AddSeconds(-1);
 		txtTimeLeft.SetText(remainingTime.toHumanReadableTimeLeft(), true, ELanguage.None, false);
 	}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiraVik.Localisation;
 using UnityEngine.UI;
 
 /// <summary>

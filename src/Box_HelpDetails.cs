@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiraVik.Localisation;
 
 /// <summary>
 /// Shows the title and description of one help item over the main menu.

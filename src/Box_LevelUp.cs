@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MiraVik.Localisation;
 
 /// <summary>
 /// Level-up panel; Show adds nothing beyond the base behaviour, and the icon and text are left as

@@ -44,6 +44,11 @@ public class Box_MyGames : MonoBehaviour
 		PR_Events.onDashboardRefresh -= onDashboardRefresh;
 	}
 
+	void MakeCanInitialise ()
+	{
+		bCanInitialise = true;
+	}
+
 	void onDashboardRefresh (bool val)
 	{
 		// activeSelf ignores parent objects, so a refresh can still be scheduled while a parent is

@@ -1,6 +1,5 @@
 using AldaRex;
 using UnityEngine;
-using Antares.QRCode;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.Detectors;
 

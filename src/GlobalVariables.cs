@@ -67,6 +67,10 @@ public static class GlobalVariables
 	public static bool bAllIn = false;
 	// the tournaments, clan wars and boss fights of the leaderboards menu, in that order
 	public static System.Collections.Generic.List<PR_Leaderboard> leaderboardsList = new System.Collections.Generic.List<PR_Leaderboard>();
+	// the tournament selected on the tournament menu, the one-time tournament paid for, the boss fight shown
+	public static PR_Leaderboard tournament = null;
+	public static PR_Leaderboard playing_tournament = null;
+	public static PR_BossFight bossFight = null;
 
 	static ControllerType GetControllerTypeFromSetting()
 	{

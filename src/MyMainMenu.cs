@@ -431,6 +431,7 @@ public class MyMainMenu : Menu
                 GlobalVariables.dataArrayClanWars = PR_Utility.ParseArray(jObj, "clan_wars");
                 GlobalVariables.dataArrayTournaments = PR_Utility.ParseArray(jObj, "tournaments");
                 GlobalVariables.dataArrayClaimableItems = PR_Utility.ParseArray(jObj, "claimable_items");
+                GlobalVariables.dataArrayDailyQuests = PR_Utility.ParseArray(jObj, "daily_quests");
 
                 // Starts a one-second counter; each successful callback adds another repeating
                 // invoke, which would speed up the counter.

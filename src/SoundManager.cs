@@ -27,10 +27,11 @@ public class SoundManager : MonoBehaviour
 	}
 
 	public AudioSource audioSource;
-	public AudioClip[] sfxs;
 
+	// the clips of GameResources' SFX table
 	public void PlaySFX(SFXType sfxType, Vector3 pos, float volume = 1f)
 	{
+		AudioClip[] sfxs = GameResources.SFXs;
 		AudioClip clip = sfxs != null && (int)sfxType < sfxs.Length ? sfxs[(int)sfxType] : null;
 		if (clip != null && audioSource != null)
 		{

@@ -64,6 +64,16 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<FriendRoomSelectionButton>(Vector3.zero);
 	}
 
+	public TournamentItem SpawnTournamentItem()
+	{
+		return Spawn<TournamentItem>(Vector3.zero);
+	}
+
+	public GameItem SpawnGameItem(Vector3 pos)
+	{
+		return Spawn<GameItem>(pos);
+	}
+
 	public LeaderboardMainItem SpawnLeaderboardMainItem()
 	{
 		return Spawn<LeaderboardMainItem>(Vector3.zero);

@@ -16,7 +16,7 @@ public static class Boot
 	{
 		Host.Scenes = new Dictionary<string, Type[][]>
 		{
-			{ FirstScene, new[] { new[] { typeof(SplashMenu) } } },
+			{ FirstScene, new[] { new[] { typeof(SplashMenu) }, new[] { typeof(GameResources) } } },
 			{ "Menu", new[] { new[] { typeof(MainMenuManager) },
 				new[] { typeof(Box_SSOLogin) }, new[] { typeof(Box_MyProfile) }, new[] { typeof(Box_ProfileDetails) }, new[] { typeof(Box_MoreProfile) },
 				new[] { typeof(PlayerInfoSetter) }, new[] { typeof(IconManager) },
@@ -31,6 +31,11 @@ public static class Boot
 				new[] { typeof(Box_EarnFreeCoins) }, new[] { typeof(Box_MoreGames) }, new[] { typeof(Box_Shop) }, new[] { typeof(Box_Special) },
 				new[] { typeof(AldaRex.PR_IAPManager) }, new[] { typeof(Box_MyAvater) },
 				new[] { typeof(Box_LeaderboardInfo) },
+				// competitions, quests, help, the games lists and the rest
+				new[] { typeof(Box_TournamentInfo) }, new[] { typeof(Box_BossFight) }, new[] { typeof(Box_BossFightDetails) },
+				new[] { typeof(Box_BossFightInvites) }, new[] { typeof(Box_ItemReceived) }, new[] { typeof(Box_ShowRules) }, new[] { typeof(Box_Help) },
+				new[] { typeof(Box_HelpDetails) }, new[] { typeof(Box_SendCode) }, new[] { typeof(Box_MyGames) }, new[] { typeof(Box_LevelUp) },
+				new[] { typeof(Box_Summary) }, new[] { typeof(LoadingBox) }, new[] { typeof(CheatDetector) }, new[] { typeof(IngameMenuManager) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },

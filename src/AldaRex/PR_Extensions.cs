@@ -48,8 +48,18 @@ namespace AldaRex {
 			return PR_Utility.ParseString(data, key);
 		}
 
-		public static string ParseString(this JObject data, string key) {
-			return PR_Utility.ParseString(data, key);
+		public static string ParseString(this JObject data, string key, bool bLogMissing = false) {
+			return PR_Utility.ParseString(data, key, bLogMissing);
+		}
+
+		/// <summary>
+		/// The time from now until this UTC date as hours:minutes:seconds, 00:00:00 once it has passed.
+		/// </summary>
+		public static string toHumanReadableTimeLeft(this DateTime date) {
+			TimeSpan left = date - DateTime.UtcNow;
+			if (left < TimeSpan.Zero)
+				left = TimeSpan.Zero;
+			return string.Format("{0:00}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
 		}
 
 		public static int ParseInt(this JObject data, string key) {

@@ -1,8 +1,6 @@
-using CodeStage.AntiCheat.ObscuredTypes;
-
 namespace AldaRex {
 /// <summary>
-/// Static facade over tamper-protected preferences: each property reads or writes one key through
+/// Static facade over the stored preferences: each property reads or writes one key through
 /// the BaseProfile helpers, so renaming a key string orphans the value already saved under the old
 /// name.
 /// </summary>
@@ -665,10 +663,7 @@ public class PR_Profile : BaseProfile {
 	/// </summary>
 	public static void IncrementIntValue(string key, int value) {
 		int resultValue = GetIntValue (key);
-		// Writes directly instead of through SetIntValue, then saves explicitly so the new total
-		// is on disk before returning.
-		ObscuredPrefs.SetInt(key, resultValue + value);
-		ObscuredPrefs.Save ();
+		SetIntValue(key, resultValue + value);
 	}
 	/// <summary>
 	/// Same read-add-save pattern for floats; repeated small additions accumulate rounding error,
@@ -676,8 +671,7 @@ public class PR_Profile : BaseProfile {
 	/// </summary>
 	public static void IncrementFloatValue(string key, float value) {
 		float resultValue = GetFloatValue (key);
-		ObscuredPrefs.SetFloat(key, resultValue + value);
-		ObscuredPrefs.Save ();
+		SetFloatValue(key, resultValue + value);
 	}
 		
 

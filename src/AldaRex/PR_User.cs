@@ -122,8 +122,16 @@ namespace AldaRex {
 			get { return ReadList(PR_Profile.FriendIDs); }
 		}
 
+		/// <summary>
+		/// The games stored as played on this device (a JSON array of game records).
+		/// </summary>
 		public static ArrayList GamesPlayed {
-			get { return ReadList(PR_Profile.GamesPlayed); }
+			get {
+				ArrayList games = new ArrayList();
+				foreach (Hashtable game in ReadList(PR_Profile.GamesPlayed))
+					games.Add(new PR_Game(JObject.FromObject(game)));
+				return games;
+			}
 		}
 
 		/// <summary>

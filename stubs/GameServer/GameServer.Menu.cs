@@ -1,8 +1,8 @@
 // Stand-in for the game's web server: what the main menu and the screens it opens ask for. The application record
 // (its keys and the newest bundle code), the configuration, the running promotions, the boss fights, clan wars,
-// tournaments and claimable items that the application check lists and their scores, the players' leaderboard by a
-// custom_data field, the players of some users (social rooms), the monthly login bonus's item gifts, the "more
-// games" list and the store's sellable items and sticker groups.
+// tournaments, claimable items and daily quests that the application check lists and their scores, the players'
+// leaderboard by a custom_data field, the players of some users (social rooms), the monthly login bonus's item
+// gifts, the "more games" list and the store's sellable items and sticker groups.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,6 +70,7 @@ namespace GameWebServer
 			answer["clan_wars"] = First("clan_wars", request.Long("clan_wars_count"));
 			answer["tournaments"] = First("tournaments", request.Long("tournaments_count"));
 			answer["claimable_items"] = new JArray(MenuEvents["claimable_items"]);
+			answer["daily_quests"] = new JArray(MenuEvents["daily_quests"]);
 			return answer;
 		}
 

@@ -75,6 +75,7 @@ namespace GameWebServer
 				foreach (RouteAttribute route in method.GetCustomAttributes<RouteAttribute>())
 					routes[route.Method + " " + route.Path] = (Func<Request, JObject>)method.CreateDelegate(typeof(Func<Request, JObject>), this);
 			}
+			LoadData();
 		}
 
 		public void Start(int port)

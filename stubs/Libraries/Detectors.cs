@@ -1,6 +1,7 @@
 // Replacement of Anti-Cheat Toolkit's detectors (Code Stage, CodeStage.AntiCheat.Detectors): StartDetection puts
-// the detector on a kept-alive object and keeps the callback; a callback runs only when cheating is detected,
-// and nothing here alters the game's speed, loads foreign code or tampers with obscured values.
+// the detector on a kept-alive object and keeps the callback; a callback runs only when cheating is detected
+// (OnCheatingDetected, which only a test calls), and nothing here alters the game's speed, loads foreign code or
+// tampers with obscured values.
 using System;
 using UnityEngine;
 
@@ -31,6 +32,13 @@ namespace CodeStage.AntiCheat.Detectors
 			instance.detectionAction = callback;
 			instance.IsRunning = true;
 			return instance;
+		}
+
+		// A detection: the callback runs. Nothing in this replacement detects anything by itself; a test calls this.
+		public void OnCheatingDetected()
+		{
+			if (IsRunning && detectionAction != null)
+				detectionAction();
 		}
 	}
 

@@ -762,6 +762,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 		static readonly string[] s_TextExt = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt" };
 		static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg", ".gif", ".bmp", ".tga", ".psd" };
+		static readonly string[] s_AudioExt = { ".wav", ".mp3", ".ogg" };
 
 		internal static void ClearCache() { lock (s_Cache) s_Cache.Clear(); }
 
@@ -799,6 +800,8 @@ namespace UnityEngine
 				s.name = name;
 				return s;
 			}
+			// a sound file (no sound is played here): a blank clip of its name
+			if (Array.IndexOf(s_AudioExt, ext) >= 0) return type == typeof(AudioClip) || type == typeof(Object) ? Assets.Blank(typeof(AudioClip), name) : null;
 			if (type == typeof(TextAsset) || (type == typeof(Object) && !image)) return new TextAsset(bytes, name);
 			return null;
 		}
