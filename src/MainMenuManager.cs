@@ -38,11 +38,14 @@ public class MainMenuManager : MonoBehaviour
 
 	private Menu curMenu = null;
 
-	// A stored session is authorised first: Box_SSOLogin then puts up the main menu, or the login menu.
+	// A stored session is authorised first: Box_SSOLogin then puts up the main menu, or the login menu. Back
+	// from a game (the scene loaded again), an authorised session has the main menu at once.
 	void Start()
 	{
 		if (!PR_User.LoggedIn)
 			CreateMenu(MenuType.LoginMenu);
+		else if (GlobalVariables.bAuthorised)
+			CreateMenu(MenuType.MainMenu);
 	}
 
 	public void CreateMenu(MenuType menuType)

@@ -190,7 +190,8 @@ namespace GameWebServer
 		// Scores by leaderboard id (a tournament's, clan war's or boss fight's _id).
 		public readonly Dictionary<string, List<JObject>> LeaderboardScores = new Dictionary<string, List<JObject>>();
 
-		// A page of a leaderboard's scores, highest first: "message" the rows, "count" all of them.
+		// A page of a leaderboard's scores, highest first: "message" (the leaderboards menu) and "data" (the tournament
+		// menu) the rows, "count" all of them.
 		JObject Scores(Request request, string idField)
 		{
 			List<JObject> scores;
@@ -202,7 +203,7 @@ namespace GameWebServer
 			List<JObject> sorted = rows.OrderByDescending(r => (double?)r["score"] ?? 0).ToList();
 			long count = request.Long("count_per_page") > 0 ? request.Long("count_per_page") : 10;
 			JObject answer = Ok();
-			answer["message"] = new JArray(sorted.Skip((int)(request.Long("page_index") * count)).Take((int)count));
+			answer["message"] = answer["data"] = new JArray(sorted.Skip((int)(request.Long("page_index") * count)).Take((int)count));
 			answer["count"] = sorted.Count;
 			return answer;
 		}
