@@ -435,4 +435,27 @@ public class CompetitionTests : IDisposable
 		BaseProfile.AddToIntArrayValueWithIndex("Scores", 2, 7);
 		Assert.Equal(new[] { 0, 7, 14 }, PlayerPrefsX.GetIntArray("Scores").Take(3).ToArray());
 	}
+
+	[Fact]
+	public void ALevelScorePostedOfflineIsKeptAndSentAtTheNextAuthorisation()
+	{
+		JObject me = SignIn();
+		StartMenu();
+		int port = server.Port;
+		server.Stop();
+		PR_LevelScore.UpdateScores(120, 3);
+		Assert.True(Host.RunUntil(() => PlayerProfile.NeedSync, 10));
+		Assert.Contains("\"cache_type\":\"level_scores\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "level-caches.data")));
+
+		// the next start: the stored session is authorised and the kept score goes out
+		server.Start(port);
+		PhotonNetwork.Disconnect();
+		Host.Reset();
+		GlobalVariables.bAuthorised = false;
+		GlobalVariables.bUpdatedChecked = false;
+		StartMenu();
+		Assert.True(Host.RunUntil(() => server.LevelScores.Any(r => (string)r["player_id"] == (string)me["_id"]), 10));
+		Assert.Equal(120, (double)server.LevelScores[0]["score"]);
+		Assert.Equal(3, (long)server.LevelScores[0]["level_index"]);
+	}
 }
