@@ -1,6 +1,5 @@
 // Stand-in for the game's web server: the players' level scores (a player's best per level, or the one sent
-// with overwrite) with their pages and ranks, the server's notes (from its data file), and each player's own
-// list of sellable items by slot index.
+// with overwrite) with their pages and ranks, and the server's notes (from its data file).
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -11,8 +10,6 @@ namespace GameWebServer
 	{
 		public readonly List<JObject> LevelScores = new List<JObject>();
 		public readonly List<JObject> Notes = new List<JObject>();
-		// by player _id
-		public readonly Dictionary<string, List<JObject>> MySellableItems = new Dictionary<string, List<JObject>>();
 
 		[Route("POST", "/player/level_scores")]
 		JObject UpdateLevelScore(Request request)
@@ -75,52 +72,6 @@ namespace GameWebServer
 		JObject GetNotes(Request request)
 		{
 			return Ok(Page(Notes, request));
-		}
-
-		List<JObject> MyItems(JObject player)
-		{
-			List<JObject> items;
-			if (!MySellableItems.TryGetValue((string)player["_id"], out items))
-				MySellableItems[(string)player["_id"]] = items = new List<JObject>();
-			return items;
-		}
-
-		[Route("GET", "/my_sellable_items")]
-		JObject GetMySellableItems(Request request)
-		{
-			JObject player = SessionPlayer(request);
-			if (player == null)
-				return Error(401, "Unknown session");
-			return Ok(Page(MyItems(player).Where(i => request["type"].Length == 0 || (string)i["sellable_item"]["type"] == request["type"])
-				.OrderBy(i => (long)i["index"]), request));
-		}
-
-		// The item goes into the slot of that index (what was there is replaced).
-		[Route("POST", "/my_sellable_items")]
-		JObject UpdateMySellableItem(Request request)
-		{
-			JObject player = SessionPlayer(request);
-			if (player == null)
-				return Error(401, "Unknown session");
-			JObject item = SellableItems.FirstOrDefault(i => (string)i["_id"] == request["sellable_item_id"]);
-			if (item == null)
-				return Error(404, "No such sellable item");
-			List<JObject> items = MyItems(player);
-			items.RemoveAll(i => (long)i["index"] == request.Long("index"));
-			JObject row = new JObject { { "_id", NewId() }, { "player_id", player["_id"] }, { "sellable_item_id", item["_id"] },
-				{ "index", request.Long("index") }, { "sellable_item", item } };
-			items.Add(row);
-			return Ok(row);
-		}
-
-		[Route("POST", "/my_sellable_item/delete")]
-		JObject DeleteMySellableItem(Request request)
-		{
-			JObject player = SessionPlayer(request);
-			if (player == null)
-				return Error(401, "Unknown session");
-			MyItems(player).RemoveAll(i => (string)i["sellable_item_id"] == request["sellable_item_id"]);
-			return Ok();
 		}
 	}
 }
