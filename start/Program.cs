@@ -36,6 +36,10 @@ public static class Boot
 				new[] { typeof(Box_BossFightInvites) }, new[] { typeof(Box_ItemReceived) }, new[] { typeof(Box_ShowRules) }, new[] { typeof(Box_Help) },
 				new[] { typeof(Box_HelpDetails) }, new[] { typeof(Box_SendCode) }, new[] { typeof(Box_MyGames) }, new[] { typeof(Box_LevelUp) },
 				new[] { typeof(Box_Summary) }, new[] { typeof(LoadingBox) }, new[] { typeof(CheatDetector) }, new[] { typeof(IngameMenuManager) },
+				// the clan boxes
+				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
+				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
+				new[] { typeof(Box_CheckClanRequests) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },

@@ -50,12 +50,6 @@ namespace GameWebServer
 			return MenuEvents[kind].FirstOrDefault(r => (string)r["_id"] == id);
 		}
 
-		static JArray Page(IEnumerable<JObject> records, Request request)
-		{
-			long count = request.Long("count_per_page") > 0 ? request.Long("count_per_page") : 10;
-			return new JArray(records.Skip((int)(request.Long("page_index") * count)).Take((int)count));
-		}
-
 		[Route("GET", "/tournaments")]
 		JObject GetTournaments(Request request)
 		{
