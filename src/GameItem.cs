@@ -2,30 +2,18 @@ using UnityEngine;
 using AldaRex;
 
 /// <summary>
-/// A game on the games lists: its title; tapping opens its store page.
+/// A game on the games lists (a row of their scrollers, or spawned by Box_MyGames): its title.
 /// </summary>
-public class GameItem : MonoBehaviour
+public class GameItem : EnhancedScrollerCellViewItem
 {
-	public FontSelector txtTitle;
-	public UI_Button btnOpen;
-
-	[System.NonSerialized]
-	public PR_Game game;
-
-	void Start()
-	{
-		btnOpen.AddEventListener(gameObject, "onOpen", "onSelectionChanged");
-	}
-
 	public void FillData(PR_Game game)
 	{
-		this.game = game;
-		txtTitle.SetText(game.title, false);
+		Initialise(game);
 	}
 
-	void onOpen()
+	protected override void AssignData<T>(T data)
 	{
-		Application.OpenURL(game.store_url);
+		txtTitle.SetText((data as PR_Resource).title, false);
 	}
 
 	public void DeSpawn()

@@ -369,7 +369,27 @@ public class CompetitionTests : IDisposable
 		PR_Profile.GamesPlayed = new JArray(server.Games).ToString();
 		StartMenu();
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GameItem>().Length == 2, 5));
-		Assert.Equal(new[] { "Chess", "Word Game" }, UnityEngine.Object.FindObjectsOfType<GameItem>().Select(i => i.game.title).OrderBy(t => t).ToArray());
+		Assert.Equal(new[] { "Chess", "Word Game" }, UnityEngine.Object.FindObjectsOfType<GameItem>().Select(i => i.txtTitle.Text).OrderBy(t => t).ToArray());
+
+		// the dashboard's all-games and promoted-games tabs, their rows shown as game items
+		foreach (Type type in new[] { typeof(Box_AllGames), typeof(Box_PromotedGames) })
+		{
+			GameObject tab = new GameObject(type.Name);
+			tab.SetActive(false);
+			DashboardBox box = (DashboardBox)tab.AddComponent(type);
+			GameObject cell = new GameObject("GameItem");
+			cell.SetActive(false);
+			cell.transform.SetParent(tab.transform, false);
+			box.cellViewPrefab = cell.AddComponent<GameItem>();
+			tab.SetActive(true);
+		}
+		Host.Run(0.5f);
+		PR_Events.FireDashboardRefresh(true);
+		Func<Type, string[]> titles = type => ((DashboardBox)UnityEngine.Object.FindObjectOfType(type)).scroller.GetComponentsInChildren<GameItem>()
+			.Select(i => i.txtTitle.Text).OrderBy(t => t).ToArray();
+		Assert.True(Host.RunUntil(() => titles(typeof(Box_AllGames)).Length > 0 && titles(typeof(Box_PromotedGames)).Length > 0, 10));
+		Assert.Equal(new[] { "Chess", "Word Game" }, titles(typeof(Box_AllGames)));
+		Assert.Equal(new[] { "Chess" }, titles(typeof(Box_PromotedGames)));
 	}
 
 	[Fact]

@@ -7,7 +7,7 @@ namespace AldaRex {
 	/// <summary>
 	/// Another game of the studio, advertised in "more games": its title, store package and link.
 	/// </summary>
-	public class PR_Advertisement : PR_Resource {
+	public class PR_Advertisement : BaseEnhancedScrollerData {
 		public string package_name = string.Empty;
 		public string store_url = string.Empty;
 		public JObject images = new JObject();

@@ -7,7 +7,7 @@ namespace AldaRex {
 	/// <summary>
 	/// A game of the studio: its title, store package and link.
 	/// </summary>
-	public class PR_Game : PR_Resource {
+	public class PR_Game : BaseEnhancedScrollerData {
 		public string package_name = string.Empty;
 		public string store_url = string.Empty;
 
