@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using AldaRex;
 using EnhancedUI;
@@ -6,22 +7,26 @@ using EnhancedUI.EnhancedScroller;
 /// <summary>
 /// A tab of the dashboard (news, friends, clan, referrals, ...), switched on while it is the tab shown.
 /// Each time it is switched on it may refresh (bCanRefresh) and loads its list (onRefresh); a moment
-/// later it may initialise (bCanInitialise), for the tabs that wait for that. A dashboard refresh
-/// (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in through
-/// OnScriptEnable and OnScriptDisable. A tab with a list keeps its rows in _data (also named dataList)
-/// and shows them through its scroller, one copy of cellViewPrefab (the scene sets it) for each row.
+/// later it may initialise (bCanInitialise) and loads again, for the tabs that wait for that. A
+/// dashboard refresh (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in
+/// through OnScriptEnable and OnScriptDisable. A tab with a list keeps its rows (server records) in _data
+/// (also named dataList) and shows them through its scroller, one copy of cellViewPrefab (the scene sets
+/// it) for each row.
 /// </summary>
 public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
 {
 	public EnhancedScroller scroller;
 	public EnhancedScrollerCellViewItem cellViewPrefab;
 
-	protected SmallList<BaseEnhancedScrollerData> _data = new SmallList<BaseEnhancedScrollerData>();
+	protected SmallList<PR_Resource> _data = new SmallList<PR_Resource>();
 
-	protected SmallList<BaseEnhancedScrollerData> dataList
+	protected SmallList<PR_Resource> dataList
 	{
 		get { return _data; }
 	}
+
+	// the items a tab makes for its rows itself
+	protected ArrayList itemsList = new ArrayList();
 
 	protected bool bCanRefresh = false;
 	protected bool bCanInitialise = false;
@@ -55,6 +60,7 @@ public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
 	void MakeCanInitialise()
 	{
 		bCanInitialise = true;
+		onRefresh();
 	}
 
 	// brings the tab up: switched on (and so refreshed, as each time it is switched on)
@@ -96,7 +102,7 @@ public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
 	public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
 	{
 		EnhancedScrollerCellViewItem cellView = scroller.GetCellView(cellViewPrefab) as EnhancedScrollerCellViewItem;
-		cellView.Initialise(_data[dataIndex]);
+		cellView.Initialise(_data[dataIndex] as BaseEnhancedScrollerData);
 		return cellView;
 	}
 }

@@ -30,6 +30,8 @@ public static class GlobalVariables
 
 	public static bool bInGame = false;
 	public static bool bShowingPopupBox = false;
+	// a news tab skips its next reload (an article was opened from it)
+	public static bool bDontRefresh = false;
 
 	// a table: the gift picked to send to a seat, leaving after this round, the money of the round
 	public static PR_IngameGift ingameGift = null;
@@ -57,6 +59,8 @@ public static class GlobalVariables
 	public static DateTime daily_bonus_time;
 	public static DateTime hourly_bonus_time;
 	public static DateTime daily_quest_time;
+	// the time left before the daily bonus, as the server's "not yet" answer gives it
+	public static string dailyLoginBonusTime = string.Empty;
 	public static Newtonsoft.Json.Linq.JArray dataArrayBossFights = new Newtonsoft.Json.Linq.JArray();
 	public static Newtonsoft.Json.Linq.JArray dataArrayClanWars = new Newtonsoft.Json.Linq.JArray();
 	public static Newtonsoft.Json.Linq.JArray dataArrayTournaments = new Newtonsoft.Json.Linq.JArray();
@@ -67,6 +71,11 @@ public static class GlobalVariables
 	public static bool bAllIn = false;
 	// the tournaments, clan wars and boss fights of the leaderboards menu, in that order
 	public static System.Collections.Generic.List<PR_Leaderboard> leaderboardsList = new System.Collections.Generic.List<PR_Leaderboard>();
+	// a payment under way: the store item or promotion bought, and for carrier billing the number charged and the amount
+	public static IAPItem iapItem = null;
+	public static PR_Promotion promotion = null;
+	public static Telecom telecom = new Telecom();
+	public static int paymentAmount = 0;
 	// the tournament selected on the tournament menu, the one-time tournament paid for, the boss fight shown
 	public static PR_Leaderboard tournament = null;
 	public static PR_Leaderboard playing_tournament = null;

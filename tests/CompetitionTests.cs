@@ -207,6 +207,7 @@ public class CompetitionTests : IDisposable
 
 		Host.Click(menu.btnLeaveTournament.gameObject);
 		Assert.True(Shown(UI_MessageBox.instance));
+		Assert.Equal("ID_TournamentLeaveConfirm", UI_MessageBox.instance.txtMessage.Text);
 		Host.Run(0.5f);
 		Assert.Equal("tournament_weekly", (string)me["tournament_id"]);
 		Host.Click(UI_MessageBox.instance.btnOK.gameObject);
@@ -232,6 +233,7 @@ public class CompetitionTests : IDisposable
 		// 10000 coins for a fee of 20000
 		Host.Click(menu.btnPlay.gameObject);
 		Assert.True(Shown(UI_MessageBox.instance));
+		Assert.Equal("ID_NotEnoughCreditsToEnter", UI_MessageBox.instance.txtMessage.Text);
 		Host.Click(UI_MessageBox.instance.btnOK.gameObject);
 		Assert.True(Shown(Box_Shop.instance));
 		Assert.Equal(10000, (long)me["credits"]);
@@ -268,8 +270,7 @@ public class CompetitionTests : IDisposable
 		Box_ItemReceived.instance.Hide();
 
 		ClaimableItemManager.ClaimItem(DailyQuestType.shan_koe_mee_2x);
-		Assert.True(Host.RunUntil(() => Shown(UI_MessageBox.instance), 10));
-		Assert.Contains("Already claimed", UI_MessageBox.instance.txtMessage.Text);
+		Assert.True(Host.RunUntil(() => Shown(UI_MessageBox.instance) && UI_MessageBox.instance.txtMessage.Text.Contains("Already claimed"), 10));
 		Assert.False(Shown(Box_ItemReceived.instance));
 		Assert.Equal(10500, (long)me["credits"]);
 	}
@@ -371,21 +372,12 @@ public class CompetitionTests : IDisposable
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GameItem>().Length == 2, 5));
 		Assert.Equal(new[] { "Chess", "Word Game" }, UnityEngine.Object.FindObjectsOfType<GameItem>().Select(i => i.txtTitle.Text).OrderBy(t => t).ToArray());
 
-		// the dashboard's all-games and promoted-games tabs, their rows shown as game items
-		foreach (Type type in new[] { typeof(Box_AllGames), typeof(Box_PromotedGames) })
-		{
-			GameObject tab = new GameObject(type.Name);
-			tab.SetActive(false);
-			DashboardBox box = (DashboardBox)tab.AddComponent(type);
-			GameObject cell = new GameObject("GameItem");
-			cell.SetActive(false);
-			cell.transform.SetParent(tab.transform, false);
-			box.cellViewPrefab = cell.AddComponent<GameItem>();
-			tab.SetActive(true);
-		}
-		Host.Run(0.5f);
-		PR_Events.FireDashboardRefresh(true);
-		Func<Type, string[]> titles = type => ((DashboardBox)UnityEngine.Object.FindObjectOfType(type)).scroller.GetComponentsInChildren<GameItem>()
+		// the dashboard's all-games and promoted-games tabs switched on
+		Box_Dashboard.instance.Show();
+		DashboardBox[] tabs = { Box_Dashboard.instance.GetComponentInChildren<Box_AllGames>(true), Box_Dashboard.instance.GetComponentInChildren<Box_PromotedGames>(true) };
+		foreach (DashboardBox tab in tabs)
+			tab.Show();
+		Func<Type, string[]> titles = type => tabs.First(t => t.GetType() == type).scroller.GetComponentsInChildren<GameItem>()
 			.Select(i => i.txtTitle.Text).OrderBy(t => t).ToArray();
 		Assert.True(Host.RunUntil(() => titles(typeof(Box_AllGames)).Length > 0 && titles(typeof(Box_PromotedGames)).Length > 0, 10));
 		Assert.Equal(new[] { "Chess", "Word Game" }, titles(typeof(Box_AllGames)));
