@@ -336,6 +336,12 @@ public class CompetitionTests : IDisposable
 		Assert.Equal("Take coins from the King's bank of one million", Box_BossFightDetails.instance.txtRewards.Text);
 		Box_BossFightDetails.instance.SendMessage("onBack");
 		Assert.True(Shown(Box_BossFight.instance));
+		Assert.True(Host.RunUntil(() => Box_BossFight.instance.txtTitle.Text == "King of Shan", 10));
+		Host.Click(Box_BossFight.instance.btnFight.gameObject);
+		Assert.True(Shown(Box_BossFightInvites.instance));
+		Box_BossFightInvites.instance.SendMessage("onBack");
+		Assert.True(Shown(Box_BossFight.instance));
+		Assert.False(Shown(Box_BossFightInvites.instance));
 	}
 
 	[Fact]
