@@ -190,6 +190,13 @@ public class CompetitionTests : IDisposable
 		// two players are needed and one has joined
 		Assert.Equal("1 more players needed", menu.txtTournamentNotStarted.Text);
 		Assert.Equal("tournament_weekly", GlobalVariables.Player.tournament_id);
+		Host.Click(menu.btnRefresh.gameObject);
+		Assert.True(Host.RunUntil(() => weekly() != null && weekly().tournament.num_players == 1, 10));
+		Host.Click(weekly().btnInfo.gameObject);
+		Assert.True(Shown(Box_TournamentInfo.instance));
+		Assert.Equal("1/2", Box_TournamentInfo.instance.txtPlayers.Text);
+		Assert.Equal("ID_FreeEntry", Box_TournamentInfo.instance.txtEntryFees.Text);
+		Box_TournamentInfo.instance.Hide();
 
 		// the other player joins; both play at the tables, whose round ends add their scores
 		Assert.Equal(200, (int)Call(other, "POST", "/tournament/participate", ("tournament_id", "tournament_weekly"))["code"]);

@@ -5,11 +5,10 @@ using Newtonsoft.Json.Linq;
 
 namespace AldaRex {
 	/// <summary>
-	/// A game of the studio: its title, store package and link.
+	/// A game of the studio: its title and store package.
 	/// </summary>
 	public class PR_Game : BaseEnhancedScrollerData {
 		public string package_name = string.Empty;
-		public string store_url = string.Empty;
 
 		public PR_Game() : base() {
 		}
@@ -21,7 +20,6 @@ namespace AldaRex {
 		public override void SetData(JObject data) {
 			base.SetData(data);
 			this.package_name = PR_Utility.ParseString(data, "package_name");
-			this.store_url = PR_Utility.ParseString(data, "store_url");
 		}
 
 		/// <summary>
