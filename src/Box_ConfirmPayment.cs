@@ -1,4 +1,5 @@
 using UnityEngine;
+using AldaRex;
 
 /// <summary>
 /// Confirms a carrier-billed purchase against the player's stored number for the chosen carrier.

@@ -67,6 +67,11 @@ public static class GlobalVariables
 	public static bool bAllIn = false;
 	// the tournaments, clan wars and boss fights of the leaderboards menu, in that order
 	public static System.Collections.Generic.List<PR_Leaderboard> leaderboardsList = new System.Collections.Generic.List<PR_Leaderboard>();
+	// a payment under way: the store item or promotion bought, and for carrier billing the number charged and the amount
+	public static IAPItem iapItem = null;
+	public static PR_Promotion promotion = null;
+	public static Telecom telecom = new Telecom();
+	public static int paymentAmount = 0;
 
 	static ControllerType GetControllerTypeFromSetting()
 	{

@@ -18,7 +18,7 @@ public class ShopItem : MonoBehaviour
 	{
 		this.iapItem = iapItem;
 		txtTitle.SetText(iapItem.title, false);
-		txtPrice.SetText(iapItem.price.ToString(), false);
+		txtPrice.SetText(iapItem.localised_price.ToString(), false);
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json.Linq;
+using NativePlugin;
 
 namespace AldaRex {
 	/// <summary>
@@ -41,6 +42,57 @@ namespace AldaRex {
 		/// </summary>
 		public void InitialiseIAP() {
 			Debug.Log("IAP: store opened");
+		}
+
+		/// <summary>
+		/// Carrier billing: the payment is charged to the phone bill of the number (Telenor charges its
+		/// item's price directly). The phone's payment side answers; only a paid answer counts.
+		/// </summary>
+		public static void UseMPTPhoneBill(string number, int amount) {
+			ChargePhoneBill("mpt", number, amount);
+		}
+
+		public static void UseOoredooPhoneBill(string number, int amount) {
+			ChargePhoneBill("ooredoo", number, amount);
+		}
+
+		public static void UseMyTelPhoneBill(string number, int amount) {
+			ChargePhoneBill("mytel", number, amount);
+		}
+
+		public static void UseTelenorDirectCharging(string number) {
+			ChargePhoneBill("telenor", number, GlobalVariables.iapItem != null ? GlobalVariables.iapItem.localised_price : GlobalVariables.promotion.price_mm);
+		}
+
+		/// <summary>
+		/// The sku of the store item being bought, or the id of the promotion.
+		/// </summary>
+		static string PaymentProductID() {
+			if (GlobalVariables.iapItem != null)
+				return GlobalVariables.iapItem.sku;
+			return GlobalVariables.promotion != null ? GlobalVariables.promotion.my_id : string.Empty;
+		}
+
+		static void ChargePhoneBill(string method, string number, double amount) {
+			Debug.Log("IAP: charging " + amount + " to " + method + " number " + number);
+			NativeBridge.RequestPayment(method, PaymentProductID(), number, amount, (paid, message) => {
+				if (paid) {
+					instance.MakeIAPPaymentSucceed(method, "phone_bill", (int)amount);
+				} else {
+					BusyIndicatorBox.instance.Hide();
+					UI_MessageBox.instance.Show(null, "ID_Warning", message, MessageBoxType.OK, -1, false);
+				}
+			});
+		}
+
+		/// <summary>
+		/// A payment was made (provider, method, amount; -1 when the item's own price): the payment's
+		/// service has credited the player on the server, so the player is read again.
+		/// </summary>
+		public void MakeIAPPaymentSucceed(string provider, string method, int amount) {
+			Debug.Log("IAP: paid through " + provider + " (" + method + ", " + amount + ")");
+			BusyIndicatorBox.instance.Hide();
+			PR_Player.RefreshPlayerData(null);
 		}
 
 		/// <summary>

@@ -32,8 +32,8 @@ namespace AldaRex {
 			IAPItem item = new IAPItem();
 			item.sku = sku;
 			item.title = title;
-			item.type = type;
-			item.price = price;
+			item.iap_type = type;
+			item.localised_price = price;
 			return item;
 		}
 

@@ -28,8 +28,8 @@ namespace AldaRex {
 			IAPItem item = new IAPItem();
 			item.sku = sku;
 			item.title = title;
-			item.type = "sticker_group";
-			item.price = price;
+			item.iap_type = "sticker_group";
+			item.localised_price = price;
 			return item;
 		}
 

@@ -240,6 +240,28 @@ namespace AldaRex {
 			Get ("/user", data, instance.callbackUser);
 		}
 
+		/// <summary>
+		/// Asks the server to send a verification code by SMS to the phone number.
+		/// </summary>
+		public static void RequestVerificationCode(string phone_num, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("phone_num", phone_num);
+			Post ("/user/phone/verification_code", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Sends the code that came by SMS; on 200 the number is the user's verified number for its carrier
+		/// and the answer is the user.
+		/// </summary>
+		public static void VerifyPhoneNumber(string phone_num, string code, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("phone_num", phone_num);
+			data.Add ("code", code);
+			Post ("/user/phone/verify", data, callbackFunction);
+		}
+
 		int callbackSession(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
