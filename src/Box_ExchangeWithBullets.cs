@@ -87,7 +87,7 @@ public class Box_ExchangeWithBullets : HUDBox
 		
 		BusyIndicatorBox.Instance.Show();
 		
-		PR_Player.AddCredits((long)slider.Value, "exchange", "bullets", callbackAddCredits);
+		PR_Player.AddCredits(-(long)slider.Value, "exchange", "bullets", callbackAddCredits);
 	}
 
 	protected int callbackAddCredits(WWW www)

@@ -35,6 +35,11 @@ public class Box_ExchangeWithGems : HUDBox
             return _instance;
         }
     }
+
+    public static Box_ExchangeWithGems Instance
+    {
+        get { return instance; }
+    }
     void OnApplicationQuit()
     {
         _instance = null;

@@ -43,6 +43,11 @@ public class Box_Special : HUDBox
 		}
 	}
 
+	public static Box_Special Instance
+	{
+		get { return instance; }
+	}
+
 	void OnApplicationQuit()
 	{
 		s_Instance = null;

@@ -89,6 +89,21 @@ public class Box_TopupCardPayment : HUDBox
 		PR_Payment.MakePaymentFromTopupCard(telecomType.ToString(), inputTopupCode.text.Trim(), callbackPayment);
 	}
 
+	void onTelenor()
+	{
+		telecomType = TelecomType.Telenor;
+	}
+
+	void onOoredoo()
+	{
+		telecomType = TelecomType.Ooredoo;
+	}
+
+	void onMPT()
+	{
+		telecomType = TelecomType.MPT;
+	}
+
 	void CheckInvalidTopup(int invalidCount)
 	{
 		PR_Profile.InvalidTopupUsedCount += invalidCount;

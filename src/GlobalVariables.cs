@@ -72,6 +72,8 @@ public static class GlobalVariables
 	public static PR_Promotion promotion = null;
 	public static Telecom telecom = new Telecom();
 	public static int paymentAmount = 0;
+	// the number being verified through Account Kit (Box_PhoneNumber)
+	public static string verifyingPhoneNum = string.Empty;
 
 	static ControllerType GetControllerTypeFromSetting()
 	{

@@ -1,13 +1,13 @@
 /// <summary>
-/// The store's tabs. None (the default) opens the store on the coins tab.
+/// The store's tabs. Gems (the default) and Coins list the configuration's packs; None names no tab.
 /// </summary>
 public enum ShopItemType
 {
-	None,
-	Coins,
 	Gems,
-	Stickers,
+	Coins,
 	Badges,
+	Houses,
 	Cars,
-	Houses
+	Stickers,
+	None
 }

@@ -32,6 +32,9 @@ public static class Boot
 				new[] { typeof(AldaRex.PR_IAPManager) }, new[] { typeof(Box_MyAvater) },
 				new[] { typeof(Box_LeaderboardInfo) },
 				new[] { typeof(Box_PhoneNumVerification) }, new[] { typeof(Box_ConfirmPayment) },
+				new[] { typeof(Box_PromotionPackage) }, new[] { typeof(Box_PaymentProviders) }, new[] { typeof(Box_TopupCardPayment) }, new[] { typeof(Box_Easypoint) },
+				new[] { typeof(Box_PhoneNumber) }, new[] { typeof(Box_WaitingSMS) }, new[] { typeof(Box_ExchangeWithGems) }, new[] { typeof(Box_ExchangeWithCoins) },
+				new[] { typeof(Box_ExchangeWithBullets) }, new[] { typeof(Box_WithdrawFromBank) }, new[] { typeof(Box_CreateNewAuction) }, new[] { typeof(Box_CreateNewBid) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },

@@ -45,6 +45,27 @@ namespace AldaRex {
 		}
 
 		/// <summary>
+		/// Why the store could not be set up; AppNotKnown (the store does not know the application yet) still
+		/// lets a purchase be tried.
+		/// </summary>
+		public static UnityEngine.Purchasing.InitializationFailureReason initializationFailureReason = UnityEngine.Purchasing.InitializationFailureReason.AppNotKnown;
+
+		/// <summary>
+		/// Buys a promotion (item type PR_ItemType) through the store at its price; only a paid answer counts.
+		/// </summary>
+		public void PurchaseIAP(PR_Promotion promotion, int item_type) {
+			BusyIndicatorBox.instance.Show();
+			NativeBridge.RequestPayment("store", promotion.my_id, string.Empty, promotion.price_en, (paid, message) => {
+				if (paid) {
+					MakeIAPPaymentSucceed("store", ((PR_ItemType)item_type).ToString(), -1);
+				} else {
+					BusyIndicatorBox.instance.Hide();
+					UI_MessageBox.instance.Show(null, "ID_Warning", message, MessageBoxType.OK, -1, false);
+				}
+			});
+		}
+
+		/// <summary>
 		/// Carrier billing: the payment is charged to the phone bill of the number (Telenor charges its
 		/// item's price directly). The phone's payment side answers; only a paid answer counts.
 		/// </summary>

@@ -12,6 +12,12 @@ namespace AldaRex {
 		public string secondary_type = string.Empty;
 		public string sku = string.Empty;
 		public double price = 0;
+		public long gems = 0;
+		public long credits = 0;
+		// the title in each language ("en", "mm"...), and in the player's
+		public new JObject title = new JObject();
+		public string localised_title = string.Empty;
+		public JObject images = new JObject();
 
 		public PR_SellableItem() : base() {
 		}
@@ -26,12 +32,17 @@ namespace AldaRex {
 			this.secondary_type = PR_Utility.ParseString(data, "secondary_type");
 			this.sku = PR_Utility.ParseString(data, "sku");
 			this.price = PR_Utility.ParseDouble(data, "price");
+			this.gems = PR_Utility.ParseLong(data, "gems");
+			this.credits = PR_Utility.ParseLong(data, "credits");
+			this.title = PR_Utility.ParseHashtable(data, "title");
+			this.localised_title = PR_Utility.ParseString(this.title, PR_User.Locale);
+			this.images = PR_Utility.ParseHashtable(data, "images");
 		}
 
 		public IAPItem toIAPItem() {
 			IAPItem item = new IAPItem();
 			item.sku = sku;
-			item.title = title;
+			item.title = localised_title;
 			item.iap_type = type;
 			item.localised_price = price;
 			return item;

@@ -1,7 +1,9 @@
 // Stand-in for the game's web server: phone numbers and payments. A verification code is sent "by SMS" (kept in
 // VerificationCodes and printed) and, sent back with its number, makes that number the user's verified number of
 // its carrier (by prefix: 097 Telenor, 099 Ooredoo, 0969 MyTel, 092-095 MPT). Purchases begun are kept in
-// AttemptedSales. The payment services behind the server are not rebuilt: payments answer unpaid.
+// AttemptedSales. The payment services behind the server (carriers' top-up cards, Easypoint) are not rebuilt:
+// payments answer unpaid (402). Coins and gems are exchanged at the configuration's rates, and withdrawn from the
+// player's bank; reports on players are kept in Reports.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -67,6 +69,102 @@ namespace GameWebServer
 				{ "app_sku", request["app_sku"] }, { "title", request["title"] }, { "created_at", Now() } };
 			AttemptedSales.Add(sale);
 			return Ok(sale);
+		}
+
+		[Route("POST", "/payment/topup_card")]
+		JObject PayWithTopupCard(Request request)
+		{
+			if (SessionPlayer(request) == null)
+				return Error(401, "Unknown session");
+			return Error(Unpaid, "The carrier did not confirm the top-up card");
+		}
+
+		[Route("POST", "/payment/easypoint")]
+		JObject PayWithEasypoint(Request request)
+		{
+			if (SessionPlayer(request) == null)
+				return Error(401, "Unknown session");
+			return Error(Unpaid, "Easypoint did not confirm the codes");
+		}
+
+		// amount of one balance (from) for the other (to) at the configuration's rate
+		JObject Exchange(Request request, string from, string to, string rateKey)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			long amount = request.Long(from);
+			if (amount <= 0 || (long)player[from] < amount)
+				return Error(400, "Not enough " + from);
+			player[from] = (long)player[from] - amount;
+			player[to] = (long)player[to] + (long)(amount * (double)Configuration[rateKey]);
+			Touch(player);
+			return Ok(player);
+		}
+
+		[Route("POST", "/player/exchange/credits_to_gems")]
+		JObject ExchangeCreditsToGems(Request request)
+		{
+			return Exchange(request, "credits", "gems", "exchange_rate_coins_to_gems");
+		}
+
+		[Route("POST", "/player/exchange/gems_to_credits")]
+		JObject ExchangeGemsToCredits(Request request)
+		{
+			return Exchange(request, "gems", "credits", "exchange_rate_gems_to_coins");
+		}
+
+		JObject Withdraw(Request request, string field)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			long amount = request.Long("amount");
+			if (amount < 0 || (long)player["bank_" + field] < amount)
+				return Error(400, "Not enough in the bank");
+			player["bank_" + field] = (long)player["bank_" + field] - amount;
+			player[field] = (long)player[field] + amount;
+			Touch(player);
+			return Ok(player);
+		}
+
+		[Route("POST", "/player/bank/withdraw_credits")]
+		JObject WithdrawCredits(Request request)
+		{
+			return Withdraw(request, "credits");
+		}
+
+		[Route("POST", "/player/bank/withdraw_gems")]
+		JObject WithdrawGems(Request request)
+		{
+			return Withdraw(request, "gems");
+		}
+
+		[Route("POST", "/player/key_value_data/add")]
+		JObject AddKeyValueData(Request request)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			JObject data = (JObject)player["key_value_data"];
+			string key = request["key"];
+			data[key] = (data[key] != null && data[key].Type == JTokenType.Integer ? (long)data[key] : 0) + request.Long("value");
+			Touch(player);
+			return Ok(player);
+		}
+
+		public readonly List<JObject> Reports = new List<JObject>();
+
+		[Route("POST", "/player/report")]
+		JObject ReportPlayer(Request request)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			JObject report = new JObject { { "_id", NewId() }, { "reporter_id", player["_id"] }, { "player_id", request["player_id"] },
+				{ "message", request["message"] }, { "created_at", Now() } };
+			Reports.Add(report);
+			return Ok(report);
 		}
 	}
 }
