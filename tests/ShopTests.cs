@@ -138,4 +138,256 @@ public class ShopTests : IDisposable
 		Click(Box_Shop.instance.btnStickers);
 		Assert.True(Host.RunUntil(() => ShopTitles().SequenceEqual(new[] { "Cats" }), 5));
 	}
+
+	[Fact]
+	public void APromotionPackageIsRecordedThenLeftUnpaidAndOfflineOnlyWarns()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		PR_Promotion promotion = new PR_Promotion(new JObject { { "_id", "p1" }, { "title", "Big pack" }, { "price_mm", 3000 }, { "price_en", 2.99 } });
+		Box_PromotionPackage.instance.Show(promotion);
+		Assert.Equal("3000 Ks", Box_PromotionPackage.instance.txtPrice.text);
+		Click(Box_PromotionPackage.instance.btnBuy);
+		Assert.True(Host.RunUntil(() => Message() == "Payment not completed", 5));
+		Assert.Equal("Big pack", (string)server.AttemptedSales.Single()["title"]);
+		Assert.Same(promotion, GlobalVariables.promotion);
+		Assert.Equal(GameServer.StartingCredits, (long)player["credits"]);
+		Assert.Equal(GameServer.StartingGems, (long)player["gems"]);
+		server.Stop();
+		Click(Box_PromotionPackage.instance.btnBuy);
+		Assert.True(Host.RunUntil(() => Message() == "ID_NoInternetConnection", 10));
+		Assert.Single(server.AttemptedSales);
+	}
+
+	[Fact]
+	public void ATopupCardTheCarrierLeavesUnpaidIsReportedAndCounted()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		Box_TopupCardPayment box = Box_TopupCardPayment.instance;
+		box.Show();
+		Click(box.toggleOoredoo);
+		box.inputTopupCode.text = "123456789012345678";
+		Click(box.btnSend);
+		Assert.True(Host.RunUntil(() => server.Reports.Count == 1, 5));
+		Assert.Equal("Using Invalid Topup Code", (string)server.Reports[0]["message"]);
+		Assert.Equal(2, PR_Profile.InvalidTopupUsedCount);
+		Assert.True(Shown(box));
+		Assert.Equal(GameServer.StartingCredits, (long)player["credits"]);
+		Assert.False((bool)player["banned"]);
+	}
+
+	[Fact]
+	public void EasypointCodesLeftUnpaidKeepTheBoxOpen()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		GlobalVariables.iapItem = new IAPItem(new JObject { { "sku", "coins_1" }, { "iap_type", "coin" }, { "credits", 1000 }, { "localised_price", 1000 } });
+		Box_Easypoint.instance.Show();
+		Assert.Equal("ID_EasypointBonus", Box_Easypoint.instance.txtBonus.Text);
+		Box_Easypoint.instance.inputCodes.text = "EP-1234";
+		Click(Box_Easypoint.instance.btnSubmit);
+		Assert.True(Host.RunUntil(() => !Shown(BusyIndicatorBox.instance), 5));
+		Host.Run(0.2f);
+		Assert.True(Shown(Box_Easypoint.instance));
+		Assert.Equal("EP-1234", Box_Easypoint.instance.inputCodes.text);
+		Assert.Equal(GameServer.StartingCredits, (long)player["credits"]);
+	}
+
+	[Fact]
+	public void APhoneNumberIsVerifiedWithTheServersCodeThenChargedUnpaid()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		GlobalVariables.iapItem = new IAPItem(new JObject { { "sku", "gems_1" }, { "iap_type", "gem" }, { "credits", 50 }, { "localised_price", 1500 } });
+		Box_PhoneNumVerification box = Box_PhoneNumVerification.instance;
+		box.Show(TelecomType.Telenor);
+		box.inputPhoneNum.text = "0991234567";
+		Click(box.btnSend);
+		Assert.Equal("ID_ValidPhoneNeeded", Message());
+		UI_MessageBox.instance.Hide();
+		box.inputPhoneNum.text = "0971234567";
+		Click(box.btnSend);
+		Assert.True(Host.RunUntil(() => Message() == "ID_ConfirmSMSCode", 5));
+		PR_Events.FireVerificationCodeReceived(server.VerificationCodes["0971234567"]);
+		Assert.True(Host.RunUntil(() => !Shown(box), 5));
+		Assert.Equal("0971234567", GlobalVariables.User.ph_telenor);
+		Assert.True(PR_User.User.ph_telenor_verified);
+		Assert.True(Shown(Box_ConfirmPayment.instance));
+		Assert.Equal("0971234567", Box_ConfirmPayment.instance.txtPhoneNum.Text);
+		Click(Box_ConfirmPayment.instance.btnConfirm);
+		Assert.True(Host.RunUntil(() => Message() == "Payment not completed", 5));
+		Assert.Equal(GameServer.StartingGems, (long)player["gems"]);
+	}
+
+	[Fact]
+	public void ExchangesMoveBothBalancesAtTheConfiguredRate()
+	{
+		server.Configuration["exchange_rate_coins_to_gems"] = 0.01;
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		Box_ExchangeWithGems.instance.Show();
+		Box_ExchangeWithGems.instance.slider.slider.value = 10;
+		Assert.Equal("1000", Box_ExchangeWithGems.instance.txtCoins.text);
+		Click(Box_ExchangeWithGems.instance.btnExchange);
+		Assert.True(Host.RunUntil(() => GlobalVariables.Player.gems == GameServer.StartingGems + 10, 5));
+		Assert.Equal(GameServer.StartingCredits - 1000, GlobalVariables.Player.credits);
+		Assert.Equal(GameServer.StartingCredits - 1000, (long)player["credits"]);
+		Box_ExchangeWithBullets.Instance.Show();
+		Box_ExchangeWithBullets.Instance.slider.slider.value = 1000;
+		Click(Box_ExchangeWithBullets.Instance.btnExchange);
+		Assert.True(Host.RunUntil(() => (long?)player["key_value_data"]["bullets"] == 80, 5));
+		Assert.Equal(GameServer.StartingCredits - 2000, (long)player["credits"]);
+		player["credits"] = 5;
+		Refresh();
+		UI_MessageBox.instance.Hide();
+		Box_ExchangeWithGems.instance.Show();
+		Assert.Equal("Warning!", UI_MessageBox.instance.txtTitle.Text);
+		Assert.False(Shown(Box_ExchangeWithGems.instance));
+	}
+
+	[Fact]
+	public void ABankWithdrawalMovesBankCoinsToTheBalance()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		player["bank_credits"] = 5000;
+		PR_Profile.Player = player.ToString();
+		StartMenu();
+		Box_WithdrawFromBank.instance.Show(true);
+		Box_WithdrawFromBank.instance.slider.slider.value = 3;
+		Click(Box_WithdrawFromBank.instance.btnExchange);
+		Assert.True(Host.RunUntil(() => Message() == "ID_SuccessfullyWithdrawled", 5));
+		Assert.Equal(2000, (long)player["bank_credits"]);
+		Assert.Equal(GameServer.StartingCredits + 3000, (long)player["credits"]);
+		Assert.Equal(GameServer.StartingCredits + 3000, GlobalVariables.Player.credits);
+	}
+
+	[Fact]
+	public void AnAuctionKeepsTheHighestBidForTheNextBidder()
+	{
+		JObject buyer = SignIn("6262", "Mya");
+		buyer["gems"] = 1000;
+		JObject seller = SignIn("5151", "Ko Ko");
+		((JArray)seller["sellable_item_ids"]).Add("b1");
+		StartMenu();
+		PR_SellableItem badge = new PR_SellableItem(new JObject { { "_id", "b1" }, { "type", "badge" },
+			{ "title", new JObject { { "en", "Gold badge" } } }, { "images", new JObject { { "icon_url_300", "http://127.0.0.1/b1.png" } } } });
+		Box_CreateNewAuction.instance.Show(badge);
+		Click(Box_CreateNewAuction.instance.btnPlus);
+		Click(Box_CreateNewAuction.instance.btnCreateAuction);
+		Assert.True(Host.RunUntil(() => Message() == "ID_NewAuctionCreated", 5));
+		JObject auction = server.Auctions.Single();
+		Assert.Equal(("Gold badge", "b1", 200L), ((string)auction["title"], (string)auction["sell_item_id"], (long)auction["minimum_gems"]));
+		SignIn("6262", "Mya");
+		Box_CreateNewBid.instance.Show(new PR_Auction(auction));
+		Click(Box_CreateNewBid.instance.btnCreateNewBid);
+		Assert.True(Host.RunUntil(() => (long)auction["highest_bid_gems"] == 220, 5));
+		Assert.Equal((string)buyer["_id"], (string)auction["highest_bidder_id"]);
+		Box_CreateNewBid.instance.Show(new PR_Auction(auction));
+		Assert.Equal("242", Box_CreateNewBid.instance.txtAmount.Text);
+	}
+
+	[Fact]
+	public void TopupCodesMustHave18CharactersAndFiveStrikesBan()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		Box_TopupCardPayment box = Box_TopupCardPayment.instance;
+		box.Show();
+		box.inputTopupCode.text = "12345678901234567";
+		Click(box.btnSend);
+		Assert.Equal("ID_InvalidTopupCodeBannedMessage", Message());
+		Assert.Equal(1, PR_Profile.InvalidTopupUsedCount);
+		box.inputTopupCode.text = "1234567890123456789";
+		Click(box.btnSend);
+		Assert.Equal(2, PR_Profile.InvalidTopupUsedCount);
+		Assert.Empty(server.Reports);
+		box.inputTopupCode.text = "123456789012345678";
+		Click(box.btnSend);
+		Assert.True(Host.RunUntil(() => PR_Profile.InvalidTopupUsedCount == 4, 5));
+		Assert.False((bool)player["banned"]);
+		Click(box.btnSend);
+		Assert.True(Host.RunUntil(() => (bool)player["banned"], 5));
+		Assert.Equal("ID_TopupCardBannedMessage", Message());
+		Assert.Equal("ID_BannedForCheatingTopupCard", (string)player["banned_reason"]);
+		Click(UI_MessageBox.instance.btnOK);
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void PhoneNumbersMustCarryTheirCarriersPrefix()
+	{
+		SignIn("5151", "Ko Ko");
+		StartMenu();
+		Box_PhoneNumVerification box = Box_PhoneNumVerification.instance;
+		string Verify(UI_ToggleButton carrier, string phone, string code)
+		{
+			UI_MessageBox.instance.Hide();
+			Click(carrier);
+			box.inputPhoneNum.text = phone;
+			box.inputVerificationCode.text = code;
+			Click(box.btnVerify);
+			return Message();
+		}
+		box.Show(TelecomType.Ooredoo, false);
+		const string shortCode = "Verification code should not  be less than 5 digits!";
+		Assert.Equal(shortCode, Verify(box.toggleTelenor, "0971234567", "123"));
+		Assert.Equal("ID_ValidPhoneNeeded", Verify(box.toggleOoredoo, "0971234567", "123"));
+		Assert.Equal(shortCode, Verify(box.toggleOoredoo, "0991234567", "123"));
+		Assert.Equal(shortCode, Verify(box.toggleMPT, "0951234567", "123"));
+		Assert.Equal("ID_ValidPhoneNeeded", Verify(box.toggleMPT, "0961234567", "123"));
+		Assert.Equal(shortCode, Verify(box.toggleMyTel, "09691234567", "123"));
+		Assert.Equal("ID_ValidPhoneNeeded", Verify(box.toggleMyTel, "09612345678", "123"));
+		Box_PhoneNumber.instance.Show(TelecomType.Telenor);
+		Box_PhoneNumber.instance.inputPhoneNum.text = "0971234";
+		UI_MessageBox.instance.Hide();
+		Click(Box_PhoneNumber.instance.btnVerify);
+		Assert.Equal("ID_ValidPhoneNeeded", Message());
+		Box_PhoneNumber.instance.inputPhoneNum.text = "0971234567";
+		Click(Box_PhoneNumber.instance.btnVerify);
+		Assert.False(Shown(Box_PhoneNumber.instance));
+		Assert.Equal("0971234567", GlobalVariables.verifyingPhoneNum);
+		Assert.False(PR_User.User.ph_telenor_verified);
+	}
+
+	[Fact]
+	public void ExchangeSlidersStopAtTheirLimits()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		player["credits"] = 2550;
+		player["gems"] = 9000;
+		player["bank_gems"] = 4500;
+		PR_Profile.Player = player.ToString();
+		StartMenu();
+		Box_ExchangeWithGems.instance.Show();
+		Assert.Equal((1f, 25f), (Box_ExchangeWithGems.instance.slider.slider.minValue, Box_ExchangeWithGems.instance.slider.slider.maxValue));
+		Box_ExchangeWithCoins.Instance.Show();
+		Assert.Equal((1f, 40f), (Box_ExchangeWithCoins.Instance.slider.Slider.minValue, Box_ExchangeWithCoins.Instance.slider.Slider.maxValue));
+		Box_ExchangeWithBullets.Instance.Show();
+		Assert.Equal((100f, 2550f), (Box_ExchangeWithBullets.Instance.slider.Slider.minValue, Box_ExchangeWithBullets.Instance.slider.Slider.maxValue));
+		Box_WithdrawFromBank.instance.Show(false);
+		Assert.Equal((1f, 4f), (Box_WithdrawFromBank.instance.slider.slider.minValue, Box_WithdrawFromBank.instance.slider.slider.maxValue));
+	}
+
+	[Fact]
+	public void BidsOpenTenPercentAboveAndStepByATenthOfTheMinimum()
+	{
+		SignIn("5151", "Ko Ko");
+		StartMenu();
+		Box_CreateNewBid box = Box_CreateNewBid.instance;
+		box.Show(new PR_Auction(new JObject { { "title", "Car" }, { "minimum_credits", 1000 } }));
+		Assert.Equal("1100", box.txtAmount.Text);
+		Click(box.btnPlus);
+		Assert.Equal("1200", box.txtAmount.Text);
+		Click(box.btnDoubleMinus);
+		Click(box.btnDoubleMinus);
+		Assert.Equal("200", box.txtAmount.Text);
+		Click(box.btnMinus);
+		Click(box.btnMinus);
+		Assert.Equal("100", box.txtAmount.Text);
+		box.Show(new PR_Auction(new JObject { { "title", "Car" }, { "minimum_credits", 1000 }, { "highest_bid_credits", 2000 } }));
+		Assert.Equal("2200", box.txtAmount.Text);
+		Click(box.btnMinus);
+		Assert.Equal("2100", box.txtAmount.Text);
+	}
 }
