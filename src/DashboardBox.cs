@@ -1,21 +1,39 @@
 using UnityEngine;
 using AldaRex;
+using EnhancedUI;
+using EnhancedUI.EnhancedScroller;
 
 /// <summary>
 /// A tab of the dashboard (news, friends, clan, referrals, ...), switched on while it is the tab shown.
 /// Each time it is switched on it may refresh (bCanRefresh) and loads its list (onRefresh); a moment
 /// later it may initialise (bCanInitialise), for the tabs that wait for that. A dashboard refresh
 /// (PR_Events.FireDashboardRefresh) reloads the tab that is on. Subclasses hook in through
-/// OnScriptEnable and OnScriptDisable.
+/// OnScriptEnable and OnScriptDisable. A tab with a list keeps its rows in _data (also named dataList)
+/// and shows them through its scroller, one copy of cellViewPrefab (the scene sets it) for each row.
 /// </summary>
-public class DashboardBox : MonoBehaviour
+public class DashboardBox : MonoBehaviour, IEnhancedScrollerDelegate
 {
+	public EnhancedScroller scroller;
+	public EnhancedScrollerCellViewItem cellViewPrefab;
+
+	protected SmallList<BaseEnhancedScrollerData> _data = new SmallList<BaseEnhancedScrollerData>();
+
+	protected SmallList<BaseEnhancedScrollerData> dataList
+	{
+		get { return _data; }
+	}
+
 	protected bool bCanRefresh = false;
 	protected bool bCanInitialise = false;
 	protected bool bInitialised = false;
 
 	// how long after being switched on the tab may initialise
 	protected float fInitialiseDelay = 0.2f;
+
+	void Awake()
+	{
+		scroller.Delegate = this;
+	}
 
 	void OnEnable()
 	{
@@ -57,5 +75,22 @@ public class DashboardBox : MonoBehaviour
 
 	protected virtual void OnScriptDisable()
 	{
+	}
+
+	public int GetNumberOfCells(EnhancedScroller scroller)
+	{
+		return _data.Count;
+	}
+
+	public float GetCellViewSize(EnhancedScroller scroller, int dataIndex)
+	{
+		return 100f;
+	}
+
+	public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
+	{
+		EnhancedScrollerCellViewItem cellView = scroller.GetCellView(cellViewPrefab) as EnhancedScrollerCellViewItem;
+		cellView.Initialise(_data[dataIndex]);
+		return cellView;
 	}
 }
