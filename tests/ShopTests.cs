@@ -221,6 +221,19 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void WaitingForAnSMSPaymentClosesAfterTenSecondsAndReadsThePlayerAgain()
+	{
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		Box_WaitingSMS.instance.Show();
+		player["gems"] = 60;
+		Host.Run(9.5f);
+		Assert.True(Shown(Box_WaitingSMS.instance));
+		Assert.True(Host.RunUntil(() => !Shown(Box_WaitingSMS.instance), 1));
+		Assert.True(Host.RunUntil(() => GlobalVariables.Player.gems == 60, 5));
+	}
+
+	[Fact]
 	public void ExchangesMoveBothBalancesAtTheConfiguredRate()
 	{
 		server.Configuration["exchange_rate_coins_to_gems"] = 0.01;

@@ -1,7 +1,9 @@
 // Stand-in for the game's web server: auctions. A player puts up an item they own (sell_item_id) or some of their
 // coins or gems (type "coin" / "gem", item_credits / item_gems) at a minimum price in coins or gems; other players
 // bid in that currency, each bid above the minimum and the highest bid so far, within their balance. The auction
-// keeps its bids and the highest one.
+// keeps its bids and the highest one. A player's own items (sellable_item_ids) are listed by type with the place
+// (index) the player gave each, and can be given up.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -60,6 +62,51 @@ namespace GameWebServer
 			auction["highest_bidder_id"] = player["_id"];
 			Touch(auction);
 			return Ok(auction);
+		}
+
+		// the player's own items of a type, each with its sellable item and its index (player["item_indexes"])
+		[Route("GET", "/my_sellable_items")]
+		JObject GetMySellableItems(Request request)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			JObject indexes = (JObject)player["item_indexes"] ?? new JObject();
+			long count = Math.Max(1, request.Long("count_per_page"));
+			return Ok(new JArray(((JArray)player["sellable_item_ids"]).Select(i => SellableItems.FirstOrDefault(s => (string)s["_id"] == (string)i))
+				.Where(s => s != null && (request["type"].Length == 0 || (string)s["type"] == request["type"]))
+				.Select(s => new JObject { { "player_id", player["_id"] }, { "sellable_item_id", s["_id"] },
+					{ "index", indexes[(string)s["_id"]] ?? 0 }, { "sellable_item", s } })
+				.Skip((int)(request.Long("page_index") * count)).Take((int)count)));
+		}
+
+		[Route("POST", "/my_sellable_items")]
+		JObject UpdateMySellableItem(Request request)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			if (!((JArray)player["sellable_item_ids"]).Any(i => (string)i == request["sellable_item_id"]))
+				return Error(404, "The player does not own the item");
+			if (player["item_indexes"] == null)
+				player["item_indexes"] = new JObject();
+			player["item_indexes"][request["sellable_item_id"]] = request.Long("index");
+			Touch(player);
+			return Ok(player);
+		}
+
+		[Route("POST", "/my_sellable_item/delete")]
+		JObject DeleteMySellableItem(Request request)
+		{
+			JObject player = SessionPlayer(request);
+			if (player == null)
+				return Error(401, "Unknown session");
+			JToken item = ((JArray)player["sellable_item_ids"]).FirstOrDefault(i => (string)i == request["sellable_item_id"]);
+			if (item == null)
+				return Error(404, "The player does not own the item");
+			item.Remove();
+			Touch(player);
+			return Ok(player);
 		}
 	}
 }
