@@ -35,6 +35,10 @@ public static class Boot
 				new[] { typeof(Box_PromotionPackage) }, new[] { typeof(Box_PaymentProviders) }, new[] { typeof(Box_TopupCardPayment) }, new[] { typeof(Box_Easypoint) },
 				new[] { typeof(Box_PhoneNumber) }, new[] { typeof(Box_WaitingSMS) }, new[] { typeof(Box_ExchangeWithGems) }, new[] { typeof(Box_ExchangeWithCoins) },
 				new[] { typeof(Box_ExchangeWithBullets) }, new[] { typeof(Box_WithdrawFromBank) }, new[] { typeof(Box_CreateNewAuction) }, new[] { typeof(Box_CreateNewBid) },
+				// the clan boxes
+				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
+				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
+				new[] { typeof(Box_CheckClanRequests) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },
