@@ -35,6 +35,8 @@ public static class Boot
 				new[] { typeof(Box_PromotionPackage) }, new[] { typeof(Box_PaymentProviders) }, new[] { typeof(Box_TopupCardPayment) }, new[] { typeof(Box_Easypoint) },
 				new[] { typeof(Box_PhoneNumber) }, new[] { typeof(Box_WaitingSMS) }, new[] { typeof(Box_ExchangeWithGems) }, new[] { typeof(Box_ExchangeWithCoins) },
 				new[] { typeof(Box_ExchangeWithBullets) }, new[] { typeof(Box_WithdrawFromBank) }, new[] { typeof(Box_CreateNewAuction) }, new[] { typeof(Box_CreateNewBid) },
+				new[] { typeof(Box_SocialPostDetails) }, new[] { typeof(Box_TimelineMore) }, new[] { typeof(Box_NewPost) },
+				new[] { typeof(Box_Comments) }, new[] { typeof(Box_NewsDetails) },
 				// the clan boxes
 				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
 				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
@@ -50,10 +52,42 @@ public static class Boot
 		};
 	}
 
+	// The dashboard's tabs: children of Box_Dashboard, switched off until their tab button switches them on, each
+	// with the prefab of its list's cells.
+	static readonly Type[][] DashboardTabs =
+	{
+		new[] { typeof(Box_Timeline), typeof(PR_TimelineItem) }, new[] { typeof(Box_FriendsTimeline), typeof(PR_TimelineItem) },
+		new[] { typeof(Box_Notifications), typeof(NotificationItem) }, new[] { typeof(Box_AllNews), typeof(NewsItem) },
+		new[] { typeof(Box_LocalNews), typeof(NewsItem) }, new[] { typeof(Box_InternationalNews), typeof(NewsItem) },
+		new[] { typeof(Box_CustomiseNews) },
+	};
+
+	static void AddDashboardTabs(Scene scene, LoadSceneMode mode)
+	{
+		Box_Dashboard dashboard = UnityEngine.Object.FindObjectOfType<Box_Dashboard>();
+		if (dashboard == null)
+			return;
+		foreach (Type[] tab in DashboardTabs)
+		{
+			GameObject go = new GameObject(tab[0].Name);
+			go.SetActive(false);
+			go.transform.SetParent(dashboard.transform, false);
+			DashboardBox box = (DashboardBox)go.AddComponent(tab[0]);
+			if (tab.Length < 2)
+				continue;
+			GameObject cell = new GameObject(tab[1].Name);
+			cell.SetActive(false);
+			cell.transform.SetParent(go.transform, false);
+			box.cellViewPrefab = (EnhancedScrollerCellViewItem)cell.AddComponent(tab[1]);
+		}
+	}
+
 	// One call that starts a client: the scene table and the first scene. The caller runs the frame loop.
 	public static void Start()
 	{
 		FillScenes();
+		SceneManager.sceneLoaded -= AddDashboardTabs;
+		SceneManager.sceneLoaded += AddDashboardTabs;
 		SceneManager.LoadScene(FirstScene);
 	}
 

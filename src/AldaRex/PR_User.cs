@@ -154,6 +154,25 @@ namespace AldaRex {
 			return User != null && !string.IsNullOrEmpty(category_id) && User.subscribed_news_channels.Contains(category_id);
 		}
 
+		/// <summary>
+		/// Adds a news category to the user's subscribed_news_channels (the news that GetNews gives);
+		/// the user that comes back is kept before the callback runs.
+		/// </summary>
+		public static void SubscribeNewsChannel(string category_news_id, Func<WWW,int> callbackFunction = null) {
+			NewsChannel ("/user/news_channel/subscribe", category_news_id, callbackFunction);
+		}
+
+		public static void UnSubscribeNewsChannel(string category_news_id, Func<WWW,int> callbackFunction = null) {
+			NewsChannel ("/user/news_channel/unsubscribe", category_news_id, callbackFunction);
+		}
+
+		static void NewsChannel(string path, string category_news_id, Func<WWW,int> callbackFunction) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("category_news_id", category_news_id);
+			Post (path, data, KeepUser (callbackFunction));
+		}
+
 		static ArrayList ReadList(string json) {
 			ArrayList list = MiniJSONL.jsonDecode(json) as ArrayList;
 			return list != null ? list : new ArrayList();
