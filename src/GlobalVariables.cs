@@ -76,6 +76,8 @@ public static class GlobalVariables
 	public static PR_Promotion promotion = null;
 	public static Telecom telecom = new Telecom();
 	public static int paymentAmount = 0;
+	// the number being verified through Account Kit (Box_PhoneNumber)
+	public static string verifyingPhoneNum = string.Empty;
 	// the tournament selected on the tournament menu, the one-time tournament paid for, the boss fight shown
 	public static PR_Leaderboard tournament = null;
 	public static PR_Leaderboard playing_tournament = null;
