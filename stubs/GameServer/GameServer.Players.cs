@@ -1,6 +1,6 @@
 // Stand-in for the game's web server: players among themselves. The users listed and found by name; friend requests
 // (pending until the user asked asks back; then each is on the other's friends_list); blocks (the session user's
-// blocks_list); reports and push notifications, kept as they were sent. An id naming a user may also be the id of
+// blocks_list); push notifications, kept as they were sent. An id naming a user may also be the id of
 // the user's player.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace GameWebServer
 	{
 		public readonly List<JObject> FriendRequests = new List<JObject>();
 		public readonly List<JObject> PushNotifications = new List<JObject>();
-		public readonly List<JObject> Reports = new List<JObject>();
 
 		// the user of a user id or of a player id, or null
 		JObject UserOf(string id)
@@ -202,26 +201,6 @@ namespace GameWebServer
 				return Error(401, "Unknown session");
 			HashSet<string> ids = new HashSet<string>(IdList(user, "blocks_list").Select(b => (string)b));
 			return Page(request, Users.Values.Where(u => ids.Contains((string)u["_id"])));
-		}
-
-		[Route("POST", "/player/report")]
-		JObject ReportPlayer(Request request)
-		{
-			JObject player = SessionPlayer(request);
-			if (player == null)
-				return Error(401, "Unknown session");
-			JObject reported = Players.GetValueOrDefault(request["player_id"]);
-			if (reported == null && UserOf(request["player_id"]) != null)
-				reported = Players.GetValueOrDefault((string)UserOf(request["player_id"])["player_id"]);
-			if (reported == null)
-				return Error(404, "No such player");
-			JObject report = new JObject
-			{
-				{ "_id", NewId() }, { "player_id_from", player["_id"] }, { "player_id", reported["_id"] },
-				{ "message", request["message"] }, { "created_at", Now() },
-			};
-			Reports.Add(report);
-			return Ok(report);
 		}
 	}
 }
