@@ -36,7 +36,7 @@ public static class Boot
 				new[] { typeof(Box_CreditsTransfer) }, new[] { typeof(Box_BlockedPlayers) }, new[] { typeof(Box_SearchPlayers) },
 				new[] { typeof(Box_Search) }, new[] { typeof(Box_Social) }, new[] { typeof(Box_PrivateChat) }, new[] { typeof(DalroMex.UI.Box_ChatList) },
 				new[] { typeof(DalroMex.UI.Box_Stickers) }, new[] { typeof(Box_IngameChat), typeof(PhotonView) }, new[] { typeof(Box_Emojis) },
-				new[] { typeof(EmojiManager) },
+				new[] { typeof(EmojiManager) }, new[] { typeof(Box_MoreUserInfo) },
 				new[] { typeof(Box_PhoneNumVerification) }, new[] { typeof(Box_ConfirmPayment) },
 				new[] { typeof(Box_PromotionPackage) }, new[] { typeof(Box_PaymentProviders) }, new[] { typeof(Box_TopupCardPayment) }, new[] { typeof(Box_Easypoint) },
 				new[] { typeof(Box_PhoneNumber) }, new[] { typeof(Box_WaitingSMS) }, new[] { typeof(Box_ExchangeWithGems) }, new[] { typeof(Box_ExchangeWithCoins) },
