@@ -1,5 +1,4 @@
 using UnityEngine;
-using MaterialUI;
 
 /// <summary>
 /// Search result panel with no behaviour beyond the base box and the lazily found instance.
