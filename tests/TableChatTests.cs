@@ -85,10 +85,12 @@ public class TableChatTests : IDisposable
 		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", "Aung");
 		Host.Reset();
 		PhotonNetwork.AuthValues = null;
+		GlobalVariables.bAuthorised = false;
+		GlobalVariables.Player = null;
+		GlobalVariables.User = null;
 		Boot.Start();
-		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
-		AldaRex.AldaRex.LoginWithFacebook();
-		Assert.True(Host.RunUntil(() => PR_User.LoggedIn, 10));
+		// the login menu signs in by itself
+		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 15));
 		MenuPhotonNetworkManager.instance.Connect();
 		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
 	}

@@ -25,9 +25,8 @@ public static class TableClient
 		}) { IsBackground = true }.Start();
 
 		Boot.Start();
-		Wait(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null);
-		AldaRex.AldaRex.LoginWithFacebook();
-		Wait(() => GlobalVariables.bAuthorised);
+		// the login menu signs in by itself
+		Wait(() => GlobalVariables.bAuthorised && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null);
 		MenuPhotonNetworkManager.instance.Connect();
 		Wait(() => PhotonNetwork.insideLobby);
 		Say("ready");
