@@ -80,7 +80,8 @@ public class MainMenuManager : MonoBehaviour
 	/// <summary>
 	/// The game's Menu class for a menu name: the class of that name, or one named after it in the
 	/// game's other ways: "My" + name (MyMainMenu), "InGame" + name (InGameHUDMenu), "Menu_" + name
-	/// without "Menu" (Menu_SocialRooms), or the plural (LeaderboardsMenu). Null when there is none.
+	/// without "Menu" (Menu_SocialRooms), or the plural (LeaderboardsMenu), in any case (IngameHUDMenu:
+	/// InGameHUDMenu). Null when there is none.
 	/// </summary>
 	public static Type GetMenuClass(string name)
 	{
@@ -88,7 +89,7 @@ public class MainMenuManager : MonoBehaviour
 		string[] candidates = { name, "My" + name, "InGame" + name, "Menu_" + stem, stem + "sMenu" };
 		foreach (string candidate in candidates)
 		{
-			Type type = typeof(MainMenuManager).Assembly.GetType(candidate);
+			Type type = typeof(MainMenuManager).Assembly.GetType(candidate, false, true);
 			if (type != null && typeof(Menu).IsAssignableFrom(type))
 				return type;
 		}
