@@ -37,7 +37,7 @@ namespace AldaRex {
 		public JObject clan_info = new JObject();
 		public JObject referee_player = new JObject();
 		public JArray items = new JArray();
-		public JArray sellable_item_ids = new JArray();
+		public System.Collections.Generic.List<string> sellable_item_ids = new System.Collections.Generic.List<string>();
 
 		/// <summary>
 		/// The JSON that this record was read from.
@@ -87,7 +87,7 @@ namespace AldaRex {
 			this.clan_info = PR_Utility.ParseHashtable(data, "clan_info");
 			this.referee_player = PR_Utility.ParseHashtable(data, "referee_player");
 			this.items = PR_Utility.ParseArray(data, "items");
-			this.sellable_item_ids = PR_Utility.ParseArray(data, "sellable_item_ids");
+			this.sellable_item_ids = PR_Utility.ParseArray(data, "sellable_item_ids").toList<string>();
 		}
 
 		public bool isVIP() {
@@ -110,6 +110,16 @@ namespace AldaRex {
 			foreach (JToken item in items)
 				list.Add(item.ToString());
 			return string.Join(",", list);
+		}
+
+		/// <summary>
+		/// Whether the player has bought the clan logo pack (an item of theirs).
+		/// </summary>
+		public bool isClanIconPackBought(string pack) {
+			foreach (JToken item in items)
+				if (item.ToString() == pack)
+					return true;
+			return false;
 		}
 
 		//////////////////////////////////////////////////////////////////////////////////
@@ -142,6 +152,21 @@ namespace AldaRex {
 
 		public static PR_Player Current {
 			get { return Player; }
+		}
+
+		/// <summary>
+		/// The signed-in player's balances as the exchange checks read them: biC coins, biG gems.
+		/// </summary>
+		public static PR_Player Credentials {
+			get { return Player; }
+		}
+
+		public long biC {
+			get { return credits; }
+		}
+
+		public long biG {
+			get { return gems; }
 		}
 
 		/// <summary>
@@ -180,6 +205,56 @@ namespace AldaRex {
 		}
 
 		/// <summary>
+		/// The bonus requests: the server keeps when each bonus is next due. A check answers 200 when it
+		/// is due, otherwise "message" holds the time left; a claim starts the next window and answers
+		/// the player (stored before the callback runs).
+		/// </summary>
+		public static void CheckDailyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily", false, callbackFunction);
+		}
+
+		public static void ClaimDailyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily/claim", true, callbackFunction);
+		}
+
+		public static void UpdateDailyLoginSyncedTime(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/daily/synced_time", true, callbackFunction);
+		}
+
+		public static void CheckHourlyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly", false, callbackFunction);
+		}
+
+		public static void ClaimHourlyBonus(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly/claim", true, callbackFunction);
+		}
+
+		public static void UpdateHourlyLoginSyncedTime(Func<WWW,int> callbackFunction = null) {
+			SendBonus ("/player/bonus/hourly/synced_time", true, callbackFunction);
+		}
+
+		static void SendBonus(string path, bool bUpdate, Func<WWW,int> callbackFunction) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			if (bUpdate)
+				new PR_Player ().SendUpdate (path, data, callbackFunction);
+			else
+				Get (path, data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Gives the signed-in player an item (item_id, of a type such as "icon_pack"); the player comes back.
+		/// </summary>
+		public static void AddItem(string item_id, string type, string detail, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("item_id", item_id);
+			data.Add ("type", type);
+			data.Add ("detail", detail);
+			new PR_Player ().SendUpdate ("/player/items/add", data, callbackFunction);
+		}
+
+		/// <summary>
 		/// Reads the signed-in player again; the stored player is replaced and announced before the
 		/// callback runs.
 		/// </summary>
@@ -189,6 +264,74 @@ namespace AldaRex {
 			AddAppDetails (ref data);
 			instance.mt = callbackFunction;
 			Get ("/player", data, instance.callBackUpdatePlayer);
+		}
+
+		/// <summary>
+		/// Coins to gems (or gems to coins) at the configured rate; the answer is the player, stored.
+		/// </summary>
+		public static void ExchangeCreditsToGems(long credits, float rate, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("credits", credits);
+			data.Add ("rate", rate);
+			new PR_Player ().SendUpdate ("/player/exchange/credits_to_gems", data, callbackFunction);
+		}
+
+		public static void ExchangeGemsToCredits(long gems, float rate, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("gems", gems);
+			data.Add ("rate", rate);
+			new PR_Player ().SendUpdate ("/player/exchange/gems_to_credits", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Adds value to a number of the player's key_value_data (bullets...).
+		/// </summary>
+		public static void AddKeyValueField(int value, string key, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("key", key);
+			data.Add ("value", value);
+			new PR_Player ().SendUpdate ("/player/key_value_data/add", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Moves coins (or gems) from the player's bank to their balance.
+		/// </summary>
+		public static void WithdrawlCreditsFromBank(int amount, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("amount", amount);
+			new PR_Player ().SendUpdate ("/player/bank/withdraw_credits", data, callbackFunction);
+		}
+
+		public static void WithdrawlGemsFromBank(int amount, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("amount", amount);
+			new PR_Player ().SendUpdate ("/player/bank/withdraw_gems", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Bans the signed-in player for the reason given.
+		/// </summary>
+		public static void BanPlayer(string reason, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("reason", reason);
+			new PR_Player ().SendUpdate ("/player/ban", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Reports a player to the game's staff with a message.
+		/// </summary>
+		public static void ReportPlayer(string player_id, string message, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("player_id", player_id);
+			data.Add ("message", message);
+			Post ("/player/report", data, callbackFunction);
 		}
 	}
 }
