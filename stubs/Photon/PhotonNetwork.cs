@@ -242,7 +242,7 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	private static bool ParseAddress(string setting, out string host, out int port)
+	internal static bool ParseAddress(string setting, out string host, out int port)
 	{
 		host = null;
 		port = 0;
@@ -1398,7 +1398,7 @@ public static class PhotonNetwork
 		link.Send(message);
 	}
 
-	private class Link
+	internal class Link
 	{
 		public readonly ConcurrentQueue<JsonObject> Inbox = new ConcurrentQueue<JsonObject>();
 		private readonly object writeLock = new object();

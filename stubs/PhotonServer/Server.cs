@@ -3,7 +3,7 @@
 // properties (merged, null removes, told to everyone in the room including the sender), RPC relay by target
 // (all, others, master client, one actor; buffered ones replayed to later joiners), networked objects, master
 // client choice (first in), switch, and hand-over when the master leaves, the master's kick, friends' online
-// state and room.
+// state and room, and Photon Chat's channels (a message published on a channel goes to its subscribers).
 // Protocol: one JSON object per line over TCP (client "op" messages, server "ev" messages); values are the
 // client's type-tagged values, kept and compared here as JSON text.
 using System;
@@ -363,6 +363,21 @@ namespace PhotonServer
 						target.Send(Event("close"));
 					break;
 				}
+				case "subscribe":
+					foreach (JsonNode channel in (JsonArray)m["channels"])
+						peer.Channels.Add((string)channel);
+					break;
+				case "publish":
+				{
+					string channel = (string)m["channel"];
+					JsonObject ev = Event("chat");
+					ev["channel"] = channel;
+					ev["sender"] = peer.UserId;
+					ev["msg"] = m["msg"] == null ? null : m["msg"].DeepClone();
+					foreach (Peer subscriber in peers.Where(p => p.Channels.Contains(channel)))
+						subscriber.Send(ev);
+					break;
+				}
 				case "findFriends":
 				{
 					JsonArray list = new JsonArray();
@@ -632,6 +647,7 @@ namespace PhotonServer
 			public GameRoom Room;
 			public int Actor;
 			public PropTable Props = new PropTable();
+			public readonly HashSet<string> Channels = new HashSet<string>();
 
 			public Peer(TcpClient tcp)
 			{

@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_Asset;          // a prefab asset: outside every scene, no lifecycle
 		internal bool m_DontDestroy;
+		internal bool m_Blank;          // a placeholder for a serialized GameObject: it holds the game's components asked of it
 		internal string m_Scene;
 		internal Transform m_Transform;
 		string m_Tag = "Untagged";
@@ -73,6 +74,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+			if (m_Blank && !m_Destroyed && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly != Engine.s_EngineAssembly)
+				return Engine.AddComponent(this, type, false);
 			return null;
 		}
 		public T GetComponent<T>() { Component c = GetComponent(typeof(T)); return c == null ? default(T) : (T)(object)c; }

@@ -761,7 +761,12 @@ namespace UnityEngine
 			}
 			if (!Placeable(ft)) return null;
 			bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-			if (ft == typeof(GameObject)) return NewChild(owner, name, prefab);
+			if (ft == typeof(GameObject))
+			{
+				GameObject blank = NewChild(owner, name, prefab);
+				blank.m_Blank = !prefab;
+				return blank;
+			}
 			if (typeof(Component).IsAssignableFrom(ft))
 			{
 				if (typeof(Transform).IsAssignableFrom(ft)) return NewChild(owner, name, prefab).transform;
