@@ -97,7 +97,7 @@ public	class	BetAmountButton : PoolObject
     public  void    Initialise( GameObject root)
     {
         this.root = root;
-        AldaRex.PR_Player me = GlobalVariables.myPlayer;
+        AldaRex.PR_Player me = GlobalVariables.Player;
 
         int levelIndex = me.GetLevelIndex();
 
@@ -161,7 +161,7 @@ public	class	BetAmountButton : PoolObject
 
         // The VIP check runs before the credit check, so a non-VIP user never sees a credit
         // warning for a VIP table.
-        if (bVIPRequired == true && GlobalVariables.myPlayer.isVIP() == false)
+        if (bVIPRequired == true && GlobalVariables.Player.isVIP() == false)
         {
             UI_MessageBox.Instance.Show(gameObject, "ID_Warning", "ID_VIPRequredMessage", MessageBoxType.OK_CANCEL, 3, true);
             return;
@@ -169,7 +169,7 @@ public	class	BetAmountButton : PoolObject
 
         // minBet times NumberOfHands is computed as int before being compared with the long
         // credit.
-        if (minBet * NumberOfHands > (long)GlobalVariables.myPlayer.credit)
+        if (minBet * NumberOfHands > (long)GlobalVariables.Player.credits)
         {
             string text = string.Format(Localisation.Instance.GetText("ID_NoteCredits"), minBet * NumberOfHands);
 

@@ -209,7 +209,9 @@ public class Box_ChooseDifficulty : HUDBox
     private void BetAmountChosen(EnvironmentType type)
     {
         GlobalVariables.bPrivateRoomChosen = false;
-        JoinRandomRoom(type);
+        // the lobby's one quick join (the bots' and the friends' too), with the table manager of the game
+        PhotonRoomInfoManager.instance.InitialiseCardGameScripts();
+        RoomInfoManager.instance.JoinRandomRoom(type);
     }
 
     private void PlayWithFriendsChosen()
@@ -328,5 +330,6 @@ public class Box_ChooseDifficulty : HUDBox
 
     private void onCreatedRoom(bool obj)
     {
+        HideDifficultyBox();
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using AldaRex;
-using MiraVik.Localisation;
 
 /// <summary>
 /// Incoming invite to join a friend's game.

@@ -43,11 +43,16 @@ public static class GlobalVariables
 	public static bool bShowAds = false;
 	public static bool bShowPhotonDebug = false;
 
-	public static Hashtable roomData = new Hashtable();
+	public static ExitGames.Client.Photon.Hashtable roomData = new ExitGames.Client.Photon.Hashtable();
 	public static RoomOptions roomOptions = new RoomOptions();
 	public static EnvironmentType environment = EnvironmentType.Public;
 	public static bool bLobbyRoomOwner = false;
 	public static bool bPlayingWithFriends = false;
+	// the lobby: the way to a table picked on a stake (a private room, or playing with friends), and the friend
+	// whose invitation was accepted
+	public static bool bPrivateRoomChosen = false;
+	public static bool bPlayWithFriendsChosen = false;
+	public static PR_Player sender = null;
 	public static Hashtable avaters_data = new Hashtable();
 
 	// the main menu's application check (MyMainMenu.callbackAppInfo): done once a session

@@ -86,7 +86,7 @@ public class LevelSelectionButton : MonoBehaviour {
 		GlobalVariables.gameType = this.gameType;
 
 		// check player's exp
-		if (GlobalVariables.myProfile.GetLevelIndex() < minimumPlayerLevel) {
+		if (GlobalVariables.Player.GetLevelIndex() < minimumPlayerLevel) {
 			// Box index 3 sends OK to onMessageBoxOKClicked, which opens Box_Special.
 			UI_MessageBox.Instance.Show (this.gameObject, "ID_Warning", "ID_ExpNeeded", MessageBoxType.OK_CANCEL, 3, true); // exp needed
 			return;
@@ -94,7 +94,7 @@ public class LevelSelectionButton : MonoBehaviour {
 
         if (gameType == GameType.Roulette) {
             // Entering needs at least 1000 credits; the same check is repeated for Slot.
-            if (GlobalVariables.myProfile.ProfileAmount < 1000) {
+            if (GlobalVariables.Player.credits < 1000) {
                 string msgTile = Localisation.Instance.GetText ("ID_Warning");
                 string msgContent = string.Format( Localisation.Instance.GetText("ID_NotEnoughCreditsToEnter"), 100 );
                 UI_MessageBox.Instance.Show (this.gameObject, msgTile, msgContent, MessageBoxType.OK_CANCEL, 3, false); // not enough credits
@@ -103,7 +103,7 @@ public class LevelSelectionButton : MonoBehaviour {
 
             LoadRouletteGame();
         } else if (gameType == GameType.Slot) {
-            if (GlobalVariables.myProfile.ProfileAmount < 1000) {
+            if (GlobalVariables.Player.credits < 1000) {
                 string msgTile = Localisation.Instance.GetText ("ID_Warning");
                 string msgContent = string.Format( Localisation.Instance.GetText("ID_NotEnoughCreditsToEnter"), 100 );
                 UI_MessageBox.Instance.Show (this.gameObject, msgTile, msgContent, MessageBoxType.OK_CANCEL, 3, false); // not enough credits
@@ -147,17 +147,17 @@ public class LevelSelectionButton : MonoBehaviour {
 		GlobalVariables.roomData[ PhotonEnums.Room.MinimumBet ] = (int)GlobalVariables.MinBetAmount;
 
         switch (this.gameType) {
-            case GameType.DiceTraditional:          GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.TradionalDice;           break;
-            case GameType.BuuGyi:                   GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.Buu;                    break;
-            case GameType.KoeMee:                   GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.KoeMee;                 break;
-            case GameType.Show:                     GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.Show;                   break;
-            case GameType.Blackjack:                GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.BlackJack;               break;
-            case GameType.ShanKoeMee:               GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.ThirteenCard;           break;
-            case GameType.TexasPoker:               GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.TexasPoker;             break;
-            case GameType.Slot:                     GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.Slot;                   break;
-            case GameType.Roulette:                 GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.Roulette;               break;
+            case GameType.DiceTraditional:          GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.DiceTraditional;           break;
+            case GameType.BuuGyi:                   GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.BuuGyee;                    break;
+            case GameType.KoeMee:                   GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.KoeMee;                 break;
+            case GameType.Show:                     GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.Show;                   break;
+            case GameType.Blackjack:                GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.BlackJack;               break;
+            case GameType.ShanKoeMee:               GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.ShanKoeMee;           break;
+            case GameType.TexasPoker:               GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.TexasPoker;             break;
+            case GameType.Slot:                     GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.Slot;                   break;
+            case GameType.Roulette:                 GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.Roulette;               break;
             // Any game type not listed is advertised as traditional dice.
-            default:                                GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = (byte)PhotonEnums.GameType.TradionalDice;           break;
+            default:                                GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.DiceTraditional;           break;
         }
 
         // The version string is part of the match filter, so only rooms from clients reporting the

@@ -48,6 +48,9 @@ public static class Boot
 				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
 				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
 				new[] { typeof(Box_CheckClanRequests) },
+				// the lobby: stakes, private rooms, the friends' chat and its invitations
+				new[] { typeof(Box_ChooseDifficulty) }, new[] { typeof(Box_CreateNewPrivateRoom) }, new[] { typeof(PhotonChatUI.ChatManager) },
+				new[] { typeof(Box_RequestJoin) },
 				// a table (the game managers come onto PhotonRoomInfoManager's object): the seats, cards, chips and boxes
 				new[] { typeof(AvaterManager) }, new[] { typeof(ChipsManager) }, new[] { typeof(AvaterCardManager) }, new[] { typeof(CardsManager) },
 				new[] { typeof(CardsTexasManager) }, new[] { typeof(DiceManager) }, new[] { typeof(Box_InternetSignal) }, new[] { typeof(Box_BetWindow) },
@@ -56,6 +59,8 @@ public static class Boot
 				new[] { typeof(Box_Pause) }, new[] { typeof(Box_PlayerConnected) }, new[] { typeof(Box_PlayerScore) }, new[] { typeof(Box_RoundRestart) },
 				new[] { typeof(Box_Status) }, new[] { typeof(Box_ViewCard) }, new[] { typeof(Box_WaitingNextRound) }, new[] { typeof(Box_WaitingPlayers) },
 				new[] { typeof(Box_WarningCall) }, new[] { typeof(Box_Winner) }, new[] { typeof(Box_WonBank) } } },
+			{ "Game_Roulette", new Type[0][] },
+			{ "Game_Slot", new[] { new[] { typeof(Box_SlotWinner) } } },
 		};
 	}
 

@@ -103,6 +103,26 @@ namespace AldaRex {
 		}
 
 		/// <summary>
+		/// Levels by experience: level n + 1 takes (n + 1) × ExpPerLevel exp more than level n, so level 1 starts at
+		/// 100 exp, level 2 at 300, level 3 at 600.
+		/// </summary>
+		public const int ExpPerLevel = 100;
+
+		public int GetLevelIndex() {
+			int levelIndex = 0;
+			while (exp >= ExpToNextLevel(levelIndex))
+				levelIndex++;
+			return levelIndex;
+		}
+
+		/// <summary>
+		/// The exp at which the level after levelIndex starts (0 for the first level, after -1).
+		/// </summary>
+		public int ExpToNextLevel(int levelIndex) {
+			return ExpPerLevel * (levelIndex + 1) * (levelIndex + 2) / 2;
+		}
+
+		/// <summary>
 		/// The player's items (their skus) as one comma-separated string, for "does the player own X" checks.
 		/// </summary>
 		public string itemListString() {
