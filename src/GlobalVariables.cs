@@ -83,6 +83,10 @@ public static class GlobalVariables
 	public static int paymentAmount = 0;
 	// the number being verified through Account Kit (Box_PhoneNumber)
 	public static string verifyingPhoneNum = string.Empty;
+	// the tournament selected on the tournament menu, the one-time tournament paid for, the boss fight shown
+	public static PR_Leaderboard tournament = null;
+	public static PR_Leaderboard playing_tournament = null;
+	public static PR_BossFight bossFight = null;
 
 	static ControllerType GetControllerTypeFromSetting()
 	{

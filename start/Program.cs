@@ -16,7 +16,7 @@ public static class Boot
 	{
 		Host.Scenes = new Dictionary<string, Type[][]>
 		{
-			{ FirstScene, new[] { new[] { typeof(SplashMenu) } } },
+			{ FirstScene, new[] { new[] { typeof(SplashMenu) }, new[] { typeof(GameResources) } } },
 			{ "Menu", new[] { new[] { typeof(MainMenuManager) },
 				new[] { typeof(Box_SSOLogin) }, new[] { typeof(Box_MyProfile) }, new[] { typeof(Box_ProfileDetails) }, new[] { typeof(Box_MoreProfile) },
 				new[] { typeof(PlayerInfoSetter) }, new[] { typeof(IconManager) },
@@ -44,6 +44,11 @@ public static class Boot
 				new[] { typeof(Box_Referral_Claims) }, new[] { typeof(Box_Gifts) }, new[] { typeof(Box_ScratchCards) },
 				new[] { typeof(Box_GiftDetails) }, new[] { typeof(Box_GiftPointsNeeded) }, new[] { typeof(Box_ClaimRewardPhoneBill) },
 				new[] { typeof(Box_Referral_Sales) }, new[] { typeof(Box_ClaimGifts) }, new[] { typeof(Box_ConfirmClaimBills) }, new[] { typeof(Box_ConfirmClaimGifts) },
+				// competitions, quests, help, the games lists and the rest
+				new[] { typeof(Box_TournamentInfo) }, new[] { typeof(Box_BossFight) }, new[] { typeof(Box_BossFightDetails) },
+				new[] { typeof(Box_BossFightInvites) }, new[] { typeof(Box_ItemReceived) }, new[] { typeof(Box_ShowRules) }, new[] { typeof(Box_Help) },
+				new[] { typeof(Box_HelpDetails) }, new[] { typeof(Box_SendCode) }, new[] { typeof(Box_MyGames) }, new[] { typeof(Box_LevelUp) },
+				new[] { typeof(Box_Summary) }, new[] { typeof(LoadingBox) }, new[] { typeof(CheatDetector) }, new[] { typeof(IngameMenuManager) },
 				// the clan boxes
 				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
 				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
@@ -71,7 +76,7 @@ public static class Boot
 		new[] { typeof(Box_Timeline), typeof(PR_TimelineItem) }, new[] { typeof(Box_FriendsTimeline), typeof(PR_TimelineItem) },
 		new[] { typeof(Box_Notifications), typeof(NotificationItem) }, new[] { typeof(Box_AllNews), typeof(NewsItem) },
 		new[] { typeof(Box_LocalNews), typeof(NewsItem) }, new[] { typeof(Box_InternationalNews), typeof(NewsItem) },
-		new[] { typeof(Box_CustomiseNews) },
+		new[] { typeof(Box_CustomiseNews) }, new[] { typeof(Box_AllGames), typeof(GameItem) }, new[] { typeof(Box_PromotedGames), typeof(GameItem) },
 	};
 
 	static void AddDashboardTabs(Scene scene, LoadSceneMode mode)
