@@ -301,10 +301,11 @@ public class LobbyTests : IDisposable
 	{
 		Account("player3", credits: 300);
 		StartPlayer("player3");
-		// minimum bet: the stake × 5, or the stake for Show, Texas and Show all-in; hands: 3, or 15 for those
-		var rules = new[] { (GameType.ShanKoeMee, 100, 3), (GameType.Blackjack, 100, 3), (GameType.KoeMee, 100, 3), (GameType.BuuGyi, 100, 3),
-			(GameType.Show, 20, 15), (GameType.TexasPoker, 20, 15), (GameType.Show_AllIns, 20, 15) };
-		foreach (var (game, minBet, hands) in rules)
+		// minimum bet: the stake × 5, or the stake for Show, Texas and Show all-in; hands: 3, or 15 for those. A stake
+		// of 20 asks exactly the player's 300 coins (minimum bet × hands), one of 21 more.
+		var rules = new[] { (GameType.ShanKoeMee, 100), (GameType.Blackjack, 100), (GameType.KoeMee, 100), (GameType.BuuGyi, 100),
+			(GameType.Show, 20), (GameType.TexasPoker, 20), (GameType.Show_AllIns, 20) };
+		foreach (var (game, minBet) in rules)
 		{
 			GlobalVariables.gameType = game;
 			BetAmountButton affordable = Stake(0, 20, environment: EnvironmentType.Private);
@@ -318,7 +319,6 @@ public class LobbyTests : IDisposable
 			Host.Click(affordable.btnPlay.gameObject);
 			Assert.Null(Warning());
 			Assert.Equal(minBet, GlobalVariables.MinBetAmount);
-			Assert.Equal(minBet * hands, 300);
 			Assert.True(Host.RunUntil(() => Find<JoinRoomsMenu>() != null, 5), game.ToString());
 		}
 
