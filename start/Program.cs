@@ -34,7 +34,7 @@ public static class Boot
 				// other players and chat
 				new[] { typeof(Box_OtherPlayerProfile) }, new[] { typeof(Box_ShowOnlineStatus) }, new[] { typeof(Box_Report) },
 				new[] { typeof(Box_CreditsTransfer) }, new[] { typeof(Box_BlockedPlayers) }, new[] { typeof(Box_SearchPlayers) },
-				new[] { typeof(Box_Search) }, new[] { typeof(Box_Social) }, new[] { typeof(Box_PrivateChat) }, new[] { typeof(DalroMex.UI.Box_ChatList) },
+				new[] { typeof(Box_Social) }, new[] { typeof(Box_PrivateChat) }, new[] { typeof(DalroMex.UI.Box_ChatList) },
 				new[] { typeof(DalroMex.UI.Box_Stickers) }, new[] { typeof(Box_IngameChat), typeof(PhotonView) }, new[] { typeof(Box_Emojis) },
 				new[] { typeof(EmojiManager) }, new[] { typeof(Box_MoreUserInfo) },
 				new[] { typeof(Box_PhoneNumVerification) }, new[] { typeof(Box_ConfirmPayment) },
@@ -43,20 +43,18 @@ public static class Boot
 				new[] { typeof(Box_ExchangeWithBullets) }, new[] { typeof(Box_WithdrawFromBank) }, new[] { typeof(Box_CreateNewAuction) }, new[] { typeof(Box_CreateNewBid) },
 				new[] { typeof(Box_SocialPostDetails) }, new[] { typeof(Box_TimelineMore) }, new[] { typeof(Box_NewPost) },
 				new[] { typeof(Box_Comments) }, new[] { typeof(Box_NewsDetails) },
-				new[] { typeof(Box_PhoneNumVerification) }, new[] { typeof(Box_ConfirmPayment) },
 				// bonuses, referrals and gifts
 				new[] { typeof(Box_DailyBonus) }, new[] { typeof(Box_BonusClaimed) }, new[] { typeof(Box_HourlyBonus) },
-				new[] { typeof(Box_EnterReferralCode) }, new[] { typeof(Box_RefereeInfo) }, new[] { typeof(Box_Referral_Players) },
-				new[] { typeof(Box_Referral_Claims) }, new[] { typeof(Box_Gifts) }, new[] { typeof(Box_ScratchCards) },
+				new[] { typeof(Box_EnterReferralCode) }, new[] { typeof(Box_RefereeInfo) }, new[] { typeof(Box_Gifts) }, new[] { typeof(Box_ScratchCards) },
 				new[] { typeof(Box_GiftDetails) }, new[] { typeof(Box_GiftPointsNeeded) }, new[] { typeof(Box_ClaimRewardPhoneBill) },
-				new[] { typeof(Box_Referral_Sales) }, new[] { typeof(Box_ClaimGifts) }, new[] { typeof(Box_ConfirmClaimBills) }, new[] { typeof(Box_ConfirmClaimGifts) },
+				new[] { typeof(Box_ClaimGifts) }, new[] { typeof(Box_ConfirmClaimBills) }, new[] { typeof(Box_ConfirmClaimGifts) },
 				// competitions, quests, help, the games lists and the rest
 				new[] { typeof(Box_TournamentInfo) }, new[] { typeof(Box_BossFight) }, new[] { typeof(Box_BossFightDetails) },
 				new[] { typeof(Box_BossFightInvites) }, new[] { typeof(Box_ItemReceived) }, new[] { typeof(Box_ShowRules) }, new[] { typeof(Box_Help) },
 				new[] { typeof(Box_HelpDetails) }, new[] { typeof(Box_SendCode) }, new[] { typeof(Box_MyGames) }, new[] { typeof(Box_LevelUp) },
 				new[] { typeof(Box_Summary) }, new[] { typeof(LoadingBox) }, new[] { typeof(CheatDetector) }, new[] { typeof(IngameMenuManager) },
 				// the clan boxes
-				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_DonateToClan) },
+				new[] { typeof(Box_CreateClan) }, new[] { typeof(Box_ChooseClanLogo) }, new[] { typeof(Box_DonateToClan) },
 				new[] { typeof(Box_ClanChat) }, new[] { typeof(Box_ClanSearch) }, new[] { typeof(Box_Members) }, new[] { typeof(Box_ClanRequests) },
 				new[] { typeof(Box_CheckClanRequests) },
 				// the lobby: stakes, private rooms, the friends' chat and its invitations
@@ -76,13 +74,15 @@ public static class Boot
 	}
 
 	// The dashboard's tabs: children of Box_Dashboard, switched off until their tab button switches them on, each
-	// with the prefab of its list's cells.
+	// with the prefab of its list's cells where a cell class of the game shows its rows (else a plain cell).
 	static readonly Type[][] DashboardTabs =
 	{
 		new[] { typeof(Box_Timeline), typeof(PR_TimelineItem) }, new[] { typeof(Box_FriendsTimeline), typeof(PR_TimelineItem) },
 		new[] { typeof(Box_Notifications), typeof(NotificationItem) }, new[] { typeof(Box_AllNews), typeof(NewsItem) },
 		new[] { typeof(Box_LocalNews), typeof(NewsItem) }, new[] { typeof(Box_InternationalNews), typeof(NewsItem) },
 		new[] { typeof(Box_CustomiseNews) }, new[] { typeof(Box_AllGames), typeof(GameItem) }, new[] { typeof(Box_PromotedGames), typeof(GameItem) },
+		new[] { typeof(Box_ClanMy) }, new[] { typeof(Box_Referral_Players) }, new[] { typeof(Box_Referral_Sales) }, new[] { typeof(Box_Referral_Claims) },
+		new[] { typeof(Box_Search) },
 	};
 
 	static void AddDashboardTabs(Scene scene, LoadSceneMode mode)

@@ -93,13 +93,12 @@ public class ClanTests : IDisposable
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null && GlobalVariables.bUpdatedChecked, 30));
 	}
 
-	// the clan tab, loaded as a dashboard refresh loads it
+	// the clan tab, chosen on the dashboard
 	Box_ClanMy MyClan()
 	{
-		Host.Run(0.3f);
-		PR_Events.FireDashboardRefresh(true);
-		Assert.True(Until(() => Box_ClanMy.instance.txtName.text != ""));
-		return Box_ClanMy.instance;
+		Box_ClanMy mine = SocialTests.Tab<Box_ClanMy>();
+		Assert.True(Until(() => mine.txtName.text != ""));
+		return mine;
 	}
 
 	static bool Until(Func<bool> done)
@@ -133,6 +132,7 @@ public class ClanTests : IDisposable
 	public void CreatingAClanNeedsANameAndTakesTheChosenLogo()
 	{
 		Start(a);
+		Box_ClanMy mine = SocialTests.Tab<Box_ClanMy>();
 		Box_CreateClan create = Box_CreateClan.instance;
 		create.Show();
 		Tap(create.btnCreate);
@@ -148,7 +148,7 @@ public class ClanTests : IDisposable
 
 		create.inputFieldName.text = "Golden Lions";
 		Tap(create.btnCreate);
-		Assert.True(Until(() => Box_ClanMy.instance.txtName.text == "Golden Lions"));
+		Assert.True(Until(() => mine.txtName.text == "Golden Lions"));
 		JObject clan = server.Clans.Values.Single();
 		Assert.Equal(logo.logo.name, (string)clan["logo_type"]);
 		Assert.Equal((string)clan["_id"], GlobalVariables.Player.clan_id);

@@ -96,14 +96,16 @@ public class SocialTests : IDisposable
 		return (bool)typeof(HUDBox).GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 	}
 
-	// the dashboard shown on a tab (what the tab's button does: switches the other tabs off and this one on)
-	static T Tab<T>() where T : Component
+	// the dashboard shown on a tab (what the tab's button does: switches the other tabs off and this one on), a
+	// frame later, when the player sees it
+	internal static T Tab<T>() where T : Component
 	{
 		Box_Dashboard.instance.Show();
 		foreach (DashboardBox box in Box_Dashboard.instance.GetComponentsInChildren<DashboardBox>(true))
 			box.gameObject.SetActive(false);
 		T tab = Box_Dashboard.instance.GetComponentInChildren<T>(true);
 		tab.gameObject.SetActive(true);
+		Host.Step();
 		return tab;
 	}
 
