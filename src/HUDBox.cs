@@ -10,6 +10,10 @@ public class HUDBox : MonoBehaviour
 {
 	public UI_Button btnBack;
 
+	// the rows of a list box and its scroller
+	protected EnhancedUI.SmallList<AldaRex.PR_Resource> nb = new EnhancedUI.SmallList<AldaRex.PR_Resource>();
+	public EnhancedUI.EnhancedScroller.EnhancedScroller scroller;
+
 	// true while the box is shown
 	protected bool bActive = false;
 
@@ -94,5 +98,10 @@ public class HUDBox : MonoBehaviour
 	protected virtual void onBack()
 	{
 		Hide();
+	}
+
+	// a touch on the screen beside the box (boxes that close on it override this)
+	protected virtual void OnCancelledOnScreen3D(Canis.UI.TouchInfo3D info)
+	{
 	}
 }

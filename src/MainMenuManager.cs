@@ -38,11 +38,14 @@ public class MainMenuManager : MonoBehaviour
 
 	private Menu curMenu = null;
 
-	// A stored session is authorised first: Box_SSOLogin then puts up the main menu, or the login menu.
+	// A stored session is authorised first: Box_SSOLogin then puts up the main menu, or the login menu. Back
+	// from a game (the scene loaded again), an authorised session has the main menu at once.
 	void Start()
 	{
 		if (!PR_User.LoggedIn)
 			CreateMenu(MenuType.LoginMenu);
+		else if (GlobalVariables.bAuthorised)
+			CreateMenu(MenuType.MainMenu);
 	}
 
 	public void CreateMenu(MenuType menuType)
@@ -55,13 +58,13 @@ public class MainMenuManager : MonoBehaviour
 		// the main menu needs a signed-in account (after a log out: the login menu)
 		if (menuType == MenuType.MainMenu && !PR_User.LoggedIn)
 			menuType = MenuType.LoginMenu;
-		DestroyBox();
 		Type menuClass = GetMenuClass(menuType.ToString());
 		if (menuClass == null)
 		{
 			Debug.LogWarning("MainMenuManager: there is no menu " + menuType);
 			return;
 		}
+		DestroyBox();
 		GameObject menuObject = new GameObject(menuClass.Name);
 		menuObject.transform.SetParent(transform);
 		curMenu = menuObject.AddComponent(menuClass) as Menu;
@@ -80,7 +83,8 @@ public class MainMenuManager : MonoBehaviour
 	/// <summary>
 	/// The game's Menu class for a menu name: the class of that name, or one named after it in the
 	/// game's other ways: "My" + name (MyMainMenu), "InGame" + name (InGameHUDMenu), "Menu_" + name
-	/// without "Menu" (Menu_SocialRooms), or the plural (LeaderboardsMenu). Null when there is none.
+	/// without "Menu" (Menu_SocialRooms), or the plural (LeaderboardsMenu), in any case (IngameHUDMenu:
+	/// InGameHUDMenu). Null when there is none.
 	/// </summary>
 	public static Type GetMenuClass(string name)
 	{
@@ -88,7 +92,7 @@ public class MainMenuManager : MonoBehaviour
 		string[] candidates = { name, "My" + name, "InGame" + name, "Menu_" + stem, stem + "sMenu" };
 		foreach (string candidate in candidates)
 		{
-			Type type = typeof(MainMenuManager).Assembly.GetType(candidate);
+			Type type = typeof(MainMenuManager).Assembly.GetType(candidate, false, true);
 			if (type != null && typeof(Menu).IsAssignableFrom(type))
 				return type;
 		}

@@ -50,6 +50,30 @@ public static class PhotonUtility
 
     #endregion
 
+    #region Players
+
+    /// <summary>The game server's player and user of a Photon player (their PlayerID and UserID properties) with its name.</summary>
+    public static AldaRex.PR_Player toPRPlayer(this PhotonPlayer player)
+    {
+        AldaRex.PR_Player prPlayer = new AldaRex.PR_Player();
+        prPlayer.my_id = GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+        prPlayer.user_id = GetPlayerProperties<string>(player, PhotonEnums.Player.UserID);
+        prPlayer.name = player.NickName;
+        return prPlayer;
+    }
+
+    /// <summary>The game server's user of a Photon player (its UserID property), its player and name.</summary>
+    public static AldaRex.PR_User toPRUser(this PhotonPlayer player)
+    {
+        AldaRex.PR_User user = new AldaRex.PR_User();
+        user.my_id = user.userid = GetPlayerProperties<string>(player, PhotonEnums.Player.UserID);
+        user.player_id = GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+        user.name = user.userInGameName = player.NickName;
+        return user;
+    }
+
+    #endregion
+
     #region Player properties
 
     public static T GetPlayerProperties<T>(PhotonPlayer player, string key)

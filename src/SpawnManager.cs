@@ -64,6 +64,16 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<FriendRoomSelectionButton>(Vector3.zero);
 	}
 
+	public TournamentItem SpawnTournamentItem()
+	{
+		return Spawn<TournamentItem>(Vector3.zero);
+	}
+
+	public GameItem SpawnGameItem(Vector3 pos)
+	{
+		return Spawn<GameItem>(pos);
+	}
+
 	public LeaderboardMainItem SpawnLeaderboardMainItem()
 	{
 		return Spawn<LeaderboardMainItem>(Vector3.zero);
@@ -84,9 +94,44 @@ public class SpawnManager : MonoBehaviour
 		return Spawn<IngameGiftItem>(pos);
 	}
 
+	public btnEmoji SpawnBtnEmoji()
+	{
+		return Spawn<btnEmoji>(Vector3.zero);
+	}
+
+	public btnGift SpawnBtnGift()
+	{
+		return Spawn<btnGift>(Vector3.zero);
+	}
+
 	public DailyLoginItem SpawnDailyLoginItem()
 	{
 		return Spawn<DailyLoginItem>(Vector3.zero);
+	}
+
+	public CommentItem SpawnCommentItem(Vector3 pos)
+	{
+		return Spawn<CommentItem>(pos);
+	}
+
+	public NewsCategoryItem SpawnNewsCategoryItem(Vector3 pos)
+	{
+		return Spawn<NewsCategoryItem>(pos);
+	}
+
+	public GiftItem SpawnGiftItem()
+	{
+		return Spawn<GiftItem>(Vector3.zero);
+	}
+
+	public ClaimedGiftItem SpawnClaimedGiftItem()
+	{
+		return Spawn<ClaimedGiftItem>(Vector3.zero);
+	}
+
+	public DalroMex.UI.ClanLogoButton SpawnClanLogoButton()
+	{
+		return Spawn<DalroMex.UI.ClanLogoButton>(Vector3.zero);
 	}
 
 	public T Spawn<T>(Vector3 pos) where T : Component

@@ -122,8 +122,16 @@ namespace AldaRex {
 			get { return ReadList(PR_Profile.FriendIDs); }
 		}
 
+		/// <summary>
+		/// The games stored as played on this device (a JSON array of game records).
+		/// </summary>
 		public static ArrayList GamesPlayed {
-			get { return ReadList(PR_Profile.GamesPlayed); }
+			get {
+				ArrayList games = new ArrayList();
+				foreach (Hashtable game in ReadList(PR_Profile.GamesPlayed))
+					games.Add(new PR_Game(JObject.FromObject(game)));
+				return games;
+			}
 		}
 
 		/// <summary>
@@ -154,6 +162,25 @@ namespace AldaRex {
 			return User != null && !string.IsNullOrEmpty(category_id) && User.subscribed_news_channels.Contains(category_id);
 		}
 
+		/// <summary>
+		/// Adds a news category to the user's subscribed_news_channels (the news that GetNews gives);
+		/// the user that comes back is kept before the callback runs.
+		/// </summary>
+		public static void SubscribeNewsChannel(string category_news_id, Func<WWW,int> callbackFunction = null) {
+			NewsChannel ("/user/news_channel/subscribe", category_news_id, callbackFunction);
+		}
+
+		public static void UnSubscribeNewsChannel(string category_news_id, Func<WWW,int> callbackFunction = null) {
+			NewsChannel ("/user/news_channel/unsubscribe", category_news_id, callbackFunction);
+		}
+
+		static void NewsChannel(string path, string category_news_id, Func<WWW,int> callbackFunction) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("category_news_id", category_news_id);
+			Post (path, data, KeepUser (callbackFunction));
+		}
+
 		static ArrayList ReadList(string json) {
 			ArrayList list = MiniJSONL.jsonDecode(json) as ArrayList;
 			return list != null ? list : new ArrayList();
@@ -170,12 +197,45 @@ namespace AldaRex {
 			}
 			JObject user = PR_Utility.ParseHashtable(data, "user");
 			if (user.Count > 0)
-				PR_Profile.User = user.ToString(Formatting.None);
+				StoreUser(user);
 			JObject player = PR_Utility.ParseHashtable(data, "player");
 			if (player.Count > 0)
 				PR_Profile.Player = player.ToString(Formatting.None);
 			GlobalVariables.User = User;
 			GlobalVariables.Player = PR_Player.Player;
+		}
+
+		/// <summary>
+		/// Keeps the signed-in user, and its friends and blocked users for IsFriend and IsBlocked.
+		/// </summary>
+		static void StoreUser(JObject user) {
+			PR_Profile.User = user.ToString(Formatting.None);
+			PR_Profile.FriendIDs = PR_Utility.ParseArray(user, "friends_list").ToString(Formatting.None);
+			PR_Profile.BlocksList = PR_Utility.ParseArray(user, "blocks_list").ToString(Formatting.None);
+			GlobalVariables.User = User;
+		}
+
+		/// <summary>
+		/// A callback for requests answered with the signed-in user: a 200 answer's user is kept before
+		/// the caller's callback runs.
+		/// </summary>
+		public static Func<WWW,int> KeepUser(Func<WWW,int> callbackFunction) {
+			PR_User instance = new PR_User();
+			instance.mt = callbackFunction;
+			return instance.callbackKeepUser;
+		}
+
+		int callbackKeepUser(WWW www) {
+			if (string.IsNullOrEmpty (www.error)) {
+				int statusCode = -1;
+				JObject ret = LoadJData (www.text, out statusCode);
+				if (ret != null && statusCode == HTTP_OK)
+					StoreUser (ret);
+			}
+			if (mt != null) {
+				mt.Invoke (www);
+			}
+			return 0;
 		}
 
 		static void ClearSession() {
@@ -240,6 +300,67 @@ namespace AldaRex {
 			Get ("/user", data, instance.callbackUser);
 		}
 
+		/// <summary>
+		/// Users whose name holds the text (or, with partial false, is the text), a page at a time.
+		/// </summary>
+		public static void FindUser(string text, bool partial, int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("text", text);
+			data.Add ("partial", partial);
+			data.Add ("page_index", page_index);
+			data.Add ("count_per_page", count_per_page);
+			Get ("/users/find", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Blocks a user: their table chat lines are dropped. Answered with the signed-in user, kept before
+		/// the callback runs (as for RemoveBlockUser).
+		/// </summary>
+		public static void BlockUser(string user_id, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("user_id", user_id);
+			Post ("/user/block", data, KeepUser (callbackFunction));
+		}
+
+		public static void RemoveBlockUser(string user_id, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("user_id", user_id);
+			Post ("/user/block/remove", data, KeepUser (callbackFunction));
+		}
+
+		public static void GetBlockedUsers(int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("page_index", page_index);
+			data.Add ("count_per_page", count_per_page);
+			Get ("/user/blocked_users", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Asks the server to send a verification code by SMS to the phone number.
+		/// </summary>
+		public static void RequestVerificationCode(string phone_num, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("phone_num", phone_num);
+			Post ("/user/phone/verification_code", data, callbackFunction);
+		}
+
+		/// <summary>
+		/// Sends the code that came by SMS; on 200 the number is the user's verified number for its carrier
+		/// and the answer is the user.
+		/// </summary>
+		public static void VerifyPhoneNumber(string phone_num, string code, Func<WWW,int> callbackFunction = null) {
+			Hashtable data = new Hashtable ();
+			AddAppDetails (ref data);
+			data.Add ("phone_num", phone_num);
+			data.Add ("code", code);
+			Post ("/user/phone/verify", data, callbackFunction);
+		}
+
 		int callbackSession(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
@@ -274,8 +395,7 @@ namespace AldaRex {
 				int statusCode = -1;
 				JObject ret = LoadJData (www.text, out statusCode);
 				if (ret != null && statusCode == HTTP_OK) {
-					PR_Profile.User = ret.ToString (Formatting.None);
-					GlobalVariables.User = User;
+					StoreUser (ret);
 					PR_Events.FireUserRefreshEvent (true);
 				}
 			}

@@ -140,6 +140,8 @@ namespace UnityEngine
 		internal static bool s_InFrame, s_QuitRequested, s_QuitSent;
 		const int MaxFillDepth = 2;
 		const int PlaceholderArrayLength = 6;
+		// an array of assets (sprites, clips: one per emoji, card or rank) holds as many as the largest such set
+		const int PlaceholderAssetArrayLength = 32;
 
 		// ---------------- frame loop ----------------
 		internal static void Step()
@@ -747,7 +749,8 @@ namespace UnityEngine
 			{
 				Type et = ft.GetElementType();
 				if (!Placeable(et)) return null;
-				Array arr = Array.CreateInstance(et, PlaceholderArrayLength);
+				bool assets = et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et);
+				Array arr = Array.CreateInstance(et, assets ? PlaceholderAssetArrayLength : PlaceholderArrayLength);
 				for (int i = 0; i < arr.Length; i++) arr.SetValue(Placeholder(owner, et, name + i, false), i);
 				return arr;
 			}
@@ -761,7 +764,12 @@ namespace UnityEngine
 			}
 			if (!Placeable(ft)) return null;
 			bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-			if (ft == typeof(GameObject)) return NewChild(owner, name, prefab);
+			if (ft == typeof(GameObject))
+			{
+				GameObject blank = NewChild(owner, name, prefab);
+				blank.m_Blank = !prefab;
+				return blank;
+			}
 			if (typeof(Component).IsAssignableFrom(ft))
 			{
 				if (typeof(Transform).IsAssignableFrom(ft)) return NewChild(owner, name, prefab).transform;
