@@ -85,19 +85,28 @@ public class BankerGameTests : IDisposable
 		return true;
 	}
 
-	// The player client in this process, signed in and in the lobby, then seated at the room through the room list.
-	void SeatPlayer(string name, GameType gameType, string room)
+	// The player client in this process, a new start of the program: the login menu signs in by itself, then the
+	// lobby.
+	void SignIn(string name)
 	{
 		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
 		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
 		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
 		Host.Reset();
+		PhotonNetwork.AuthValues = null;
+		GlobalVariables.bAuthorised = false;
+		GlobalVariables.Player = null;
+		GlobalVariables.User = null;
 		Boot.Start();
-		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
-		AldaRex.AldaRex.LoginWithFacebook();
-		Assert.True(Host.RunUntil(() => AldaRex.PR_User.LoggedIn, 10));
+		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 15));
 		MenuPhotonNetworkManager.instance.Connect();
 		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
+	}
+
+	// The player client in this process, signed in and in the lobby, then seated at the room through the room list.
+	void SeatPlayer(string name, GameType gameType, string room)
+	{
+		SignIn(name);
 		GlobalVariables.gameType = gameType;
 		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
 		RoomSelectionButton button = null;
@@ -216,16 +225,7 @@ public class BankerGameTests : IDisposable
 	// The player alone at a Shan Koe Mee table of its own (master and dealer), run as fast as the frames go.
 	PhotonShanKoeMeeManager SitAlone(string name)
 	{
-		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
-		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
-		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
-		Host.Reset();
-		Boot.Start();
-		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
-		AldaRex.AldaRex.LoginWithFacebook();
-		Assert.True(Host.RunUntil(() => AldaRex.PR_User.LoggedIn, 10));
-		MenuPhotonNetworkManager.instance.Connect();
-		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
+		SignIn(name);
 		GlobalVariables.gameType = GameType.ShanKoeMee;
 		GlobalVariables.MinBetAmount = 100;
 		GlobalVariables.bIsCoins = true;
