@@ -43,6 +43,13 @@ public static class GlobalVariables
 	public static bool bShowAds = false;
 	public static bool bShowPhotonDebug = false;
 
+	// the roulette table's numbers (RouletteHUDMenu.AssignNumbers): its three columns, red and black
+	public static System.Collections.Generic.List<int> twoToOne01 = new System.Collections.Generic.List<int>();
+	public static System.Collections.Generic.List<int> twoToOne02 = new System.Collections.Generic.List<int>();
+	public static System.Collections.Generic.List<int> twoToOne03 = new System.Collections.Generic.List<int>();
+	public static System.Collections.Generic.List<int> redNumbers = new System.Collections.Generic.List<int>();
+	public static System.Collections.Generic.List<int> blackNumbers = new System.Collections.Generic.List<int>();
+
 	public static ExitGames.Client.Photon.Hashtable roomData = new ExitGames.Client.Photon.Hashtable();
 	public static RoomOptions roomOptions = new RoomOptions();
 	public static EnvironmentType environment = EnvironmentType.Public;

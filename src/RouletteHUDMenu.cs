@@ -14,6 +14,7 @@ public class RouletteHUDMenu : Menu
     public UI_ToggleButton btnChip200;
     public UI_Button btnClear;
     public UI_Button btnSpin;
+    public ItemAnimator[] itemAnimators;
     
     private int curChip = 10;       // initial value for the current chip
     private int totalBet;           // total betted chips
@@ -136,6 +137,14 @@ public class RouletteHUDMenu : Menu
         totalBet = 0;
         int num = RouletteBall.instance.num;
 
+        // chipList and betButtonsList go together: the chip placed on each bet
+        for (int i = 0; i < chipList.Count; i++)
+        {
+            totalBet += chipList[i].chipValue;
+            winning += (long)chipList[i].chipValue * betButtonsList[i].GetPayout(num);
+        }
+        Debug.Log(string.Format("Roulette: {0} on {1} bets, the ball on {2} pays {3}", totalBet, chipList.Count, num, winning));
+
         StartCoroutine(ShowWinLost(winning, totalBet));
     }
 
@@ -157,12 +166,12 @@ public class RouletteHUDMenu : Menu
 
             Box_RouletteWinner.instance.Show(winning);
 
-            player.credits += (winning - totalBet);
+            // the chips left the credits when they were placed
+            player.credits += (winning - (long)finalCredit);
 
         }
         else
         {
-            player.credits -= totalBet;
             Box_RouletteLoser.instance.Show();
         }
 
@@ -182,9 +191,8 @@ public class RouletteHUDMenu : Menu
             Hashtable json = PR_Resource.LoadData(www.text, out statusCode);
             if (statusCode == 200)
             {
-
+                // the answer is the player with his credits
                 PR_Player player = GlobalVariables.Player;
-                player.credits -= totalBet;
 
                 PR_Profile.Player = player.toJson();
                 PR_Events.FirePlayerRefreshEvent(true);
@@ -205,6 +213,11 @@ public class RouletteHUDMenu : Menu
     void onClear()
     {
         long creditTobeRefunded = 0;
+        foreach (Chip chip in chipList)
+        {
+            creditTobeRefunded += chip.chipValue;
+            chip.DestroyChip();
+        }
 
         PR_Player player = GlobalVariables.Player;
         player.credits += creditTobeRefunded;
@@ -225,6 +238,8 @@ public class RouletteHUDMenu : Menu
         else
         {
             long betAmount = 0;
+            foreach (Chip chip in chipList)
+                betAmount += chip.chipValue;
             int credits = (int)GlobalVariables.Player.credits;
             
             if (credits < 0)
@@ -279,6 +294,7 @@ public class RouletteHUDMenu : Menu
                 PR_Events.FirePlayerRefreshEvent(true);
 
                 Chip chip = SpawnManager.instance.SpawnChip(Vector3.zero);
+                chip.chipValue = curChip;
                 chip.transform.SetParent(TableLayout, false);
                 chip.rectTransform.anchoredPosition3D = betButton.finalPos;
                 SoundManager.instance.PlaySFX(SFXType.SFX_RouletteChipAdded, Vector3.zero);
@@ -294,6 +310,31 @@ public class RouletteHUDMenu : Menu
                 UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_NotEnoughCredits", MessageBoxType.OK_CANCEL, 1, true);
             }
         }
+    }
+
+    void onChip10()
+    {
+        curChip = 10;
+    }
+
+    void onChip30()
+    {
+        curChip = 30;
+    }
+
+    void onChip50()
+    {
+        curChip = 50;
+    }
+
+    void onChip100()
+    {
+        curChip = 100;
+    }
+
+    void onChip200()
+    {
+        curChip = 200;
     }
 
     void onMessageBoxOKClicked(int returnedCode)

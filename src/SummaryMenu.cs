@@ -2,6 +2,7 @@ using AldaRex;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 
 public class SummaryMenu : Menu
 {
@@ -73,6 +74,17 @@ public class SummaryMenu : Menu
         Invoke("RefreshRaceInfos", 0.2f);
     }
   
+
+    // the players who have finished the race (PhotonRaceManager's race_completed, rank_index and time_taken), first place first
+    void RefreshRaceInfos()
+    {
+        infoList.Clear();
+        foreach (PhotonPlayer player in PhotonNetwork.playerList.Where(p => PhotonUtility.ParseBool(p.CustomProperties, "race_completed")).OrderBy(p => PhotonUtility.ParseInt(p.CustomProperties, "rank_index")))
+        {
+            infoList.Add(player);
+            Debug.Log(string.Format("Race: {0}. {1} in {2}", infoList.Count, player.NickName, PhotonUtility.ParseInt(player.CustomProperties, "time_taken")));
+        }
+    }
 
     // Vote button was pressed
     void    onVote()

@@ -70,7 +70,8 @@ public static class Boot
 				new[] { typeof(Box_Pause) }, new[] { typeof(Box_PlayerConnected) }, new[] { typeof(Box_PlayerScore) }, new[] { typeof(Box_RoundRestart) },
 				new[] { typeof(Box_Status) }, new[] { typeof(Box_ViewCard) }, new[] { typeof(Box_WaitingNextRound) }, new[] { typeof(Box_WaitingPlayers) },
 				new[] { typeof(Box_WarningCall) }, new[] { typeof(Box_Winner) }, new[] { typeof(Box_WonBank) } } },
-			{ "Game_Roulette", new Type[0][] },
+			{ "Game_Roulette", new[] { new[] { typeof(RouletteHUDMenu) }, new[] { typeof(RouletteWheel) }, new[] { typeof(RouletteBall) },
+				new[] { typeof(RouletteCameraManager) }, new[] { typeof(Box_RouletteWinner) }, new[] { typeof(Box_RouletteLoser) } } },
 			{ "Game_Slot", new[] { new[] { typeof(Box_SlotWinner) } } },
 		};
 	}
@@ -125,6 +126,33 @@ public static class Boot
 		social.objFacebook = tabs[2];
 	}
 
+	// The roulette table's bets under RouletteHUDMenu's table: zero and the numbers in three rows of twelve, red and
+	// black below them, a column (2 to 1) at the end of each row.
+	static void AddRouletteBets(Scene scene, LoadSceneMode mode)
+	{
+		RouletteHUDMenu hud = UnityEngine.Object.FindObjectOfType<RouletteHUDMenu>();
+		if (hud == null)
+			return;
+		for (int n = 0; n <= 36; n++)
+			AddRouletteBet(hud, n.ToString(), RouletteBetType.Number, n, n == 0 ? new Vector3(-60, 60) : new Vector3((n - 1) / 3 * 60, (n - 1) % 3 * 60));
+		AddRouletteBet(hud, "Red", RouletteBetType.Red, 0, new Vector3(240, -60));
+		AddRouletteBet(hud, "Black", RouletteBetType.Black, 0, new Vector3(420, -60));
+		AddRouletteBet(hud, "TwoToOne01", RouletteBetType.TwoToOne01, 0, new Vector3(720, 120));
+		AddRouletteBet(hud, "TwoToOne02", RouletteBetType.TwoToOne02, 0, new Vector3(720, 60));
+		AddRouletteBet(hud, "TwoToOne03", RouletteBetType.TwoToOne03, 0, new Vector3(720, 0));
+	}
+
+	static void AddRouletteBet(RouletteHUDMenu hud, string id, RouletteBetType type, int number, Vector3 pos)
+	{
+		GameObject go = new GameObject("Bet_" + id);
+		go.transform.SetParent(hud.TableLayout, false);
+		RouletteBetButton button = go.AddComponent<RouletteBetButton>();
+		button.ButtonID = id;
+		button.betTypes = new[] { type };
+		button.number = number;
+		button.finalPos = pos;
+	}
+
 	// One call that starts a client: the scene table and the first scene. The caller runs the frame loop.
 	public static void Start()
 	{
@@ -133,6 +161,8 @@ public static class Boot
 		SceneManager.sceneLoaded += AddDashboardTabs;
 		SceneManager.sceneLoaded -= AddSocialTabs;
 		SceneManager.sceneLoaded += AddSocialTabs;
+		SceneManager.sceneLoaded -= AddRouletteBets;
+		SceneManager.sceneLoaded += AddRouletteBets;
 		SceneManager.LoadScene(FirstScene);
 	}
 
