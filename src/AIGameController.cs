@@ -101,6 +101,12 @@ public class AIGameController : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
         }
 
+        // The main menu's application check brings the table settings (the commission) first.
+        while (!GlobalVariables.bUpdatedChecked)
+        {
+            yield return new WaitForSeconds(0.5f);
+        }
+
         // Bots started together would all miss a room and each create one: they look at different moments.
         yield return new WaitForSeconds(UnityEngine.Random.Range(0f, 2f));
 

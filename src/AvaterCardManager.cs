@@ -55,7 +55,10 @@ public class AvaterCardManager : MonoBehaviour {
 			myAvaterCard.ResetCardIndex();
 		}
 
-		PhotonCardgameManager.instance.ResetPlaceholderCards();
+		// the dice table has no cards
+		PhotonCardgameManager cardgameManager = PhotonCardgameManager.instance;
+		if (cardgameManager != null)
+			cardgameManager.ResetPlaceholderCards();
 
 		curPlayerCardShowIndex = 0;
 		curPlayerCardIndex = 0; // for flipping all cards

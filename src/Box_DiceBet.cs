@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The dice table's roll box: it comes up after the given delay.
+/// The dice table's roll box: it comes up after the given delay when the player's turn comes, and its
+/// roll button throws the dice (PhotonDiceGameManager.RollDice). A bot rolls a moment after it comes up;
+/// a player who does not roll gets the seat timer's automatic roll.
 /// </summary>
 public class Box_DiceBet : HUDBox
 {
@@ -26,6 +28,14 @@ public class Box_DiceBet : HUDBox
 		s_Instance = null;
 	}
 
+	public UI_Button btnRoll;
+
+	protected override void Started()
+	{
+		base.Started();
+		btnRoll.AddEventListener(gameObject, "onRoll");
+	}
+
 	public void Show(float delay)
 	{
 		Invoke("ShowDelayed", delay);
@@ -34,11 +44,22 @@ public class Box_DiceBet : HUDBox
 	void ShowDelayed()
 	{
 		Show();
+		if (GlobalVariables.controllerType == ControllerType.Bot)
+		{
+			Invoke("onRoll", Random.Range(2f, 4f));
+		}
+	}
+
+	void onRoll()
+	{
+		Hide();
+		PhotonDiceGameManager.instance.RollDice();
 	}
 
 	public override void Hide()
 	{
 		CancelInvoke("ShowDelayed");
+		CancelInvoke("onRoll");
 		base.Hide();
 	}
 }

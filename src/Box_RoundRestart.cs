@@ -65,7 +65,7 @@ public class Box_RoundRestart : HUDBox
         }
 
         // Stops without hiding, so the box stays up when the next round cannot start.
-        if (!PhotonCardgameManager.instance.CanPlayNextRound())
+        if (!PhotonNetworkManager.instance.CanPlayNextRound())
         {
             yield break;
         }

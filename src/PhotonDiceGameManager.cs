@@ -103,6 +103,7 @@ public class PhotonDiceGameManager : PhotonNetworkManager
         Debug.Log ("Number of winners : " + winnerList.Count);
         if (PhotonNetwork.isMasterClient) {
             PhotonUtility.SetRoomProperties (PhotonEnums.Room.WinnerCount, maxPlayerScoresList.Count);
+            roundWinners = winnerList;
         }
         yield return new WaitForSeconds (1.0f);
         AvaterManager.instance.CalculateWinLost (winnerList, -1);
@@ -144,6 +145,9 @@ public class PhotonDiceGameManager : PhotonNetworkManager
     /// </summary>
     protected IEnumerator RollDiceEndBehaviors(PhotonPlayer curPlayer, int scores) {
         yield return new WaitForSeconds (1.0f);
+        // (a player waiting for the next round has not rolled the dice here)
+        if (PhotonUtility.GetPlayerProperties<bool> (PhotonNetwork.player, PhotonEnums.Player.Active))
+            Debug.Log (string.Format ("{0} rolls {1}: {2}", curPlayer != null ? curPlayer.NickName : string.Empty, string.Join (", ", System.Array.ConvertAll (DiceManager.instance.dices, d => (int)d.diceFace)), scores));
         DiceManager.instance.FadeOutDices ();
         yield return new WaitForSeconds (1f);
         DiceManager.instance.ResetDices ();
@@ -196,6 +200,7 @@ public class PhotonDiceGameManager : PhotonNetworkManager
             ExitGames.Client.Photon.Hashtable	hash = player.CustomProperties;
             hash [PhotonEnums.Player.Finished] = true;
             player.SetCustomProperties (hash);
+            PhotonUtility.SetRoomProperties (PhotonEnums.Room.LastDecidingPlayer, player.UserId);
             Box_DiceBet.instance.Show (1f);
         }
         int player_slot_index 	= PhotonUtility.GetPlayerProperties<int> (player, PhotonEnums.Player.SlotIndex);
@@ -215,6 +220,7 @@ public class PhotonDiceGameManager : PhotonNetworkManager
             ExitGames.Client.Photon.Hashtable hash = PhotonNetwork.room.CustomProperties;
             hash [PhotonEnums.Room.GameStarted] = true;
             hash [PhotonEnums.Room.RoundCompleted] = false;
+            hash [PhotonEnums.Room.LastDecidingPlayer] = startingPlayer.UserId;
             PhotonNetwork.room.SetCustomProperties (hash);            
 
             PhotonUtility.SetPlayerProperties(startingPlayer, PhotonEnums.Player.Finished, true);
@@ -223,9 +229,14 @@ public class PhotonDiceGameManager : PhotonNetworkManager
             Debug.Log ("Is Starting player active : " + PhotonUtility.GetPlayerProperties<bool>(startingPlayer, PhotonEnums.Player.Active));
             Box_DiceBet.instance.Show (1f);
         }
+        // A player waiting for the next round sits this one out and pays no stake.
+        if (PhotonUtility.GetPlayerProperties<bool> (PhotonNetwork.player, PhotonEnums.Player.Active) == false) {
+            return;
+        }
         // Every remaining client takes the minimum bet from its own credits, locally and through
         // AddCredits, and the master then sums the bank.
-        PhotonUtility.SetPlayerProperties (PhotonNetwork.player, PhotonEnums.Player.Money, (long)GlobalVariables.Player.credits - (int)GlobalVariables.MinBetAmount);
+        PhotonUtility.SetPlayerPropertiesArray (PhotonNetwork.player, new string[]{ PhotonEnums.Player.Money, PhotonEnums.Player.CurBetMoney }, new object[]{ (long)GlobalVariables.Player.credits - (int)GlobalVariables.MinBetAmount, (int)GlobalVariables.MinBetAmount });
+        Debug.Log ("Stake " + (int)GlobalVariables.MinBetAmount + " paid, round started by " + startingPlayer.NickName);
         int cur_credits = PlayerUtility.GetPlayerCreditsLeft ();
         // Worked example: 1000 credits left and a minimum bet of 50 leave 950.
         GlobalVariables.Player.credits = (long)(cur_credits - (int)GlobalVariables.MinBetAmount);
@@ -234,7 +245,7 @@ public class PhotonDiceGameManager : PhotonNetworkManager
         PhotonNetworkManager.instance.AddChips (AvaterManager.instance.GetTextSpawnpointPosition (), -1);
         int player_slot_index 	= PhotonUtility.GetPlayerProperties<int> (startingPlayer, PhotonEnums.Player.SlotIndex);
         if (PhotonNetwork.isMasterClient) {
-            SetTotalBankMoney ();
+            Invoke ("SetTotalBankMoney", 1.0f);
         }
     }
 
@@ -271,6 +282,9 @@ public class PhotonDiceGameManager : PhotonNetworkManager
                 ArrayList winner_list	= new ArrayList();
                 winner_list.Add(PhotonNetwork.player);
                 AvaterManager.instance.CalculateWinLost (winner_list);
+                roundWinners = winner_list;
+                PhotonUtility.SetRoomPropertiesArray (new string[]{ PhotonEnums.Room.WinnerCount, PhotonEnums.Room.RoundMoney, PhotonEnums.Room.BankMoney }, new object[]{ 1, PhotonUtility.GetRoomProperties<int> (PhotonEnums.Room.BankMoney), 0 });
+                PayRoundMoney ();
                 Box_DiceBet.instance.Hide ();
                 Invoke ("CheckPlayersDelay", 1.5f);
                 yield break;

@@ -44,6 +44,8 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     protected float lastActionTime = 0;
     protected PhotonPlayer timerPlayer = null;
     protected int chipsOnTable = 0;
+    // the winners of a dice round, whom the master pays at the restart
+    protected ArrayList roundWinners = new ArrayList();
 
     private string seatedRoomName = null;
     private string lastSeatsLog = null;
@@ -445,6 +447,8 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         }
         else
         {
+            // no round runs until a second player sits
+            PhotonUtility.SetRoomProperties(PhotonEnums.Room.GameStarted, false);
             Debug.Log("Waiting for players: " + GetNumPlayers() + " seated");
         }
     }
@@ -461,6 +465,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     {
         if (PhotonNetwork.isMasterClient)
         {
+            PayRoundMoney();
             ResetRoundProperties();
             photonView.RPC(PhotonEnums.RPC.RestartGameRoundRPC, PhotonTargets.All);
         }
@@ -509,11 +514,13 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         photonView.RPC("StopTimerRPC", PhotonTargets.All, PhotonNetwork.player);
     }
 
+    /// <summary>The seat of the player whose turn it is runs its timer (each client its own seat).</summary>
     [PunRPC]
     protected void StartTimerRPC(PhotonPlayer player)
     {
         ResetIdleTime();
         timerPlayer = player;
+        AvaterManager.instance.StartTimer(player);
     }
 
     [PunRPC]
@@ -523,6 +530,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         {
             timerPlayer = null;
         }
+        AvaterManager.instance.StopTimer(player);
     }
 
     [PunRPC]
@@ -532,12 +540,17 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         StartCoroutine(RoundEndBehavior());
     }
 
+    /// <summary>The next round: the countdown (Box_RoundRestart) for a player who can pay its stake.</summary>
     [PunRPC]
     protected virtual void RestartGameRoundRPC()
     {
         ResetIdleTime();
         ResetPlayerProperties();
         LogSeats();
+        if (CanPlayNextRound())
+        {
+            Box_RoundRestart.instance.Show();
+        }
     }
 
     [PunRPC]
@@ -856,6 +869,27 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         SendScores(winner, bankMoney - commission);
     }
 
+    /// <summary>
+    /// The dice table, on the master before the next round: the money of the round (RoundMoney) goes to its
+    /// winners, WinnerCount of them, in equal shares, each less the commission unless VIP.
+    /// </summary>
+    protected void PayRoundMoney()
+    {
+        int roundMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.RoundMoney);
+        int winnerCount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WinnerCount);
+        if (roundMoney > 0 && winnerCount > 0)
+        {
+            foreach (PhotonPlayer winner in roundWinners)
+            {
+                int share = roundMoney / winnerCount;
+                int commission = PhotonUtility.GetPlayerProperties<bool>(winner, PhotonEnums.Player.VIP) ? 0 : (int)(share * GlobalVariables.commision);
+                Debug.Log(string.Format("Round money: {0} of {1} wins {2}, gets {3}", winner.NickName, winnerCount, share, share - commission));
+                SendScores(winner, share - commission);
+            }
+        }
+        roundWinners.Clear();
+    }
+
     /// <summary>Sends the money of the round to a player, who adds it to its credits.</summary>
     protected void SendScores(PhotonPlayer player, int amount)
     {
@@ -909,6 +943,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     {
         if (string.IsNullOrEmpty(www.error))
         {
+            Debug.Log("Credits now: " + PlayerUtility.GetPlayerCreditsLeft());
             PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Money, (long)PlayerUtility.GetPlayerCreditsLeft());
         }
         else

@@ -153,6 +153,23 @@ public static class Boot
 		button.finalPos = pos;
 	}
 
+	// The dice table's three dice under DiceManager: bodies that a roll throws, each with its look.
+	static void AddDice(Scene scene, LoadSceneMode mode)
+	{
+		DiceManager diceManager = UnityEngine.Object.FindObjectOfType<DiceManager>();
+		if (diceManager == null)
+			return;
+		foreach (Dice placeholder in diceManager.dices)
+			UnityEngine.Object.Destroy(placeholder.gameObject);
+		diceManager.dices = new Dice[3];
+		for (int i = 0; i < diceManager.dices.Length; i++)
+		{
+			GameObject die = new GameObject("Dice" + (i + 1), typeof(Rigidbody), typeof(MeshRenderer));
+			die.transform.SetParent(diceManager.transform, false);
+			diceManager.dices[i] = die.AddComponent<Dice>();
+		}
+	}
+
 	// One call that starts a client: the scene table and the first scene. The caller runs the frame loop.
 	public static void Start()
 	{
@@ -163,6 +180,8 @@ public static class Boot
 		SceneManager.sceneLoaded += AddSocialTabs;
 		SceneManager.sceneLoaded -= AddRouletteBets;
 		SceneManager.sceneLoaded += AddRouletteBets;
+		SceneManager.sceneLoaded -= AddDice;
+		SceneManager.sceneLoaded += AddDice;
 		SceneManager.LoadScene(FirstScene);
 	}
 

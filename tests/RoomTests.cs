@@ -42,13 +42,13 @@ public class RoomTests : IDisposable
 		web.Stop();
 	}
 
-	// A bot client: the start program with CONTROLLER_TYPE=Bot, its log read line by line.
-	private class Bot : IDisposable
+	// A bot client: the start program with CONTROLLER_TYPE=Bot, its log read line by line (the table tests use it too).
+	internal class Bot : IDisposable
 	{
 		private readonly Process process;
 		private readonly List<string> lines = new List<string>();
 
-		public Bot(string name, string prefsDir, string game, int stake)
+		public Bot(string name, string prefsDir, string game, int stake, int seconds = 120)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Start.dll") + "\"")
 			{
@@ -60,7 +60,7 @@ public class RoomTests : IDisposable
 			info.Environment["PREFS_DIR"] = Path.Combine(prefsDir, name);
 			info.Environment["FB_TEST_USER_ID"] = "fb_" + name;
 			info.Environment["FB_TEST_USER_NAME"] = name;
-			info.Environment["RUN_SECONDS"] = "120";
+			info.Environment["RUN_SECONDS"] = seconds.ToString();
 			process = Process.Start(info);
 			process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
 			process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
@@ -88,7 +88,7 @@ public class RoomTests : IDisposable
 		}
 	}
 
-	private static bool Wait(Func<bool> done, int seconds)
+	internal static bool Wait(Func<bool> done, int seconds)
 	{
 		Stopwatch clock = Stopwatch.StartNew();
 		while (!done())
