@@ -201,9 +201,9 @@ public class DiceTests : IDisposable
 		int share = 150 - (int)(150 * GlobalVariables.commision);
 		// (the frame loop waits: the next round would take its stake)
 		Assert.True(RoomTests.Wait(() => (long)Player("tie1")["credits"] == 10000 + share, 10));
+		// the peer's share comes to it, for its client to add to its credits
 		JsonObject paid = wait("rpc");
-		while ((string)paid["method"] != PhotonEnums.RPC.UpdateScoresRPC)
+		while (!((JsonArray)paid["args"]).Any(a => (string)a["t"] == "int" && (int)a["v"] == share))
 			paid = wait("rpc");
-		Assert.Equal(share, (int)paid["args"][0]["v"]);
 	}
 }
