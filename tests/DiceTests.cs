@@ -203,7 +203,7 @@ public class DiceTests : IDisposable
 		Assert.True(RoomTests.Wait(() => (long)Player("tie1")["credits"] == 10000 + share, 10));
 		// the peer's share comes to it, for its client to add to its credits
 		JsonObject paid = wait("rpc");
-		while (!((JsonArray)paid["args"]).Any(a => (string)a["t"] == "int" && (int)a["v"] == share))
+		while (!((JsonArray)paid["args"]).Any(a => a != null && (string)a["t"] == "int" && (int)a["v"] == share))
 			paid = wait("rpc");
 	}
 }
