@@ -213,11 +213,6 @@ public class RouletteHUDMenu : Menu
     void onClear()
     {
         long creditTobeRefunded = 0;
-        foreach (Chip chip in chipList)
-        {
-            creditTobeRefunded += chip.chipValue;
-            chip.DestroyChip();
-        }
 
         PR_Player player = GlobalVariables.Player;
         player.credits += creditTobeRefunded;
