@@ -44,6 +44,8 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     protected float lastActionTime = 0;
     protected PhotonPlayer timerPlayer = null;
     protected int chipsOnTable = 0;
+    // the winners of a dice round, whom the master pays at the restart
+    protected ArrayList roundWinners = new ArrayList();
 
     private string seatedRoomName = null;
     private string lastSeatsLog = null;
@@ -485,6 +487,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     {
         if (PhotonNetwork.isMasterClient)
         {
+            PayRoundMoney();
             ResetRoundProperties();
             photonView.RPC(PhotonEnums.RPC.RestartGameRoundRPC, PhotonTargets.All);
         }
@@ -559,12 +562,17 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         StartCoroutine(RoundEndBehavior());
     }
 
+    /// <summary>The next round: the countdown (Box_RoundRestart) for a player who can pay its stake.</summary>
     [PunRPC]
     protected virtual void RestartGameRoundRPC()
     {
         ResetIdleTime();
         ResetPlayerProperties();
         LogSeats();
+        if (CanPlayNextRound())
+        {
+            Box_RoundRestart.instance.Show();
+        }
     }
 
     [PunRPC]
@@ -908,6 +916,27 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         int commission = PhotonUtility.GetPlayerProperties<bool>(winner, PhotonEnums.Player.VIP) ? 0 : (int)(bankMoney * GlobalVariables.commision);
         Debug.Log(string.Format("Round money: {0} wins the pot {1}, gets {2}", winner.NickName, bankMoney, bankMoney - commission));
         SendMoney(winner, null, bankMoney - commission, "won");
+    }
+
+    /// <summary>
+    /// The dice table, on the master before the next round: the money of the round (RoundMoney) goes to its
+    /// winners, WinnerCount of them, in equal shares, each less the commission unless VIP.
+    /// </summary>
+    protected void PayRoundMoney()
+    {
+        int roundMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.RoundMoney);
+        int winnerCount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WinnerCount);
+        if (roundMoney > 0 && winnerCount > 0)
+        {
+            foreach (PhotonPlayer winner in roundWinners)
+            {
+                int share = roundMoney / winnerCount;
+                int commission = PhotonUtility.GetPlayerProperties<bool>(winner, PhotonEnums.Player.VIP) ? 0 : (int)(share * GlobalVariables.commision);
+                Debug.Log(string.Format("Round money: {0} of {1} wins {2}, gets {3}", winner.NickName, winnerCount, share, share - commission));
+                SendMoney(winner, null, share - commission, "won");
+            }
+        }
+        roundWinners.Clear();
     }
 
     /// <summary>Sends the money of the round to a player, who adds it to its credits and shows its result.</summary>
