@@ -142,6 +142,7 @@ public class AvaterCard : Photon.MonoBehaviour {
             {
                 photonView.RPC("ShowCardPointsRPC", PhotonTargets.Others, index, bForce);
             }
+            StartCoroutine(ShowAnimatedCards(GlobalVariables.gameType, index));
         }
         else
         {
@@ -531,6 +532,7 @@ public class AvaterCard : Photon.MonoBehaviour {
         if(orignScores < 10)
         {
             handValue = BuGyiHandValue.BuLay;
+            remScore = 11;
         } 
         else if(buGyiExists)
         {
@@ -884,8 +886,10 @@ public class AvaterCard : Photon.MonoBehaviour {
             bool bActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
             bool bFolded = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Folded);
             string playerID = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+            // a player who waits for the next round was dealt no hand
+            bool bDealt = !string.IsNullOrEmpty(PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.Cards));
 
-            if (bActive && !bFolded)
+            if (bActive && !bFolded && bDealt)
             {
                 int curScore = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.EstimatedScores);
                 string handValueStr = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.HandValue);
@@ -951,8 +955,9 @@ public class AvaterCard : Photon.MonoBehaviour {
             bool bActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
             bool bFolded = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Folded);
             string playerID = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+            bool bDealt = !string.IsNullOrEmpty(PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.Cards));
 
-            if (bActive && !bFolded)
+            if (bActive && !bFolded && bDealt)
             {
                 int curScore = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.Scores);
                 string handValueStr = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.BuGyiHandValue);

@@ -8,6 +8,7 @@ using UnityEngine;
 public class AvaterPrefabPool : IPunPrefabPool
 {
 	public const string AvaterPrefab = "Avater";
+	public const int SeatCards = 5;
 
 	public static void Register()
 	{
@@ -38,6 +39,12 @@ public class AvaterPrefabPool : IPunPrefabPool
 				Object.Destroy(avater.avaterCard.myAvater.gameObject);
 			}
 			avater.avaterCard.myAvater = avater;
+			// a seat holds five cards, the most that a game deals to one player
+			for (int i = SeatCards; i < avater.avaterCard.cards.Length; i++)
+			{
+				Object.Destroy(avater.avaterCard.cards[i].gameObject);
+			}
+			System.Array.Resize(ref avater.avaterCard.cards, Mathf.Min(avater.avaterCard.cards.Length, SeatCards));
 		}
 		if (AvaterManager.instance != null && AvaterManager.instance.parentAvaters != null)
 		{

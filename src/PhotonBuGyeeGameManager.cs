@@ -96,7 +96,7 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
         winnersList = AvaterCardManager.instance.CalculateWinnersBuGyi();
         foreach (BuGyiHandComparer comparer in winnersList)
         {
-            Debug.Log(comparer.playerID + " : " + comparer.handValue + " : " + comparer.totalHandVal);
+            LogHand(comparer.userID, comparer.handValue.ToString(), comparer.totalHandVal);
         }
         yield return new WaitForSeconds(0.5f);
 

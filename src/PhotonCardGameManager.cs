@@ -1387,6 +1387,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
         PhotonNetwork.player.SetCustomProperties(playerProperties, null, false);
 
 
+        Debug.Log("Ante: " + (int)GlobalVariables.MinBetAmount + " into the pot");
         PlayerUtility.AddCredits(-(int)GlobalVariables.MinBetAmount, GlobalVariables.gameType.ToString(), PhotonNetwork.room.Name, callbackUpdateCredits);
         AddChips(AvaterManager.instance.GetTextSpawnpointPosition(), (int)(GlobalVariables.MinBetAmount));
 

@@ -743,41 +743,42 @@ public class PhotonNetworkManager : Photon.PunBehaviour
             new object[] { false, false, 0 });
     }
 
-    /// <summary>A new betting round: nobody has paid into it yet.</summary>
+    /// <summary>A new betting round: nobody has paid into it yet (every client counts what it pays from nothing).</summary>
     public void ResetMoneyPaid()
     {
         if (!PhotonNetwork.isMasterClient)
         {
             return;
         }
-        PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.MoneyRaised, PhotonEnums.Room.MoneyRaisedPlayer, PhotonEnums.Room.RoundDebts },
-                                             new object[] { false, string.Empty, string.Empty });
+        PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.MoneyRaised, PhotonEnums.Room.MoneyRaisedPlayer },
+                                             new object[] { false, string.Empty });
+        photonView.RPC("ResetMoneyPaidRPC", PhotonTargets.All);
     }
 
-    /// <summary>Adds what a player still owes in this betting round to the RoundDebts room property (JSON: user id to amount).</summary>
+    [PunRPC]
+    protected void ResetMoneyPaidRPC()
+    {
+        GlobalVariables.moneyPaidForTheRound = 0;
+        GlobalVariables.hasDebtForRound = false;
+    }
+
+    /// <summary>
+    /// Adds what a player still owes in this betting round to the RoundDebts room property (JSON: user id to
+    /// amount, a number with a fraction as PhotonShowManager.RecalculateRoundDebts reads it).
+    /// </summary>
     public void AddRoundDebtForPlayer(PhotonPlayer player, int debt)
     {
-        Dictionary<string, int> debts = ParseDebts(PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.RoundDebts));
-        int current = 0;
+        Dictionary<string, double> debts = new Dictionary<string, double>();
+        string json = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.RoundDebts);
+        if (!string.IsNullOrEmpty(json))
+        {
+            debts = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, double>>(json);
+        }
+        double current = 0;
         debts.TryGetValue(player.UserId, out current);
         debts[player.UserId] = current + debt;
+        Debug.Log(string.Format("Round debt of {0}: {1}", player.NickName, debts[player.UserId]));
         PhotonUtility.SetRoomProperties(PhotonEnums.Room.RoundDebts, Newtonsoft.Json.JsonConvert.SerializeObject(debts));
-    }
-
-    private static Dictionary<string, int> ParseDebts(string json)
-    {
-        if (string.IsNullOrEmpty(json))
-        {
-            return new Dictionary<string, int>();
-        }
-        try
-        {
-            return Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, int>>(json) ?? new Dictionary<string, int>();
-        }
-        catch (Exception)
-        {
-            return new Dictionary<string, int>();
-        }
     }
 
     #endregion
@@ -916,6 +917,8 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         int commission = PhotonUtility.GetPlayerProperties<bool>(winner, PhotonEnums.Player.VIP) ? 0 : (int)(bankMoney * GlobalVariables.commision);
         Debug.Log(string.Format("Round money: {0} wins the pot {1}, gets {2}", winner.NickName, bankMoney, bankMoney - commission));
         SendMoney(winner, null, bankMoney - commission, "won");
+        // the pot is paid out
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankMoney, 0);
     }
 
     /// <summary>
@@ -973,23 +976,20 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         }
     }
 
-    /// <summary>At an early end of Show the bets that nobody called go back to whoever paid them.</summary>
+    /// <summary>
+    /// At an early end of Show, Texas Poker or Bu Gyi (everybody else folded) the last player in the round takes
+    /// what the pot holds, less the commission unless VIP.
+    /// </summary>
     public void RefundRemainingMoney()
     {
-        if (!PhotonNetwork.isMasterClient)
+        int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+        if (bankMoney <= 0)
         {
             return;
         }
-        Dictionary<string, int> debts = ParseDebts(PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.RoundDebts));
-        foreach (KeyValuePair<string, int> debt in debts)
-        {
-            PhotonPlayer player = GetPhotonPlayerFromUserID(debt.Key);
-            if (player != null && debt.Value < 0)
-            {
-                SendMoney(player, null, -debt.Value, "refund");
-            }
-        }
-        PhotonUtility.SetRoomProperties(PhotonEnums.Room.RoundDebts, string.Empty);
+        int commission = GlobalVariables.Player.isVIP() ? 0 : (int)(bankMoney * GlobalVariables.commision);
+        Debug.Log(string.Format("Round money: {0} is the last in the round and takes the pot {1}, gets {2}", PhotonNetwork.player.NickName, bankMoney, bankMoney - commission));
+        SendMoney(PhotonNetwork.player, null, bankMoney - commission, "won");
     }
 
     public void AddTournamentScores(string tournamentID, int scores)

@@ -40,6 +40,12 @@ public class PhotonShowManager : PhotonCardgameManager
 		base.Started ();
 		Invoke ("ShowCards", 1f);
 	}
+
+	// the table's card area
+	void ShowCards ()
+	{
+		Box_Cards.instance.Show ();
+	}
 	
 	protected override List<CardInfoType> Shuffle ()
 	{
@@ -113,14 +119,17 @@ public class PhotonShowManager : PhotonCardgameManager
 				PhotonPlayer player = PhotonUtility.GetPhotonPlayerFromSlotIndex (slotIndex);
 				
 				if (player != null) {
+					bool bActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
 					int numCards = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.NumCards);
 					int reqNumCards = 2;
-					if (numCards < reqNumCards) {
-						string cardIndex = cardsWthType [curCardIndex] + "," + cardsWthType [curCardIndex + 1];
+					if(GlobalVariables.gameType == GameType.BuuGyi)
+						reqNumCards = 4;
+					if (bActive && numCards < reqNumCards) {
+						string cardIndex = string.Join (",", cardsWthType.GetRange (curCardIndex, reqNumCards));
 						
 						usedCardsTable [player.UserId] = cardIndex;
 						storedCards [player.UserId] = cardIndex;
-						curCardIndex += 2;
+						curCardIndex += reqNumCards;
 					}
 				}
 			}
@@ -147,7 +156,8 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		yield return new WaitForSeconds (2f + GetNumActivePlayers ());
 		
-		if (PhotonNetwork.isMasterClient) 
+		// (a master who took over from one who left may have resumed the dealing already)
+		if (PhotonNetwork.isMasterClient && PhotonUtility.GetRoomProperties<bool> (PhotonEnums.Room.IsDistributingCards)) 
 		{
 			if (PhotonUtility.GetRoomProperties<string> (PhotonEnums.Room.Cards) == string.Empty)
 				SyncCardsWithServer ();
@@ -306,6 +316,8 @@ public class PhotonShowManager : PhotonCardgameManager
 	protected override IEnumerator ResumeDistributeCards ()
 	{
 		Debug.Log ("Resuming card distribution because master client quits the game!");
+		// the cards that the master who left dealt
+		curCardIndex = PhotonUtility.GetRoomProperties<int> (PhotonEnums.Room.CurCardIndex);
 		
 		yield return new WaitForSeconds (1f);
 
@@ -345,7 +357,10 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		Debug.Log ("ResumeDistributeCardsForNextRound");
 		curRoundIndex = PhotonUtility.GetRoomProperties<int> (PhotonEnums.Room.CurRoundIndex);
-		if ((curRoundIndex + 1) >= 5) {
+		int maxRound = 5;
+		if(GlobalVariables.gameType == GameType.BuuGyi)
+			maxRound = 3;
+		if ((curRoundIndex + 1) >= maxRound) {
 			Debug.Log ("Sending GameRoundFinishedRPC : " + curRoundIndex);
 			MakeGameRoundFinished ();
 			yield break;
@@ -405,6 +420,7 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		if(PhotonNetwork.isMasterClient)
 		{
+			Debug.Log(string.Format("Round ended early: {0} is the last in the round; scores {1} to the winner, {2} to the others", earlyWinner.NickName, bankMoneyPerPlayer, totalBetAmountPerPlayer));
 			foreach (PhotonPlayer player in PhotonNetwork.playerList)
 			{
 				if (player.UserId == earlyWinner.UserId)
@@ -440,7 +456,8 @@ public class PhotonShowManager : PhotonCardgameManager
 		if (PhotonNetwork.isMasterClient) 
 		{
 			curCardIndex = 0;
-			PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, curCardIndex);
+			// the pot went to the last player in the round
+			PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.CurCardIndex, PhotonEnums.Room.BankMoney }, new object[] { curCardIndex, 0 });
 			
 			ResetRoomProperties ();
 			
@@ -496,6 +513,10 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		List<PokerHandComparer> winnersList = new List<PokerHandComparer>();
 		winnersList = AvaterCardManager.instance.CalculateWinnersShowAndPoker();
+		foreach (PokerHandComparer hand in winnersList)
+		{
+			LogHand (hand.userID, hand.handValue.ToString (), hand.totalHandVal);
+		}
 		yield return new WaitForSeconds (0.5f);
 
 		//If I have folded, no need to calculate
@@ -607,6 +628,16 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		if (PhotonNetwork.isMasterClient) {
 			PhotonNetworkManager.instance.RestartGameRound ();
+		}
+	}
+	
+	// a hand of the round end, best first: the player, its cards and the hand's name
+	protected void LogHand(string userID, string handName, int handScores)
+	{
+		PhotonPlayer player = PhotonUtility.GetPhotonPlayerFromID (userID);
+		if (player != null)
+		{
+			Debug.Log (string.Format ("Hand of {0}: {1} {2} ({3})", player.NickName, PhotonUtility.GetPlayerProperties<string> (player, PhotonEnums.Player.Cards).TrimEnd (','), handName, handScores));
 		}
 	}
 	
@@ -823,6 +854,8 @@ public class PhotonShowManager : PhotonCardgameManager
 	[PunRPC]
 	protected void GoToNextDecisionRPC(int betAmount, PhotonPlayer curPlayer)
 	{
+		int curBetAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
+		Debug.Log(string.Format("Decision of {0}: {1}", curPlayer.NickName, betAmount == -2 ? "fold" : (betAmount <= 0 ? "check" : (betAmount > curBetAmount ? "raise to " : "call ") + betAmount)));
 		if(!PhotonNetwork.isMasterClient)
 			return;
 		ResetIdleTime();
@@ -1089,6 +1122,7 @@ public class PhotonShowManager : PhotonCardgameManager
 				if(bankedMoney > 0)
 				{
 					int winorLoss = bankedMoney - (int)fee;
+					Debug.Log(string.Format("Round money: {0} is the last at the table and takes the pot {1}, gets {2}", PhotonNetwork.player.NickName, bankedMoney, winorLoss));
 					PlayerUtility.AddCredits(winorLoss, GlobalVariables.gameType.ToString(), PhotonNetwork.room.Name, callbackUpdateCredits);
 					RemoveChips(AvaterManager.instance.GetMyAvaterPosition(), -1, false);	
 				}
@@ -1098,10 +1132,15 @@ public class PhotonShowManager : PhotonCardgameManager
 				Invoke("CheckPlayersDelay", 1.5f);
 				
 				curCardIndex = 0;
-				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, curCardIndex);
+				PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.CurCardIndex, PhotonEnums.Room.BankMoney, PhotonEnums.Room.GameStarted, PhotonEnums.Room.IsDistributingCards },
+				                                     new object[] { curCardIndex, 0, false, false });
 
 				ResetPlaceholderCards ();
 				AvaterCardManager.instance.HideAllCards ();
+				// the round ends here (its dealing, turns or end included): nobody is left to play it
+				Box_ShowRaise.instance.Hide ();
+				StopAllCoroutines ();
+				yield break;
 			}
 			
 			//this is for others
@@ -1109,32 +1148,17 @@ public class PhotonShowManager : PhotonCardgameManager
 			bool isMoneyRaised = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.MoneyRaised);
 			int[] indexes = PhotonUtility.GetRoomProperties<int[]>(PhotonEnums.Room.Indexes);
 			bool bRoundCompleted = PhotonUtility.GetRoomProperties<bool> (PhotonEnums.Room.RoundCompleted);
+			bool bDistributingCards = PhotonUtility.GetRoomProperties<bool> (PhotonEnums.Room.IsDistributingCards);
 			
-			if(!bRoundCompleted)
+			// while the cards are dealt the dealing gives the next turn; otherwise the turn of the player who
+			// left goes on to the next player (or the betting round closes)
+			if(!bRoundCompleted && !bDistributingCards)
 			{
-				if(curPlayerIndex + 1 >= indexes.Length)
+				string lastDecidingUserID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.LastDecidingPlayer);
+				
+				if(disconnectedPlayer.UserId == lastDecidingUserID)
 				{
-					StartCoroutine(DistributeCardsForNextRound());
-				}
-				else
-				{
-
-					string lastDecidingUserID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.LastDecidingPlayer);
-					
-					if(disconnectedPlayer.UserId == lastDecidingUserID)
-					{
-						PhotonPlayer nextPlayer = GetNextActivePlayer(indexes, ref curPlayerIndex);
-						if (nextPlayer != null) {
-							PhotonUtility.SetRoomPropertiesArray (
-								new string[]{ PhotonEnums.Room.CurPlayerIndex, PhotonEnums.Room.LastDecidingPlayer },
-								new object[]{ curPlayerIndex, nextPlayer.UserId }
-							);
-							
-							photonView.RPC (PhotonEnums.RPC.ShowRaiseFoldRPC, PhotonTargets.All, new object[]{ nextPlayer, isMoneyRaised });
-						} else {
-							StartCoroutine(DistributeCardsForNextRound());
-						}
-					}
+					GoForNextActivePlayer(indexes, ref curPlayerIndex, isMoneyRaised, -2, disconnectedPlayer);
 				}
 			}
 		}

@@ -138,7 +138,7 @@ public class PhotonTexasPokerManager : PhotonShowManager
         SerialiseCards();
 
         curRoundIndex = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurRoundIndex);
-        if (curRoundIndex + 1 == 4)
+        if (curRoundIndex == 4)
         {
             MakeGameRoundFinished();
             yield break;
@@ -165,7 +165,7 @@ public class PhotonTexasPokerManager : PhotonShowManager
 
         for (int i = 0; i < numCards; i++)
         {
-            photonView.RPC(PhotonEnums.RPC.BankerCardReceivedRPC, PhotonTargets.All, bankerCardIndex, cardsWthType[curCardIndex]);
+            photonView.RPC(PhotonEnums.RPC.BankerCardReceivedRPC, PhotonTargets.All, cardsWthType[curCardIndex].ToString());
             bankerCardIndex++;
             curCardIndex++;
             PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankerCardIndex, bankerCardIndex);
@@ -202,6 +202,7 @@ public class PhotonTexasPokerManager : PhotonShowManager
     [PunRPC]
     protected void BankerCardReceivedRPC(string cardInfos)
     {
+        Debug.Log("Community cards : " + cardInfos);
         string[] cards = cardInfos.Split(new char[] { ',' });
         StartCoroutine(ClientDistributeBankerCards(cards));
 

@@ -88,17 +88,19 @@ public class PokerHand
 	}
 
 	/// <summary>
-	/// Fewer than five cards (a hand still being dealt): pairs, three and four of a kind only.
-	/// highestRank is the rank that decides the category. bFinal counts every card (the whole hand).
+	/// Fewer than five cards (a hand still being dealt): pairs, three and four of a kind only; five cards or more
+	/// (Texas Poker's hole and community cards): the best five. highestRank is the rank that decides the
+	/// category. bFinal counts every card (the whole hand).
 	/// </summary>
 	public HandValue EvaluateHand(List<CardBrief> cards, out int scores, out Rank highestRank, bool bFinal)
 	{
-		if (cards.Count == 5)
+		if (cards.Count >= 5)
 		{
+			List<CardBrief> bestCards;
 			List<Rank> straightIndex;
 			List<Rank> flushIndex;
-			HandValue value = EvaluateHand(cards, out straightIndex, out flushIndex, out scores);
-			highestRank = straightIndex.Count > 0 ? straightIndex[0] : GroupRanks(cards)[0].Key;
+			HandValue value = EvaluatePokerHands(cards, out bestCards, out straightIndex, out flushIndex, out scores);
+			highestRank = straightIndex.Count > 0 ? straightIndex[0] : GroupRanks(bestCards)[0].Key;
 			return value;
 		}
 

@@ -1,0 +1,382 @@
+// The pot games (Show, Texas Poker, Bu Gyi) at the table: whole rounds through the game's own managers, with the
+// web and realtime server stand-ins hosted here, bots as child processes of the start program (RoomTests.Bot) and
+// the player as the client in this process, run in real time beside them; then the rules the rounds rest on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class PotGameTests : IDisposable
+{
+	readonly PhotonServer.Server photon = new PhotonServer.Server(0) { Quiet = true }.Start();
+	readonly GameWebServer.GameServer web = new GameWebServer.GameServer();
+	readonly string dir = Path.Combine(Path.GetTempPath(), "potgametests-" + Guid.NewGuid().ToString("N"));
+	readonly List<RoomTests.Bot> bots = new List<RoomTests.Bot>();
+	readonly List<string> log = new List<string>();
+
+	public PotGameTests()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		web.Start(webPort);
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
+		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
+		GlobalVariables.bQuitOnNextRound = false;
+		Application.logMessageReceived += OnLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= OnLog;
+		foreach (RoomTests.Bot bot in bots)
+			bot.Dispose();
+		if (PhotonNetwork.connected)
+			PhotonNetwork.Disconnect();
+		Host.Reset();
+		photon.Stop();
+		web.Stop();
+	}
+
+	void OnLog(string message, string stackTrace, LogType type)
+	{
+		lock (log)
+			log.Add(message);
+	}
+
+	string[] Log()
+	{
+		lock (log)
+			return log.ToArray();
+	}
+
+	long Credits(string name)
+	{
+		lock (web.Players)
+			return (long)web.Players.Values.First(p => (string)p["name"] == name)["credits"];
+	}
+
+	double Commission()
+	{
+		return (double)web.Configuration["commision"];
+	}
+
+	static bool Realtime(Func<bool> done, float seconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done())
+		{
+			if (clock.Elapsed.TotalSeconds > seconds)
+				return false;
+			Host.RunRealtime(0.05f);
+		}
+		return true;
+	}
+
+	// The player client in this process, a new start of the program signed in by the login menu, in the lobby.
+	void SignIn(string name)
+	{
+		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
+		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
+		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
+		Host.Reset();
+		PhotonNetwork.AuthValues = null;
+		GlobalVariables.bAuthorised = false;
+		GlobalVariables.Player = null;
+		GlobalVariables.User = null;
+		Boot.Start();
+		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 15));
+		MenuPhotonNetworkManager.instance.Connect();
+		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
+		// the main menu's application check brings the table settings (the commission)
+		Assert.True(Host.RunUntil(() => GlobalVariables.bUpdatedChecked, 10));
+	}
+
+	// The player alone at a table of its own (master), run as fast as the frames go.
+	PhotonShowManager SitAlone(string name, GameType gameType)
+	{
+		SignIn(name);
+		GlobalVariables.gameType = gameType;
+		GlobalVariables.MinBetAmount = 100;
+		GlobalVariables.bIsCoins = true;
+		PhotonRoomInfoManager.instance.InitialiseCardGameScripts();
+		RoomInfoManager.instance.JoinRandomRoom(EnvironmentType.Public, false, 0);
+		Assert.True(Host.RunUntil(() => PhotonShowManager.instance != null && PhotonShowManager.instance.GetNumPlayers() == 1, 10));
+		return PhotonShowManager.instance;
+	}
+
+	static bool Shown(HUDBox box)
+	{
+		return (bool)typeof(HUDBox).GetField("bActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
+	}
+
+	static bool Dealt(PhotonPlayer player)
+	{
+		return PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.Cards).Length > 0;
+	}
+
+	static readonly Regex Pot = new Regex(@"Round money: (.+?) (?:wins|is the last (?:in the round|at the table) and takes) the pot (\d+), gets (\d+)");
+
+	static IEnumerable<Match> Pots(IEnumerable<string> lines)
+	{
+		return lines.Select(l => Pot.Match(l)).Where(m => m.Success);
+	}
+
+	// the money each client says it was sent (round money, won pots)
+	static int Received(IEnumerable<string> lines)
+	{
+		return lines.Select(l => Regex.Match(l, @"My round money: \+(\d+)")).Where(m => m.Success).Sum(m => int.Parse(m.Groups[1].Value));
+	}
+
+	// The player sits with two bots at a Texas Poker table: at his turns through Box_ShowRaise he calls, raises, then
+	// folds in a later betting round, and the round ends between the bots with the community cards dealt. In a round
+	// where he is alone with one bot his fold ends the round at once. Every seat's credits on the server change by
+	// exactly its bets (the ante and what it paid at the table) and the pots it won, less the commission.
+	[Fact]
+	public void APlayerCallsRaisesAndFoldsAtATexasPokerTableWithTwoBots()
+	{
+		bots.Add(new RoomTests.Bot("bot1", dir, "TexasPoker", 100, 400));
+		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
+		bots.Add(new RoomTests.Bot("bot2", dir, "TexasPoker", 100, 400));
+		SignIn("player1");
+		GlobalVariables.gameType = GameType.TexasPoker;
+		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
+		RoomSelectionButton button = null;
+		Assert.True(Host.RunUntil(() => (button = UnityEngine.Object.FindObjectsOfType<RoomSelectionButton>().FirstOrDefault(b => b.RoomName == bots[0].LastSeats().Groups[1].Value)) != null, 10));
+		Host.Run(0.5f);
+		Host.Click(button.btnJoin.gameObject);
+		Box_ShowRaise box = Box_ShowRaise.instance;
+		string[] names = { "bot1", "bot2", "player1" };
+		Dictionary<string, int> bets = names.ToDictionary(n => n, n => 0);
+
+		// 0: call, 1: raise, 2: fold in a later betting round, 3: done
+		int step = 0, raisedIn = 0, ends = 0, lastPot = 0, potsBefore = 0;
+		Func<int> roundEnds = () => Log().Count(l => l == "Round End behavior" || l == "Round End early behavior");
+		while (step < 3 || roundEnds() == ends)
+		{
+			Assert.True(Realtime(() => Shown(box) || roundEnds() > ends, 150), string.Join("\n", Log()));
+			if (roundEnds() > ends)
+			{
+				// what each seat put in the round that ended went to the pot
+				ends = roundEnds();
+				lastPot = PhotonNetwork.playerList.Sum(p => PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.CurBetMoney));
+				foreach (PhotonPlayer p in PhotonNetwork.playerList)
+					bets[p.NickName] += PhotonUtility.GetPlayerProperties<int>(p, PhotonEnums.Player.CurBetMoney);
+				continue;
+			}
+			Realtime(() => false, 1);
+			int bettingRound = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurRoundIndex);
+			int curBet = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
+			if (PhotonNetwork.playerList.Count(Dealt) < 3 || step == 2 && bettingRound > raisedIn)
+			{
+				Host.Click(box.btnFold.gameObject);
+				if (step == 2)
+				{
+					step = 3;
+					potsBefore = Pots(Lines(bots[0])).Count();
+				}
+			}
+			else if (step == 1 && curBet / 100 < 20)
+			{
+				box.slider.slider.value = Math.Max(curBet / 100 + 1, 5);
+				Host.Click(box.btnRaiseDouble.gameObject);
+				step = 2;
+				raisedIn = bettingRound;
+			}
+			else
+			{
+				Host.Click(box.btnAccept.gameObject);
+				step = Math.Max(step, 1);
+			}
+			Assert.False(Shown(box));
+		}
+		string[] mine = Log();
+		Assert.Contains(mine, l => l.StartsWith("Decision of player1: call "));
+		Assert.Contains(mine, l => l.StartsWith("Decision of player1: raise to "));
+		Assert.Contains(mine, l => l == "Decision of player1: fold");
+		Assert.Contains(mine, l => Regex.IsMatch(l, @"^Community cards : \w+,\w+,\w+$"));
+		Assert.Contains(mine, l => Regex.IsMatch(l, @"^Hand of bot\d: \w+,\w+ \w+ \(\d+\)$"));
+
+		// the pot of the last round is what the seats put in; each seat's credits changed by its bets and its pots
+		Assert.True(Realtime(() => Pots(Lines(bots[0])).Count() > potsBefore, 20), bots[0].Log());
+		Match pot = Pots(Lines(bots[0])).Last();
+		Assert.Equal(lastPot, int.Parse(pot.Groups[2].Value));
+		Assert.Equal(lastPot - (int)(lastPot * Commission()), int.Parse(pot.Groups[3].Value));
+		string[][] lines = null;
+		Assert.True(Realtime(() =>
+		{
+			lines = new[] { Lines(bots[0]), Lines(bots[1]), Log() };
+			return Enumerable.Range(0, 3).All(i => Credits(names[i]) == 10000 - bets[names[i]] + Received(lines[i]));
+		}, 15), string.Join("\n", names.Select(n => n + " " + Credits(n) + " bets " + bets[n])) + "\n" + string.Join("\n", Log()));
+	}
+
+	static string[] Lines(RoomTests.Bot bot)
+	{
+		return bot.Log().Split('\n');
+	}
+
+	// Bots play a round of Show and one of Bu Gyi at two tables at once. At the Show table of three the master leaves
+	// while the first cards are dealt: the next master resumes the dealing and the betting, and the round of the two
+	// left ends with the hands named and the pot paid. Money is neither made nor lost at either table: the credits
+	// of its players add up to what they had less the commission of each pot.
+	[Fact]
+	public void BotsPlayShowAndBuGyiRoundsAndShowGoesOnWhenTheMasterLeavesWhileDealing()
+	{
+		bots.Add(new RoomTests.Bot("show1", dir, "Show", 100, 300));
+		bots.Add(new RoomTests.Bot("bugyi1", dir, "BuuGyi", 100, 300));
+		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null && bots[1].LastSeats() != null, 60), bots[0].Log() + "\n-----\n" + bots[1].Log());
+		bots.Add(new RoomTests.Bot("show2", dir, "Show", 100, 300));
+		bots.Add(new RoomTests.Bot("show3", dir, "Show", 100, 300));
+		bots.Add(new RoomTests.Bot("bugyi2", dir, "BuuGyi", 100, 300));
+		RoomTests.Bot show1 = bots[0], bugyi1 = bots[1], show2 = bots[2], show3 = bots[3], bugyi2 = bots[4];
+
+		// the master leaves once the first two cards of a round of three are dealt
+		Func<RoomTests.Bot, int> deals = b => Lines(b).Count(l => Regex.IsMatch(l, @"^My cards : \w+,\w+,$"));
+		Assert.True(RoomTests.Wait(() => deals(show2) >= 1 && deals(show2) == deals(show3), 150), show2.Log() + "\n-----\n" + show3.Log());
+		show1.Dispose();
+
+		// at each table the credits add up to what the players had less the commission of the pots paid
+		Func<string[], RoomTests.Bot[], bool> conserved = (table, players) =>
+			table.Sum(n => Credits(n)) == 10000 * table.Length - players.SelectMany(b => Pots(Lines(b))).Sum(m => int.Parse(m.Groups[2].Value) - int.Parse(m.Groups[3].Value));
+		Assert.True(RoomTests.Wait(() => Pots(Lines(bugyi1)).Any() && conserved(new[] { "bugyi1", "bugyi2" }, new[] { bugyi1, bugyi2 }), 90), bugyi1.Log() + "\n-----\n" + bugyi2.Log());
+		Assert.Matches(@"Hand of bugyi\d: (\w+,){4}\w+ (HighCard|Normal|BuGyi|BuLay) \(-?\d+\)", bugyi1.Log());
+		Assert.Contains("Ante: 100 into the pot", bugyi2.Log());
+		Assert.Matches(@"Decision of bugyi\d: (call|raise to) \d+", bugyi2.Log());
+
+		RoomTests.Bot newMaster = null;
+		Assert.True(RoomTests.Wait(() => (newMaster = new[] { show2, show3 }.FirstOrDefault(b => b.Log().Contains("Resuming card distribution because master client quits the game!"))) != null, 20), show2.Log() + "\n-----\n" + show3.Log());
+		Assert.True(RoomTests.Wait(() => Pots(Lines(newMaster)).Any() && conserved(new[] { "show1", "show2", "show3" }, new[] { show1, show2, show3 }), 120), show2.Log() + "\n-----\n" + show3.Log());
+		Assert.Matches(@"Hand of show\d: (\w+,){4}\w+ \w+ \(\d+\)", newMaster.Log());
+		Assert.True(Credits("show1") < 10000);
+	}
+
+	// Poker hands (Show and Texas Poker): the category first, then the ranks that decide it; two pairs by the higher
+	// pair, then the lower, then the odd card; the same ranks in other suits tie. Texas Poker's best five of seven.
+	[Fact]
+	public void PokerHandsRankByCategoryThenByTheirRanksAndTwoPairsByBothPairs()
+	{
+		Func<string, PokerHandComparer> hand = cards => PokerHand.CreatePokerHand("u", "p", cards.Split(',').Select(c => new CardBrief(c)).ToList());
+		string[] ascending =
+		{
+			"Club_Two,Heart_Five,Spade_Nine,Diamond_Jack,Club_King",
+			"Club_Two,Heart_Two,Spade_Nine,Diamond_Jack,Club_King",
+			"Club_Nine,Heart_Nine,Spade_Eight,Diamond_Eight,Club_Ace",
+			"Club_King,Heart_King,Spade_Eight,Diamond_Eight,Club_Two",
+			"Club_King,Heart_King,Spade_Nine,Diamond_Nine,Club_Two",
+			"Club_King,Heart_King,Spade_Nine,Diamond_Nine,Club_Three",
+			"Club_Four,Heart_Four,Spade_Four,Diamond_Jack,Club_King",
+			"Club_Ace,Heart_Two,Spade_Three,Diamond_Four,Club_Five",
+			"Club_Nine,Heart_Ten,Spade_Jack,Diamond_Queen,Club_King",
+			"Heart_Two,Heart_Five,Heart_Nine,Heart_Jack,Heart_King",
+			"Club_Four,Heart_Four,Spade_Four,Diamond_Jack,Club_Jack",
+			"Club_Four,Heart_Four,Spade_Four,Diamond_Four,Club_Jack",
+			"Spade_Nine,Spade_Ten,Spade_Jack,Spade_Queen,Spade_King",
+		};
+		for (int i = 1; i < ascending.Length; i++)
+		{
+			Assert.True(hand(ascending[i]).IsWon(hand(ascending[i - 1])), ascending[i]);
+			Assert.False(hand(ascending[i - 1]).IsWon(hand(ascending[i])), ascending[i - 1]);
+		}
+		Assert.Equal(HandValue.TwoPairs, hand(ascending[4]).handValue);
+		Assert.False(hand("Spade_King,Diamond_King,Heart_Nine,Club_Nine,Heart_Three").IsWon(hand(ascending[5])));
+		Assert.False(hand(ascending[5]).IsWon(hand("Spade_King,Diamond_King,Heart_Nine,Club_Nine,Heart_Three")));
+
+		List<PokerHandComparer> sorted = ascending.Select(hand).ToList();
+		sorted.Sort(new AldaRex.SortByPokerHandComparerDescending());
+		Assert.Equal(HandValue.StraightFlush, sorted[0].handValue);
+		Assert.Equal(HandValue.HighCard, sorted.Last().handValue);
+
+		// two hole cards and five community cards: the flush among the seven, not the pair
+		int scores;
+		Rank rank;
+		Assert.Equal(HandValue.Flush, new PokerHand().EvaluateHand("Heart_Two,Club_Nine,Heart_Nine,Heart_Jack,Spade_Four,Heart_Five,Heart_King".Split(',').Select(c => new CardBrief(c)).ToList(), out scores, out rank, true));
+	}
+
+	// A seat of five Bu Gyi cards (a 40-card deck without J, Q and K): three cards that make ten (a Bu) and the last
+	// digit of the other two; those two making ten too is Bu Gyi (10); five cards below ten in all are Bu Lay (11),
+	// the best; no Bu is -1. The rules of the hands that decide the round say the same.
+	[Fact]
+	public void BuGyiHandsAreABuWithItsLastDigitBuGyiBuLayOrNoBu()
+	{
+		Host.Reset();
+		Func<string, int> seat = cards =>
+		{
+			AvaterCard avaterCard = new GameObject("seat").AddComponent<AvaterCard>();
+			avaterCard.myPlayer = new PhotonPlayer(false, 9, "seat");
+			avaterCard.cards = avaterCard.cards.Take(AvaterPrefabPool.SeatCards).ToArray();
+			string[] names = cards.Split(',');
+			for (int i = 0; i < names.Length; i++)
+				avaterCard.AssignCard(i, names[i]);
+			return avaterCard.CalculateScoresforBuuGyee();
+		};
+		Func<string, BuGyiHandComparer> hand = cards => BuGyiHand.CreateBuGyiHand("u", "p", cards.Split(',').Select(c => new CardBrief(c)).ToList());
+		string bu = "Club_Three,Heart_Three,Spade_Four,Diamond_Five,Club_Six";
+		string buGyi = "Club_Two,Heart_Three,Spade_Five,Diamond_Four,Club_Six";
+		string buLay = "Club_Ace,Heart_Ace,Spade_Ace,Diamond_Ace,Club_Two";
+		string noBu = "Club_Two,Heart_Three,Spade_Four,Diamond_Six,Club_Nine";
+		Assert.Equal(1, seat(bu));
+		Assert.Equal(10, seat(buGyi));
+		Assert.Equal(11, seat(buLay));
+		Assert.Equal(-1, seat(noBu));
+		Assert.Equal(BuGyiHandValue.Normal, hand(bu).handValue);
+		Assert.Equal(BuGyiHandValue.BuGyi, hand(buGyi).handValue);
+		Assert.Equal(BuGyiHandValue.BuLay, hand(buLay).handValue);
+		Assert.True(hand(buLay).IsWon(hand(buGyi)));
+		Assert.True(hand(buGyi).IsWon(hand(bu)));
+		Assert.True(hand(bu).IsWon(hand(noBu)));
+	}
+
+	// With fewer credits than the bet the Raise button does nothing; a call beyond the credits pays them all and the
+	// rest becomes the round's debt, which the next deal adds to the debts: what a player owes beyond each other
+	// player in debt.
+	[Fact]
+	public void ACallBeyondTheCreditsBecomesRoundDebtAndRaiseIsOff()
+	{
+		SitAlone("debtor1", GameType.Show);
+		PhotonPlayer me = PhotonNetwork.player;
+		PhotonUtility.SetRoomPropertiesArray(new[] { PhotonEnums.Room.Indexes, PhotonEnums.Room.CurBetAmount, PhotonEnums.Room.RoundDebts },
+			new object[] { new[] { PhotonUtility.GetPlayerProperties<int>(me, PhotonEnums.Player.SlotIndex) }, 20000, "{\"other1\":4000.0,\"other2\":0.0}" });
+		Box_ShowRaise box = Box_ShowRaise.instance;
+		box.Show(me, false);
+		Host.Click(box.btnRaiseDouble.gameObject);
+		Host.Run(2);
+		Assert.True(Shown(box));
+		Assert.Equal(10000, Credits("debtor1"));
+
+		Host.Click(box.btnAccept.gameObject);
+		Assert.True(Host.RunUntil(() => PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.Debts).Length > 0 && Credits("debtor1") == 0, 10), string.Join("\n", Log()));
+		Hashtable debts = AldaRex.PR_Extensions.toHashtable(PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.Debts));
+		Assert.Equal(6000, AldaRex.PR_Utility.ParseInt(debts, me.UserId));
+		Assert.Equal(0, AldaRex.PR_Utility.ParseInt(debts, "other1"));
+		Assert.Equal(0, AldaRex.PR_Utility.ParseInt(debts, "other2"));
+		Assert.Equal(10000, PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney));
+	}
+
+	// A fold that leaves one player in the betting order ends the round early: the last player takes the pot less
+	// the commission, and the scores are split: the pot times the players (at least two) / 1000 to the winner, what
+	// the master bet times the others / 1000 off the others.
+	[Fact]
+	public void AFoldThatLeavesOnePlayerEndsTheRoundEarlyAndThePotGoesToIt()
+	{
+		PhotonShowManager table = SitAlone("last1", GameType.Show);
+		PhotonPlayer me = PhotonNetwork.player;
+		PhotonUtility.SetRoomPropertiesArray(new[] { PhotonEnums.Room.Indexes, PhotonEnums.Room.BankMoney },
+			new object[] { new[] { PhotonUtility.GetPlayerProperties<int>(me, PhotonEnums.Player.SlotIndex) }, 3000 });
+		GlobalVariables.playerBetMoney = 2000;
+		table.StartCoroutine(table.GoToNextDecision(-2, me, 0));
+		Assert.True(Host.RunUntil(() => Credits("last1") == 10000 + 3000 - (int)(3000 * Commission()), 20), string.Join("\n", Log()));
+		Assert.Contains("Round ended early: last1 is the last in the round; scores 6 to the winner, -2 to the others", Log());
+		Assert.True(Host.RunUntil(() => PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney) == 0, 10));
+		Host.Run(5);
+		Assert.Equal(10000 + 3000 - (int)(3000 * Commission()), Credits("last1"));
+	}
+}
