@@ -159,9 +159,9 @@ public class PotGameTests : IDisposable
 		Dictionary<string, int> bets = names.ToDictionary(n => n, n => 0);
 
 		// 0: call, 1: raise, 2: fold in a later betting round, 3: done
-		int step = 0, raisedIn = 0, ends = 0, lastPot = 0, potsBefore = 0;
+		int step = 0, raisedIn = 0, ends = 0, lastPot = 0, potsBefore = 0, endsAtFold = 0, paidIn = -1, paid = 0;
 		Func<int> roundEnds = () => Log().Count(l => l == "Round End behavior" || l == "Round End early behavior");
-		while (step < 3 || roundEnds() == ends)
+		while (step < 3 || ends == endsAtFold)
 		{
 			Assert.True(Realtime(() => Shown(box) || roundEnds() > ends, 150), string.Join("\n", Log()));
 			if (roundEnds() > ends)
@@ -175,39 +175,52 @@ public class PotGameTests : IDisposable
 			}
 			Realtime(() => false, 1);
 			int bettingRound = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurRoundIndex);
-			int curBet = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
+			int curBet = Math.Max(PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount), 100);
+			// a call pays the bet less what this betting round had of the player, a raise its amount less that
+			if (ends * 10 + bettingRound != paidIn)
+			{
+				paidIn = ends * 10 + bettingRound;
+				paid = 0;
+			}
+			long before = Credits("player1");
+			int pay = 0;
 			if (PhotonNetwork.playerList.Count(Dealt) < 3 || step == 2 && bettingRound > raisedIn)
 			{
 				Host.Click(box.btnFold.gameObject);
 				if (step == 2)
 				{
 					step = 3;
+					endsAtFold = ends;
 					potsBefore = Pots(Lines(bots[0])).Count();
 				}
 			}
 			else if (step == 1 && curBet / 100 < 20)
 			{
 				box.slider.slider.value = Math.Max(curBet / 100 + 1, 5);
+				pay = (int)box.slider.slider.value * 100 - paid;
 				Host.Click(box.btnRaiseDouble.gameObject);
 				step = 2;
 				raisedIn = bettingRound;
 			}
 			else
 			{
+				pay = curBet - paid;
 				Host.Click(box.btnAccept.gameObject);
 				step = Math.Max(step, 1);
 			}
 			Assert.False(Shown(box));
+			paid += pay;
+			Assert.True(Realtime(() => Credits("player1") == before - pay, 5), string.Join("\n", Log()));
 		}
 		string[] mine = Log();
 		Assert.Contains(mine, l => l.StartsWith("Decision of player1: call "));
 		Assert.Contains(mine, l => l.StartsWith("Decision of player1: raise to "));
 		Assert.Contains(mine, l => l == "Decision of player1: fold");
 		Assert.Contains(mine, l => Regex.IsMatch(l, @"^Community cards : \w+,\w+,\w+$"));
-		Assert.Contains(mine, l => Regex.IsMatch(l, @"^Hand of bot\d: \w+,\w+ \w+ \(\d+\)$"));
 
 		// the pot of the last round is what the seats put in; each seat's credits changed by its bets and its pots
 		Assert.True(Realtime(() => Pots(Lines(bots[0])).Count() > potsBefore, 20), bots[0].Log());
+		Assert.Contains(Log(), l => Regex.IsMatch(l, @"^Hand of bot\d: \w+,\w+ \w+ \([1-9]\d*\)$"));
 		Match pot = Pots(Lines(bots[0])).Last();
 		Assert.Equal(lastPot, int.Parse(pot.Groups[2].Value));
 		Assert.Equal(lastPot - (int)(lastPot * Commission()), int.Parse(pot.Groups[3].Value));
@@ -255,7 +268,10 @@ public class PotGameTests : IDisposable
 		RoomTests.Bot newMaster = null;
 		Assert.True(RoomTests.Wait(() => (newMaster = new[] { show2, show3 }.FirstOrDefault(b => b.Log().Contains("Resuming card distribution because master client quits the game!"))) != null, 20), show2.Log() + "\n-----\n" + show3.Log());
 		Assert.True(RoomTests.Wait(() => Pots(Lines(newMaster)).Any() && conserved(new[] { "show1", "show2", "show3" }, new[] { show1, show2, show3 }), 120), show2.Log() + "\n-----\n" + show3.Log());
-		Assert.Matches(@"Hand of show\d: (\w+,){4}\w+ \w+ \(\d+\)", newMaster.Log());
+		Assert.Matches(@"Hand of show\d: (\w+,){4}\w+ \w+ \([1-9]\d*\)", newMaster.Log());
+		// the betting resumed once: its first two decisions are the two players'
+		string[] decisions = Lines(newMaster).SkipWhile(l => !l.StartsWith("Resuming card distribution")).Where(l => l.StartsWith("Decision of ")).Take(2).Select(l => l.Split(':')[0]).ToArray();
+		Assert.NotEqual(decisions[0], decisions[1]);
 		Assert.True(Credits("show1") < 10000);
 	}
 
