@@ -652,6 +652,7 @@ public class AvaterCard : Photon.MonoBehaviour {
 		HandValue handValue = HandValue.HighCard;
         HandValue handValueAll = HandValue.HighCard;
         List<CardBrief> bestCards = new List<CardBrief>();
+        string strBestCards = string.Empty;
 		if(cardBriefForHighestHand.Count == 5) 
 		{
 			handValue = hand.EvaluateHand(cardBriefForHighestHand, out straightIndex, out flushIndex, out scores);
@@ -660,6 +661,11 @@ public class AvaterCard : Photon.MonoBehaviour {
 			if(straightIndex.Count > 0) {
 				highestRank = straightIndex[0];
 			}
+            // the whole hand decides equal hands (CalculateWinnersShowAndPoker)
+            foreach (CardBrief brief in cardBriefForHighestHand)
+            {
+                strBestCards += brief.cardInfoType.ToString() + ",";
+            }
 		} 
 		else 
 		{
@@ -672,12 +678,14 @@ public class AvaterCard : Photon.MonoBehaviour {
                                                     new string[] {PhotonEnums.Player.Scores,
                                                                   PhotonEnums.Player.EstimatedScores,
                                                                   PhotonEnums.Player.HandValue,
+                                                                  PhotonEnums.Player.BestCards,
                                                                   PhotonEnums.Player.CardTypes,
                                                                   PhotonEnums.Player.CardPoints,
                                                                   PhotonEnums.Player.HighestRanks}, 
                                                     new object[] {scores,
                                                                   highestAchievableScores,
                                                                   handValue.ToString(),
+                                                                  strBestCards,
                                                                   cardTypes,
                                                                   cardScores,
                                                                   (int)highestRank });

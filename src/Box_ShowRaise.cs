@@ -727,6 +727,7 @@ public class Box_ShowRaise : HUDBox
 			if (nError == 200)
 			{
 				int nMoney = PlayerUtility.GetPlayerCreditsLeft();
+				Debug.Log("Credits now: " + nMoney);
 				PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Money, (long)nMoney);
 				
 				AvaterManager.instance.UpdatePlayerInfo();

@@ -138,9 +138,10 @@ public class PotGameTests : IDisposable
 	}
 
 	// The player sits with two bots at a Texas Poker table: at his turns through Box_ShowRaise he calls, raises, then
-	// folds in a later betting round, and the round ends between the bots with the community cards dealt. In a round
-	// where he is alone with one bot his fold ends the round at once. Every seat's credits on the server change by
-	// exactly its bets (the ante and what it paid at the table) and the pots it won, less the commission.
+	// folds in a later betting round (a rank point lost), and the round ends between the bots with the community
+	// cards dealt. In a round where he is alone with one bot his fold ends the round at once. Each payment is the bet
+	// less what the betting round had of him; every seat's credits on the server change by exactly its bets (the
+	// ante and what it paid at the table) and the pots it won, less the commission.
 	[Fact]
 	public void APlayerCallsRaisesAndFoldsAtATexasPokerTableWithTwoBots()
 	{
@@ -148,6 +149,10 @@ public class PotGameTests : IDisposable
 		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
 		bots.Add(new RoomTests.Bot("bot2", dir, "TexasPoker", 100, 400));
 		SignIn("player1");
+		// a fold costs a rank point above 20
+		lock (web.Players)
+			web.Players.Values.First(p => (string)p["name"] == "player1")["custom_data"]["rank_points"] = 30;
+		GlobalVariables.Player.custom_data["rank_points"] = 30;
 		GlobalVariables.gameType = GameType.TexasPoker;
 		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
 		RoomSelectionButton button = null;
@@ -213,6 +218,8 @@ public class PotGameTests : IDisposable
 			Assert.True(Realtime(() => Credits("player1") == before - pay, 5), string.Join("\n", Log()));
 		}
 		string[] mine = Log();
+		lock (web.Players)
+			Assert.Equal(30 - mine.Count(l => l == "Decision of player1: fold"), (long)web.Players.Values.First(p => (string)p["name"] == "player1")["custom_data"]["rank_points"]);
 		Assert.Contains(mine, l => l.StartsWith("Decision of player1: call "));
 		Assert.Contains(mine, l => l.StartsWith("Decision of player1: raise to "));
 		Assert.Contains(mine, l => l == "Decision of player1: fold");
