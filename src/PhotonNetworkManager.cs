@@ -992,9 +992,10 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         PhotonUtility.SetRoomProperties(PhotonEnums.Room.RoundDebts, string.Empty);
     }
 
+    /// <summary>A round's scores go to the tournament's ranking (an empty id: the one the player takes part in).</summary>
     public void AddTournamentScores(string tournamentID, int scores)
     {
-        Debug.Log(string.Format("Tournament scores {0} for {1}", scores, string.IsNullOrEmpty(tournamentID) ? "the current tournament" : tournamentID));
+        PR_Tournament.AddScores(tournamentID, string.Empty, "mm", GlobalVariables.gameType.ToString(), scores, true, null);
     }
 
     protected int callbackUpdateCredits(WWW www)

@@ -222,6 +222,32 @@ public class CompetitionTests : IDisposable
 		Assert.DoesNotContain((string)me["_id"], server.MenuEvents["tournaments"][0]["players"].Select(p => (string)p));
 	}
 
+	// The bank a dealer wins at a round's end gives him scores in the tournament he takes part in.
+	[Fact]
+	public void ABankWonAtTheTableShowsInThePlayersTournamentRanking()
+	{
+		JObject me = SignIn();
+		Assert.Equal(200, (int)Call(me, "POST", "/tournament/participate", ("tournament_id", "tournament_weekly"))["code"]);
+		StartMenu();
+		PhotonShanKoeMeeManager table = (PhotonShanKoeMeeManager)SitAtATable();
+		table.photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, PhotonNetwork.player, PhotonNetwork.player, false);
+		int bank = (int)GlobalVariables.MinBetAmount * 10;
+		Assert.True(Host.RunUntil(() => PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney) == bank, 10));
+		Host.Run(8);
+		// the round that ends the dealer's third warning
+		PhotonUtility.SetRoomPropertiesArray(new[] { PhotonEnums.Room.WarningStarted, PhotonEnums.Room.WarningCount }, new object[] { true, 2 });
+		table.MakeGameRoundFinished();
+		Assert.True(Host.RunUntil(() => server.LeaderboardScores.ContainsKey("tournament_weekly"), 30));
+
+		List<PR_TournamentScore> ranking = null;
+		PR_Tournament.LoadLeaderboard("tournament_weekly", string.Empty, 0, 30, www => {
+			ranking = PR_Resource.LoadJDataArray(www.text, out int code).Select(r => new PR_TournamentScore((JObject)r)).ToList();
+			return 0;
+		});
+		Assert.True(Host.RunUntil(() => ranking != null, 10));
+		Assert.Equal(new[] { FbName + " " + bank * 5 / 1000 }, ranking.Select(r => r.player_name + " " + r.score).ToArray());
+	}
+
 	[Fact]
 	public void TheOneTimeTournamentsFeeOpensTheShopWhenCoinsAreShortAndIsTakenOtherwise()
 	{
