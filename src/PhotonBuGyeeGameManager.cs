@@ -129,7 +129,8 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
         // flag after 5 s.
         if (PhotonNetwork.isMasterClient)
         {
-            PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, 0);
+            // the pot is paid out
+            PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.CurCardIndex, PhotonEnums.Room.BankMoney }, new object[] { 0, 0 });
             ResetRoomProperties(false);
             yield return new WaitForSeconds(1);
             RestartGameRound();

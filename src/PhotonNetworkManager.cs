@@ -899,12 +899,12 @@ public class PhotonNetworkManager : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// Show, Texas Poker and Bu Gyi, on the master: the pot of the round goes to the best hand (the first of
-    /// winnersList), less the commission unless VIP.
+    /// Show, Texas Poker and Bu Gyi: the pot of the round goes to the best hand (the first of winnersList), less
+    /// the commission unless VIP; the master pays it, every client shows it.
     /// </summary>
     public void AddWinningMoney(List<PokerHandComparer> winnersList)
     {
-        if (!PhotonNetwork.isMasterClient || winnersList == null || winnersList.Count == 0)
+        if (winnersList == null || winnersList.Count == 0)
         {
             return;
         }
@@ -916,9 +916,10 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
         int commission = PhotonUtility.GetPlayerProperties<bool>(winner, PhotonEnums.Player.VIP) ? 0 : (int)(bankMoney * GlobalVariables.commision);
         Debug.Log(string.Format("Round money: {0} wins the pot {1}, gets {2}", winner.NickName, bankMoney, bankMoney - commission));
-        SendMoney(winner, null, bankMoney - commission, "won");
-        // the pot is paid out
-        PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankMoney, 0);
+        if (PhotonNetwork.isMasterClient)
+        {
+            SendMoney(winner, null, bankMoney - commission, "won");
+        }
     }
 
     /// <summary>

@@ -550,7 +550,8 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		if (PhotonNetwork.isMasterClient) 
 		{
-			PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, 0);
+			// the pot is paid out
+			PhotonUtility.SetRoomPropertiesArray(new string[] { PhotonEnums.Room.CurCardIndex, PhotonEnums.Room.BankMoney }, new object[] { 0, 0 });
 			
 			ResetRoomProperties ();
 			
@@ -1109,7 +1110,8 @@ public class PhotonShowManager : PhotonCardgameManager
 			//then just also remove the instant bet money 
 			int numPlayers = GetNumActivePlayers();
 			
-			if(numPlayers <= 1)
+			// (a round that is ending pays its pot itself)
+			if(numPlayers <= 1 && !bRoundEndBehaviourStarting)
 			{
 				PhotonUtility.AddOfflineGameEvent(PhotonNetwork.player);
 				ExitGames.Client.Photon.Hashtable roomProperities = PhotonNetwork.room.CustomProperties;
@@ -1152,7 +1154,7 @@ public class PhotonShowManager : PhotonCardgameManager
 			
 			// while the cards are dealt the dealing gives the next turn; otherwise the turn of the player who
 			// left goes on to the next player (or the betting round closes)
-			if(!bRoundCompleted && !bDistributingCards)
+			if(!bRoundCompleted && !bDistributingCards && !bRoundEndBehaviourStarting)
 			{
 				string lastDecidingUserID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.LastDecidingPlayer);
 				

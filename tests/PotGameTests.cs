@@ -124,7 +124,8 @@ public class PotGameTests : IDisposable
 		return PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.Cards).Length > 0;
 	}
 
-	static readonly Regex Pot = new Regex(@"Round money: (.+?) (?:wins|is the last (?:in the round|at the table) and takes) the pot (\d+), gets (\d+)");
+	// a pot that went to the best hand (every client shows it) or to the last player in the round (its own client)
+	static readonly Regex Pot = new Regex(@"Round money: (.+?) (wins|is the last (?:in the round|at the table) and takes) the pot (\d+), gets (\d+)");
 
 	static IEnumerable<Match> Pots(IEnumerable<string> lines)
 	{
@@ -229,8 +230,8 @@ public class PotGameTests : IDisposable
 		Assert.True(Realtime(() => Pots(Lines(bots[0])).Count() > potsBefore, 20), bots[0].Log());
 		Assert.Contains(Log(), l => Regex.IsMatch(l, @"^Hand of bot\d: \w+,\w+ \w+ \([1-9]\d*\)$"));
 		Match pot = Pots(Lines(bots[0])).Last();
-		Assert.Equal(lastPot, int.Parse(pot.Groups[2].Value));
-		Assert.Equal(lastPot - (int)(lastPot * Commission()), int.Parse(pot.Groups[3].Value));
+		Assert.Equal(lastPot, int.Parse(pot.Groups[3].Value));
+		Assert.Equal(lastPot - (int)(lastPot * Commission()), int.Parse(pot.Groups[4].Value));
 		string[][] lines = null;
 		Assert.True(Realtime(() =>
 		{
@@ -265,16 +266,19 @@ public class PotGameTests : IDisposable
 		show1.Dispose();
 
 		// at each table the credits add up to what the players had less the commission of the pots paid
-		Func<string[], RoomTests.Bot[], bool> conserved = (table, players) =>
-			table.Sum(n => Credits(n)) == 10000 * table.Length - players.SelectMany(b => Pots(Lines(b))).Sum(m => int.Parse(m.Groups[2].Value) - int.Parse(m.Groups[3].Value));
-		Assert.True(RoomTests.Wait(() => Pots(Lines(bugyi1)).Any() && conserved(new[] { "bugyi1", "bugyi2" }, new[] { bugyi1, bugyi2 }), 90), bugyi1.Log() + "\n-----\n" + bugyi2.Log());
+		Func<string[], RoomTests.Bot, RoomTests.Bot[], bool> conserved = (table, observer, players) =>
+			table.Sum(n => Credits(n)) == 10000 * table.Length - Pots(Lines(observer)).Where(m => m.Groups[2].Value == "wins")
+				.Concat(players.SelectMany(b => Pots(Lines(b))).Where(m => m.Groups[2].Value != "wins"))
+				.Sum(m => int.Parse(m.Groups[3].Value) - int.Parse(m.Groups[4].Value));
+		Assert.True(RoomTests.Wait(() => Pots(Lines(bugyi1)).Any() && conserved(new[] { "bugyi1", "bugyi2" }, bugyi1, new[] { bugyi1, bugyi2 }), 90), bugyi1.Log() + "\n-----\n" + bugyi2.Log());
+		Assert.Contains(Lines(bugyi2), l => Pot.IsMatch(l));
 		Assert.Matches(@"Hand of bugyi\d: (\w+,){4}\w+ (HighCard|Normal|BuGyi|BuLay) \(-?\d+\)", bugyi1.Log());
 		Assert.Contains("Ante: 100 into the pot", bugyi2.Log());
 		Assert.Matches(@"Decision of bugyi\d: (call|raise to) \d+", bugyi2.Log());
 
 		RoomTests.Bot newMaster = null;
 		Assert.True(RoomTests.Wait(() => (newMaster = new[] { show2, show3 }.FirstOrDefault(b => b.Log().Contains("Resuming card distribution because master client quits the game!"))) != null, 20), show2.Log() + "\n-----\n" + show3.Log());
-		Assert.True(RoomTests.Wait(() => Pots(Lines(newMaster)).Any() && conserved(new[] { "show1", "show2", "show3" }, new[] { show1, show2, show3 }), 120), show2.Log() + "\n-----\n" + show3.Log());
+		Assert.True(RoomTests.Wait(() => Pots(Lines(newMaster)).Any() && conserved(new[] { "show1", "show2", "show3" }, newMaster, new[] { show1, show2, show3 }), 120), show2.Log() + "\n-----\n" + show3.Log());
 		Assert.Matches(@"Hand of show\d: (\w+,){4}\w+ \w+ \([1-9]\d*\)", newMaster.Log());
 		// the betting resumed once: its first two decisions are the two players'
 		string[] decisions = Lines(newMaster).SkipWhile(l => !l.StartsWith("Resuming card distribution")).Where(l => l.StartsWith("Decision of ")).Take(2).Select(l => l.Split(':')[0]).ToArray();
