@@ -149,7 +149,8 @@ namespace AldaRex {
 		//////////////////////////////////////////////////////////////////////////////////
 
 		/// <summary>
-		/// The signed-in player (null when none is stored); read again when the stored JSON changes.
+		/// The signed-in player (null when none is stored); one object, read again when the stored JSON changes, so
+		/// that callers who keep it see the new balances.
 		/// </summary>
 		public static PR_Player Player {
 			get {
@@ -161,7 +162,11 @@ namespace AldaRex {
 				}
 				if (s_Player == null || json != s_PlayerJson) {
 					try {
-						s_Player = new PR_Player(JObject.Parse(json));
+						JObject data = JObject.Parse(json);
+						if (s_Player == null)
+							s_Player = new PR_Player(data);
+						else
+							s_Player.SetData(data);
 					} catch (JsonException) {
 						Debug.Log("The stored player can not be read");
 						s_Player = null;
