@@ -279,7 +279,8 @@ public class PotGameTests : IDisposable
 		RoomTests.Bot newMaster = null;
 		Assert.True(RoomTests.Wait(() => (newMaster = new[] { show2, show3 }.FirstOrDefault(b => b.Log().Contains("Resuming card distribution because master client quits the game!"))) != null, 20), show2.Log() + "\n-----\n" + show3.Log());
 		Assert.True(RoomTests.Wait(() => Pots(Lines(newMaster)).Any() && conserved(new[] { "show1", "show2", "show3" }, newMaster, new[] { show1, show2, show3 }), 120), show2.Log() + "\n-----\n" + show3.Log());
-		Assert.Matches(@"Hand of show\d: (\w+,){4}\w+ \w+ \([1-9]\d*\)", newMaster.Log());
+		// the hands named, or the round ended early when one of the two folded
+		Assert.Matches(@"Hand of show\d: (\w+,){4}\w+ \w+ \([1-9]\d*\)|Round ended early: show\d is the last", newMaster.Log());
 		// the betting resumed once: its first two decisions are the two players'
 		string[] decisions = Lines(newMaster).SkipWhile(l => !l.StartsWith("Resuming card distribution")).Where(l => l.StartsWith("Decision of ")).Take(2).Select(l => l.Split(':')[0]).ToArray();
 		Assert.NotEqual(decisions[0], decisions[1]);
