@@ -142,6 +142,7 @@ public class AvaterCard : Photon.MonoBehaviour {
             {
                 photonView.RPC("ShowCardPointsRPC", PhotonTargets.Others, index, bForce);
             }
+            StartCoroutine(ShowAnimatedCards(GlobalVariables.gameType, index));
         }
         else
         {
@@ -531,6 +532,7 @@ public class AvaterCard : Photon.MonoBehaviour {
         if(orignScores < 10)
         {
             handValue = BuGyiHandValue.BuLay;
+            remScore = 11;
         } 
         else if(buGyiExists)
         {
@@ -650,6 +652,7 @@ public class AvaterCard : Photon.MonoBehaviour {
 		HandValue handValue = HandValue.HighCard;
         HandValue handValueAll = HandValue.HighCard;
         List<CardBrief> bestCards = new List<CardBrief>();
+        string strBestCards = string.Empty;
 		if(cardBriefForHighestHand.Count == 5) 
 		{
 			handValue = hand.EvaluateHand(cardBriefForHighestHand, out straightIndex, out flushIndex, out scores);
@@ -658,6 +661,11 @@ public class AvaterCard : Photon.MonoBehaviour {
 			if(straightIndex.Count > 0) {
 				highestRank = straightIndex[0];
 			}
+            // the whole hand decides equal hands (CalculateWinnersShowAndPoker)
+            foreach (CardBrief brief in cardBriefForHighestHand)
+            {
+                strBestCards += brief.cardInfoType.ToString() + ",";
+            }
 		} 
 		else 
 		{
@@ -670,12 +678,14 @@ public class AvaterCard : Photon.MonoBehaviour {
                                                     new string[] {PhotonEnums.Player.Scores,
                                                                   PhotonEnums.Player.EstimatedScores,
                                                                   PhotonEnums.Player.HandValue,
+                                                                  PhotonEnums.Player.BestCards,
                                                                   PhotonEnums.Player.CardTypes,
                                                                   PhotonEnums.Player.CardPoints,
                                                                   PhotonEnums.Player.HighestRanks}, 
                                                     new object[] {scores,
                                                                   highestAchievableScores,
                                                                   handValue.ToString(),
+                                                                  strBestCards,
                                                                   cardTypes,
                                                                   cardScores,
                                                                   (int)highestRank });
@@ -884,8 +894,10 @@ public class AvaterCard : Photon.MonoBehaviour {
             bool bActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
             bool bFolded = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Folded);
             string playerID = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+            // a player who waits for the next round was dealt no hand
+            bool bDealt = !string.IsNullOrEmpty(PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.Cards));
 
-            if (bActive && !bFolded)
+            if (bActive && !bFolded && bDealt)
             {
                 int curScore = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.EstimatedScores);
                 string handValueStr = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.HandValue);
@@ -951,8 +963,9 @@ public class AvaterCard : Photon.MonoBehaviour {
             bool bActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
             bool bFolded = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Folded);
             string playerID = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.PlayerID);
+            bool bDealt = !string.IsNullOrEmpty(PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.Cards));
 
-            if (bActive && !bFolded)
+            if (bActive && !bFolded && bDealt)
             {
                 int curScore = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.Scores);
                 string handValueStr = PhotonUtility.GetPlayerProperties<string>(player, PhotonEnums.Player.BuGyiHandValue);
