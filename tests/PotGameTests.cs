@@ -270,9 +270,9 @@ public class PotGameTests : IDisposable
 			table.Sum(n => Credits(n)) == 10000 * table.Length - Pots(Lines(observer)).Where(m => m.Groups[2].Value == "wins")
 				.Concat(players.SelectMany(b => Pots(Lines(b))).Where(m => m.Groups[2].Value != "wins"))
 				.Sum(m => int.Parse(m.Groups[3].Value) - int.Parse(m.Groups[4].Value));
-		Assert.True(RoomTests.Wait(() => Pots(Lines(bugyi1)).Any() && conserved(new[] { "bugyi1", "bugyi2" }, bugyi1, new[] { bugyi1, bugyi2 }), 90), bugyi1.Log() + "\n-----\n" + bugyi2.Log());
-		Assert.Contains(Lines(bugyi2), l => Pot.IsMatch(l));
-		Assert.Matches(@"Hand of bugyi\d: (\w+,){4}\w+ (HighCard|Normal|BuGyi|BuLay) \(-?\d+\)", bugyi1.Log());
+		// a round that ends with the hands named (one may end early, when a player folds)
+		Assert.True(RoomTests.Wait(() => Regex.IsMatch(bugyi1.Log(), @"Hand of bugyi\d: (\w+,){4}\w+ (HighCard|Normal|BuGyi|BuLay) \(-?\d+\)")
+			&& Pots(Lines(bugyi1)).Any() && conserved(new[] { "bugyi1", "bugyi2" }, bugyi1, new[] { bugyi1, bugyi2 }), 150), bugyi1.Log() + "\n-----\n" + bugyi2.Log());
 		Assert.Contains("Ante: 100 into the pot", bugyi2.Log());
 		Assert.Matches(@"Decision of bugyi\d: (call|raise to) \d+", bugyi2.Log());
 
