@@ -9,6 +9,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class AccountTests : IDisposable
 {
@@ -23,10 +24,7 @@ public class AccountTests : IDisposable
 		Environment.SetEnvironmentVariable("PREFS_DIR", prefs);
 		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", FbId);
 		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", FbName);
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		PlayerPrefs.DeleteAll();
@@ -42,11 +40,6 @@ public class AccountTests : IDisposable
 		PR_User.bSignedOut = false;
 		server.Stop();
 		try { Directory.Delete(prefs, true); } catch (IOException) { }
-	}
-
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
 	}
 
 	// the menu up now is the main menu (MyMainMenu)

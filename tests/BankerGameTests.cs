@@ -13,6 +13,7 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class BankerGameTests : IDisposable
 {
@@ -24,10 +25,7 @@ public class BankerGameTests : IDisposable
 
 	public BankerGameTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
@@ -416,10 +414,5 @@ public class BankerGameTests : IDisposable
 	static PhotonCardgameManager Table()
 	{
 		return PhotonCardgameManager.instance;
-	}
-
-	static bool Shown(HUDBox box)
-	{
-		return (bool)typeof(HUDBox).GetField("bActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
 	}
 }

@@ -14,6 +14,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class ClanTests : IDisposable
 {
@@ -26,10 +27,7 @@ public class ClanTests : IDisposable
 	public ClanTests()
 	{
 		Host.Reset();
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
@@ -109,11 +107,6 @@ public class ClanTests : IDisposable
 	static void Tap(Component button)
 	{
 		Host.Click(button.gameObject);
-	}
-
-	static bool Shown(HUDBox box)
-	{
-		return (bool)typeof(HUDBox).GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 	}
 
 	// the rows of a list box

@@ -14,6 +14,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class CompetitionTests : IDisposable
 {
@@ -27,10 +28,7 @@ public class CompetitionTests : IDisposable
 		Host.Reset();
 		Directory.CreateDirectory(prefs);
 		Environment.SetEnvironmentVariable("PREFS_DIR", prefs);
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
@@ -52,17 +50,6 @@ public class CompetitionTests : IDisposable
 		server.Stop();
 		photon.Stop();
 		try { Directory.Delete(prefs, true); } catch (IOException) { }
-	}
-
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
-	static bool Shown(Component c)
-	{
-		Type t = c is HUDBox ? typeof(HUDBox) : typeof(Menu);
-		return (bool)t.GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
 	}
 
 	// a player of the server (signed in on the server, not on this device): their player record

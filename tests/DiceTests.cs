@@ -13,6 +13,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class DiceTests : IDisposable
 {
@@ -24,10 +25,7 @@ public class DiceTests : IDisposable
 
 	public DiceTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
@@ -90,11 +88,6 @@ public class DiceTests : IDisposable
 			Host.RunRealtime(0.1f);
 		}
 		return true;
-	}
-
-	static bool Shown(HUDBox box)
-	{
-		return box != null && (bool)typeof(HUDBox).GetField("bActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
 	}
 
 	[Fact]

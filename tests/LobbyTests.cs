@@ -16,6 +16,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class LobbyTests : IDisposable
 {
@@ -26,10 +27,7 @@ public class LobbyTests : IDisposable
 
 	public LobbyTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
@@ -87,18 +85,7 @@ public class LobbyTests : IDisposable
 		return Find<MyMainMenu>();
 	}
 
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
 	// a box or menu that is up
-	static bool Shown(Component c)
-	{
-		Type t = c is HUDBox ? typeof(HUDBox) : typeof(Menu);
-		return c != null && (bool)t.GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
-	}
-
 	static bool Interactable(UI_Button button)
 	{
 		return (bool)typeof(UI_Button).GetField("bInteractable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button);

@@ -12,6 +12,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class MainMenuTests : IDisposable
 {
@@ -27,10 +28,7 @@ public class MainMenuTests : IDisposable
 		Environment.SetEnvironmentVariable("PREFS_DIR", prefs);
 		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", FbId);
 		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", FbName);
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
@@ -51,18 +49,7 @@ public class MainMenuTests : IDisposable
 		try { Directory.Delete(prefs, true); } catch (IOException) { }
 	}
 
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
 	// a box or menu that is up
-	static bool Shown(Component c)
-	{
-		Type t = c is HUDBox ? typeof(HUDBox) : typeof(Menu);
-		return (bool)t.GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
-	}
-
 	// a player signed in on this device earlier (the session stored), with some custom_data
 	JObject SignIn(JObject customData = null)
 	{

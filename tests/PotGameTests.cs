@@ -12,6 +12,7 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class PotGameTests : IDisposable
 {
@@ -23,10 +24,7 @@ public class PotGameTests : IDisposable
 
 	public PotGameTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
@@ -112,11 +110,6 @@ public class PotGameTests : IDisposable
 		RoomInfoManager.instance.JoinRandomRoom(EnvironmentType.Public, false, 0);
 		Assert.True(Host.RunUntil(() => PhotonShowManager.instance != null && PhotonShowManager.instance.GetNumPlayers() == 1, 10));
 		return PhotonShowManager.instance;
-	}
-
-	static bool Shown(HUDBox box)
-	{
-		return (bool)typeof(HUDBox).GetField("bActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
 	}
 
 	static bool Dealt(PhotonPlayer player)

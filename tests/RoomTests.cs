@@ -11,6 +11,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class RoomTests : IDisposable
 {
@@ -21,10 +22,7 @@ public class RoomTests : IDisposable
 
 	public RoomTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);

@@ -11,6 +11,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestUi;
 
 public class RouletteTests : IDisposable
 {
@@ -20,10 +21,7 @@ public class RouletteTests : IDisposable
 
 	public RouletteTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
@@ -41,16 +39,6 @@ public class RouletteTests : IDisposable
 		photon.Stop();
 		web.Stop();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
-	static bool Shown(HUDBox box)
-	{
-		return box != null && (bool)typeof(HUDBox).GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 	}
 
 	static RouletteBetButton Bet(string id)

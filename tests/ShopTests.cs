@@ -12,6 +12,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class ShopTests : IDisposable
 {
@@ -24,10 +25,7 @@ public class ShopTests : IDisposable
 		Host.Reset();
 		Directory.CreateDirectory(prefs);
 		Environment.SetEnvironmentVariable("PREFS_DIR", prefs);
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
@@ -47,16 +45,6 @@ public class ShopTests : IDisposable
 		server.Stop();
 		photon.Stop();
 		try { Directory.Delete(prefs, true); } catch (IOException) { }
-	}
-
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
-	static bool Shown(HUDBox box)
-	{
-		return (bool)typeof(HUDBox).GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 	}
 
 	static string Message()

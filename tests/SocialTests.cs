@@ -12,6 +12,7 @@ using GameWebServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class SocialTests : IDisposable
 {
@@ -27,10 +28,7 @@ public class SocialTests : IDisposable
 
 	public SocialTests()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
@@ -84,16 +82,6 @@ public class SocialTests : IDisposable
 		GlobalVariables.bUpdatedChecked = false;
 		Boot.Start();
 		Assert.True(Host.RunUntil(() => Find<MyMainMenu>() != null && GlobalVariables.bUpdatedChecked, 30));
-	}
-
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
-	static bool Shown(HUDBox box)
-	{
-		return (bool)typeof(HUDBox).GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 	}
 
 	// the dashboard shown on a tab (what the tab's button does: switches the other tabs off and this one on), a

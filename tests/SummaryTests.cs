@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestUi;
 
 public class SummaryTests : IDisposable
 {
@@ -19,10 +20,7 @@ public class SummaryTests : IDisposable
 
 	public SummaryTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
 		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);

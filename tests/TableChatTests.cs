@@ -12,6 +12,7 @@ using AldaRex;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUi;
 
 public class TableChatTests : IDisposable
 {
@@ -23,10 +24,7 @@ public class TableChatTests : IDisposable
 
 	public TableChatTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int webPort = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int webPort = FreePort();
 		web.Start(webPort);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
 		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);

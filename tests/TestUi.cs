@@ -1,0 +1,28 @@
+// What the tests share: a free port for a server stand-in, an object of the scene, and whether a box or menu is up.
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+
+public static class TestUi
+{
+	public static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	public static bool Shown(Component c)
+	{
+		System.Type t = c is HUDBox ? typeof(HUDBox) : typeof(Menu);
+		return c != null && (bool)t.GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+	}
+}
