@@ -14,53 +14,10 @@ using UnityEngine;
 using Xunit;
 using static TestUi;
 
-public class PotGameTests : IDisposable
+public class PotGameTests : TableTests
 {
-	readonly PhotonServer.Server photon = new PhotonServer.Server(0) { Quiet = true }.Start();
-	readonly GameWebServer.GameServer web = new GameWebServer.GameServer();
-	readonly string dir = Path.Combine(Path.GetTempPath(), "potgametests-" + Guid.NewGuid().ToString("N"));
-	readonly List<RoomTests.Bot> bots = new List<RoomTests.Bot>();
-	readonly List<string> log = new List<string>();
-
-	public PotGameTests()
+	public PotGameTests() : base("potgametests")
 	{
-		int webPort = FreePort();
-		web.Start(webPort);
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
-		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
-		GlobalVariables.bQuitOnNextRound = false;
-		Application.logMessageReceived += OnLog;
-	}
-
-	public void Dispose()
-	{
-		Application.logMessageReceived -= OnLog;
-		foreach (RoomTests.Bot bot in bots)
-			bot.Dispose();
-		if (PhotonNetwork.connected)
-			PhotonNetwork.Disconnect();
-		Host.Reset();
-		photon.Stop();
-		web.Stop();
-	}
-
-	void OnLog(string message, string stackTrace, LogType type)
-	{
-		lock (log)
-			log.Add(message);
-	}
-
-	string[] Log()
-	{
-		lock (log)
-			return log.ToArray();
-	}
-
-	long Credits(string name)
-	{
-		lock (web.Players)
-			return (long)web.Players.Values.First(p => (string)p["name"] == name)["credits"];
 	}
 
 	double Commission()
@@ -68,41 +25,18 @@ public class PotGameTests : IDisposable
 		return (double)web.Configuration["commision"];
 	}
 
-	static bool Realtime(Func<bool> done, float seconds)
+	// The player client in this process, signed in and in the lobby, with the table settings (the commission) that
+	// the main menu's application check brings.
+	void SignInWithSettings(string name)
 	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done())
-		{
-			if (clock.Elapsed.TotalSeconds > seconds)
-				return false;
-			Host.RunRealtime(0.05f);
-		}
-		return true;
-	}
-
-	// The player client in this process, a new start of the program signed in by the login menu, in the lobby.
-	void SignIn(string name)
-	{
-		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
-		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
-		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
-		Host.Reset();
-		PhotonNetwork.AuthValues = null;
-		GlobalVariables.bAuthorised = false;
-		GlobalVariables.Player = null;
-		GlobalVariables.User = null;
-		Boot.Start();
-		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 15));
-		MenuPhotonNetworkManager.instance.Connect();
-		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
-		// the main menu's application check brings the table settings (the commission)
+		SignIn(name);
 		Assert.True(Host.RunUntil(() => GlobalVariables.bUpdatedChecked, 10));
 	}
 
 	// The player alone at a table of its own (master), run as fast as the frames go.
 	PhotonShowManager SitAlone(string name, GameType gameType)
 	{
-		SignIn(name);
+		SignInWithSettings(name);
 		GlobalVariables.gameType = gameType;
 		GlobalVariables.MinBetAmount = 100;
 		GlobalVariables.bIsCoins = true;
@@ -142,7 +76,7 @@ public class PotGameTests : IDisposable
 		bots.Add(new RoomTests.Bot("bot1", dir, "TexasPoker", 100, 400));
 		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
 		bots.Add(new RoomTests.Bot("bot2", dir, "TexasPoker", 100, 400));
-		SignIn("player1");
+		SignInWithSettings("player1");
 		// a fold costs a rank point above 20
 		lock (web.Players)
 			web.Players.Values.First(p => (string)p["name"] == "player1")["custom_data"]["rank_points"] = 30;
@@ -231,11 +165,6 @@ public class PotGameTests : IDisposable
 			lines = new[] { Lines(bots[0]), Lines(bots[1]), Log() };
 			return Enumerable.Range(0, 3).All(i => Credits(names[i]) == 10000 - bets[names[i]] + Received(lines[i]));
 		}, 15), string.Join("\n", names.Select(n => n + " " + Credits(n) + " bets " + bets[n])) + "\n" + string.Join("\n", Log()));
-	}
-
-	static string[] Lines(RoomTests.Bot bot)
-	{
-		return bot.Log().Split('\n');
 	}
 
 	// Bots play a round of Show and one of Bu Gyi at two tables at once. At the Show table of three the master leaves

@@ -41,7 +41,7 @@ public class RoomTests : IDisposable
 	}
 
 	// A bot client: the start program with CONTROLLER_TYPE=Bot, its log read line by line (the table tests use it too).
-	internal class Bot : IDisposable
+	public class Bot : IDisposable
 	{
 		private readonly Process process;
 		private readonly List<string> lines = new List<string>();
