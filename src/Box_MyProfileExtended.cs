@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's own profile. The main menu closes while it is open; back brings the main menu back.
+/// The player's own profile (Box_MyProfile's) with the coins, gems, money points and tickets. The main menu
+/// closes while it is open; back brings the main menu back.
 /// </summary>
-public class Box_MyProfileExtended : HUDBox
+public class Box_MyProfileExtended : Box_MyProfile
 {
 	private static Box_MyProfileExtended s_Instance = null;
 
@@ -24,6 +25,15 @@ public class Box_MyProfileExtended : HUDBox
 	void OnApplicationQuit()
 	{
 		s_Instance = null;
+	}
+
+	protected override void InitialiseData()
+	{
+		base.InitialiseData();
+		txtCoins.SetText(MyUtility.toShortCurrency(GlobalVariables.Player.credits, true), false, ELanguage.None, false);
+		txtGems.SetText(MyUtility.toShortCurrency(GlobalVariables.Player.gems, true), false, ELanguage.None, false);
+		txtMoneyPoints.SetText(GlobalVariables.Player.money_points.ToString(), false, ELanguage.None, false);
+		txtTickets.SetText(GlobalVariables.Player.tickets.ToString(), false, ELanguage.None, false);
 	}
 
 	protected override void onBack()

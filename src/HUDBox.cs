@@ -4,7 +4,8 @@ using UnityEngine;
 /// A box (dialog or panel) of the game's UI framework. A box lives in its scene the whole time and is
 /// found through its singleton; Show brings it up (bActive) and Hide takes it down. Its back button
 /// (btnBack) and the phone's back key call onBack, which hides it. Subclasses hook in through Awaked,
-/// Started (after which the back button is wired), OnScriptEnable and OnScriptDisable.
+/// Started (the back button is wired just before it, whether or not an override calls the base's),
+/// OnScriptEnable and OnScriptDisable.
 /// </summary>
 public class HUDBox : MonoBehaviour
 {
@@ -24,6 +25,10 @@ public class HUDBox : MonoBehaviour
 
 	void Start()
 	{
+		if (btnBack != null)
+		{
+			btnBack.AddEventListener(gameObject, "onBack", "onSelectionChanged");
+		}
 		Started();
 	}
 
@@ -57,10 +62,6 @@ public class HUDBox : MonoBehaviour
 
 	protected virtual void Started()
 	{
-		if (btnBack != null)
-		{
-			btnBack.AddEventListener(gameObject, "onBack", "onSelectionChanged");
-		}
 	}
 
 	protected virtual void OnScriptEnable()

@@ -61,7 +61,17 @@ public class MainMenuManager : MonoBehaviour
 		Type menuClass = GetMenuClass(menuType.ToString());
 		if (menuClass == null)
 		{
-			Debug.LogWarning("MainMenuManager: there is no menu " + menuType);
+			// a screen that the files hold as a box of the scene (DashboardMenu: Box_Dashboard, HelpMenu: Box_Help)
+			Type boxClass = typeof(MainMenuManager).Assembly.GetType("Box_" + menuType.ToString().Replace("Menu", ""), false);
+			HUDBox box = boxClass == null ? null : FindObjectOfType(boxClass, true) as HUDBox;
+			if (box == null)
+			{
+				Debug.LogWarning("MainMenuManager: there is no menu " + menuType);
+				return;
+			}
+			DestroyBox();
+			box.Show();
+			Debug.Log("Box coming up: " + menuType + " (" + boxClass.Name + ")");
 			return;
 		}
 		DestroyBox();

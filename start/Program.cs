@@ -18,7 +18,7 @@ public static class Boot
 		{
 			{ FirstScene, new[] { new[] { typeof(SplashMenu) }, new[] { typeof(GameResources) } } },
 			{ "Menu", new[] { new[] { typeof(MainMenuManager) },
-				new[] { typeof(Box_SSOLogin) }, new[] { typeof(Box_MyProfile) }, new[] { typeof(Box_ProfileDetails) }, new[] { typeof(Box_MoreProfile) },
+				new[] { typeof(Box_SSOLogin) }, new[] { typeof(Box_ProfileDetails) }, new[] { typeof(Box_MoreProfile) },
 				new[] { typeof(PlayerInfoSetter) }, new[] { typeof(IconManager) },
 				new[] { typeof(MenuPhotonNetworkManager) }, new[] { typeof(PhotonRoomInfoManager) }, new[] { typeof(RoomInfoManager) },
 				new[] { typeof(AIGameController) }, new[] { typeof(Box_Cards) },

@@ -2,6 +2,7 @@
 // stand-ins hosted here: the signed-in start (application check, rank, daily quests, Photon), the routing of its
 // buttons, back and quit, resuming, the bottom tab boxes, the monthly login bonus and the gift-points leaderboard.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -188,6 +189,63 @@ public class MainMenuTests : IDisposable
 		Assert.True(Shown(Box_MyProfileExtended.instance));
 		Host.Click(Menu().btnMoreGames.gameObject);
 		Assert.True(Shown(Box_MoreGames.instance));
+	}
+
+	[Fact]
+	public void BackButtonsRunTheirBoxesOnBackOnce()
+	{
+		List<string> log = new List<string>();
+		Application.LogCallback onLog = (text, stack, type) => log.Add(text);
+		Application.logMessageReceived += onLog;
+		try
+		{
+			SignIn();
+			StartMenu();
+			// Box_EarnFreeCoins overrides Started without the base's; Box_MyProfile, the profile's base, calls it
+			Host.Click(Menu().btnFreeCoins.gameObject);
+			Host.Click(Box_EarnFreeCoins.instance.btnBack.gameObject);
+			Assert.False(Shown(Box_EarnFreeCoins.instance));
+			Host.Click(Menu().btnMyProfile.gameObject);
+			Host.Click(Box_MyProfileExtended.instance.btnBack.gameObject);
+			Assert.False(Shown(Box_MyProfileExtended.instance));
+			Assert.NotNull(Find<MyMainMenu>());
+			Assert.Equal(3, log.Count(l => l.StartsWith("Menu coming up: MainMenu")));
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+	}
+
+	[Fact]
+	public void MyProfileShowsThePlayerAndRefreshesFromTheServer()
+	{
+		JObject stored = server.Players[(string)SignIn()["player"]["_id"]];
+		StartMenu();
+		Host.Click(Menu().btnMyProfile.gameObject);
+		Box_MyProfileExtended profile = Box_MyProfileExtended.instance;
+		Assert.Equal(FbName, profile.txtName.Text);
+		Assert.Equal("10K", profile.txtCoins.Text);
+		Assert.Equal("10", profile.txtGems.Text);
+		stored["credits"] = 2500;
+		Host.Click(profile.btnRefresh.gameObject);
+		Assert.True(Host.RunUntil(() => profile.txtCoins.Text == "2.5K", 10));
+	}
+
+	[Fact]
+	public void BackToAScreenHeldAsABoxBringsThatBoxUp()
+	{
+		SignIn();
+		StartMenu();
+		Box_HelpDetails.instance.Show(new PR_HelpItem(new JObject { { "title", "Shan" }, { "description", "8 or 9 wins" } }));
+		Host.Click(Box_HelpDetails.instance.btnBack.gameObject);
+		Host.Step();
+		Assert.True(Shown(Box_Help.instance));
+		Assert.Null(Find<MyMainMenu>());
+		GlobalVariables.lastMenu = MenuType.DashboardMenu;
+		Box_Chat.instance.Show();
+		Host.Click(Box_Chat.instance.btnBack.gameObject);
+		Assert.True(Shown(Box_Dashboard.instance));
 	}
 
 	[Fact]
