@@ -58,6 +58,8 @@ public class Box_BottomBar : HUDBox
 	{
 		Messenger<bool>.Invoke("TabButtonChanged", true);
 		Box_Shop.instance.Show(shopItemType);
+		// the hidden store heard the change too: it is the box being opened, not one to close
+		Box_Shop.instance.CancelInvoke("CheckTabBox");
 	}
 
 	/// <summary>

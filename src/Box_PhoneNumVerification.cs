@@ -279,12 +279,13 @@ public class Box_PhoneNumVerification : HUDBox
 				// fields are cleared so the next Show starts empty.
 				PR_Profile.User = hashTable.toJson ();
 				GlobalVariables.User = PR_User.User;
+				GlobalVariables.telecom.number = inputPhoneNum.text;
 				inputPhoneNum.text = string.Empty;
 				inputVerificationCode.text = string.Empty;
 				Hide ();
-				// Payment reads GlobalVariables.telecom.number and paymentAmount, so both must be
-				// set before this box is shown. Telenor goes through a confirmation box, while the
-				// other carriers are charged directly.
+				// Payment reads GlobalVariables.telecom.number and paymentAmount, set before this box
+				// is shown; the number is now the one just verified. Telenor goes through a
+				// confirmation box, while the other carriers are charged directly.
 				if (bAutoPay) {
 					if (telecomType == TelecomType.Telenor) {
 						Box_ConfirmPayment.instance.Show (telecomType);

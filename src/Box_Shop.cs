@@ -189,7 +189,7 @@ public class Box_Shop : BottomTabBox
 
         // Coins and the default type come from the local IAP configuration, so no busy indicator
         // is needed; everything else is fetched remotely.
-        if (type == ShopItemType.Coins || type == default(ShopItemType))
+        if (type == ShopItemType.Coins || type == default(ShopItemType) || type == ShopItemType.None)
         {
             JArray arr = MyConfigurationsManager.instance.GetIAPList(type);
 

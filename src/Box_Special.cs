@@ -78,6 +78,8 @@ public class Box_Special : HUDBox
 	{
 		if (!bInitialised)
 		{
+			dataListCars = PR_Utility.ParseArray(MyConfigurationsManager.instance.Configuration, "iap_cars");
+			dataListTickets = PR_Utility.ParseArray(MyConfigurationsManager.instance.Configuration, "iap_tickets");
 			string strList = PR_Player.Player.itemListString();
 			// For special Items
 			foreach (JObject json in dataListCars)

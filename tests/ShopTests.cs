@@ -1,7 +1,8 @@
 // The shop and payments through the game's own boxes, against the GameServer stand-in hosted here (payments answer
-// unpaid): the shop's tabs, a promotion package, top-up cards, Easypoint, phone verification and carrier billing,
-// the exchanges, the bank and auctions; then the rules they rest on.
+// unpaid): the shop's tabs, an item through the payment ways, a promotion package, top-up cards, Easypoint, phone
+// verification and carrier billing, the exchanges, the bank and auctions; then the rules they rest on.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -128,6 +129,56 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void TheStoreStaysOpenOnTheTabItsButtonOpens()
+	{
+		server.Configuration["iap_coins"] = new JArray(new JObject { { "sku", "coins_1" }, { "title", "1000 coins" } });
+		SignIn("5151", "Ko Ko");
+		StartMenu();
+		Click(Find<MyMainMenu>().btnCoins);
+		Host.Run(0.2f);
+		Assert.True(Shown(Box_Shop.instance));
+		Assert.Equal(new[] { "1000 coins" }, ShopTitles());
+		Click(Box_BottomBar.instance.btnStore);
+		Host.Run(0.2f);
+		Assert.True(Shown(Box_Shop.instance));
+		Assert.False(Shown(BusyIndicatorBox.instance));
+		Assert.Equal(new[] { "1000 coins" }, ShopTitles());
+	}
+
+	[Fact]
+	public void AShopItemChargedToTheVerifiedPhoneBillIsLeftUnpaid()
+	{
+		server.Configuration["iap_coins"] = new JArray(new JObject { { "sku", "coins_1" }, { "title", "1000 coins" }, { "iap_type", "coin" },
+			{ "credits", 1000 }, { "localised_price", 1500 } });
+		JObject player = SignIn("5151", "Ko Ko");
+		StartMenu();
+		List<string> log = new List<string>();
+		Application.LogCallback onLog = (text, stack, type) => log.Add(text);
+		Application.logMessageReceived += onLog;
+		try
+		{
+			Click(Find<MyMainMenu>().btnCoins);
+			Host.Run(0.2f);
+			Click(Find<ShopItem>().btnBuy);
+			Assert.True(Shown(Box_PaymentProviders.instance));
+			Assert.Equal("coins_1", GlobalVariables.iapItem.sku);
+			Click(Box_PaymentProviders.instance.btnMPT);
+			Box_PhoneNumVerification box = Box_PhoneNumVerification.instance;
+			box.inputPhoneNum.text = "0951234567";
+			Click(box.btnSend);
+			Assert.True(Host.RunUntil(() => Message() == "ID_ConfirmSMSCode", 5));
+			PR_Events.FireVerificationCodeReceived(server.VerificationCodes["0951234567"]);
+			Assert.True(Host.RunUntil(() => Message() == "Payment not completed", 5));
+			Assert.Contains("IAP: charging 1500 to mpt number 0951234567", log);
+			Assert.Equal(GameServer.StartingCredits, (long)player["credits"]);
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+	}
+
+	[Fact]
 	public void APromotionPackageIsRecordedThenLeftUnpaidAndOfflineOnlyWarns()
 	{
 		JObject player = SignIn("5151", "Ko Ko");
@@ -152,6 +203,7 @@ public class ShopTests : IDisposable
 	{
 		JObject player = SignIn("5151", "Ko Ko");
 		StartMenu();
+		GlobalVariables.iapItem = new IAPItem(new JObject { { "sku", "coins_1" }, { "localised_price", 1000 } });
 		Box_TopupCardPayment box = Box_TopupCardPayment.instance;
 		box.Show();
 		Click(box.toggleOoredoo);
@@ -293,6 +345,7 @@ public class ShopTests : IDisposable
 	{
 		JObject player = SignIn("5151", "Ko Ko");
 		StartMenu();
+		GlobalVariables.iapItem = new IAPItem(new JObject { { "sku", "coins_1" }, { "localised_price", 1000 } });
 		Box_TopupCardPayment box = Box_TopupCardPayment.instance;
 		box.Show();
 		box.inputTopupCode.text = "12345678901234567";

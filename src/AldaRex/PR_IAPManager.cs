@@ -54,10 +54,21 @@ namespace AldaRex {
 		/// Buys a promotion (item type PR_ItemType) through the store at its price; only a paid answer counts.
 		/// </summary>
 		public void PurchaseIAP(PR_Promotion promotion, int item_type) {
+			Purchase(promotion.my_id, promotion.price_en, ((PR_ItemType)item_type).ToString());
+		}
+
+		/// <summary>
+		/// Buys a store item (GlobalVariables.iapItem, chosen on the store) through the store at its price.
+		/// </summary>
+		public void PurchaseIAP(IAPItem item) {
+			Purchase(item.sku, item.localised_price, item.iap_type);
+		}
+
+		void Purchase(string productId, double price, string method) {
 			BusyIndicatorBox.instance.Show();
-			NativeBridge.RequestPayment("store", promotion.my_id, string.Empty, promotion.price_en, (paid, message) => {
+			NativeBridge.RequestPayment("store", productId, string.Empty, price, (paid, message) => {
 				if (paid) {
-					MakeIAPPaymentSucceed("store", ((PR_ItemType)item_type).ToString(), -1);
+					MakeIAPPaymentSucceed("store", method, -1);
 				} else {
 					BusyIndicatorBox.instance.Hide();
 					UI_MessageBox.instance.Show(null, "ID_Warning", message, MessageBoxType.OK, -1, false);

@@ -5,7 +5,7 @@ using System.Collections;
 namespace AldaRex {
 	/// <summary>
 	/// Payments checked by the game's server with the carrier: 200 paid, 201 paid with another amount than the
-	/// item's (the "amount" paid comes back), other codes not paid.
+	/// item's (the price of GlobalVariables.iapItem; the "amount" paid comes back), other codes not paid.
 	/// </summary>
 	public class PR_Payment : PR_Resource {
 
@@ -14,6 +14,7 @@ namespace AldaRex {
 			AddAppDetails (ref data);
 			data.Add ("telecom", telecom);
 			data.Add ("code", code);
+			data.Add ("price", (int)GlobalVariables.iapItem.localised_price);
 			Post ("/payment/topup_card", data, callbackFunction);
 		}
 	}

@@ -21,6 +21,7 @@ namespace AldaRex {
 		public string ph_mpt = string.Empty;
 		public string ph_ooredoo = string.Empty;
 		public string ph_telenor = string.Empty;
+		public string ph_mytel = string.Empty;
 		public bool ph_mpt_verified = false;
 		public bool ph_ooredoo_verified = false;
 		public bool ph_telenor_verified = false;
@@ -63,6 +64,7 @@ namespace AldaRex {
 			this.ph_mpt = PR_Utility.ParseString(data, "ph_mpt");
 			this.ph_ooredoo = PR_Utility.ParseString(data, "ph_ooredoo");
 			this.ph_telenor = PR_Utility.ParseString(data, "ph_telenor");
+			this.ph_mytel = PR_Utility.ParseString(data, "ph_mytel");
 			this.ph_mpt_verified = PR_Utility.ParseBool(data, "ph_mpt_verified");
 			this.ph_ooredoo_verified = PR_Utility.ParseBool(data, "ph_ooredoo_verified");
 			this.ph_telenor_verified = PR_Utility.ParseBool(data, "ph_telenor_verified");
