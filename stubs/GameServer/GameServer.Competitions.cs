@@ -1,5 +1,5 @@
 // Stand-in for the game's web server: what the server owns for the competitions and the lists, loaded from its
-// data file (GameServerData.json: tournaments, clan wars, boss fights, claimable items, daily quests, games,
+// data file (GameServerData.json: the store's lists in the configuration, tournaments, clan wars, boss fights, claimable items, daily quests, games,
 // notes and advertisements; a record's "days" sets its end date from now), and the routes that change them: taking part
 // in a tournament and leaving it, the scores the tables add to a tournament or a clan war and the player's rank,
 // the first boss fight, a claimable item claimed once a day, the games list.
@@ -40,6 +40,8 @@ namespace GameWebServer
 					}
 				}
 			}
+			foreach (JProperty list in ((JObject)data["store"]).Properties())
+				Configuration[list.Name] = list.Value;
 			Games.AddRange(data["games"].Select(r => (JObject)r));
 			Advertisements.AddRange(data["advertisements"].Select(r => (JObject)r));
 			Notes.AddRange(data["notes"].Select(r => (JObject)r));
