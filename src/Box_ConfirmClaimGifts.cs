@@ -82,8 +82,8 @@ public class Box_ConfirmClaimGifts : HUDBox
 		BusyIndicatorBox.instance.Show ();
 		string typeTelecom = string.Empty;
 		if (gift.type != "ph_bill_ooredoo" &&
-		    gift.type == "ph_bill_telenor" &&
-		    gift.type == "ph_bill_mpt") 
+		    gift.type != "ph_bill_telenor" &&
+		    gift.type != "ph_bill_mpt") 
 		{
 			PR_Gift.ExchangeWithBillPoints (
 				gift.type, gift.amount, gift.required_credits,
@@ -91,8 +91,6 @@ public class Box_ConfirmClaimGifts : HUDBox
 		} 
 		else 
 		{
-			// Gift types other than the three carrier types leave typeTelecom empty, so no request
-			// or verification box follows.
 			if (gift.type == "ph_bill_ooredoo") {
 				typeTelecom = "ooredoo";
 			} else if (gift.type == "ph_bill_telenor") {
