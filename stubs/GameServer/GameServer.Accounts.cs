@@ -248,8 +248,8 @@ namespace GameWebServer
 			if (player == null)
 				return Error(401, "Unknown session");
 			long amount = request.Long("amount");
-			JObject to;
-			if (!Players.TryGetValue(request["to_player_id"], out to) || to == player)
+			JObject to = UserOf(request["to_player_id"]);
+			if (to == null || !Players.TryGetValue((string)to["player_id"], out to) || to == player)
 				return Error(404, "No such player");
 			if (amount <= 0 || (long)player["credits"] < amount)
 				return Error(400, "Not enough credits");
