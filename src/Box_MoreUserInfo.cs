@@ -103,6 +103,7 @@ public class Box_MoreUserInfo : HUDBox
         user.userInGameName = player.name;
         user.ID = player.my_id;
 
+        m_player = player;
         m_user = user;
 
         btnRemoveFromFriend.gameObject.SetActive(false);
@@ -164,9 +165,6 @@ public class Box_MoreUserInfo : HUDBox
         Hide();
     }
 
-    /// <summary>
-    /// Passes m_player, which is never assigned in this class.
-    /// </summary>
     void onViewProfile()
     {
         Box_OtherPlayerProfile.instance.Show(m_player);
@@ -223,9 +221,9 @@ public class Box_MoreUserInfo : HUDBox
         // Does nothing unless m_player is set.
         if (m_player != null)
         {
-            this.Hide();
             BusyIndicatorBox.instance.Show();
             PR_Player.ReportPlayer(m_player.my_id,"He's cheating the game!", callbackReport);
+            this.Hide();
         }
     }
 
