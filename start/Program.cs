@@ -170,6 +170,14 @@ public static class Boot
 		}
 	}
 
+	// Box_CreateClan's logo before one is chosen: the first of Box_ChooseClanLogo's default logos, as the prefab has it.
+	static void SetClanLogo(Scene scene, LoadSceneMode mode)
+	{
+		Box_CreateClan create = UnityEngine.Object.FindObjectOfType<Box_CreateClan>();
+		if (create != null)
+			create.imgIcon.sprite = UnityEngine.Object.FindObjectOfType<Box_ChooseClanLogo>().defaultLogos[0];
+	}
+
 	// One call that starts a client: the scene table and the first scene. The caller runs the frame loop.
 	public static void Start()
 	{
@@ -182,6 +190,8 @@ public static class Boot
 		SceneManager.sceneLoaded += AddRouletteBets;
 		SceneManager.sceneLoaded -= AddDice;
 		SceneManager.sceneLoaded += AddDice;
+		SceneManager.sceneLoaded -= SetClanLogo;
+		SceneManager.sceneLoaded += SetClanLogo;
 		SceneManager.LoadScene(FirstScene);
 	}
 

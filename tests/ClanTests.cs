@@ -131,6 +131,8 @@ public class ClanTests : IDisposable
 		Tap(create.btnCreate);
 		Assert.Equal("ID_NeedToTypeClanName", Message());
 
+		// the logo until one is chosen: the first default one
+		Assert.Same(Box_ChooseClanLogo.instance.defaultLogos[0], create.imgIcon.sprite);
 		Tap(create.btnChooseLogo);
 		Box_ChooseClanLogo chooser = Box_ChooseClanLogo.instance;
 		Assert.True(Shown(chooser) && !Shown(create));
