@@ -1122,7 +1122,7 @@ public class Avater : Photon.MonoBehaviour
             // Straight" must stay before "Straight", because Contains("Straight") also matches a
             // royal straight. Show and Show_AllIns count as show quests; every other game counts
             // as poker.
-            if (strFinalScores.Contains("Two Pairs"))
+            if (strFinalScores.Contains("TwoPairs"))
             {
                 if (GlobalVariables.gameType == GameType.Show ||
                     GlobalVariables.gameType == GameType.Show_AllIns)
@@ -1134,7 +1134,7 @@ public class Avater : Photon.MonoBehaviour
                     DailyQuestManager.AddCompletionToDailyQuest(DailyQuestType.poker_two_pairs);
                 }
             }
-            else if (strFinalScores.Contains("Four Of a Kind"))
+            else if (strFinalScores.Contains("FourOfAKind"))
             {
                 if (GlobalVariables.gameType == GameType.Show ||
                     GlobalVariables.gameType == GameType.Show_AllIns)
@@ -1158,7 +1158,7 @@ public class Avater : Photon.MonoBehaviour
                     DailyQuestManager.AddCompletionToDailyQuest(DailyQuestType.poker_four_of_a_kind);
                 }
             }
-            else if (strFinalScores.Contains("Full House"))
+            else if (strFinalScores.Contains("FullHouse"))
             {
                 if (GlobalVariables.gameType == GameType.Show ||
                     GlobalVariables.gameType == GameType.Show_AllIns)
@@ -1198,9 +1198,9 @@ public class Avater : Photon.MonoBehaviour
             // This check is separate from the chain above, so these hands also notify friends and
             // post to the feed. The Texas Poker text replaces the default one. Every game other
             // than Show, Show_AllIns included, posts under "Poker".
-            if (strFinalScores.Contains("Four Of a Kind") ||
+            if (strFinalScores.Contains("FourOfAKind") ||
                 strFinalScores.Contains("Flush") ||
-                strFinalScores.Contains("Full House"))
+                strFinalScores.Contains("FullHouse"))
             {
                 string strPushMsg = string.Format(Localisation.instance.GetText("ID_PushShowWinGame"), GlobalVariables.User.name, strFinalScores);
 

@@ -209,6 +209,22 @@ public class PotGameTests : TableTests
 		Assert.True(Credits("show1") < 10000);
 	}
 
+	// A Texas Poker round that ends with the player's full house (two of the fours in hand, the jacks on the table)
+	// counts the full-house quest.
+	[Fact]
+	public void ATexasRoundEndingWithAFullHouseCountsItsQuest()
+	{
+		PhotonShowManager table = SitAlone("fullhouse1", GameType.TexasPoker);
+		Assert.True(Host.RunUntil(() => AvaterManager.instance.myAvater != null && AvaterManager.instance.myAvater.myPlayer != null, 10));
+		AvaterManager.instance.myAvater.Active = true;
+		PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Cards, "Club_Four,Heart_Four");
+		PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankerCards, "Spade_Four,Diamond_Jack,Club_Jack,Heart_Two,Spade_Nine");
+		Host.Run(0.5f);
+		AvaterCardManager.instance.CalculateScoresforShow(false, string.Empty);
+		table.MakeGameRoundFinished();
+		Assert.True(Host.RunUntil(() => DailyQuestManager.GetNumTimesCompleted("quest_poker_full_house") == 1, 10), string.Join("\n", Log()));
+	}
+
 	// Poker hands (Show and Texas Poker): the category first, then the ranks that decide it; two pairs by the higher
 	// pair, then the lower, then the odd card; the same ranks in other suits tie. Texas Poker's best five of seven.
 	[Fact]
