@@ -116,8 +116,8 @@ public class Box_SocialPostDetails : HUDBox
     }
 
     /// <summary>
-    /// Updates the button and counts at once instead of waiting for the server, so the count is the
-    /// stored list size plus or minus one; with 3 stored likes, unliking shows 2.
+    /// Updates the button and counts at once instead of waiting for the server: the stored list
+    /// follows the player's own like and the count is its size.
     /// </summary>
     void    onLike()
     {
@@ -125,14 +125,13 @@ public class Box_SocialPostDetails : HUDBox
 
         if (bLiked)
         {
-            // The stored liked_users list is not changed here, so the count shown after this comes
-            // from the state loaded when the post was shown.
             AldaRex.PR_SocialPost.LikePost(socialPost.id, false, callbackSocial);
             btnLike.SetText("Like");
 
             bLiked = false;
+            socialPost.liked_users.Remove(AldaRex.PR_User.MyDetails.id);
 
-            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count - 1, socialPost.shared_users.Count, socialPost.comments.Count);
+            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count, socialPost.shared_users.Count, socialPost.comments.Count);
             txtStatus.SetText(status);
         }
         else
@@ -141,8 +140,9 @@ public class Box_SocialPostDetails : HUDBox
             btnLike.SetText("Liked");
 
             bLiked = true;
+            socialPost.liked_users.Add(AldaRex.PR_User.MyDetails.id);
 
-            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count + 1, socialPost.shared_users.Count, socialPost.comments.Count);
+            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count, socialPost.shared_users.Count, socialPost.comments.Count);
             txtStatus.SetText(status);
         }
 

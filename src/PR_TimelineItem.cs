@@ -87,8 +87,8 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
         Box_SocialPostDetails.Instance.Show(socialPost);
     }
     /// <summary>
-    /// Changes the label and count before the reply; the count is the stored list size plus or
-    /// minus one, so 5 likes become 6 after liking.
+    /// Changes the label and count before the reply; the stored list follows the player's own like
+    /// and the count is its size, so 5 likes become 6 after liking.
     /// </summary>
     void    onLike()
     {
@@ -102,8 +102,9 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
             btnLike.ResetIconColor();
 
             bLiked = false;
+            socialPost.liked_users.Remove(AldaRex.PR_User.MyDetails.id);
 
-            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count - 1, socialPost.shared_users.Count, socialPost.comments.Count);
+            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count, socialPost.shared_users.Count, socialPost.comments.Count);
             txtStatus.SetText(status);
         }
         else
@@ -113,8 +114,9 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
             btnLike.SetIconColor(Color.blue);
 
             bLiked = true;
+            socialPost.liked_users.Add(AldaRex.PR_User.MyDetails.id);
 
-            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count + 1, socialPost.shared_users.Count, socialPost.comments.Count);
+            string status = string.Format("{0} likes {1} shares {2} comments", socialPost.liked_users.Count, socialPost.shared_users.Count, socialPost.comments.Count);
             txtStatus.SetText(status);
         }
 

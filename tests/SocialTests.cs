@@ -182,9 +182,20 @@ public class SocialTests : IDisposable
 
 		As(B);
 		PR_TimelineItem row = Rows<PR_TimelineItem>(Tab<Box_FriendsTimeline>(), 1)[0];
+		// a like taken back in the same view shows the count before it, in the row and in the details
+		Tap(row.btnLike);
+		Assert.True(Host.RunUntil(() => !Shown(BusyIndicatorBox.instance), 10));
+		Tap(row.btnLike);
+		Assert.Equal("0 likes 0 shares 0 comments", Status(row));
+		Assert.True(Host.RunUntil(() => !Shown(BusyIndicatorBox.instance), 10));
 		Tap(row.btnItem);
 		Box_SocialPostDetails details = Box_SocialPostDetails.Instance;
 		Assert.True(Host.RunUntil(() => details.txtStatus.Text == "0 likes 0 shares 0 comments", 10));
+		Tap(details.btnLike);
+		Assert.True(Host.RunUntil(() => !Shown(BusyIndicatorBox.instance), 10));
+		Tap(details.btnLike);
+		Assert.Equal("0 likes 0 shares 0 comments", details.txtStatus.Text);
+		Assert.True(Host.RunUntil(() => !Shown(BusyIndicatorBox.instance), 10));
 		Tap(details.btnShare);
 		Assert.True(Host.RunUntil(() => !Shown(BusyIndicatorBox.instance), 10));
 		Tap(details.btnShare);
