@@ -287,6 +287,7 @@ public class CompetitionTests : IDisposable
 		Assert.True(Host.RunUntil(() => Shown(Box_ItemReceived.instance), 10));
 		Assert.Equal("500", Box_ItemReceived.instance.txtAmount.Text);
 		Assert.Equal(10500, (long)me["credits"]);
+		Assert.Equal(10500, GlobalVariables.Player.credits);
 		Box_ItemReceived.instance.Hide();
 
 		ClaimableItemManager.ClaimItem(DailyQuestType.shan_koe_mee_2x);

@@ -8,7 +8,7 @@ namespace AldaRex {
 	/// A reward a player can claim once a day for a daily quest: its type (a DailyQuestType name) and
 	/// the coins or gems it gives.
 	/// </summary>
-	public class PR_ClaimableItem : PR_Resource {
+	public class PR_ClaimableItem : PR_PlayerBase {
 		public string type = string.Empty;
 		public int credits = 0;
 		public int gems = 0;
@@ -28,13 +28,13 @@ namespace AldaRex {
 		}
 
 		/// <summary>
-		/// The session's player claims the item; the answer is the player.
+		/// The session's player claims the item; the answer is the player, which is stored on 200.
 		/// </summary>
 		public static void Claim(string claimable_item_id, Func<WWW,int> callbackFunction = null) {
 			Hashtable data = new Hashtable ();
 			PR_Resource.AddAppDetails (ref data);
 			data.Add ("claimable_item_id", claimable_item_id);
-			PR_Resource.Post ("/claimable_item/claim", data, callbackFunction);
+			new PR_ClaimableItem ().SendUpdate ("/claimable_item/claim", data, callbackFunction);
 		}
 	}
 }
