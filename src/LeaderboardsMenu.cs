@@ -220,12 +220,11 @@ public class LeaderboardsMenu : Menu
 
 	protected virtual void LoadLeaderboard(int newIndex)
 	{
-		bool bResetPage = false;
 		// Detects a switch to a different leaderboard, as opposed to a page change or refresh on
 		// the same one.
-		if(this.currentIndex != newIndex)
+		if(currentLeaderboard != GlobalVariables.leaderboardsList[newIndex])
 		{
-			bResetPage = true;
+			page = 0;
 		}
 		this.currentIndex = newIndex;
 

@@ -135,6 +135,7 @@ public class CompetitionTests : IDisposable
 		SignIn();
 		server.LeaderboardScores["tournament_weekly"] = Enumerable.Range(1, 23).Select(i => new JObject { { "_id", "s" + i },
 			{ "category", "tournament" }, { "tournament_id", "tournament_weekly" }, { "player_name", "P" + i }, { "score", i } }).ToList();
+		server.LeaderboardScores["tournament_onetime"] = server.LeaderboardScores["tournament_weekly"].Take(2).ToList();
 		MyMainMenu main = StartMenu();
 		Host.Click(main.btnTournaments.gameObject);
 		LeaderboardsMenu menu = null;
@@ -155,6 +156,10 @@ public class CompetitionTests : IDisposable
 		Host.Click(menu.btnPreviousPage.gameObject);
 		Assert.True(Host.RunUntil(() => Rows(menu.parentItems).Count == 3, 10));
 		Assert.Equal("Page 3/3", menu.txtPageInfo.Text);
+		// the next leaderboard starts at its first page
+		menu.SendMessage("onNext");
+		Assert.True(Host.RunUntil(() => Rows(menu.parentItems).Count == 2, 10));
+		Assert.Equal("Page 1/1", menu.txtPageInfo.Text);
 	}
 
 	[Fact]
