@@ -151,6 +151,13 @@ public class Box_Pause : HUDBox
         Debug.Log("Loading Menu");
         yield return new WaitForSeconds(delay);
 
+        // a table of its own scene (roulette) goes back by loading the Menu scene, which puts up the main menu
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Menu")
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+            yield break;
+        }
+
         Box_RoundRestart.instance.Hide();
         Box_Cards.instance.Hide();
         MainMenuManager.instance.DestroyBox();
@@ -176,6 +183,13 @@ public class Box_Pause : HUDBox
         if(GlobalVariables.Player.temporary_credits > 0 || GlobalVariables.Player.temporary_gems > 0)
         {
             PR_Player.RefundTemporaryCredits("refund_temporaResetCardPropertiesry_credits", GlobalVariables.gameType.ToString(), null);
+        }
+
+        // A dealer who leaves others at the table gets his bank back from the master that stays, so the main
+        // menu's refund check is not to give it again.
+        if (PhotonNetwork.room != null && PhotonNetwork.room.PlayerCount > 1 && PR_Profile.CurRoomID == PhotonNetwork.room.Name)
+        {
+            PR_MultiplayerRoom.MarkAsRefunded(PR_Profile.CurRoomID, GlobalVariables.Player.my_id);
         }
 
         if(GlobalVariables.gameType == GameType.TexasPoker)

@@ -67,6 +67,7 @@ public class Box_RequestJoin : HUDBox
         SendChatMessage("reply_join", "true", string.Format("{0} accepted your invite.", GlobalVariables.Player.name));
 
         GlobalVariables.sender = chatMessage.sender;
+        GlobalVariables.senderRoomName = chatMessage.room_name;
 
         base.onBack();
 

@@ -56,10 +56,11 @@ public static class GlobalVariables
 	public static bool bLobbyRoomOwner = false;
 	public static bool bPlayingWithFriends = false;
 	// the lobby: the way to a table picked on a stake (a private room, or playing with friends), and the friend
-	// whose invitation was accepted
+	// whose invitation was accepted, and his room until the main menu joins it
 	public static bool bPrivateRoomChosen = false;
 	public static bool bPlayWithFriendsChosen = false;
 	public static PR_Player sender = null;
+	public static string senderRoomName = string.Empty;
 	public static Hashtable avaters_data = new Hashtable();
 
 	// the main menu's application check (MyMainMenu.callbackAppInfo): done once a session

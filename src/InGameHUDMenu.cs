@@ -32,4 +32,10 @@ public class InGameHUDMenu : Menu
 		base.SetupMenu();
 		Debug.Log("Table HUD up: " + GlobalVariables.gameType + (PhotonNetwork.room != null ? " in room " + PhotonNetwork.room.Name : string.Empty));
 	}
+
+	// back: the pause box, whose quit leaves the table
+	protected override void onBack()
+	{
+		Box_Pause.instance.Show();
+	}
 }

@@ -467,6 +467,14 @@ public class MyMainMenu : Menu
     {
         if (bActive)
         {
+            if (GlobalVariables.bPlayingWithFriends && GlobalVariables.senderRoomName != string.Empty)
+            {
+                // the room that the accepted invitation names (GameType_NNNN), joined as a friend's room is
+                string roomName = GlobalVariables.senderRoomName;
+                GlobalVariables.senderRoomName = string.Empty;
+                GlobalVariables.gameType = GlobalVariables.GetGameTypeFromString(roomName.Substring(0, Math.Max(0, roomName.LastIndexOf('_'))));
+                RoomInfoManager.instance.JoinRoom(roomName);
+            }
         }
     }
 

@@ -703,6 +703,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 				{
 					PR_PlayerBase.AddGemsForPlayer(playerProperties, val,"refund_gems", "banker", GlobalVariables.gameType.ToString());
 				}
+				// the bank is back with its dealer: his client's check at the main menu gives it no second time
+				PR_MultiplayerRoom.MarkAsRefunded(PhotonNetwork.room.Name, playerProperties);
 			}
 			if (roomProperties == PhotonNetwork.player.UserId)
 			{

@@ -108,6 +108,12 @@ public class RouletteHUDMenu : Menu
             anim.HideAnimations();
         }
     }
+
+    // back: the pause box, whose quit goes back to the menu
+    protected override void onBack()
+    {
+        Box_Pause.instance.Show();
+    }
     
     #region Events
     protected override void	OnScriptEnable() 
@@ -177,6 +183,12 @@ public class RouletteHUDMenu : Menu
 
         PR_Profile.Player = player.toJson();
         PR_Events.FirePlayerRefreshEvent(true);
+        // the next round starts from an empty table: the chips of this spin were paid
+        foreach (Chip chip in chipList)
+            chip.DestroyChip();
+        bBetIndexes.Clear();
+        chipList.Clear();
+        betButtonsList.Clear();
         RouletteCameraManager.instance.ShowTable();
         Show();
     }
@@ -213,6 +225,11 @@ public class RouletteHUDMenu : Menu
     void onClear()
     {
         long creditTobeRefunded = 0;
+        foreach (Chip chip in chipList)
+        {
+            creditTobeRefunded += chip.chipValue;
+            chip.DestroyChip();
+        }
 
         PR_Player player = GlobalVariables.Player;
         player.credits += creditTobeRefunded;

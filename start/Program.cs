@@ -68,7 +68,7 @@ public static class Boot
 				new[] { typeof(Box_Pause) }, new[] { typeof(Box_PlayerConnected) }, new[] { typeof(Box_PlayerScore) }, new[] { typeof(Box_RoundRestart) },
 				new[] { typeof(Box_Status) }, new[] { typeof(Box_ViewCard) }, new[] { typeof(Box_WaitingNextRound) }, new[] { typeof(Box_WaitingPlayers) },
 				new[] { typeof(Box_WarningCall) }, new[] { typeof(Box_Winner) }, new[] { typeof(Box_WonBank) } } },
-			{ "Game_Roulette", new[] { new[] { typeof(RouletteHUDMenu) }, new[] { typeof(RouletteWheel) }, new[] { typeof(RouletteBall) },
+			{ "Game_Roulette", new[] { new[] { typeof(RouletteHUDMenu) }, new[] { typeof(Box_Pause) }, new[] { typeof(RouletteWheel) }, new[] { typeof(RouletteBall) },
 				new[] { typeof(RouletteCameraManager) }, new[] { typeof(Box_RouletteWinner) }, new[] { typeof(Box_RouletteLoser) } } },
 			{ "Game_Slot", new[] { new[] { typeof(Box_SlotWinner) } } },
 		};
@@ -126,6 +126,19 @@ public static class Boot
 		social.objFacebook = tabs[2];
 	}
 
+	// Box_ChooseDifficulty's stake buttons, each with its amount: the minimum bet is five times it, or the amount
+	// itself at Show, Show all-in and Texas Poker.
+	static readonly int[] Stakes = { 20, 50, 100, 200, 500, 1000 };
+
+	static void SetStakes(Scene scene, LoadSceneMode mode)
+	{
+		Box_ChooseDifficulty box = UnityEngine.Object.FindObjectOfType<Box_ChooseDifficulty>();
+		if (box == null)
+			return;
+		for (int i = 0; i < box.betAmountButtons.Length && i < Stakes.Length; i++)
+			box.betAmountButtons[i].betAmount = Stakes[i];
+	}
+
 	// The roulette table's bets under RouletteHUDMenu's table: zero and the numbers in three rows of twelve, red and
 	// black below them, a column (2 to 1) at the end of each row.
 	static void AddRouletteBets(Scene scene, LoadSceneMode mode)
@@ -178,6 +191,8 @@ public static class Boot
 		SceneManager.sceneLoaded += AddDashboardTabs;
 		SceneManager.sceneLoaded -= AddSocialTabs;
 		SceneManager.sceneLoaded += AddSocialTabs;
+		SceneManager.sceneLoaded -= SetStakes;
+		SceneManager.sceneLoaded += SetStakes;
 		SceneManager.sceneLoaded -= AddRouletteBets;
 		SceneManager.sceneLoaded += AddRouletteBets;
 		SceneManager.sceneLoaded -= AddDice;

@@ -193,6 +193,31 @@ public class BankerGameTests : TableTests
 		Assert.Equal(1, Log().Count(l => l.Contains("just won the bank")));
 	}
 
+	// The player's table, a bot sits down and the player deals with a bank of 1,000; mid-game he leaves (back, the
+	// pause box's quit): the master that stays gives him the bank back, and his client at the main menu does not again.
+	[Fact]
+	public void ADealerWhoLeavesGetsTheBankBackOnce()
+	{
+		SitAlone("dealer1");
+		bots.Add(new RoomTests.Bot("bot1", dir, "ShanKoeMee", 100));
+		Assert.True(Realtime(() => PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer) == PhotonNetwork.player.UserId && Credits("dealer1") == 9000
+			&& PhotonNetworkManager.instance.GetNumActivePlayers() == 2, 60), string.Join("\n", Log()));
+		InGameHUDMenu.instance.SendMessage("onBack");
+		Assert.True(Shown(Box_Pause.instance));
+		Host.Click(Box_Pause.instance.btnQuitGame.gameObject);
+		int bank = 0;
+		Assert.True(Realtime(() =>
+		{
+			if (PhotonNetwork.room != null)
+				bank = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+			return PhotonNetwork.room == null && Shown(UnityEngine.Object.FindObjectOfType<MyMainMenu>());
+		}, 60), string.Join("\n", Log()));
+		// the bank as it stood (at most what he put up) comes back once, the main menu's refund check done
+		Assert.True(Realtime(() => AldaRex.PR_Profile.CurRoomID == string.Empty && Credits("dealer1") == 9000 + Math.Min(bank, 1000), 10));
+		Realtime(() => false, 2);
+		Assert.Equal(9000 + Math.Min(bank, 1000), Credits("dealer1"));
+	}
+
 	// The bet window offers at most the bank (and at most 50 minimum bets); a bet leaves the credits at once.
 	[Fact]
 	public void TheBiggestBetIsTheBankAndABetLeavesTheCredits()

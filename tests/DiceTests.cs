@@ -99,7 +99,6 @@ public class DiceTests : IDisposable
 
 		web.Configuration["unlocked_games"] = new JArray("DiceTraditional");
 		StartPlayer("diceplayer");
-		Box_ChooseDifficulty.Instance.betAmountButtons[0].betAmount = 20;
 		Host.Click(UnityEngine.Object.FindObjectOfType<MyMainMenu>().btnTwentyOne.gameObject);
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GameSelectionMenu>() != null, 5));
 		Host.Run(0.6f);

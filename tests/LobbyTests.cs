@@ -107,11 +107,10 @@ public class LobbyTests : IDisposable
 		return button;
 	}
 
-	// A stake button of Box_ChooseDifficulty with the values that the scene gives it.
-	static BetAmountButton Stake(int i, int betAmount, int levelRequired = 0, bool bVIPRequired = false, EnvironmentType environment = EnvironmentType.Public)
+	// A stake button of Box_ChooseDifficulty (its amount as the start's scene gives it) with these other values.
+	static BetAmountButton Stake(int i, int levelRequired = 0, bool bVIPRequired = false, EnvironmentType environment = EnvironmentType.Public)
 	{
 		BetAmountButton button = Box_ChooseDifficulty.Instance.betAmountButtons[i];
-		button.betAmount = betAmount;
 		button.levelRequired = levelRequired;
 		button.bVIPRequired = bVIPRequired;
 		button.environmentType = environment;
@@ -234,7 +233,6 @@ public class LobbyTests : IDisposable
 
 		Account("player1");
 		MyMainMenu menu = StartPlayer("player1");
-		Stake(0, 20);
 		Host.Click(menu.btnTwentyOne.gameObject);
 		TapGame(GameType.Blackjack);
 		Assert.True(Shown(Box_ChooseDifficulty.Instance));
@@ -256,11 +254,10 @@ public class LobbyTests : IDisposable
 		web.Configuration["unlocked_games"] = new JArray("ShanKoeMee", "Blackjack", "Roulette");
 		Account("player2", credits: 500);
 		MyMainMenu menu = StartPlayer("player2");
-		Stake(0, 50);
-		Stake(1, 20, bVIPRequired: true);
+		Stake(2, bVIPRequired: true);
 		Host.Click(menu.btnTwentyOne.gameObject);
 		TapGame(GameType.Blackjack);
-		Host.Click(Box_ChooseDifficulty.Instance.betAmountButtons[0].btnPlay.gameObject);
+		Host.Click(Box_ChooseDifficulty.Instance.betAmountButtons[1].btnPlay.gameObject);
 		Assert.Equal("ID_NoteCredits", Warning());
 		Host.Run(2);
 		Assert.False(PhotonNetwork.inRoom);
@@ -270,7 +267,7 @@ public class LobbyTests : IDisposable
 
 		// a VIP table warns a player who is not VIP, whatever his credits
 		UI_MessageBox.instance.Hide();
-		Host.Click(Box_ChooseDifficulty.Instance.betAmountButtons[1].btnPlay.gameObject);
+		Host.Click(Box_ChooseDifficulty.Instance.betAmountButtons[2].btnPlay.gameObject);
 		Assert.Equal("ID_VIPRequredMessage", Warning());
 		Host.Click(UI_MessageBox.instance.btnOK.gameObject);
 		Assert.True(Shown(Box_Special.instance));
@@ -289,14 +286,14 @@ public class LobbyTests : IDisposable
 		Account("player3", credits: 300);
 		StartPlayer("player3");
 		// minimum bet: the stake × 5, or the stake for Show, Texas and Show all-in; hands: 3, or 15 for those. A stake
-		// of 20 asks exactly the player's 300 coins (minimum bet × hands), one of 21 more.
+		// of 20 asks exactly the player's 300 coins (minimum bet × hands), one of 50 more.
 		var rules = new[] { (GameType.ShanKoeMee, 100), (GameType.Blackjack, 100), (GameType.KoeMee, 100), (GameType.BuuGyi, 100),
 			(GameType.Show, 20), (GameType.TexasPoker, 20), (GameType.Show_AllIns, 20) };
 		foreach (var (game, minBet) in rules)
 		{
 			GlobalVariables.gameType = game;
-			BetAmountButton affordable = Stake(0, 20, environment: EnvironmentType.Private);
-			BetAmountButton tooHigh = Stake(1, 21, environment: EnvironmentType.Private);
+			BetAmountButton affordable = Stake(0, environment: EnvironmentType.Private);
+			BetAmountButton tooHigh = Stake(1, environment: EnvironmentType.Private);
 			Box_ChooseDifficulty.Instance.Show(null);
 			Assert.Equal(minBet.ToString(), affordable.txtMinimumBet.Text);
 			Host.Click(tooHigh.btnPlay.gameObject);
@@ -316,7 +313,6 @@ public class LobbyTests : IDisposable
 		Host.Click(Find<Menu_PrivateRooms>().btnCreate.gameObject);
 		Box_CreateNewPrivateRoom box = Box_CreateNewPrivateRoom.instance;
 		Assert.True(Shown(box));
-		box.sliderBankAmount.slider.value = 1;
 		Host.Click(box.btnCreateRoom.gameObject);
 		Assert.Equal("ID_NotEnoughCredits", Warning());
 		Host.Run(1);
@@ -348,8 +344,8 @@ public class LobbyTests : IDisposable
 		Assert.True(Shown(Box_Special.instance));
 
 		// stakes: open up to the player's level, locked above it
-		BetAmountButton open = Stake(0, 20, levelRequired: 2, environment: EnvironmentType.Private);
-		BetAmountButton locked = Stake(1, 20, levelRequired: 3, environment: EnvironmentType.Private);
+		BetAmountButton open = Stake(0, levelRequired: 2, environment: EnvironmentType.Private);
+		BetAmountButton locked = Stake(1, levelRequired: 3, environment: EnvironmentType.Private);
 		games[GameType.Blackjack].minimumPlayerLevel = 2;
 		Host.Click(games[GameType.Blackjack].btnPlay.gameObject);
 		Assert.True(Shown(Box_ChooseDifficulty.Instance));
@@ -439,7 +435,6 @@ public class LobbyTests : IDisposable
 		Assert.True(Wait(() => friendClient.Line("Chat: connected") != null, 60), friendClient.Log());
 
 		MyMainMenu menu = StartPlayer("owner6");
-		Stake(0, 20);
 		Host.Click(menu.btnTwentyOne.gameObject);
 		TapGame(GameType.Blackjack);
 		Host.Click(Box_ChooseDifficulty.Instance.betAmountButtons[0].btnPlayWithFriends.gameObject);
@@ -465,6 +460,8 @@ public class LobbyTests : IDisposable
 		// the friend publishes on his channel that his room is ready
 		Peer friendChat = new Peer(photon.Port, (string)friend["user_id"]);
 		others.Add(friendChat);
+		friendChat.Send(new JsonObject { ["op"] = "create", ["room"] = "Blackjack_77", ["max"] = 6 });
+		friendChat.WaitFor("joined");
 		JObject invitation = new JObject { { "type", "join_room" }, { "room_name", "Blackjack_77" }, { "message", "Room is now ready and you can join now!" },
 			{ "sender", friend.ToString(Newtonsoft.Json.Formatting.None) } };
 		JsonObject publish = new JsonObject { ["op"] = "publish", ["channel"] = (string)friend["user_id"],
@@ -488,7 +485,10 @@ public class LobbyTests : IDisposable
 		Assert.True(GlobalVariables.bPlayingWithFriends);
 		Assert.Equal("friend7", GlobalVariables.sender.name);
 		Assert.False(Shown(Box_RequestJoin.instance));
-		Assert.True(Host.RunUntil(() => Shown(Find<MyMainMenu>()), 5));
+		// he sits at the friend's table, of its game
+		Assert.True(Host.RunUntil(() => AtTable(1) && PhotonNetwork.room.PlayerCount == 2, 10));
+		Assert.Equal("Blackjack_77", PhotonNetwork.room.Name);
+		Assert.IsType<PhotonBlackjackManager>(Table());
 
 		// back rejects the next one
 		GlobalVariables.bPlayingWithFriends = false;

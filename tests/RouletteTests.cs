@@ -92,6 +92,29 @@ public class RouletteTests : IDisposable
 		long credits = 4750 + pays - (long)(pays * GlobalVariables.commision);
 		Assert.True(Host.RunUntil(() => Shown(pays > 0 ? (HUDBox)Box_RouletteWinner.instance : Box_RouletteLoser.instance), 2), num.ToString());
 		Assert.True(Host.RunUntil(() => (long)player["credits"] == credits && GlobalVariables.Player.credits == credits, 5), num + ": " + player["credits"] + ", " + GlobalVariables.Player.credits);
+
+		// the next spin starts from an empty table: 100 on red is all it takes and pays
+		Host.Click(hud.btnChip100.gameObject);
+		Host.Click(Bet("Red").gameObject);
+		Host.Click(hud.btnSpin.gameObject);
+		Assert.True(Host.RunUntil(() => !RouletteWheel.instance.bSpinning, 10));
+		Host.Run(1);
+		num = RouletteBall.instance.num;
+		pays = Red.Contains(num) ? 100 * 2 : 0;
+		credits += pays - (long)(pays * GlobalVariables.commision) - 100;
+		Assert.True(Host.RunUntil(() => (long)player["credits"] == credits && GlobalVariables.Player.credits == credits, 5), num + ": " + player["credits"] + ", " + GlobalVariables.Player.credits);
+
+		// Clear gives back what the chips took
+		Host.Click(Bet("0").gameObject);
+		Assert.Equal(credits - 100, GlobalVariables.Player.credits);
+		Host.Click(hud.btnClear.gameObject);
+		Assert.Equal(credits, GlobalVariables.Player.credits);
+
+		// back: the pause box, whose quit goes back to the main menu
+		hud.SendMessage("onBack");
+		Assert.True(Shown(Box_Pause.instance));
+		Host.Click(Box_Pause.instance.btnQuitGame.gameObject);
+		Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Menu" && Shown(Find<MyMainMenu>()), 5));
 	}
 
 	[Fact]

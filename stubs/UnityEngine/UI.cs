@@ -446,7 +446,7 @@ namespace UnityEngine.UI
 		public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 		protected virtual void Set(float input, bool sendCallback)
 		{
-			float v = Mathf.Clamp(input, Math.Min(m_Min, m_Max), Math.Max(m_Min, m_Max));
+			float v = Mathf.Clamp(input, m_Min, m_Max);
 			if (m_Whole) v = Mathf.Round(v);
 			if (m_Value == v) return;
 			m_Value = v;
