@@ -54,8 +54,8 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
     protected override IEnumerator RoundEndBehavior()
     {
         // This is scheduled before the guard, so every call, even a rejected repeat, queues
-        // ResetRoundEndBehaviour in 10 s.
-        Invoke("ResetRoundEndBehaviour", 10);
+        // ResetRoundEndBehaviour in 15 s, once the master has cleared the paid pot (13.5 s in).
+        Invoke("ResetRoundEndBehaviour", 15);
         // Stops a second round-end sequence from running while one is in progress.
         if (bRoundEndBehaviourStarting)
         {

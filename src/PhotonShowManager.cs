@@ -472,7 +472,8 @@ public class PhotonShowManager : PhotonCardgameManager
 	
 	protected override IEnumerator RoundEndBehavior ()
 	{
-		base.Invoke("ResetRoundEndBehaviour", 10f);
+		// (the guard stays until the master has cleared the paid pot, 13.5 s in: a player left alone takes no pot twice)
+		base.Invoke("ResetRoundEndBehaviour", 15f);
 
 		if(bRoundEndBehaviourStarting)
 			yield break;
