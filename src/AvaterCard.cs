@@ -260,12 +260,12 @@ public class AvaterCard : Photon.MonoBehaviour {
                             yield return new WaitForSeconds(0.5f);
                         }
                     } // End of for each statement
-                    if (gameType == GameType.Show)
+                    if (gameType == GameType.Show || gameType == GameType.Show_AllIns)
                     {
                         HandValue dummyHandVal = HandValue.HighCard;
                         CalculateScoresforShow(false, out dummyHandVal);
                     }
-                    if (gameType == GameType.TexasPoker)
+                    if (gameType == GameType.TexasPoker || gameType == GameType.TexasPoker_AllIns)
                     {
                         HandValue dummyHandVal = HandValue.HighCard;
                         CalculateScoresTexasPoker(false, string.Empty, out dummyHandVal);

@@ -391,10 +391,12 @@ public class AvaterCardManager : MonoBehaviour {
 				winningPoints = avaterCard.CalculateScoresforShanKoeMee();
 				break;
 			case GameType.Show:
+			case GameType.Show_AllIns:
 				HandValue handValueShow = HandValue.HighCard;
 				winningPoints = avaterCard.CalculateScoresforShow (bFinal, out handValueShow);
 				break;
 			case GameType.TexasPoker:
+			case GameType.TexasPoker_AllIns:
 				HandValue handValueTexasPoker = HandValue.HighCard;
 				winningPoints = avaterCard.CalculateScoresTexasPoker (bFinal, string.Empty, out handValueTexasPoker);
 				break;

@@ -299,7 +299,7 @@ public class Box_ShowRaise : HUDBox
 		int firstCardsCountToCheck = 2;
 		// Texas Poker adds the 3 community cards to each stage threshold, e.g. final stage at 7
 		// cards instead of 4.
-		if (GlobalVariables.gameType == GameType.TexasPoker)
+		if (GlobalVariables.gameType == GameType.TexasPoker || GlobalVariables.gameType == GameType.TexasPoker_AllIns)
 		{
 			finalCardsCountToCheck = finalCardsCountToCheck + 3;
 			secondCardsCountToCheck = secondCardsCountToCheck + 3;

@@ -209,6 +209,33 @@ public class PotGameTests : TableTests
 		Assert.True(Credits("show1") < 10000);
 	}
 
+	// Two bots at a Show_AllIns table: a round that ends with the hands shown names and scores them as Show does, and
+	// the best takes the pot. The other leaves 11.5 s into that round end, once the pot is paid and before the master
+	// has cleared it: the one left alone does not take it again, and the credits add up to what the two had less the
+	// commission of each pot paid.
+	[Fact]
+	public void AllInHandsAreScoredAndAPotIsPaidOnceWhenTheLastOpponentLeavesAsTheRoundEnds()
+	{
+		bots.Add(new RoomTests.Bot("allin1", dir, "Show_AllIns", 100, 300));
+		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
+		bots.Add(new RoomTests.Bot("allin2", dir, "Show_AllIns", 100, 300));
+		RoomTests.Bot master = bots[0], other = bots[1];
+		Assert.True(RoomTests.Wait(() => Pots(Lines(master)).Any(m => m.Groups[2].Value == "wins"), 200), master.Log() + "\n-----\n" + other.Log());
+		string[] round = Lines(master).Reverse().SkipWhile(l => !Pot.IsMatch(l)).TakeWhile(l => l != "Round End behavior").Reverse().ToArray();
+		Match[] hands = round.Select(l => Regex.Match(l, @"^Hand of (\w+): ((?:\w+,){4}\w+) \w+ \([1-9]\d*\)$")).Where(m => m.Success).ToArray();
+		Assert.True(hands.Length == 2, master.Log());
+		Func<Match, PokerHandComparer> hand = m => PokerHand.CreatePokerHand("u", "p", m.Groups[2].Value.Split(',').Select(c => new CardBrief(c)).ToList());
+		Assert.False(hand(hands[1]).IsWon(hand(hands[0])));
+		Assert.Equal(hands[0].Groups[1].Value, Pots(round).Single().Groups[1].Value);
+
+		System.Threading.Thread.Sleep(5500);
+		other.Dispose();
+		System.Threading.Thread.Sleep(5000);
+		int commissions = Pots(Lines(master)).Where(m => m.Groups[2].Value == "wins").Concat(new[] { master, other }.SelectMany(b => Pots(Lines(b))).Where(m => m.Groups[2].Value != "wins"))
+			.Sum(m => int.Parse(m.Groups[3].Value) - int.Parse(m.Groups[4].Value));
+		Assert.True(Credits("allin1") + Credits("allin2") == 20000 - commissions, master.Log());
+	}
+
 	// Poker hands (Show and Texas Poker): the category first, then the ranks that decide it; two pairs by the higher
 	// pair, then the lower, then the odd card; the same ranks in other suits tie. Texas Poker's best five of seven.
 	[Fact]
