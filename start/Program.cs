@@ -162,10 +162,16 @@ public static class Boot
 		foreach (Dice placeholder in diceManager.dices)
 			UnityEngine.Object.Destroy(placeholder.gameObject);
 		diceManager.dices = new Dice[3];
+		// the dice side by side on the table, the board (diceCarrom) they are thrown to ahead of them; a die's
+		// place is its parent (Dice.Reset puts it back there)
+		diceManager.diceCarrom.localPosition = new Vector3(0, 0, 6);
 		for (int i = 0; i < diceManager.dices.Length; i++)
 		{
+			GameObject place = new GameObject("DicePlace" + (i + 1));
+			place.transform.SetParent(diceManager.transform, false);
+			place.transform.localPosition = new Vector3(i - 1, 0, 0);
 			GameObject die = new GameObject("Dice" + (i + 1), typeof(Rigidbody), typeof(MeshRenderer));
-			die.transform.SetParent(diceManager.transform, false);
+			die.transform.SetParent(place.transform, false);
 			diceManager.dices[i] = die.AddComponent<Dice>();
 		}
 	}

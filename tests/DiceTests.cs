@@ -144,16 +144,30 @@ public class DiceTests : IDisposable
 		GameObject die = new GameObject("die", typeof(Rigidbody), typeof(MeshRenderer));
 		Dice dice = die.AddComponent<Dice>();
 		Host.Run(0.1f);
-		// up 3, down 4, forward 5, back 2, right 6, left 1; a die thrown askew comes to rest on the face nearest up
+		// up 3, down 4, forward 5, back 2, right 6, left 1; a die let fall where it lies (neither pushed across the table
+		// nor spun) comes to rest on the face nearest up
 		var faces = new[] { (new Vector3(0, 0, 0), 3), (new Vector3(180, 0, 0), 4), (new Vector3(-90, 0, 0), 5), (new Vector3(90, 0, 0), 2),
 			(new Vector3(0, 0, 90), 6), (new Vector3(0, 0, -90), 1), (new Vector3(30, 40, 20), 3), (new Vector3(10, 0, 110), 6) };
 		foreach (var (rotation, face) in faces)
 		{
 			dice.Reset();
-			dice.RollTheDice(new Vector3(0, 0, 5), cam, Quaternion.Euler(rotation));
+			dice.RollTheDice(Vector3.zero, cam, Quaternion.Euler(rotation));
 			Host.Run(2.5f);
 			Assert.Equal(face, (int)dice.diceFace);
 		}
+		// thrown to a board ahead with start angles of 0-179 degrees, as the table draws them, the push and the spin
+		// turn it: the throw decides the face, and each of the six comes up
+		HashSet<int> seen = new HashSet<int>();
+		for (int x = 10; x < 180; x += 40)
+			for (int y = 10; y < 180; y += 40)
+				for (int z = 10; z < 180; z += 40)
+				{
+					dice.Reset();
+					dice.RollTheDice(new Vector3(0, 0, 6), cam, Quaternion.Euler(x, y, z));
+					Host.Run(2.5f);
+					seen.Add(dice.diceFace);
+				}
+		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, seen.OrderBy(f => f));
 	}
 
 	[Fact]

@@ -620,11 +620,14 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public float sleepThreshold { get; set; } = 0.005f;
-		// No simulation: a pushed body comes to rest at once, lying flat on the face that was nearest to up.
+		// No simulation: a pushed or spun body comes to rest at once. For a second it turns by its spin (at most
+		// maxAngularVelocity) and rolls the way it was pushed across the table (as a ball of radius 0.5), then it
+		// lies flat on the face nearest to up: the push, the spin and the angles it started at decide that face.
 		void Settle()
 		{
 			if (isKinematic || gameObject == null) return;
-			Quaternion r = transform.rotation;
+			Vector3 turn = Vector3.ClampMagnitude(angularVelocity, maxAngularVelocity) + Vector3.Cross(Vector3.up, new Vector3(velocity.x, 0, velocity.z)) / 0.5f;
+			Quaternion r = Quaternion.AngleAxis(turn.magnitude * Mathf.Rad2Deg, turn) * transform.rotation;
 			Vector3[] axes = { r * Vector3.right, r * Vector3.up, r * Vector3.forward };
 			Vector3 best = Vector3.up;
 			float bestDot = float.NegativeInfinity;
@@ -635,16 +638,18 @@ namespace UnityEngine
 			velocity = Vector3.zero;
 			angularVelocity = Vector3.zero;
 		}
-		public void AddForce(Vector3 force) { Settle(); }
-		public void AddForce(Vector3 force, ForceMode mode) { Settle(); }
-		public void AddForce(float x, float y, float z) { Settle(); }
-		public void AddForce(float x, float y, float z, ForceMode mode) { Settle(); }
+		// the change of velocity that a push of one physics step makes
+		Vector3 Change(Vector3 push, ForceMode mode) { return mode == ForceMode.Force ? push * Time.fixedDeltaTime / mass : mode == ForceMode.Acceleration ? push * Time.fixedDeltaTime : mode == ForceMode.Impulse ? push / mass : push; }
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); Settle(); }
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 		public void AddRelativeForce(Vector3 force) { Settle(); }
 		public void AddRelativeForce(Vector3 force, ForceMode mode) { Settle(); }
-		public void AddTorque(Vector3 torque) { Settle(); }
-		public void AddTorque(Vector3 torque, ForceMode mode) { Settle(); }
-		public void AddTorque(float x, float y, float z) { Settle(); }
-		public void AddTorque(float x, float y, float z, ForceMode mode) { Settle(); }
+		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
+		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += Change(torque, mode); Settle(); }
+		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
+		public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
 		public void AddRelativeTorque(Vector3 torque) { Settle(); }
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { Settle(); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { Settle(); }
