@@ -133,6 +133,11 @@ public class AIGameController : MonoBehaviour
             Debug.Log("Bot: BOT_GAME does not name a game: " + game);
             return false;
         }
+        if (!PhotonRoomInfoManager.HasTableManager(gameType))
+        {
+            Debug.Log("Bot: " + gameType + " is not played at a table (it has no table manager): the bot does not sit");
+            return false;
+        }
         if (!int.TryParse(strStake, out stake) || stake <= 0)
         {
             Debug.Log("Bot: BOT_STAKE is not a minimum bet: " + strStake);

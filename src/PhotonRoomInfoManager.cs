@@ -54,6 +54,12 @@ public class PhotonRoomInfoManager : MonoBehaviour
         { GameType.DiceInternational, "PhotonDiceGameManager" },
     };
 
+    /// <summary>Whether the game is played at a table of the realtime server, with a table manager of its own.</summary>
+    public static bool HasTableManager(GameType gameType)
+    {
+        return managerNames.ContainsKey(gameType);
+    }
+
     /// <summary>Puts the table manager of GlobalVariables.gameType on this object, in place of any other.</summary>
     public void InitialiseCardGameScripts()
     {
