@@ -65,6 +65,15 @@ public class PotGameTests : TableTests
 		return lines.Select(l => Regex.Match(l, @"My round money: \+(\d+)")).Where(m => m.Success).Sum(m => int.Parse(m.Groups[1].Value));
 	}
 
+	// At a table the credits add up to what the players had less the commission of the pots paid: those that went to
+	// the best hand (the observer's log) and those that went to the last player (its own log).
+	bool Conserved(string[] table, RoomTests.Bot observer, RoomTests.Bot[] players)
+	{
+		return table.Sum(n => Credits(n)) == 10000 * table.Length - Pots(Lines(observer)).Where(m => m.Groups[2].Value == "wins")
+			.Concat(players.SelectMany(b => Pots(Lines(b))).Where(m => m.Groups[2].Value != "wins"))
+			.Sum(m => int.Parse(m.Groups[3].Value) - int.Parse(m.Groups[4].Value));
+	}
+
 	// The player sits with two bots at a Texas Poker table: at his turns through Box_ShowRaise he calls, raises, then
 	// folds in a later betting round (a rank point lost), and the round ends between the bots with the community
 	// cards dealt. In a round where he is alone with one bot his fold ends the round at once. Each payment is the bet
@@ -187,20 +196,15 @@ public class PotGameTests : TableTests
 		Assert.True(RoomTests.Wait(() => deals(show2) >= 1 && deals(show2) == deals(show3), 150), show2.Log() + "\n-----\n" + show3.Log());
 		show1.Dispose();
 
-		// at each table the credits add up to what the players had less the commission of the pots paid
-		Func<string[], RoomTests.Bot, RoomTests.Bot[], bool> conserved = (table, observer, players) =>
-			table.Sum(n => Credits(n)) == 10000 * table.Length - Pots(Lines(observer)).Where(m => m.Groups[2].Value == "wins")
-				.Concat(players.SelectMany(b => Pots(Lines(b))).Where(m => m.Groups[2].Value != "wins"))
-				.Sum(m => int.Parse(m.Groups[3].Value) - int.Parse(m.Groups[4].Value));
 		// a round that ends with the hands named (one may end early, when a player folds)
 		Assert.True(RoomTests.Wait(() => Regex.IsMatch(bugyi1.Log(), @"Hand of bugyi\d: (\w+,){4}\w+ (HighCard|Normal|BuGyi|BuLay) \(-?\d+\)")
-			&& Pots(Lines(bugyi1)).Any() && conserved(new[] { "bugyi1", "bugyi2" }, bugyi1, new[] { bugyi1, bugyi2 }), 150), bugyi1.Log() + "\n-----\n" + bugyi2.Log());
+			&& Pots(Lines(bugyi1)).Any() && Conserved(new[] { "bugyi1", "bugyi2" }, bugyi1, new[] { bugyi1, bugyi2 }), 150), bugyi1.Log() + "\n-----\n" + bugyi2.Log());
 		Assert.Contains("Ante: 100 into the pot", bugyi2.Log());
 		Assert.Matches(@"Decision of bugyi\d: (call|raise to) \d+", bugyi2.Log());
 
 		RoomTests.Bot newMaster = null;
 		Assert.True(RoomTests.Wait(() => (newMaster = new[] { show2, show3 }.FirstOrDefault(b => b.Log().Contains("Resuming card distribution because master client quits the game!"))) != null, 20), show2.Log() + "\n-----\n" + show3.Log());
-		Assert.True(RoomTests.Wait(() => Pots(Lines(newMaster)).Any() && conserved(new[] { "show1", "show2", "show3" }, newMaster, new[] { show1, show2, show3 }), 120), show2.Log() + "\n-----\n" + show3.Log());
+		Assert.True(RoomTests.Wait(() => Pots(Lines(newMaster)).Any() && Conserved(new[] { "show1", "show2", "show3" }, newMaster, new[] { show1, show2, show3 }), 120), show2.Log() + "\n-----\n" + show3.Log());
 		// the hands named, or the round ended early when one of the two folded
 		Assert.Matches(@"Hand of show\d: (\w+,){4}\w+ \w+ \([1-9]\d*\)|Round ended early: show\d is the last", newMaster.Log());
 		// the betting resumed once: its first two decisions are the two players'
@@ -231,9 +235,7 @@ public class PotGameTests : TableTests
 		System.Threading.Thread.Sleep(5500);
 		other.Dispose();
 		System.Threading.Thread.Sleep(5000);
-		int commissions = Pots(Lines(master)).Where(m => m.Groups[2].Value == "wins").Concat(new[] { master, other }.SelectMany(b => Pots(Lines(b))).Where(m => m.Groups[2].Value != "wins"))
-			.Sum(m => int.Parse(m.Groups[3].Value) - int.Parse(m.Groups[4].Value));
-		Assert.True(Credits("allin1") + Credits("allin2") == 20000 - commissions, master.Log());
+		Assert.True(Conserved(new[] { "allin1", "allin2" }, master, new[] { master, other }), master.Log());
 	}
 
 	// Poker hands (Show and Texas Poker): the category first, then the ranks that decide it; two pairs by the higher
