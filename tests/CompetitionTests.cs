@@ -419,10 +419,7 @@ public class CompetitionTests : IDisposable
 	[Fact]
 	public void TheUnlockCodeGoesToTheNumberBySms()
 	{
-		List<string> log = new List<string>();
-		Application.LogCallback onLog = (text, stack, type) => log.Add(text);
-		Application.logMessageReceived += onLog;
-		try
+		List<string> log = LogOf(() =>
 		{
 			SignIn();
 			StartMenu();
@@ -430,12 +427,8 @@ public class CompetitionTests : IDisposable
 			Box_SendCode.instance.inputPhoneNum.text = "09123456";
 			Host.Click(Box_SendCode.instance.btnSend.gameObject);
 			Assert.False(Shown(Box_SendCode.instance));
-			Assert.Contains(log, l => l.StartsWith("Native: SMS app opened for 09123456") && l.EndsWith("\n\nKID-2024"));
-		}
-		finally
-		{
-			Application.logMessageReceived -= onLog;
-		}
+		});
+		Assert.Contains(log, l => l.StartsWith("Native: SMS app opened for 09123456") && l.EndsWith("\n\nKID-2024"));
 	}
 
 	[Fact]

@@ -194,10 +194,7 @@ public class MainMenuTests : IDisposable
 	[Fact]
 	public void BackButtonsRunTheirBoxesOnBackOnce()
 	{
-		List<string> log = new List<string>();
-		Application.LogCallback onLog = (text, stack, type) => log.Add(text);
-		Application.logMessageReceived += onLog;
-		try
+		List<string> log = LogOf(() =>
 		{
 			SignIn();
 			StartMenu();
@@ -209,12 +206,8 @@ public class MainMenuTests : IDisposable
 			Host.Click(Box_MyProfileExtended.instance.btnBack.gameObject);
 			Assert.False(Shown(Box_MyProfileExtended.instance));
 			Assert.NotNull(Find<MyMainMenu>());
-			Assert.Equal(3, log.Count(l => l.StartsWith("Menu coming up: MainMenu")));
-		}
-		finally
-		{
-			Application.logMessageReceived -= onLog;
-		}
+		});
+		Assert.Equal(3, log.Count(l => l.StartsWith("Menu coming up: MainMenu")));
 	}
 
 	[Fact]

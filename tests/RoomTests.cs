@@ -13,31 +13,10 @@ using UnityEngine;
 using Xunit;
 using static TestUi;
 
-public class RoomTests : IDisposable
+public class RoomTests : TableTests
 {
-	private readonly PhotonServer.Server photon = new PhotonServer.Server(0) { Quiet = true }.Start();
-	private readonly GameWebServer.GameServer web = new GameWebServer.GameServer();
-	private readonly string dir = Path.Combine(Path.GetTempPath(), "roomtests-" + Guid.NewGuid().ToString("N"));
-	private readonly List<Bot> bots = new List<Bot>();
-
-	public RoomTests()
+	public RoomTests() : base("roomtests")
 	{
-		int webPort = FreePort();
-		web.Start(webPort);
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
-		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
-	}
-
-	public void Dispose()
-	{
-		foreach (Bot bot in bots)
-			bot.Dispose();
-		if (PhotonNetwork.connected)
-			PhotonNetwork.Disconnect();
-		Host.Reset();
-		photon.Stop();
-		web.Stop();
 	}
 
 	// A bot client: the start program with CONTROLLER_TYPE=Bot, its log read line by line (the table tests use it too).
@@ -110,21 +89,6 @@ public class RoomTests : IDisposable
 		return bots[0].LastSeats().Groups[1].Value;
 	}
 
-	// The player client in this process: signed in with its test identity and connected to the lobby.
-	private void StartPlayer(string name)
-	{
-		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, name));
-		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_" + name);
-		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", name);
-		Host.Reset();
-		Boot.Start();
-		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainMenuManager>() != null, 10));
-		AldaRex.AldaRex.LoginWithFacebook();
-		Assert.True(Host.RunUntil(() => AldaRex.PR_User.LoggedIn, 10));
-		MenuPhotonNetworkManager.instance.Connect();
-		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
-	}
-
 	// the table manager of the room this client joined
 	private static PhotonNetworkManager Table()
 	{
@@ -143,7 +107,7 @@ public class RoomTests : IDisposable
 	public void APlayerListsTheBotsRoomJoinsItAndEveryoneSeesThreeSeats()
 	{
 		string room = TwoBotsAtOneTable();
-		StartPlayer("player1");
+		SignIn("player1");
 		GlobalVariables.gameType = GameType.ShanKoeMee;
 		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
 		RoomSelectionButton button = null;
@@ -167,7 +131,7 @@ public class RoomTests : IDisposable
 	[Fact]
 	public void APrivateRoomCreatedByNameAppearsInAnotherClientsList()
 	{
-		StartPlayer("host1");
+		SignIn("host1");
 		GlobalVariables.gameType = GameType.ShanKoeMee;
 		GlobalVariables.environment = EnvironmentType.Private;
 		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
@@ -204,7 +168,7 @@ public class RoomTests : IDisposable
 	[Fact]
 	public void AClientReconnectsAfterLosingTheConnection()
 	{
-		StartPlayer("player2");
+		SignIn("player2");
 		PhotonNetwork.Disconnect();
 		Assert.True(Host.RunUntil(() => !PhotonNetwork.connected, 5));
 		MenuPhotonNetworkManager.instance.Connect();

@@ -152,10 +152,7 @@ public class ShopTests : IDisposable
 			{ "credits", 1000 }, { "localised_price", 1500 } });
 		JObject player = SignIn("5151", "Ko Ko");
 		StartMenu();
-		List<string> log = new List<string>();
-		Application.LogCallback onLog = (text, stack, type) => log.Add(text);
-		Application.logMessageReceived += onLog;
-		try
+		List<string> log = LogOf(() =>
 		{
 			Click(Find<MyMainMenu>().btnCoins);
 			Host.Run(0.2f);
@@ -169,13 +166,9 @@ public class ShopTests : IDisposable
 			Assert.True(Host.RunUntil(() => Message() == "ID_ConfirmSMSCode", 5));
 			PR_Events.FireVerificationCodeReceived(server.VerificationCodes["0951234567"]);
 			Assert.True(Host.RunUntil(() => Message() == "Payment not completed", 5));
-			Assert.Contains("IAP: charging 1500 to mpt number 0951234567", log);
-			Assert.Equal(GameServer.StartingCredits, (long)player["credits"]);
-		}
-		finally
-		{
-			Application.logMessageReceived -= onLog;
-		}
+		});
+		Assert.Contains("IAP: charging 1500 to mpt number 0951234567", log);
+		Assert.Equal(GameServer.StartingCredits, (long)player["credits"]);
 	}
 
 	[Fact]

@@ -14,30 +14,19 @@ using UnityEngine;
 using Xunit;
 using static TestUi;
 
-public class TableChatTests : IDisposable
+public class TableChatTests : TableTests
 {
-	readonly PhotonServer.Server photon = new PhotonServer.Server(0) { Quiet = true }.Start();
-	readonly GameWebServer.GameServer web = new GameWebServer.GameServer();
-	readonly string dir = Path.Combine(Path.GetTempPath(), "tablechat-" + Guid.NewGuid().ToString("N"));
 	Process child;
 	readonly List<string> lines = new List<string>();
 
-	public TableChatTests()
+	public TableChatTests() : base("tablechat")
 	{
-		int webPort = FreePort();
-		web.Start(webPort);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", web.Url);
-		Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		try { if (child != null && !child.HasExited) child.Kill(true); } catch (Exception) { }
-		if (PhotonNetwork.connected)
-			PhotonNetwork.Disconnect();
-		Host.Reset();
-		photon.Stop();
-		web.Stop();
+		base.Dispose();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}
 
@@ -75,24 +64,6 @@ public class TableChatTests : IDisposable
 		Assert.Fail("B did not report \"" + report + "\":\n" + log);
 	}
 
-	// A in this process: signed in, in the lobby
-	void StartA()
-	{
-		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(dir, "a"));
-		Environment.SetEnvironmentVariable("FB_TEST_USER_ID", "fb_a");
-		Environment.SetEnvironmentVariable("FB_TEST_USER_NAME", "Aung");
-		Host.Reset();
-		PhotonNetwork.AuthValues = null;
-		GlobalVariables.bAuthorised = false;
-		GlobalVariables.Player = null;
-		GlobalVariables.User = null;
-		Boot.Start();
-		// the login menu signs in by itself
-		Assert.True(Host.RunUntil(() => GlobalVariables.bAuthorised && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 15));
-		MenuPhotonNetworkManager.instance.Connect();
-		Assert.True(Host.RunUntil(() => PhotonNetwork.insideLobby, 10));
-	}
-
 	void Say(string message)
 	{
 		Box_IngameChat chat = Box_IngameChat.instance;
@@ -117,7 +88,7 @@ public class TableChatTests : IDisposable
 	{
 		web.IngameGifts.Add(new JObject { { "_id", "rose" }, { "title", "Rose" } });
 		StartB();
-		StartA();
+		SignIn("Aung");
 		GlobalVariables.gameType = GameType.ShanKoeMee;
 		GlobalVariables.environment = EnvironmentType.Private;
 		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);

@@ -29,7 +29,7 @@ public abstract class TableTests : IDisposable
 		Application.logMessageReceived += OnLog;
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
 		foreach (RoomTests.Bot bot in bots)

@@ -1,4 +1,7 @@
-// What the tests share: a free port for a server stand-in, an object of the scene, and whether a box or menu is up.
+// What the tests share: a free port for a server stand-in, an object of the scene, whether a box or menu is up, and
+// what the program logs during a run.
+using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -24,5 +27,22 @@ public static class TestUi
 	{
 		System.Type t = c is HUDBox ? typeof(HUDBox) : typeof(Menu);
 		return c != null && (bool)t.GetField("bActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+	}
+
+	// the lines the program logs while run runs
+	public static List<string> LogOf(Action run)
+	{
+		List<string> log = new List<string>();
+		Application.LogCallback onLog = (text, stack, type) => log.Add(text);
+		Application.logMessageReceived += onLog;
+		try
+		{
+			run();
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+		return log;
 	}
 }
