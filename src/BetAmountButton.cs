@@ -201,6 +201,16 @@ public	class	BetAmountButton : PoolObject
 
     void    onPlayWithFriends()
     {
+        // the friends' table takes this stake's minimum bet, as onPlay computes it
+        int minBet = betAmount;
+        if (GlobalVariables.gameType != GameType.Show && 
+            GlobalVariables.gameType != GameType.TexasPoker && 
+            GlobalVariables.gameType != GameType.Show_AllIns)
+        {
+            minBet = betAmount * 5;
+        }
+        GlobalVariables.MinBetAmount = minBet;
+
         if (root != null)
             this.root.SendMessage("PlayWithFriendsChosen");
     }

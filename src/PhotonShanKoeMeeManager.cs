@@ -853,8 +853,6 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			Debug.Log("Setting Current Player : " + nextPlayer.UserId);
 			Debug.Log("Calling StartTimerRPC " + playerIndex);
 			Debug.Log("Calling ShowCardDecisionRPC " + playerIndex);
-			photonView.RPC(PhotonEnums.RPC.StartTimerRPC, PhotonTargets.All, nextPlayer);
-			photonView.RPC(PhotonEnums.RPC.ShowCardDecisionRPC, PhotonTargets.All, nextPlayer);
 			PhotonUtility.SetRoomPropertiesArray(new string[2]
 			{
 				PhotonEnums.Room.CurPlayerIndex,
@@ -865,6 +863,10 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 				nextPlayer.UserId
 			});
 			StartCoroutine(SetNextPlayerProperties(curPlayerIndex, nextPlayer.UserId));
+			// the turn is recorded before it is handed on: the master's own hand of 8 or 9 checks at once, and
+			// the next turn goes on from this one
+			photonView.RPC(PhotonEnums.RPC.StartTimerRPC, PhotonTargets.All, nextPlayer);
+			photonView.RPC(PhotonEnums.RPC.ShowCardDecisionRPC, PhotonTargets.All, nextPlayer);
 		}
 		else
 		{

@@ -34,6 +34,22 @@ public class PlayerInfoSetter : MonoBehaviour
 		s_Instance = null;
 	}
 
+	// the bar follows each change of the player's credits, as the other player displays do
+	void OnEnable()
+	{
+		PR_Events.onPlayerRefresh += onPlayerRefresh;
+	}
+
+	void OnDisable()
+	{
+		PR_Events.onPlayerRefresh -= onPlayerRefresh;
+	}
+
+	void onPlayerRefresh(bool val)
+	{
+		UpdateProfile();
+	}
+
 	public void UpdateProfile()
 	{
 		PR_Player player = PR_Player.Player;

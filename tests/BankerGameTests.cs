@@ -71,6 +71,13 @@ public class BankerGameTests : TableTests
 				Assert.True(Realtime(() => PhotonUtility.GetPlayerProperties<string>(PhotonNetwork.player, PhotonEnums.Player.Cards).Split(',').Count(c => c.Length > 0) == 3, 10));
 				bDrawn = true;
 			}
+			// leaving while others play waits for the end of the round: asked before the last round ends
+			if (bBet && bDrawn)
+			{
+				Box_Pause.instance.Show();
+				Host.Click(Box_Pause.instance.btnQuitGame.gameObject);
+				Assert.True(GlobalVariables.bQuitOnNextRound);
+			}
 			// the round ends: each seat's credits changed by its bet and what its result says
 			Assert.True(Realtime(() => Ends(bots[0]) > endsSeen, 90), bots[0].Log());
 			List<Match> results = RoundResults().SelectMany((r, i) => r.Skip(resultsSeen[i])).ToList();
@@ -83,10 +90,7 @@ public class BankerGameTests : TableTests
 		}
 		Assert.True(bBet && bDrawn, string.Join("\n", Log()));
 
-		// leaving while others play waits for the end of the round, then the main menu comes back
-		Box_Pause.instance.Show();
-		Host.Click(Box_Pause.instance.btnQuitGame.gameObject);
-		Assert.True(GlobalVariables.bQuitOnNextRound);
+		// that round over, the main menu comes back
 		Assert.True(Realtime(() => PhotonNetwork.room == null && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 30), string.Join("\n", Log()));
 		Assert.False(GlobalVariables.bQuitOnNextRound);
 	}

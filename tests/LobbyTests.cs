@@ -437,12 +437,18 @@ public class LobbyTests : IDisposable
 		MyMainMenu menu = StartPlayer("owner6");
 		Host.Click(menu.btnTwentyOne.gameObject);
 		TapGame(GameType.Blackjack);
+		// the stake whose play with friends was tapped is the table's minimum bet (a stake times 5 at Twenty-One)
 		Host.Click(Box_ChooseDifficulty.Instance.betAmountButtons[0].btnPlayWithFriends.gameObject);
+		Assert.Equal(100, GlobalVariables.MinBetAmount);
+		Assert.True(Host.RunUntil(() => Find<PlayWithFriendsMenu>() != null, 5));
+		Box_ChooseDifficulty.Instance.Show(null);
+		Host.Click(Box_ChooseDifficulty.Instance.betAmountButtons[1].btnPlayWithFriends.gameObject);
 		Assert.True(Host.RunUntil(() => Find<PlayWithFriendsMenu>() != null, 5));
 		Host.Run(0.5f);
 		Host.Click(Find<PlayWithFriendsMenu>().btnPlay.gameObject);
 		Assert.True(Host.RunUntil(() => AtTable(1), 10));
 		Assert.StartsWith("Blackjack_", PhotonNetwork.room.Name);
+		Assert.Equal(250, PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.MinimumBet));
 		Assert.False(GlobalVariables.bLobbyRoomOwner);
 
 		Assert.True(Wait(() => friendClient.Line("Chat: join_room from owner6 shown") != null, 20), friendClient.Log());

@@ -312,7 +312,7 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void MonthlyLoginBonusGivesTheDaysCoins()
+	public void MonthlyLoginBonusGivesTheDaysCoinsShownOnThePlayerBar()
 	{
 		JObject player = (JObject)SignIn()["player"];
 		StartMenu();
@@ -323,6 +323,8 @@ public class MainMenuTests : IDisposable
 		Assert.True(Host.RunUntil(() => (int?)stored["custom_data"]["bonus_day_index"] == 1, 10));
 		Assert.Equal(credits + 100, (long)stored["credits"]);
 		Assert.False(Shown(Box_DailyLoginBonus.instance));
+		// the main menu's player bar follows the player's credits
+		Assert.Equal((credits + 100).ToString(), PlayerInfoSetter.instance.txtCoins.Text);
 	}
 
 	[Fact]

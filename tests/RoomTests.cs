@@ -123,7 +123,8 @@ public class RoomTests : TableTests
 
 		// the first bot (master, so dealer) goes away: its seat goes and the dealer mark passes on
 		bots[0].Dispose();
-		Assert.True(Host.RunUntil(() => Table().GetNumPlayers() == 2, 15));
+		// the dealer mark names the leaver until the new master hands it on
+		Assert.True(Host.RunUntil(() => Table().GetNumPlayers() == 2 && Table().GetDealerPlayer() != null, 15));
 		Assert.NotEqual("bot1", Table().GetDealerPlayer().NickName);
 		Assert.True(Wait(() => bots[1].LastSeats().Groups[2].Value == "2", 10), bots[1].Log());
 	}
