@@ -126,14 +126,8 @@ public	class	BetAmountButton : PoolObject
             NumberOfHands = 15;
         }
 
-        // Must match the same rule in onPlay so the shown note and the credit check agree.
-        int minBet = betAmount;
-        if (GlobalVariables.gameType != GameType.Show && 
-            GlobalVariables.gameType != GameType.TexasPoker && 
-            GlobalVariables.gameType != GameType.Show_AllIns)
-        {
-            minBet = betAmount * 5;
-        }
+        // The same rule as onPlay's, so the shown note and the credit check agree.
+        int minBet = MinBet();
 
         string text = string.Format(Localisation.Instance.GetText("ID_NoteCredits"), minBet * NumberOfHands);
 
@@ -149,7 +143,11 @@ public	class	BetAmountButton : PoolObject
     }
 
 
-    void    onPlay()
+    /// <summary>
+    /// A table's minimum bet for this stake: the stake at Show, Texas Poker and Show all-in, five times
+    /// the stake at the banker games.
+    /// </summary>
+    int     MinBet()
     {
         int minBet = betAmount;
         if (GlobalVariables.gameType != GameType.Show && 
@@ -158,6 +156,12 @@ public	class	BetAmountButton : PoolObject
         {
             minBet = betAmount * 5;
         }
+        return minBet;
+    }
+
+    void    onPlay()
+    {
+        int minBet = MinBet();
 
         // The VIP check runs before the credit check, so a non-VIP user never sees a credit
         // warning for a VIP table.
@@ -201,15 +205,8 @@ public	class	BetAmountButton : PoolObject
 
     void    onPlayWithFriends()
     {
-        // the friends' table takes this stake's minimum bet, as onPlay computes it
-        int minBet = betAmount;
-        if (GlobalVariables.gameType != GameType.Show && 
-            GlobalVariables.gameType != GameType.TexasPoker && 
-            GlobalVariables.gameType != GameType.Show_AllIns)
-        {
-            minBet = betAmount * 5;
-        }
-        GlobalVariables.MinBetAmount = minBet;
+        // the friends' table takes this stake's minimum bet, as onPlay's table does
+        GlobalVariables.MinBetAmount = MinBet();
 
         if (root != null)
             this.root.SendMessage("PlayWithFriendsChosen");
