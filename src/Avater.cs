@@ -895,8 +895,9 @@ public class Avater : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// Game types not listed take no automatic action but still stop the timer. Since completion
-    /// fires on every client, each one calls StopTimer(false) and sends StopTimerRPC.
+    /// Game types not listed take no automatic action but still stop the timer. Completion fires on
+    /// every client; only the owner's stops the copies on the others, so a copy that ends first
+    /// cannot cancel the owner's timer before its automatic move.
     /// </summary>
     void onProgressComplete()
     {
@@ -931,7 +932,7 @@ public class Avater : Photon.MonoBehaviour
                 break;
         }
 
-        StopTimer(false);
+        StopTimer(!photonView.isMine);
     }
 
     /// <summary>
@@ -949,7 +950,7 @@ public class Avater : Photon.MonoBehaviour
                 break;
         }
 
-        StopTimer(false);
+        StopTimer(!photonView.isMine);
     }
 
     /// <summary>

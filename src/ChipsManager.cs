@@ -115,6 +115,8 @@ public class ChipsManager : MonoBehaviour
             return;
         }
 
+        // The seed places the text; the draws that follow (the next deck) go on from the state before it.
+        Random.State state = Random.state;
         Random.InitState(randomSeed);
         Vector3 avaterPos = AvaterManager.instance.GetTextSpawnpointPosition();
 
@@ -135,6 +137,7 @@ public class ChipsManager : MonoBehaviour
         }
 
         damageText.Intialise(val);
+        Random.state = state;
         StartCoroutine(damageText.DeSpawn(3));
     }
 

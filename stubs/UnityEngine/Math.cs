@@ -555,6 +555,9 @@ namespace UnityEngine
 
 		public static void InitState(int seed) { lock (s_Lock) s_Random = new System.Random(seed); }
 		public static int seed { set { InitState(value); } }
+		public struct State { internal int seed; }
+		// a copy of the generator: from here it goes on from a seed drawn now, and setting the state starts again there
+		public static State state { get { lock (s_Lock) { int next = s_Random.Next(); s_Random = new System.Random(next); return new State { seed = next }; } } set { InitState(value.seed); } }
 		public static float Range(float min, float max) { lock (s_Lock) return min + (float)s_Random.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { if (max <= min) return min; lock (s_Lock) return s_Random.Next(min, max); }
 		public static float value { get { lock (s_Lock) return (float)s_Random.NextDouble(); } }
