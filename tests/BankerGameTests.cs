@@ -111,11 +111,11 @@ public class BankerGameTests : TableTests
 		string log2 = bots[1].Log();
 		Assert.Contains("Bet placed : " + result.Groups[3].Value, log2);
 		Assert.Matches(@"My cards : \w+_\w+,\w+_\w+,", log2);
-		// two aces (99) or an ace then a ten (98) win at the deal and the round ends before any turn; else bot2 was
-		// asked to draw or keep
+		// two aces (99) or an ace and a ten in either order (98) win at the deal and the round ends before any turn;
+		// else bot2 was asked to draw or keep
 		Match early = Regex.Match(result.Value, @"\[([\w,]+)\] (9[89]) x");
 		if (early.Success)
-			Assert.Matches(early.Groups[2].Value == "99" ? @"^\w+_Ace,\w+_Ace$" : @"^\w+_Ace,\w+_Ten$", early.Groups[1].Value);
+			Assert.Matches(early.Groups[2].Value == "99" ? @"^\w+_Ace,\w+_Ace$" : @"^(\w+_Ace,\w+_Ten|\w+_Ten,\w+_Ace)$", early.Groups[1].Value);
 		else
 			Assert.Matches("Showing catch/draw box for blackjack", log2);
 		Assert.Contains("My round money: " + (result.Groups[4].Value == "0" ? "0" : result.Groups[4].Value), log2);
