@@ -138,8 +138,7 @@ public class Box_CreateClan : HUDBox
     }
     
     /// <summary>
-    /// This is the only callback here that parses into a Hashtable. The busy indicator is hidden
-    /// only on the failure paths.
+    /// This is the only callback here that parses into a Hashtable.
     /// </summary>
     private int callbackClan (WWW www)
     {
@@ -150,6 +149,8 @@ public class Box_CreateClan : HUDBox
             Hashtable retVal = PR_Resource.LoadData(www.text, out error_code);
             if (error_code == PR_Resource.HTTP_OK)
             {
+                BusyIndicatorBox.instance.Hide();
+                
                 // Only the name is cleared after success; the description text stays.
                 inputFieldName.text = string.Empty;
                 

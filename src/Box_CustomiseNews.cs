@@ -111,10 +111,12 @@ public class Box_CustomiseNews : DashboardBox
 			}
 			else
 			{
+				UI_MessageBox.Instance.Show(gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
 			}
 		}
 		else
 		{
+			UI_MessageBox.Instance.Show(gameObject, "ID_Error", "ID_ConnectionError", MessageBoxType.OK, 1, true);
 		}
 		
 		return 0;

@@ -167,6 +167,9 @@ public class Box_MoreUserInfo : HUDBox
 
     void onViewProfile()
     {
+        // A menu shown for a user opens the profile of that user's player.
+        if (m_player == null)
+            m_player = new PR_Player { my_id = m_user.player_id, user_id = m_user.ID, name = m_user.userInGameName };
         Box_OtherPlayerProfile.instance.Show(m_player);
         this.Hide();
     }
@@ -218,11 +221,11 @@ public class Box_MoreUserInfo : HUDBox
 
     void onReport()
     {
-        // Does nothing unless m_player is set.
-        if (m_player != null)
+        // Both overloads that show Report give m_user the player's id.
+        if (m_user != null)
         {
             BusyIndicatorBox.instance.Show();
-            PR_Player.ReportPlayer(m_player.my_id,"He's cheating the game!", callbackReport);
+            PR_Player.ReportPlayer(m_user.ID,"He's cheating the game!", callbackReport);
             this.Hide();
         }
     }

@@ -62,6 +62,7 @@ public class Box_MyGames : MonoBehaviour
 		if (!bCanInitialise)
 			return;
 
+		bInitialised = false;
 		// Invoke calls by method name, so renaming InitialiseGames breaks this without a compile
 		// error.
 		Invoke ("InitialiseGames", 0.5f);
@@ -76,8 +77,7 @@ public class Box_MyGames : MonoBehaviour
 	protected ArrayList itemsList = new ArrayList();
 	void InitialiseGames ()
 	{
-		// Nothing in this class resets bInitialised, so the list is built once and later refreshes
-		// do not rebuild it.
+		// onRefresh resets bInitialised, so each refresh rebuilds the list.
 		if (!bInitialised) 
 		{
 			foreach(GameItem item in itemsList)

@@ -105,7 +105,7 @@ public class Box_NewPost : HUDBox
                 // therefore selects the edit message key.
                 if (m_postModel != null)
                 {
-                    UI_MessageBox.instance.Show(this.gameObject, "ID_Successful", "ID_PostDeleted", MessageBoxType.OK, -1, true);
+                    UI_MessageBox.instance.Show(this.gameObject, "ID_Successful", "ID_PostUpdated", MessageBoxType.OK, -1, true);
                 }
                 else
                 {

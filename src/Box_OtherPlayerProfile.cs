@@ -262,9 +262,8 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 
 	protected int callbackInfo (WWW www)
 	{
-		// On a network error nothing is done, and the busy indicator stays visible.
+		BusyIndicatorBox.instance.Hide ();
 		if (string.IsNullOrEmpty (www.error)) {
-			BusyIndicatorBox.instance.Hide ();
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
 			if (result == 200) {
@@ -274,6 +273,8 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 			} else {
 				UI_MessageBox.instance.Show (null, "Error", www.text, MessageBoxType.OK, -1, false);
 			}
+		} else {
+			UI_MessageBox.instance.Show (gameObject, "ID_Error", "ID_ConnectionError", MessageBoxType.OK, 1, true);
 		}
 		return 0;
 	}

@@ -128,8 +128,6 @@ public class Box_ProfileDetails : HUDBox {
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
-			// The busy indicator is hidden only on the success path here; on a network error it is
-			// left as it is.
 			BusyIndicatorBox.instance.Hide ();
 			if (result == 200) {
                 PR_Player p = new PR_Player(data);
@@ -139,6 +137,7 @@ public class Box_ProfileDetails : HUDBox {
 				UI_MessageBox.instance.Show (null, "Warning!", www.text, MessageBoxType.OK, -1, false);
 			}
 		} else {
+			BusyIndicatorBox.instance.Hide ();
 			Hide ();
 			UI_MessageBox.instance.Show (null, "Error!", www.error, MessageBoxType.OK, -1, false);
 		}

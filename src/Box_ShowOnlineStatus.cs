@@ -49,6 +49,7 @@ public class Box_ShowOnlineStatus : HUDBox {
 
 		this.user = user;
 		// Hide is scheduled before the text is set, so the three seconds count from Show.
+		CancelInvoke ("Hide");
 		Invoke ("Hide", 3f);
 
 		txtTitle.SetText (user.name + " is now online!", false, ELanguage.None, false);

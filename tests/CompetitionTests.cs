@@ -403,6 +403,10 @@ public class CompetitionTests : IDisposable
 		StartMenu();
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GameItem>().Length == 2, 5));
 		Assert.Equal(new[] { "Chess", "Word Game" }, UnityEngine.Object.FindObjectsOfType<GameItem>().Select(i => i.txtTitle.Text).OrderBy(t => t).ToArray());
+		// a dashboard refresh lists the games played since
+		PR_Profile.GamesPlayed = new JArray(server.Games.Take(2)).ToString();
+		PR_Events.FireDashboardRefresh(true);
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GameItem>().Select(i => i.txtTitle.Text).SequenceEqual(new[] { "Chess" }), 5));
 
 		// the dashboard's all-games and promoted-games tabs switched on
 		Box_Dashboard.instance.Show();

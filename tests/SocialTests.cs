@@ -211,7 +211,7 @@ public class SocialTests : IDisposable
 		Tap(Box_TimelineMore.Instance.btnEdit);
 		Assert.Equal("Ma Ma won 5,000 with a straight", Box_NewPost.instance.inputFieldPostDetails.text);
 		Write("Show", "Ma Ma won 6,000 with a straight");
-		Says("ID_PostDeleted");
+		Says("ID_PostUpdated");
 		Tab<Box_Timeline>();
 		Assert.True(Host.RunUntil(() => row.txtTitle.Text == "Show\nMa Ma won 6,000 with a straight", 10));
 		Tap(row.btnMore);
