@@ -89,6 +89,7 @@ public class Box_BossFight : HUDBox
 		txtAmount.SetText(val.ToString(), false, ELanguage.None, false);
 		remainingTime = bossFight.end_date;
 		txtTimeLeft.SetText(remainingTime.toHumanReadableTimeLeft(), true, ELanguage.None, false);
+		CancelInvoke ("ReduceTime");
 		InvokeRepeating ("ReduceTime", 1, 1);
 	}
 

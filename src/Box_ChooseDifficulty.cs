@@ -115,11 +115,7 @@ public class Box_ChooseDifficulty : HUDBox
 
     private void onNext()
 	{
-		// Index 0 is never recorded as the previous page; stepping away from the first page leaves
-		// prevSelectedIndex as it was.
-		if (selectedIndex != 0) {
-			prevSelectedIndex = selectedIndex;
-		}
+		prevSelectedIndex = selectedIndex;
 
 		selectedIndex ++;
 		// Pages run from 0 to 4, so boxes must hold at least five entries; the clamp keeps the
@@ -242,7 +238,7 @@ public class Box_ChooseDifficulty : HUDBox
 
         // Only these keys are visible in the lobby, so only they can be used to filter random
         // matching.
-        var arrayLobbyProperties = new string[]{"locale", "version_code", "game_type", "environment", "difficulty", "slots", "game_started", "winner_count", "bank_money", "minimum_bet", "password"};
+        var arrayLobbyProperties = new string[]{"locale", "version_code", "game_type", "environment", "difficulty", "slots", "game_started", "winner_count", "bank_money", "minimum_bet"};
 
         GlobalVariables.roomOptions.CustomRoomPropertiesForLobby = arrayLobbyProperties;
 

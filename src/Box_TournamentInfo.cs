@@ -62,20 +62,19 @@ public class Box_TournamentInfo : HUDBox
         txtTitleEntryFees.SetText(Localisation.instance.GetText("ID_EntryFees")+ " :", true, ELanguage.None, false);
 
         // Only the first nonzero requirement is shown, checked in the order tickets, coins, gems.
-        // The figure shown is the player's balance, not the fee.
         if (tournament.tickets_required > 0)
         {
-            txtEntryFees.SetText(GlobalVariables.Player.tickets + " ticket(s)", false, ELanguage.None, false);
+            txtEntryFees.SetText(tournament.tickets_required + " ticket(s)", false, ELanguage.None, false);
         }
         else if (tournament.coins_required > 0)
         {
 
-            txtEntryFees.SetText(string.Format(GlobalVariables.Player.credits + " coins"), false, ELanguage.None, false);
+            txtEntryFees.SetText(string.Format(tournament.coins_required + " coins"), false, ELanguage.None, false);
         }
         else if (tournament.gems_required > 0)
         {
 
-            txtEntryFees.SetText(string.Format(GlobalVariables.Player.gems + " gems"), false, ELanguage.None, false);
+            txtEntryFees.SetText(string.Format(tournament.gems_required + " gems"), false, ELanguage.None, false);
         }
         else
         {

@@ -171,8 +171,7 @@ public class JoinRoomsMenu : Menu
                                                     "game_started",
                                                     "winner_count",
                                                     "bank_money",
-                                                    "minimum_bet",
-                                                    "password" };
+                                                    "minimum_bet" };
         roomOptions.CustomRoomPropertiesForLobby = lobbyProperties;
 
 
@@ -187,7 +186,7 @@ public class JoinRoomsMenu : Menu
                 properties.Add(PhotonEnums.Room.GameType, PhotonEnums.GameType.DiceTraditional);
                 break;
             case GameType.DiceInternational:
-                properties.Add(PhotonEnums.Room.GameType, PhotonEnums.GameType.DiceTraditional);
+                properties.Add(PhotonEnums.Room.GameType, PhotonEnums.GameType.DiceInternational);
                 break;
             case GameType.BuuGyi:
                 properties.Add(PhotonEnums.Room.GameType, PhotonEnums.GameType.BuuGyee);

@@ -220,6 +220,11 @@ public class LeaderboardsMenu : Menu
 
 	protected virtual void LoadLeaderboard(int newIndex)
 	{
+		// With no leaderboards there is nothing to load, whatever page or leaderboard was asked.
+		if(newIndex < 0 || newIndex >= GlobalVariables.leaderboardsList.Count)
+		{
+			return;
+		}
 		// Detects a switch to a different leaderboard, as opposed to a page change or refresh on
 		// the same one.
 		if(currentLeaderboard != GlobalVariables.leaderboardsList[newIndex])
@@ -290,8 +295,8 @@ public class LeaderboardsMenu : Menu
 	}
 
 	/// <summary>
-	/// Handles the list of all leaderboards. It appends to the shared GlobalVariables list and does
-	/// not replace it.
+	/// Handles the list of all leaderboards. It replaces the shared GlobalVariables list, which an
+	/// earlier visit may have filled.
 	/// </summary>
 	protected virtual int callbackLeaderboards(WWW s_ResponseObj)
 	{
@@ -318,6 +323,7 @@ public class LeaderboardsMenu : Menu
 				JArray tournaments = PR_Utility.ParseArray(s_JData, "tournaments");
 				JArray clanWars = PR_Utility.ParseArray(s_JData, "clan_wars");
                 JArray bossFights = PR_Utility.ParseArray(s_JData, "boss_fights");
+				GlobalVariables.leaderboardsList.Clear();
 
                 // Order of appending is tournaments, then clan wars, then boss fights. Index 0,
                 // which is selected by default, is therefore the first tournament when any exists.

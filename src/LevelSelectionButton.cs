@@ -141,7 +141,7 @@ public class LevelSelectionButton : MonoBehaviour {
         // Only these keys are visible to players browsing the lobby; a property not listed here
         // cannot be seen there.
         string[] props =  { "locale",          "game_type", "difficulty",   "slots",
-                            "game_started",    "winner_count", "bank_money", "minimum_bet", "password"   };
+                            "game_started",    "winner_count", "bank_money", "minimum_bet" };
         GlobalVariables.roomOptions.customRoomPropertiesForLobby = props;
 
 		GlobalVariables.roomData[ PhotonEnums.Room.MinimumBet ] = (int)GlobalVariables.MinBetAmount;

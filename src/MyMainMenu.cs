@@ -151,7 +151,7 @@ public class MyMainMenu : Menu
         if (!bInitialised)
         {
             // Quest window runs from local midnight to 23:59 of today; the stored end time is
-            // written with the current culture's default format and parsed back the same way.
+            // written with the invariant culture's format and parsed back the same way.
             DateTime todaysDate = DateTime.Now.Date;
             System.DateTime currentDate = new System.DateTime(todaysDate.Year, todaysDate.Month, todaysDate.Day);
             System.DateTime endDate = currentDate.AddHours(23).AddMinutes(59);
@@ -161,11 +161,11 @@ public class MyMainMenu : Menu
             if (PR_Profile.LastDailyQuestEndTime == string.Empty)
             {
                 DailyQuestManager.ResetDailyQuests();
-                PR_Profile.LastDailyQuestEndTime = endDate.ToString();
+                PR_Profile.LastDailyQuestEndTime = endDate.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
-                DateTime endTime = DateTime.Parse(PR_Profile.LastDailyQuestEndTime);
+                DateTime endTime = DateTime.Parse(PR_Profile.LastDailyQuestEndTime, System.Globalization.CultureInfo.InvariantCulture);
                 // Positive only once today's midnight is past the stored 23:59, i.e. on a later
                 // calendar day; e.g. stored 23:59 on the 3rd and today's midnight on the 4th gives
                 // +60 seconds and a reset.
@@ -174,7 +174,7 @@ public class MyMainMenu : Menu
                 if (secondsDifference > 0)
                 {
                     DailyQuestManager.ResetDailyQuests();
-                    PR_Profile.LastDailyQuestEndTime = endDate.ToString();
+                    PR_Profile.LastDailyQuestEndTime = endDate.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
 
@@ -310,9 +310,9 @@ public class MyMainMenu : Menu
         int point = PR_Utility.ParseInt(GlobalVariables.Player.custom_data, "rank_points");
         // Sprite index steps once per 45 points while the rank name steps once per 5, so one icon
         // covers nine ranks; e.g. 97 points gives icon 2, rank value 19 and 2 stars. Integer
-        // division already floors, and a point total at or above 45 times ranks.Length overruns
-        // the sprite array.
-        int index = Mathf.FloorToInt((point / 45));
+        // division already floors, and a point total at or above 45 times ranks.Length keeps the
+        // last icon.
+        int index = Mathf.Min(Mathf.FloorToInt((point / 45)), ranks.Length - 1);
         RankType rank = (RankType)(point / 5);
         
         imgIconRank.sprite = ranks[index];

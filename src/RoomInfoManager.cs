@@ -69,7 +69,7 @@ public class RoomInfoManager : MonoBehaviour
 		
 		string[] roomPropsInLobby = 
 			new string[] { "fb_id","locale", "version_code","game_type", "environment", "slots", "game_started", "winner_count", "max_bank_money", 
-			"bank_money", "minimum_bet", "bet_type", "password" }; 
+			"bank_money", "minimum_bet", "bet_type" }; 
 		GlobalVariables.roomOptions.CustomRoomPropertiesForLobby = roomPropsInLobby;
 
 		GlobalVariables.roomData.Clear();

@@ -176,7 +176,7 @@ public class TournamentMenu : Menu {
 
 		// Leaving happens only after the confirmation box returns code 4 to onMessageBoxOKClicked.
 		if (!string.IsNullOrEmpty(GlobalVariables.Player.tournament_id)) {
-			UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_TournamentLeaveConfirm", MessageBoxType.OK, 4, true);
+			UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_TournamentLeaveConfirm", MessageBoxType.OK_CANCEL, 4, true);
 		}
 	}
 
@@ -650,6 +650,7 @@ public class TournamentMenu : Menu {
 					PR_Tournament.GetTournaments("all", 0, 10, callbackTournaments);
 				}
 				else {
+					BusyIndicatorBox.instance.Hide();
 					UI_MessageBox.instance.Show(gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
 				}
 			}

@@ -98,8 +98,8 @@ public class TournamentsMenu : Menu
     {
         BusyIndicatorBox.instance.Show();
 
-        // Refresh reloads only the current page of the first leaderboard. It fetches the list only
-        // when the list is empty.
+        // Refresh reloads only the first leaderboard, at its current page when it is the one shown.
+        // It fetches the list only when the list is empty.
         if (GlobalVariables.leaderboardsList.Count > 0)
         {
             LoadLeaderboard(0);
@@ -111,8 +111,8 @@ public class TournamentsMenu : Menu
     }
 
     /// <summary>
-    /// Moves through leaderboards with wraparound. curPageIndex is not reset, so the new
-    /// leaderboard opens on the same page number.
+    /// Moves through leaderboards with wraparound. LoadLeaderboard resets curPageIndex, so the new
+    /// leaderboard opens on its first page.
     /// </summary>
     void onPrevious()
     {
@@ -210,11 +210,21 @@ public class TournamentsMenu : Menu
 
     /// <summary>
     /// Sets the current leaderboard and asks the server for page curPageIndex, 10 rows per page.
-    /// The index must lie inside GlobalVariables.leaderboardsList. An unknown category sends no
+    /// An index outside GlobalVariables.leaderboardsList, or an unknown category, sends no
     /// request, so the list on screen stays as it was.
     /// </summary>
     protected virtual void LoadLeaderboard(int index)
     {
+        // With no leaderboards there is nothing to load, whatever page or leaderboard was asked.
+        if (index < 0 || index >= GlobalVariables.leaderboardsList.Count)
+        {
+            return;
+        }
+        // A switch to another leaderboard starts at its first page.
+        if (curLeaderboard != GlobalVariables.leaderboardsList[index])
+        {
+            curPageIndex = 0;
+        }
         curLeaderboardPageIndex = index;
         curLeaderboard = GlobalVariables.leaderboardsList[curLeaderboardPageIndex];
         switch (curLeaderboard.category)
@@ -275,8 +285,8 @@ public class TournamentsMenu : Menu
     }
 
     /// <summary>
-    /// Appends every tournament, clan war and boss fight to the shared
-    /// GlobalVariables.leaderboardsList. A JSON parse failure or a missing "code" leaves code at
+    /// Replaces the shared GlobalVariables.leaderboardsList with every tournament, clan war and
+    /// boss fight. A JSON parse failure or a missing "code" leaves code at
     /// -1, and the raw reply text is then shown as the error.
     /// </summary>
     protected virtual int callbackLeaderboards(WWW www)
@@ -301,13 +311,14 @@ public class TournamentsMenu : Menu
             {
             }
 
-            // Entries are only ever added to the shared list, never removed, so each repeated
-            // successful fetch adds them again.
+            // A successful fetch replaces the shared list, so a repeated one does not add the
+            // entries again.
             if (code == 200)
             {
                 JArray a1 = AldaRex.PR_Utility.ParseArray(o, "tournaments");
                 JArray a2 = AldaRex.PR_Utility.ParseArray(o, "clan_wars");
                 JArray a3 = AldaRex.PR_Utility.ParseArray(o, "boss_fights");
+                GlobalVariables.leaderboardsList.Clear();
 
                 // Tournaments
                 foreach (JObject o1 in a1)

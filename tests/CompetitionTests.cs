@@ -160,6 +160,24 @@ public class CompetitionTests : IDisposable
 		menu.SendMessage("onNext");
 		Assert.True(Host.RunUntil(() => Rows(menu.parentItems).Count == 2, 10));
 		Assert.Equal("Page 1/1", menu.txtPageInfo.Text);
+
+		// a second visit lists each leaderboard once; with none on the server the pages do nothing
+		int count = GlobalVariables.leaderboardsList.Count;
+		Action reopen = () => {
+			LeaderboardsMenu old = menu;
+			menu.SendMessage("onBack");
+			Assert.True(Host.RunUntil(() => old == null && Find<MyMainMenu>() != null, 5));
+			Host.Click(Find<MyMainMenu>().btnTournaments.gameObject);
+			Assert.True(Host.RunUntil(() => (menu = Find<LeaderboardsMenu>()) != null, 5));
+		};
+		reopen();
+		Assert.True(Host.RunUntil(() => menu.parentLeaderboards.Cast<Transform>().Count(t => t.gameObject.activeSelf) == count, 10));
+		foreach (string kind in new[] { "tournaments", "clan_wars", "boss_fights" })
+			server.MenuEvents[kind].Clear();
+		reopen();
+		Assert.True(Host.RunUntil(() => GlobalVariables.leaderboardsList.Count == 0, 10));
+		List<string> log = LogOf(() => { Host.Click(menu.btnNextPage.gameObject); Host.Click(menu.btnPreviousPage.gameObject); });
+		Assert.DoesNotContain(log, l => l.Contains("Exception"));
 	}
 
 	[Fact]
@@ -204,9 +222,22 @@ public class CompetitionTests : IDisposable
 			Rows(menu.parentItems).OrderBy(r => r.rank).Select(r => r.txtName.Text + " " + r.txtScore.Text).ToArray());
 		Assert.EndsWith(": 350", menu.txtYourScore.Text);
 
+		// leaving asks first and can be cancelled; a refused leave shows the error, not the busy indicator
 		Host.Click(menu.btnLeaveTournament.gameObject);
 		Assert.True(Shown(UI_MessageBox.instance));
 		Assert.Equal("ID_TournamentLeaveConfirm", UI_MessageBox.instance.txtMessage.Text);
+		Host.Click(UI_MessageBox.instance.btnCancel.gameObject);
+		Assert.False(Shown(UI_MessageBox.instance));
+		JObject weeklyOnServer = server.MenuEvents["tournaments"][0];
+		weeklyOnServer["_id"] = "ended_weekly";
+		Host.Click(menu.btnLeaveTournament.gameObject);
+		Host.Click(UI_MessageBox.instance.btnOK.gameObject);
+		Assert.True(Host.RunUntil(() => Shown(UI_MessageBox.instance), 10));
+		Assert.Contains("No such tournament", UI_MessageBox.instance.txtMessage.Text);
+		Assert.False(Shown(BusyIndicatorBox.instance));
+		weeklyOnServer["_id"] = "tournament_weekly";
+		UI_MessageBox.instance.Hide();
+		Host.Click(menu.btnLeaveTournament.gameObject);
 		Host.Run(0.5f);
 		Assert.Equal("tournament_weekly", (string)me["tournament_id"]);
 		Host.Click(UI_MessageBox.instance.btnOK.gameObject);
@@ -245,6 +276,7 @@ public class CompetitionTests : IDisposable
 	{
 		JObject me = SignIn();
 		Assert.Equal(200, (int)Call(me, "POST", "/tournament/participate", ("tournament_id", "tournament_onetime"))["code"]);
+		server.MenuEvents["tournaments"][1]["coins_required"] = 20000;
 		MyMainMenu main = StartMenu();
 		main.SendMessage("onTournament");
 		TournamentMenu menu = null;
@@ -254,6 +286,10 @@ public class CompetitionTests : IDisposable
 		Host.Click(oneTime().toggle.gameObject);
 		Assert.True(menu.btnPlay.gameObject.activeSelf);
 		Assert.Equal("20000", menu.txtAmount.Text);
+		// the info box shows the fee, not the player's 10000 coins
+		Host.Click(oneTime().btnInfo.gameObject);
+		Assert.Equal("20000 coins", Box_TournamentInfo.instance.txtEntryFees.Text);
+		Box_TournamentInfo.instance.Hide();
 
 		// 10000 coins for a fee of 20000
 		Host.Click(menu.btnPlay.gameObject);

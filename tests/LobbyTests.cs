@@ -374,6 +374,7 @@ public class LobbyTests : IDisposable
 		Host.Click(Find<Menu_PrivateRooms>().btnCreate.gameObject);
 		Box_CreateNewPrivateRoom box = Box_CreateNewPrivateRoom.instance;
 		Host.Click(box.toggleTwentyOne.gameObject);
+		box.inputFieldPassword.text = "secret1";
 		Host.Click(box.btnCreateRoom.gameObject);
 		Assert.True(Host.RunUntil(() => AtTable(1), 10));
 		string room = PhotonNetwork.room.Name;
@@ -394,10 +395,38 @@ public class LobbyTests : IDisposable
 		RoomSelectionButton listed = UnityEngine.Object.FindObjectsOfType<RoomSelectionButton>().Single(b => b.RoomName == room);
 		Assert.Same(rooms.parentPrivateRooms, listed.transform.parent);
 		Assert.True(rooms.objNoRooms.activeSelf);
+		// the lobby lists the room without its password, which the players in the room have
+		Assert.False(PhotonNetwork.GetRoomList().Single(r => r.Name == room).CustomProperties.ContainsKey(PhotonEnums.Room.Password));
 		Host.Click(listed.btnJoin.gameObject);
 		Assert.True(Host.RunUntil(() => AtTable(1) && PhotonNetwork.room.PlayerCount == 2, 10));
 		Assert.Equal(room, PhotonNetwork.room.Name);
 		Assert.Equal(GameType.Blackjack, GlobalVariables.gameType);
+		Assert.Equal("secret1", PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.Password));
+	}
+
+	[Fact]
+	public void ARoomMadeInJoinRoomsIsOfItsGameAndTheLobbyListsItWithoutItsPassword()
+	{
+		Account("host8");
+		StartPlayer("host8");
+		GlobalVariables.gameType = GameType.DiceInternational;
+		MainMenuManager.instance.CreateMenu(MenuType.JoinRoomsMenu);
+		Host.Run(0.5f);
+		JoinRoomsMenu menu = Find<JoinRoomsMenu>();
+		menu.inputRoomName.text = "dice 8";
+		menu.inputPassword.text = menu.inputPasswordConfirm.text = "secret8";
+		Host.Click(menu.btnCreateNewRoom.gameObject);
+		Assert.True(Host.RunUntil(() => PhotonNetwork.inRoom, 10));
+		Assert.Equal(PhotonEnums.GameType.DiceInternational, PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.GameType));
+
+		Peer other = new Peer(photon.Port, "other8");
+		others.Add(other);
+		other.Send(new JsonObject { ["op"] = "joinLobby" });
+		string listed = other.WaitFor("rooms")["list"].ToJsonString();
+		Assert.Contains("dice 8", listed);
+		Assert.DoesNotContain("secret8", listed);
+		other.Send(new JsonObject { ["op"] = "join", ["room"] = "dice 8" });
+		Assert.Contains("secret8", other.WaitFor("joined")["room"]["props"].ToJsonString());
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@
 // buttons, back and quit, resuming, the bottom tab boxes, the monthly login bonus and the gift-points leaderboard.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -89,7 +90,7 @@ public class MainMenuTests : IDisposable
 
 	static string EndOfToday()
 	{
-		return DateTime.Now.Date.AddHours(23).AddMinutes(59).ToString();
+		return DateTime.Now.Date.AddHours(23).AddMinutes(59).ToString(CultureInfo.InvariantCulture);
 	}
 
 	[Fact]
@@ -142,10 +143,18 @@ public class MainMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void RankPointsPastTheLastIconKeepTheLastIcon()
+	{
+		SignIn(new JObject { { "rank_points", 5000 } });
+		MyMainMenu menu = StartMenu();
+		Assert.Same(menu.ranks[menu.ranks.Length - 1], menu.imgIconRank.sprite);
+	}
+
+	[Fact]
 	public void DailyQuestsResetWhenTheStoredWindowEndedOnAnEarlierDay()
 	{
 		SignIn();
-		PR_Profile.LastDailyQuestEndTime = DateTime.Now.Date.AddDays(-1).AddHours(23).AddMinutes(59).ToString();
+		PR_Profile.LastDailyQuestEndTime = DateTime.Now.Date.AddDays(-1).AddHours(23).AddMinutes(59).ToString(CultureInfo.InvariantCulture);
 		PR_Profile.DailyQuestCompletions = "{\"q1\":2}";
 		StartMenu();
 		Assert.Equal(string.Empty, PR_Profile.DailyQuestCompletions);
@@ -159,14 +168,23 @@ public class MainMenuTests : IDisposable
 		StartMenu();
 		Assert.Equal(EndOfToday(), PR_Profile.LastDailyQuestEndTime);
 		DailyQuestManager.AddCompletionToDailyQuest("q1");
-		// a new start: the process's statics begin again, the device's prefs stay
+		// a new start, in another language and region: the process's statics begin again, the device's prefs stay
 		PhotonNetwork.Disconnect();
 		Host.Reset();
 		GlobalVariables.bAuthorised = false;
 		GlobalVariables.Player = null;
 		GlobalVariables.User = null;
 		GlobalVariables.bUpdatedChecked = false;
-		StartMenu();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			StartMenu();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal(1, DailyQuestManager.GetNumTimesCompleted("q1"));
 	}
 

@@ -133,10 +133,15 @@ namespace AldaRex {
 		}
 
 		/// <summary>
-		/// Posts the score, level and custom data already held on this instance. It uses
-		/// PR_Player.Player without checking for null, unlike UpdateScoreInternal.
+		/// Posts the score, level and custom data already held on this instance. As in
+		/// UpdateScoreInternal, without a logged-in player nothing is sent and the callback never runs.
 		/// </summary>
 		public void UpdateScoreWithCustomData(bool bOverwrite, Func<WWW,int> callbackFunction = null) {
+			if (PR_Player.Player == null) {
+				UnityEngine.Debug.Log ("Player needs to login to post scores!");
+				return;
+			}
+
 			Hashtable data = new Hashtable ();
 			PR_Resource.AddAppDetails (ref data);
 			data.Add ("score", this.score);
