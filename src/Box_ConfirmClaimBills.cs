@@ -79,7 +79,7 @@ public class Box_ConfirmClaimBills : HUDBox
 	#region Confirm Button
 	void 							onConfirm ()
 	{
-		// Shown before branching. Only the response callbacks hide it again.
+		// Shown before branching. The response callbacks hide it, or the branch that sends nothing.
 		BusyIndicatorBox.instance.Show ();
 		string typeTelecom = string.Empty;
 		if (gift.type != "ph_bill_ooredoo" &&
@@ -141,6 +141,7 @@ public class Box_ConfirmClaimBills : HUDBox
 			//Phone NUmber is not verified
 			else 
 			{
+				BusyIndicatorBox.instance.Hide ();
 				// Opens verification for the gift's carrier, and this box stays open behind it.
 				switch (typeTelecom) {
 				case "mpt":

@@ -78,7 +78,7 @@ public class Box_ConfirmClaimGifts : HUDBox
 	#region Confirm Button
 	void 							onConfirm ()
 	{
-		// Stays visible until one of the response callbacks hides it.
+		// Stays visible until one of the response callbacks hides it, or the branch that sends nothing.
 		BusyIndicatorBox.instance.Show ();
 		string typeTelecom = string.Empty;
 		if (gift.type != "ph_bill_ooredoo" &&
@@ -136,6 +136,7 @@ public class Box_ConfirmClaimGifts : HUDBox
 			//Phone NUmber is not verified
 			else 
 			{
+				BusyIndicatorBox.instance.Hide ();
 				// The unverified carrier's verification box opens on top of this one.
 				switch (typeTelecom) {
 				case "mpt":

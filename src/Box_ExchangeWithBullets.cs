@@ -70,7 +70,7 @@ public class Box_ExchangeWithBullets : HUDBox
 		slider.Slider.value = 100;
 		
 		txtExchangeRate.text = "Exchange Rate 100 coins = " + fExchangeRate * 100 + " bullets";
-		txtCoins.text = ((int)(10f * fExchangeRate)).ToString();
+		onSliderChanged (slider.Slider.value);
 	}
 
 	void onSliderChanged(float val)

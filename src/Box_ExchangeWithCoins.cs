@@ -69,7 +69,7 @@ public class Box_ExchangeWithCoins : HUDBox
 		slider.Slider.value = 1;
 		
 		txtExchangeRate.text = "Exchange Rate 10 gems = " + fExchangeRate * 10 + " coins";
-		txtCoins.text = ((int)(10f * fExchangeRate)).ToString();
+		onSliderChanged (slider.Slider.value);
 	}
 
 	void onSliderChanged(float val)

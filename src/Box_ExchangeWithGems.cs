@@ -81,7 +81,7 @@ public class Box_ExchangeWithGems : HUDBox
         // The rate is shown for 10 coins. For example, a rate of 0.5 reads "10 coins = 5 gems".
         txtExchangeRate.text = "Exchange Rate 10 coins = " + m_exchangeRate * 10 + " gems";
         // Matches the slider's starting step of 1.
-        txtGems.text = ((int)(10 * m_exchangeRate)).ToString();
+        onSliderChanged(slider.slider.value);
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class Box_FacebookWrapper : HUDBox
 	
 	protected override void OnScriptDisable()
 	{
-		base.OnScriptEnable ();
+		base.OnScriptDisable ();
 		
 		AldaRex.PR_Events.onUserRegistered -= onUserRegistered;
 	}
@@ -50,6 +50,9 @@ public class Box_FacebookWrapper : HUDBox
 			AnalyticsManager.instance.AddShareOnFacebook();
 			BusyIndicatorBox.instance.Show();
 			AldaRex.PR_PlayerBase.AddCredits(200L, "facebook_share", "facebook_share", callbackUpdateCreditsFBShare);
+		} else
+		{
+			BusyIndicatorBox.instance.Hide();
 		}
 	}
 	
@@ -94,8 +97,11 @@ public class Box_FacebookWrapper : HUDBox
 		{
 			AnalyticsManager.instance.AddFacebookFriendsInvited();
 			BusyIndicatorBox.instance.Show();
-			int ret = result.To.Count();
-			AldaRex.PR_PlayerBase.AddCredits(30 * ret, "facebook_invite", "facebook_invite", callbackUpdateCreditsFBInvite);
+			friendsInvited = result.To.Count();
+			AldaRex.PR_PlayerBase.AddCredits(30 * friendsInvited, "facebook_invite", "facebook_invite", callbackUpdateCreditsFBInvite);
+		} else
+		{
+			BusyIndicatorBox.instance.Hide();
 		}
 	}
 	
@@ -105,7 +111,7 @@ public class Box_FacebookWrapper : HUDBox
 		
 		if (string.IsNullOrEmpty (www.error))
 		{
-			UI_MessageBox.instance.Show(this.gameObject, Localisation.instance.GetText("ID_Congratulations"), string.Format(Localisation.instance.GetText ("ID_Reward_ShareFacebook"), 200));
+			UI_MessageBox.instance.Show(this.gameObject, Localisation.instance.GetText("ID_Congratulations"), string.Format(Localisation.instance.GetText ("ID_Reward_ShareFacebook"), 30 * friendsInvited));
 		} 
 		
 		else

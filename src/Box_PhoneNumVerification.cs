@@ -70,7 +70,7 @@ public class Box_PhoneNumVerification : HUDBox
 	
 	protected override void OnScriptDisable()
 	{
-		base.OnScriptEnable();
+		base.OnScriptDisable();
 		PR_Events.onVerificationCodeReceived -= onVerificationCodeReceived;
 	}
 
@@ -175,7 +175,7 @@ public class Box_PhoneNumVerification : HUDBox
 			PR_IAPManager.UseMPTPhoneBill(GlobalVariables.telecom.number, GlobalVariables.paymentAmount);
 
 		else if(telecomType == TelecomType.Ooredoo)
-			PR_IAPManager.UseMPTPhoneBill(GlobalVariables.telecom.number, GlobalVariables.paymentAmount);		
+			PR_IAPManager.UseOoredooPhoneBill(GlobalVariables.telecom.number, GlobalVariables.paymentAmount);		
 	}
 
 	void onTelenor()
@@ -312,8 +312,8 @@ public class Box_PhoneNumVerification : HUDBox
 
 	void onMessageBoxOKClicked(int returnedCode)
 	{
-		// Return code 9 starts charging. Any carrier other than MPT or Ooredoo is charged through
-		// Telenor direct charging with the user's stored Telenor number.
+		// Return code 9 starts charging. Telenor is charged through Telenor direct charging with the
+		// user's stored Telenor number.
 		if(returnedCode == 9)
 		{
 			BusyIndicatorBox.instance.Show();
@@ -322,6 +322,8 @@ public class Box_PhoneNumVerification : HUDBox
 				PR_IAPManager.UseMPTPhoneBill(GlobalVariables.telecom.number, GlobalVariables.paymentAmount);
 			else if(telecomType == TelecomType.Ooredoo)
 				PR_IAPManager.UseOoredooPhoneBill (GlobalVariables.telecom.number, GlobalVariables.paymentAmount);
+			else if(telecomType == TelecomType.MyTel)
+				PR_IAPManager.UseMyTelPhoneBill (GlobalVariables.telecom.number, GlobalVariables.paymentAmount);
 			else
 				PR_IAPManager.UseTelenorDirectCharging(GlobalVariables.User.ph_telenor);
 		}

@@ -46,7 +46,7 @@ public class Box_PhoneNumber : HUDBox
 
 	protected override void OnScriptDisable()
 	{
-		base.OnScriptEnable ();
+		base.OnScriptDisable ();
 	}
 
 	public void Show(TelecomType telecomType)

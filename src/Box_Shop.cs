@@ -30,6 +30,10 @@ public class Box_Shop : BottomTabBox
 
     private ShopItemType                               shopItemType;
     /// <summary>
+    /// Counts the loads; a reply to a load that another has followed is left out.
+    /// </summary>
+    private int                                        loadCount = 0;
+    /// <summary>
     /// Spawned entries for the current tab, despawned on every reload.
     /// </summary>
     private ArrayList                                  itemsList = new ArrayList();
@@ -186,11 +190,14 @@ public class Box_Shop : BottomTabBox
 
         Debug.Log("Loading type : " + type);
         shopItemType = type;
+        int load = ++loadCount;
+        Func<WWW, int> callback = www => load == loadCount ? callbackItems(www) : 0;
 
         // Coins and the default type come from the local IAP configuration, so no busy indicator
-        // is needed; everything else is fetched remotely.
+        // is needed (one left by a remote load is taken down); everything else is fetched remotely.
         if (type == ShopItemType.Coins || type == default(ShopItemType) || type == ShopItemType.None)
         {
+            BusyIndicatorBox.instance.Hide();
             JArray arr = MyConfigurationsManager.instance.GetIAPList(type);
 
             foreach (JObject obj in arr)
@@ -216,7 +223,7 @@ public class Box_Shop : BottomTabBox
 
             // Remote requests fetch the first 20 items sorted by updated_at, with -1 as the sort
             // direction.
-            PR_StickerGroup.GetItems("updated_at", -1, 0, 20, callbackItems);
+            PR_StickerGroup.GetItems("updated_at", -1, 0, 20, callback);
         }
         else
         {
@@ -225,13 +232,13 @@ public class Box_Shop : BottomTabBox
             switch(type)
             {
                 case ShopItemType.Badges:
-                    PR_SellableItem.GetItems("badge", true, "updated_at", -1, 0, 20, callbackItems);
+                    PR_SellableItem.GetItems("badge", true, "updated_at", -1, 0, 20, callback);
                     break;
                 case ShopItemType.Houses:
-                    PR_SellableItem.GetItems("house", true, "updated_at", -1, 0, 20, callbackItems);
+                    PR_SellableItem.GetItems("house", true, "updated_at", -1, 0, 20, callback);
                     break;
                 case ShopItemType.Cars:
-                    PR_SellableItem.GetItems("car", true, "updated_at", -1, 0, 20, callbackItems);
+                    PR_SellableItem.GetItems("car", true, "updated_at", -1, 0, 20, callback);
                     break;
             }                    
         }
@@ -273,8 +280,8 @@ public class Box_Shop : BottomTabBox
     }
 
     /// <summary>
-    /// Handles both sticker and sellable replies; shopItemType decides the parsing, so a tab change
-    /// before the reply arrives mixes categories.
+    /// Handles both sticker and sellable replies; shopItemType decides the parsing, and LoadItems
+    /// passes on only the reply to its latest load.
     /// </summary>
     protected virtual int callbackItems(WWW www)
     {

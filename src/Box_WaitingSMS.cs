@@ -33,6 +33,7 @@ public class Box_WaitingSMS : HUDBox
 	public override void Show()
 	{
 		base.Show();
+		oldGems = GlobalVariables.Player.gems;
 		
 		// Cancel button
 		btnBack.transform.DOScale(0, 0.5f).SetEase(Ease.OutQuart);

@@ -63,7 +63,7 @@ public class Box_WithdrawFromBank : HUDBox
 		txtBankMoney.SetText(maxAmount.ToString ());
 		slider.slider.maxValue = maxAmount/1000;
 		slider.slider.value = 0;
-		txtAmountToExchange.SetText ("0");
+		onSliderChanged (slider.slider.value);
 	}
 
 	float exchangeRate = 1;

@@ -32,13 +32,13 @@ public class ClaimableItemManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The busy indicator is hidden only when the request itself succeeded. The return value is
-	/// always 0.
+	/// The busy indicator is hidden whether or not the request itself succeeded. The return value
+	/// is always 0.
 	/// </summary>
 	protected static int callbackClaim(WWW www){
 
+		BusyIndicatorBox.instance.Hide ();
 		if (string.IsNullOrEmpty (www.error)) {
-			BusyIndicatorBox.instance.Hide ();
 			int responseCode = -1;
 			JObject jClaimableItemInfo = PR_Resource.LoadJData (www.text, out responseCode);
 			if (responseCode == 200) {

@@ -126,6 +126,17 @@ public class ShopTests : IDisposable
 		Assert.True(Host.RunUntil(() => ShopTitles().SequenceEqual(new[] { "title c1" }), 5));
 		Click(Box_Shop.instance.btnStickers);
 		Assert.True(Host.RunUntil(() => ShopTitles().SequenceEqual(new[] { "Cats" }), 5));
+		// a tab left before its items came lists none of them in the next one
+		Click(Box_Shop.instance.btnBadges);
+		Click(Box_Shop.instance.btnCars);
+		Assert.True(Host.RunUntil(() => ShopTitles().Length > 0, 5));
+		Host.Run(0.5f);
+		Assert.Equal(new[] { "title c1" }, ShopTitles());
+		Click(Box_Shop.instance.btnHouses);
+		Click(Box_Shop.instance.btnCoins);
+		Host.Run(0.5f);
+		Assert.Equal(new[] { "1000 coins", "5000 coins" }, ShopTitles());
+		Assert.False(Shown(BusyIndicatorBox.instance));
 	}
 
 	[Fact]
@@ -273,6 +284,7 @@ public class ShopTests : IDisposable
 		JObject player = SignIn("5151", "Ko Ko");
 		StartMenu();
 		Box_ExchangeWithGems.instance.Show();
+		Assert.Equal(("100", "1"), (Box_ExchangeWithGems.instance.txtCoins.text, Box_ExchangeWithGems.instance.txtGems.text));
 		Box_ExchangeWithGems.instance.slider.slider.value = 10;
 		Assert.Equal("1000", Box_ExchangeWithGems.instance.txtCoins.text);
 		Click(Box_ExchangeWithGems.instance.btnExchange);
@@ -280,6 +292,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(GameServer.StartingCredits - 1000, GlobalVariables.Player.credits);
 		Assert.Equal(GameServer.StartingCredits - 1000, (long)player["credits"]);
 		Box_ExchangeWithBullets.Instance.Show();
+		Assert.Equal(("100", "8"), (Box_ExchangeWithBullets.Instance.txtCoins.text, Box_ExchangeWithBullets.Instance.txtBullets.text));
 		Box_ExchangeWithBullets.Instance.slider.slider.value = 1000;
 		Click(Box_ExchangeWithBullets.Instance.btnExchange);
 		Assert.True(Host.RunUntil(() => (long?)player["key_value_data"]["bullets"] == 80, 5));
@@ -306,6 +319,12 @@ public class ShopTests : IDisposable
 		Assert.Equal(2000, (long)player["bank_credits"]);
 		Assert.Equal(GameServer.StartingCredits + 3000, (long)player["credits"]);
 		Assert.Equal(GameServer.StartingCredits + 3000, GlobalVariables.Player.credits);
+		// opened again, the amount shown is the one withdrawn
+		UI_MessageBox.instance.Hide();
+		Box_WithdrawFromBank.instance.Show(true);
+		Assert.Equal("1000", Box_WithdrawFromBank.instance.txtAmountToExchange.Text);
+		Click(Box_WithdrawFromBank.instance.btnExchange);
+		Assert.True(Host.RunUntil(() => (long)player["bank_credits"] == 1000, 5));
 	}
 
 	[Fact]
@@ -410,6 +429,7 @@ public class ShopTests : IDisposable
 		Assert.Equal((1f, 25f), (Box_ExchangeWithGems.instance.slider.slider.minValue, Box_ExchangeWithGems.instance.slider.slider.maxValue));
 		Box_ExchangeWithCoins.Instance.Show();
 		Assert.Equal((1f, 40f), (Box_ExchangeWithCoins.Instance.slider.Slider.minValue, Box_ExchangeWithCoins.Instance.slider.Slider.maxValue));
+		Assert.Equal(("100", "100000"), (Box_ExchangeWithCoins.Instance.txtGems.text, Box_ExchangeWithCoins.Instance.txtCoins.text));
 		Box_ExchangeWithBullets.Instance.Show();
 		Assert.Equal((100f, 2550f), (Box_ExchangeWithBullets.Instance.slider.Slider.minValue, Box_ExchangeWithBullets.Instance.slider.Slider.maxValue));
 		Box_WithdrawFromBank.instance.Show(false);
