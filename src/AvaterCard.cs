@@ -750,12 +750,12 @@ public class AvaterCard : Photon.MonoBehaviour {
             {
                 // Two ace
                 score = 99;
-            } else if(cards[0].points == 1 && cards[1].points == 10)
+            } else if(cards[0].points == 1 && cards[1].points >= 10)
             {
-                // Blackjack
+                // Blackjack: an ace with a ten or a face card
                 score = 98;
             }
-            else if (cards[0].points == 10 && cards[1].points == 1)
+            else if (cards[0].points >= 10 && cards[1].points == 1)
             {
                 // Blackjack
                 score = 98;
@@ -1161,7 +1161,7 @@ public class AvaterCard : Photon.MonoBehaviour {
                 scores = TexasPointType.FourKinds;
                 oneFourKind = idx;
             }
-            else if (points[idx] == 3)
+            else if (points[idx] == 3 && scores != TexasPointType.FourKinds)
             {
                 if (onePairUsed)
                 {
@@ -1217,7 +1217,7 @@ public class AvaterCard : Photon.MonoBehaviour {
                     onePairUsed = true;
                 }
             }
-            else if (points[idx] == 2)
+            else if (points[idx] == 2 && scores != TexasPointType.FourKinds && secondScore != TexasPointType.ThreeKinds)
             {
                 if (onePairUsed)
                 {
@@ -1274,11 +1274,12 @@ public class AvaterCard : Photon.MonoBehaviour {
                 }
             }
         }
-        if ((scores == TexasPointType.ThreeKinds && secondScore == TexasPointType.OnePair) ||
+        if ((scores == TexasPointType.ThreeKinds && secondScore != TexasPointType.None) ||
             (scores == TexasPointType.OnePair && secondScore == TexasPointType.ThreeKinds))
         {
+            // the triple names the full house; of two triples the higher (an ace, else the later one)
             int realIdx;
-            if (scores == TexasPointType.ThreeKinds)
+            if (scores == TexasPointType.ThreeKinds && (secondScore == TexasPointType.OnePair || oneFourKind == 1))
             {
                 realIdx = oneFourKind;
             }
@@ -1529,7 +1530,7 @@ public class AvaterCard : Photon.MonoBehaviour {
 
         for (int idx = 0; idx < cardType.Length; idx++)
         {
-            if (cardType[idx] == 5)
+            if (cardType[idx] >= 5)
             {
                 switch(idx)
                 {
@@ -1560,6 +1561,9 @@ public class AvaterCard : Photon.MonoBehaviour {
                scores == TexasPointType.FlushSpade)
             {
                 bContainsFlush = true;
+                // a straight flush is a run of the flush's own suit; a straight of mixed suits stays below the flush
+                highestOneForStraight = null;
+                straight = isStraight(cardsArray.Where(card => cardType[(int)card.cardType] >= 5).ToArray(), ref highestOneForStraight);
             }
 
             // This ordering is very important.
@@ -1765,7 +1769,7 @@ public class AvaterCard : Photon.MonoBehaviour {
         } // End of for each statement
         
         // Get the maximum score
-        int maxScore = Mathf.Max(listOfScores);
+        int maxScore = Mathf.Max(listOfScores.Take(index).ToArray());
 
         bool bContainsLocal = false;
         foreach (PhotonPlayer player in PhotonNetwork.playerList)
@@ -1901,8 +1905,8 @@ public class AvaterCard : Photon.MonoBehaviour {
                 scores = 23;
                 return true;
             }
-            else if( (cards[0].points == 1 && cards[1].points == 10) ||
-                     (cards[1].points == 1 && cards[0].points == 10) )
+            else if( (cards[0].points == 1 && cards[1].points >= 10) ||
+                     (cards[1].points == 1 && cards[0].points >= 10) )
             {
                 scores = 22;
                 return true;

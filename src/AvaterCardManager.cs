@@ -490,6 +490,7 @@ public class AvaterCardManager : MonoBehaviour {
 					points = Mathf.Clamp (points, 1, 10);
 					numPoints += points;
 				}
+				cardInfo.Add (new CardBrief (cardType, points == 14 ? 1 : points));
 			}
 		}
 

@@ -111,11 +111,11 @@ public class BankerGameTests : TableTests
 		string log2 = bots[1].Log();
 		Assert.Contains("Bet placed : " + result.Groups[3].Value, log2);
 		Assert.Matches(@"My cards : \w+_\w+,\w+_\w+,", log2);
-		// two aces (99) or an ace and a ten in either order (98) win at the deal and the round ends before any turn;
-		// else bot2 was asked to draw or keep
+		// two aces (99) or an ace and a ten or a face card in either order (98) win at the deal and the round ends before
+		// any turn; else bot2 was asked to draw or keep
 		Match early = Regex.Match(result.Value, @"\[([\w,]+)\] (9[89]) x");
 		if (early.Success)
-			Assert.Matches(early.Groups[2].Value == "99" ? @"^\w+_Ace,\w+_Ace$" : @"^(\w+_Ace,\w+_Ten|\w+_Ten,\w+_Ace)$", early.Groups[1].Value);
+			Assert.Matches(early.Groups[2].Value == "99" ? @"^\w+_Ace,\w+_Ace$" : @"^(\w+_Ace,\w+_(Ten|Jack|Queen|King)|\w+_(Ten|Jack|Queen|King),\w+_Ace)$", early.Groups[1].Value);
 		else
 			Assert.Matches("Showing catch/draw box for blackjack", log2);
 		Assert.Contains("My round money: " + (result.Groups[4].Value == "0" ? "0" : result.Groups[4].Value), log2);
@@ -341,6 +341,12 @@ public class BankerGameTests : TableTests
 		Assert.Equal(17, Seat("Spade_Ace", "Heart_Six").CalculateScoresforBlackjack());
 		Assert.Equal(-1, Seat("Spade_Five", "Heart_Nine", "Club_King").CalculateScoresforBlackjack());
 		Assert.Equal(97, Seat("Spade_Two", "Heart_Three", "Club_Four", "Diamond_Five", "Spade_Six").CalculateScoresforBlackjack());
+		// an ace with a ten or a face card is a blackjack, in either order; a hand's cards as a string score as its seat
+		int blackjack;
+		Assert.Equal(98, Seat("Spade_King", "Heart_Ace").CalculateScoresforBlackjack());
+		Assert.True(Seat("Spade_Ace", "Heart_Queen").IsBlackjack(out blackjack));
+		Assert.Equal(98, rules.CalculateBlackJackScores("Spade_Ace,Heart_Jack,"));
+		Assert.Equal(17, rules.CalculateBlackJackScores("Spade_Ace,Heart_Six,"));
 
 		bool bDraw;
 		Assert.True(rules.IsPlayerWonForTwentyOne(Hand(1, "", 20, 1), Hand(2, "", 21, 1), out bDraw));

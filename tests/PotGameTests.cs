@@ -296,6 +296,34 @@ public class PotGameTests : TableTests
 		Assert.Equal(HandValue.Flush, new PokerHand().EvaluateHand("Heart_Two,Club_Nine,Heart_Nine,Heart_Jack,Spade_Four,Heart_Five,Heart_King".Split(',').Select(c => new CardBrief(c)).ToList(), out scores, out rank, true));
 	}
 
+	// Texas Poker's seven cards as a seat scores them (two in hand, five on the table): four of a kind beside a pair or
+	// a triple, two triples a full house of the higher, six of a suit a flush, a straight flush of the flush's own suit
+	// only.
+	[Fact]
+	public void TexasSevenCardsScoreTheirBestHand()
+	{
+		Host.Reset();
+		CardsTexasManager table = new GameObject("table").AddComponent<CardsTexasManager>();
+		AvaterCard seat = new GameObject("seat").AddComponent<AvaterCard>();
+		Func<string, TexasPointType> score = cards =>
+		{
+			foreach (Card card in seat.cards.Concat(table.cards))
+				card.points = -1;
+			string[] names = cards.Split(',');
+			for (int i = 0; i < names.Length; i++)
+				(i < 2 ? seat.cards[i] : table.cards[i - 2]).AssignCard(names[i]);
+			return (TexasPointType)seat.CalculateScoresTexasPoker(false);
+		};
+		Assert.Equal(TexasPointType.FourKind05, score("Club_Five,Heart_Five,Spade_Five,Diamond_Five,Club_King,Heart_King,Spade_Two"));
+		Assert.Equal(TexasPointType.FourKind05, score("Club_Five,Heart_Five,Spade_Five,Diamond_Five,Club_King,Heart_King,Spade_King"));
+		Assert.Equal(TexasPointType.FullHouse09, score("Club_Five,Heart_Five,Spade_Five,Diamond_Nine,Club_Nine,Heart_Nine,Spade_Two"));
+		Assert.Equal(TexasPointType.FullHouse05, score("Club_Two,Heart_Two,Spade_Five,Diamond_Five,Club_Five,Heart_Eight,Spade_Eight"));
+		Assert.Equal(TexasPointType.FullHouseAce, score("Club_Five,Heart_Five,Spade_Five,Diamond_Ace,Club_Ace,Heart_Ace,Spade_Two"));
+		Assert.Equal(TexasPointType.FlushHeart, score("Heart_Two,Heart_Five,Heart_Nine,Heart_Jack,Heart_King,Heart_Four,Club_Seven"));
+		Assert.Equal(TexasPointType.FlushHeart, score("Heart_Two,Heart_Three,Heart_Four,Heart_Nine,Heart_King,Club_Five,Spade_Six"));
+		Assert.Equal(TexasPointType.StraightFlush09, score("Heart_Five,Heart_Six,Heart_Seven,Heart_Eight,Heart_Nine,Club_Ten,Heart_Two"));
+	}
+
 	// A seat of five Bu Gyi cards (a 40-card deck without J, Q and K): three cards that make ten (a Bu) and the last
 	// digit of the other two; those two making ten too is Bu Gyi (10); five cards below ten in all are Bu Lay (11),
 	// the best; no Bu is -1. The rules of the hands that decide the round say the same.
