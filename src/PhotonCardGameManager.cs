@@ -394,9 +394,9 @@ public class PhotonCardgameManager : PhotonNetworkManager
     protected PhotonPlayer GetNextFirstCallPlayer(PhotonPlayer disconnectedPlayer)
     {
         int[] curIndexes = PhotonUtility.GetRoomProperties<int[]>(PhotonEnums.Room.Indexes);
-        int disconnectedPlayerIndex = PhotonUtility.GetPlayerProperties<int>(disconnectedPlayer, PhotonEnums.Player.SlotIndex);
+        int disconnectedPlayerIndex = System.Array.IndexOf(curIndexes, PhotonUtility.GetPlayerProperties<int>(disconnectedPlayer, PhotonEnums.Player.SlotIndex));
 
-        if (disconnectedPlayerIndex < curIndexes.Length)
+        if (disconnectedPlayerIndex >= 0)
         {
             for (int i = disconnectedPlayerIndex; i < curIndexes.Length; i++)
             {
@@ -838,17 +838,14 @@ public class PhotonCardgameManager : PhotonNetworkManager
                 int nextSlotIndex = GetNextSlotIndexFromIndex(curSlotIndex);
 
                 PhotonPlayer nextPlayer = GetPhotonPlayerFromSlot(nextSlotIndex);
-                if (nextPlayer != null)
-                {
-                    PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, nextPlayer.UserId);
-                }
-
                 if (nextPlayer == null)
                 {
                     nextPlayer = GetFirstPlayer();
                 }
-                else
+
+                if (nextPlayer != null)
                 {
+                    PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, nextPlayer.UserId);
                     photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, nextDealer, nextPlayer, bWonBank);
                 }
 

@@ -62,7 +62,7 @@ public class PhotonKoeMeeGameManager : PhotonShanKoeMeeManager
         // While an increment is being settled, later reports are held in tempIncreaseCount and
         // flushed about three seconds later, so room property writes do not overwrite one another.
         if (!bPlacingBet) {
-            IncreaseCompletedCount (1);
+            IncreaseCompletedCount (1 + tempIncreaseCount);
         } else {
             tempIncreaseCount++;
         }

@@ -446,6 +446,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 					scores,
 					multiple
 				});
+				dealerPlayerMultiple = multiple;
 				roomProperties++;
 				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, roomProperties);
 				delayTime += 0.5f;
@@ -534,9 +535,11 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 				}
 				else
 				{
+					int lostAmount = playerProperties;
 					if (dealerPlayerMultiple > 1)
 					{
 						playerProperties *= dealerPlayerMultiple - 1;
+						lostAmount += playerProperties;
 					
 						if (GlobalVariables.bIsCoins){
 							PR_PlayerBase.AddCreditsForPlayer(playerProperties2, -playerProperties, "disconnected_round", "won", GlobalVariables.gameType.ToString());
@@ -547,15 +550,15 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 							PR_PlayerBase.AddGemsForPlayer(playerProperties2, -playerProperties, "disconnected_round", "won", GlobalVariables.gameType.ToString());
 						}
 					}
-						SendAddBankMoneyRPC(playerProperties);
+						SendAddBankMoneyRPC(lostAmount);
 					Debug.Log("Disconnected player lost the round and Adding game event for him");
 					if (GlobalVariables.bIsCoins)
 					{
-						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, dealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, -wonAmount + playerProperties);
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, -lostAmount);
 					}
 					else
 					{
-						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, dealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, 0, -wonGemsAmount + playerProperties);
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, 0, -lostAmount);
 					}
 				}
 			}
@@ -878,6 +881,11 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 	private IEnumerator SetNextPlayerProperties(int curPlayerIndex, string userID)
 	{
 		yield return new WaitForSeconds(2f);
+		// a turn handed on since then stays
+		if (PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurPlayerIndex) > curPlayerIndex)
+		{
+			yield break;
+		}
 		PhotonUtility.SetRoomPropertiesArray(new string[2]
 		{
 			PhotonEnums.Room.CurPlayerIndex,

@@ -418,7 +418,7 @@ public class PhotonShowManager : PhotonCardgameManager
 		int bankMoneyPerPlayer = bankMoney * numPlayers / 1000 / winnerList.Count;
 		int totalBetAmountPerPlayer = -((int)GlobalVariables.playerBetMoney * (numPlayers - 1)) / 1000;
 		
-		if(PhotonNetwork.isMasterClient)
+		if(PhotonNetwork.isMasterClient && earlyWinner != null)
 		{
 			Debug.Log(string.Format("Round ended early: {0} is the last in the round; scores {1} to the winner, {2} to the others", earlyWinner.NickName, bankMoneyPerPlayer, totalBetAmountPerPlayer));
 			foreach (PhotonPlayer player in PhotonNetwork.playerList)

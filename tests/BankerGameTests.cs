@@ -249,6 +249,44 @@ public class BankerGameTests : TableTests
 		Assert.True(Host.RunUntil(() => Credits("bettor1") == 10000 - 700, 5));
 	}
 
+	// A turn handed on again within two seconds (a hand of 8 or 9 checks at once) stays handed on: the record of the
+	// turn before it, repeated two seconds after, does not bring it back.
+	[Fact]
+	public void ATurnHandedOnTwiceWithinTwoSecondsStaysWithTheLaterSeat()
+	{
+		PhotonShanKoeMeeManager table = SitAlone("turns1");
+		int slot = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex);
+		PhotonUtility.SetRoomPropertiesArray(new[] { PhotonEnums.Room.Indexes, PhotonEnums.Room.CurPlayerIndex }, new object[] { new[] { slot, slot, slot }, 0 });
+		table.GoToNextPlayerTurn();
+		Host.Run(1);
+		table.GoToNextPlayerTurn();
+		Host.Run(1.5f);
+		Assert.Equal(2, PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurPlayerIndex));
+	}
+
+	// The dealer (9, three times) settles the hand of a seat that left (5, twice): it loses its bet and twice more,
+	// and the game history records that loss against the dealer's cards.
+	[Fact]
+	public void ALeaverWhoLosesToTheDealersMultiplePaysItAndTheHistorySaysSo()
+	{
+		PhotonShanKoeMeeManager table = SitAlone("dealer2");
+		PhotonPlayer me = PhotonNetwork.player;
+		table.photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, me, me, false);
+		Assert.True(Host.RunUntil(() => PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney) == 1000, 10));
+		Host.Run(8);
+		string[] keys = { PhotonEnums.Player.Cards, PhotonEnums.Player.NumCards, PhotonEnums.Player.Scores, PhotonEnums.Player.Multiple };
+		PhotonUtility.SetPlayerPropertiesArray(me, keys, new object[] { "Heart_Four,Heart_Five,Heart_King,", 3, 9, 3 });
+		PhotonPlayer leaver = Hand(7, "Spade_Two,Club_Three,", 5, 2);
+		leaver.CustomProperties[PhotonEnums.Player.NumCards] = 2;
+		leaver.CustomProperties[PhotonEnums.Player.CurBetMoney] = 100;
+		leaver.CustomProperties[PhotonEnums.Player.SlotIndex] = 4;
+		leaver.CustomProperties[PhotonEnums.Player.PlayerID] = "left1";
+		table.OnPhotonPlayerDisconnected(leaver);
+		Assert.True(Host.RunUntil(() => web.GameEvents.Count > 0, 10), string.Join("\n", Log()));
+		Assert.Equal(-300, (long)web.GameEvents[0]["credits"]);
+		Assert.Equal("Heart_Four,Heart_Five,Heart_King,", (string)web.GameEvents[0]["dealer_cards"]);
+	}
+
 	// A player who lets the 15 s bet timer run out sits the round out with no bet; one who lets the 18 s turn timer
 	// run out keeps the cards (checks).
 	[Fact]
