@@ -151,7 +151,7 @@ public class Avater : Photon.MonoBehaviour
 
         txtFinalScores.SetText(_strFinalScores);
 
-        photonView.RPC("FinalScoreChangedRPC", PhotonTargets.Others, _strFinalScores);
+        photonView.RPC("FinalScoresChangedRPC", PhotonTargets.Others, _strFinalScores);
     }
 
     protected virtual void OnChatMessageChanged()
@@ -411,7 +411,7 @@ public class Avater : Photon.MonoBehaviour
     /// </summary>
     public void AddCard(int cardIndex, string strCardType)
     {
-        if (cardIndex >= 0 && cardIndex < _strCardTypes.Length && _strCardTypes.ToArray().Contains(strCardType))
+        if (cardIndex >= 0 && cardIndex < _strCardTypes.Length && !_strCardTypes.ToArray().Contains(strCardType))
         {
             _curCardIndex = cardIndex;
             _strCardTypes[cardIndex] = strCardType;
@@ -1152,11 +1152,11 @@ public class Avater : Photon.MonoBehaviour
                 if (GlobalVariables.gameType == GameType.Show ||
                     GlobalVariables.gameType == GameType.Show_AllIns)
                 {
-                    DailyQuestManager.AddCompletionToDailyQuest(DailyQuestType.show_four_of_a_kind);
+                    DailyQuestManager.AddCompletionToDailyQuest(DailyQuestType.show_flush);
                 }
                 else
                 {
-                    DailyQuestManager.AddCompletionToDailyQuest(DailyQuestType.poker_four_of_a_kind);
+                    DailyQuestManager.AddCompletionToDailyQuest(DailyQuestType.poker_flush);
                 }
             }
             else if (strFinalScores.Contains("FullHouse"))
@@ -1848,7 +1848,7 @@ public class Avater : Photon.MonoBehaviour
     [PunRPC]
     protected void PlaceBetRPC()
     {
-        StartTimer(true);
+        PlaceBet(true);
     }
 
     [PunRPC]
@@ -1894,7 +1894,7 @@ public class Avater : Photon.MonoBehaviour
     }
 
     [PunRPC]
-    protected void ShowBuuGyiBestCardRPC(int type)
+    protected void ShowBuuGyiBestCardRPC()
     {
         ShowBuuGyiBestCards(true);
     }

@@ -68,7 +68,7 @@ public class Avater3D : MonoBehaviour
 		if (newHeadTexture != null) 
 		{
 			matHead.mainTexture = newHeadTexture;
-			matBody.mainTexture = newHeadTexture;
+			matBody.mainTexture = newBodyTexture != null ? newBodyTexture : newHeadTexture;
 		}
 	}
 }

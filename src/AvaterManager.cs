@@ -155,11 +155,11 @@ public class AvaterManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the local seat is updated, whichever player sent the emoji.
+    /// Only the local seat is updated, and only when it is the sender's, as the timers match it.
     /// </summary>
     public void ShowEmoji(PhotonPlayer emojiPlayer, int type)
     {
-        if (myAvater != null && myAvater.myPlayer != null)
+        if (emojiPlayer != null && myAvater != null && myAvater.myPlayer != null && emojiPlayer.UserId == myAvater.myPlayer.UserId)
         {
             myAvater.ShowEmoji(type, bRemote: false);
         }

@@ -103,21 +103,23 @@ public class Box_Pause : HUDBox
     }
 
     /// <summary>
-    /// With more than one active player, leaving is deferred to the next round and the round
-    /// restart acts on the flag; pressing again cancels it. Otherwise the menu loads after one
-    /// second.
+    /// A player in the round, with more than one active player, has leaving deferred to the next
+    /// round (the round restart acts on the flag); pressing again cancels it. Otherwise, as the
+    /// label says, the menu loads after one second.
     /// </summary>
     void onQuitGame()
     {
         if(PhotonNetwork.room != null)
         {
-            if(GlobalVariables.bQuitOnNextRound)
+            bool bActive = PhotonUtility.GetPlayerProperties<bool>(PhotonNetwork.player, PhotonEnums.Player.Active);
+
+            if(bActive && GlobalVariables.bQuitOnNextRound)
             {
                 Hide();
 
                 GlobalVariables.bQuitOnNextRound = false;
             }
-            else if(PhotonNetworkManager.instance != null && PhotonNetworkManager.instance.GetNumActivePlayers() > 1)
+            else if(bActive && PhotonNetworkManager.instance != null && PhotonNetworkManager.instance.GetNumActivePlayers() > 1)
             {
                 Hide();
 

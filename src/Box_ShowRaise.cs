@@ -686,6 +686,7 @@ public class Box_ShowRaise : HUDBox
 		PlayerUtility.AddCredits(-raisedMoney, "bet_show", "raise", new System.Func<WWW, int>(this.callbackUpdateCredits));
 		PhotonNetworkManager.instance.AddChips(AvaterManager.instance.GetTextSpawnpointPosition(), raisedMoney);
 		GlobalVariables.playerBetMoney += raisedMoney;
+		GlobalVariables.moneyPaidForTheRound += raisedMoney;
 
 		int curBetMoney = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.CurBetMoney);
 		curBetMoney += raisedMoney;
@@ -809,6 +810,8 @@ public class Box_ShowRaise : HUDBox
 		// several others, the last in the list ends up master.
 		if (paused) // The client will return paused to apps when he or she exits the app via the Home button
 		{
+			bApplicationPaused = true;
+
 			if (PhotonNetwork.isMasterClient)
 			{
 				foreach (PhotonPlayer player in PhotonNetwork.playerList)

@@ -44,6 +44,7 @@ public class Box_Status : HUDBox
 
 		base.Show();
 
+		CancelInvoke("Hide");
 		Invoke("Hide", 2);
 	}
 }

@@ -67,6 +67,8 @@ public class Box_WaitingNextRound : HUDBox
 			AnalyticsManager.instance.AddFacebookFriendsInvited ();
 			int total = result.To.Count ();
 			PR_PlayerBase.AddCredits (50 * total, "facebook_invite", "facebook_invite", callbackUpdateCreditsFBInvite );
+		} else {
+			BusyIndicatorBox.instance.Hide ();
 		}
 	}
 

@@ -187,11 +187,11 @@ public class ChipsManager : MonoBehaviour
             float maxDist = targetPos.x + 430 + Random.Range(-70, 70);
             if (Random.Range(0, 2) == 0)
             {
-                targetPos.x += minDist;
+                targetPos.x = minDist;
             }
             else
             {
-                targetPos.x += maxDist;
+                targetPos.x = maxDist;
             }
 
             targetPos.y += Random.Range(-60, 60);

@@ -55,6 +55,8 @@ public class BankerGameTests : TableTests
 			Dictionary<string, long> before = new[] { "bot1", "bot2", "player1" }.ToDictionary(n => n, Credits);
 			if (betWindow.bActive)
 			{
+				// the other seats' bet timers run here as bet timers: no "my turn" mark on them (turns come after the bets)
+				Assert.False(Realtime(() => UnityEngine.Object.FindObjectsOfType<Avater>().Any(a => a.myPlayer != null && !a.myPlayer.IsLocal && a.objMyTurn.transform.localScale == Vector3.one), 1.5f));
 				// the biggest bet is the bank, when the bank holds less than 50 minimum bets
 				int bank = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
 				Assert.Equal(MyUtility.toShortCurrency(Math.Min(bank, 50 * 100), true), betWindow.btnBet08.txtLabel.Text);
@@ -93,6 +95,23 @@ public class BankerGameTests : TableTests
 		// that round over, the main menu comes back
 		Assert.True(Realtime(() => PhotonNetwork.room == null && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 30), string.Join("\n", Log()));
 		Assert.False(GlobalVariables.bQuitOnNextRound);
+	}
+
+	// A player seated while the bots play is not in their round: the pause box says quit, and its quit leaves at once.
+	[Fact]
+	public void APlayerSeatedDuringARoundQuitsAtOnce()
+	{
+		bots.Add(new RoomTests.Bot("bot1", dir, "ShanKoeMee", 100, 300));
+		Assert.True(RoomTests.Wait(() => bots[0].LastSeats() != null, 60), bots[0].Log());
+		bots.Add(new RoomTests.Bot("bot2", dir, "ShanKoeMee", 100, 300));
+		Assert.True(RoomTests.Wait(() => bots[1].Log().Contains("My cards"), 90), bots[1].Log());
+		SeatPlayer("late1", GameType.ShanKoeMee, bots[0].LastSeats().Groups[1].Value);
+		Assert.True(Realtime(() => !PhotonUtility.GetPlayerProperties<bool>(PhotonNetwork.player, PhotonEnums.Player.Active) && Table().GetNumActivePlayers() == 2, 10));
+		Box_Pause.instance.Show();
+		Assert.Equal(Localisation.instance.GetText("ID_QuitGame"), Box_Pause.instance.txtQuitGame.Text);
+		Host.Click(Box_Pause.instance.btnQuitGame.gameObject);
+		Assert.False(GlobalVariables.bQuitOnNextRound);
+		Assert.True(Realtime(() => PhotonNetwork.room == null && UnityEngine.Object.FindObjectOfType<MyMainMenu>() != null, 15), string.Join("\n", Log()));
 	}
 
 	// Two bots play a round of Twenty-One: the logs show the bets, the cards, the turns and the results, and each

@@ -29,6 +29,7 @@ public class PotGameTests : TableTests
 	// the main menu's application check brings.
 	void SignInWithSettings(string name)
 	{
+		GlobalVariables.bUpdatedChecked = false;
 		SignIn(name);
 		Assert.True(Host.RunUntil(() => GlobalVariables.bUpdatedChecked, 10));
 	}
@@ -214,19 +215,27 @@ public class PotGameTests : TableTests
 	}
 
 	// A Texas Poker round that ends with the player's full house (two of the fours in hand, the jacks on the table)
-	// counts the full-house quest.
+	// counts the full-house quest; one that ends with a flush (two hearts in hand, three on the table) counts the
+	// flush quest, not four of a kind's.
 	[Fact]
-	public void ATexasRoundEndingWithAFullHouseCountsItsQuest()
+	public void TexasRoundsEndingWithAFullHouseOrAFlushCountTheirOwnQuests()
 	{
+		web.MenuEvents["daily_quests"].Add(new Newtonsoft.Json.Linq.JObject { { "_id", "quest_poker_flush" }, { "type", "poker_flush" }, { "count", 1 } });
+		web.MenuEvents["daily_quests"].Add(new Newtonsoft.Json.Linq.JObject { { "_id", "quest_poker_four" }, { "type", "poker_four_of_a_kind" }, { "count", 1 } });
 		PhotonShowManager table = SitAlone("fullhouse1", GameType.TexasPoker);
 		Assert.True(Host.RunUntil(() => AvaterManager.instance.myAvater != null && AvaterManager.instance.myAvater.myPlayer != null, 10));
-		AvaterManager.instance.myAvater.Active = true;
-		PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Cards, "Club_Four,Heart_Four");
-		PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankerCards, "Spade_Four,Diamond_Jack,Club_Jack,Heart_Two,Spade_Nine");
-		Host.Run(0.5f);
-		AvaterCardManager.instance.CalculateScoresforShow(false, string.Empty);
-		table.MakeGameRoundFinished();
-		Assert.True(Host.RunUntil(() => DailyQuestManager.GetNumTimesCompleted("quest_poker_full_house") == 1, 10), string.Join("\n", Log()));
+		foreach (string[] round in new[] { new[] { "Club_Four,Heart_Four", "quest_poker_full_house" }, new[] { "Heart_Two,Heart_Five", "quest_poker_flush" } })
+		{
+			AvaterManager.instance.myAvater.Active = true;
+			PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Cards, round[0]);
+			PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankerCards, "Spade_Four,Diamond_Jack,Heart_Jack,Heart_Nine,Heart_King");
+			Host.Run(0.5f);
+			AvaterCardManager.instance.CalculateScoresforShow(false, string.Empty);
+			table.MakeGameRoundFinished();
+			Assert.True(Host.RunUntil(() => DailyQuestManager.GetNumTimesCompleted(round[1]) == 1, 10), string.Join("\n", Log()));
+			Host.Run(20);
+		}
+		Assert.Equal(0, DailyQuestManager.GetNumTimesCompleted("quest_poker_four"));
 	}
 
 	// Two bots at a Show_AllIns table: a round that ends with the hands shown names and scores them as Show does, and
