@@ -162,7 +162,8 @@ public class RoomTests : TableTests
 			JsonNode listed = ((JsonArray)rooms["list"]).FirstOrDefault(r => (string)r["name"] == "friends table");
 			Assert.NotNull(listed);
 			Assert.Contains("Private", listed["props"].ToJsonString());
-			Assert.Contains("secret", listed["props"].ToJsonString());
+			// the password stays out of what the lobby lists
+			Assert.DoesNotContain("secret", listed["props"].ToJsonString());
 		}
 	}
 
