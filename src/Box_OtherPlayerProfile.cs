@@ -246,7 +246,8 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 	void CheckRankings (PR_Player player) {
 		int rankPoints = PR_Utility.ParseInt(player.custom_data, "rank_points");
 		// Integer division already floors, so FloorToInt changes nothing for non-negative points.
-		int rank = Mathf.FloorToInt(rankPoints / 45);
+		// A point total at or above 45 times ranks.Length keeps the last icon.
+		int rank = Mathf.Min (Mathf.FloorToInt(rankPoints / 45), ranks.Length - 1);
 		RankType rankType = (RankType)(rankPoints / 5);
 		imgIconRank.sprite = ranks[rank];
 		txtRank.SetText (rankType.ToString(), false, ELanguage.English, false);
