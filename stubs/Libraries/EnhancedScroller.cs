@@ -92,7 +92,7 @@ namespace EnhancedUI.EnhancedScroller
 				view.gameObject.SetActive(true);
 				return view;
 			}
-			GameObject go = (GameObject)Instantiate(cellPrefab.gameObject);
+			GameObject go = Instantiate(cellPrefab.gameObject);
 			go.SetActive(true);
 			return go.GetComponent<EnhancedScrollerCellView>();
 		}

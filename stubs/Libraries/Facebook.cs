@@ -123,7 +123,7 @@ namespace Facebook.Unity
 		{
 			if (!IsInitialized)
 			{
-				Later(callback, (ILoginResult)new Result(null, "FB.Init() has not been called"));
+				Later(callback, new Result(null, "FB.Init() has not been called"));
 				return;
 			}
 			AccessToken token = new AccessToken(UserId, permissions ?? new[] { "public_profile" });
@@ -134,7 +134,7 @@ namespace Facebook.Unity
 			Result result = new Result(new Dictionary<string, object> {
 				{ "user_id", token.UserId }, { "access_token", token.TokenString }, { "permissions", token.Permissions } });
 			result.AccessToken = token;
-			Later(callback, (ILoginResult)result);
+			Later(callback, result);
 		}
 
 		public static void LogOut()
@@ -166,7 +166,7 @@ namespace Facebook.Unity
 			}
 			else
 				result = new Result(null, "Unsupported request: " + method + " " + query);
-			Later(callback, (IGraphResult)result);
+			Later(callback, result);
 		}
 
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
@@ -174,13 +174,13 @@ namespace Facebook.Unity
 			if (Environment.GetEnvironmentVariable("FB_TEST_SHARE_CANCELLED") == "1")
 			{
 				Debug.Log("FB: share dialog for " + contentURL + " closed without sharing");
-				Later(callback, (IShareResult)new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
+				Later(callback, new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
 				return;
 			}
 			Result result = new Result(new Dictionary<string, object> { { "id", UserId + "_" + Guid.NewGuid().ToString("N").Substring(0, 10) } });
 			result.PostId = (string)result.ResultDictionary["id"];
 			Debug.Log("FB: shared " + contentURL + " as post " + result.PostId);
-			Later(callback, (IShareResult)result);
+			Later(callback, result);
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
@@ -191,14 +191,14 @@ namespace Facebook.Unity
 			if (friends.Length == 0)
 			{
 				Debug.Log("FB: app request dialog closed without sending");
-				Later(callback, (IAppRequestResult)new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
+				Later(callback, new Result(new Dictionary<string, object> { { "cancelled", true } }, null, true));
 				return;
 			}
 			Result result = new Result(new Dictionary<string, object> { { "request", Guid.NewGuid().ToString("N").Substring(0, 15) }, { "to", friends } });
 			result.RequestID = (string)result.ResultDictionary["request"];
 			result.To = friends;
 			Debug.Log("FB: app request sent to " + string.Join(",", friends));
-			Later(callback, (IAppRequestResult)result);
+			Later(callback, result);
 		}
 	}
 }

@@ -869,7 +869,7 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
 			return null;
 		}
-		return (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+		return UnityEngine.Object.Instantiate(prefab, position, rotation);
 	}
 
 	private static PhotonView[] ViewsOf(GameObject go)

@@ -94,7 +94,7 @@ internal static class Wire
 			{
 				Type enumType = FindType((string)o["type"]);
 				long raw = (long)v;
-				return enumType != null ? Enum.ToObject(enumType, raw) : (object)(int)raw;
+				return enumType != null ? Enum.ToObject(enumType, raw) : (int)raw;
 			}
 			case "array":
 			{

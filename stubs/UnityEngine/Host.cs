@@ -833,7 +833,7 @@ namespace UnityEngine
 			else if (parent != null && worldStays) { root.m_Transform.position = src.m_Transform.position; root.m_Transform.rotation = src.m_Transform.rotation; }
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
 			RefreshTree(root);
-			if (srcComp != null) return (Object)map[srcComp];
+			if (srcComp != null) return map[srcComp];
 			return root;
 		}
 
