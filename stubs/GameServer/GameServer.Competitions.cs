@@ -60,7 +60,7 @@ namespace GameWebServer
 
 		// Taking part or leaving: the tournament's players and the player's tournament_id change; the answer holds
 		// both beside "code". A tournament starts once it has the players it needs.
-		JObject ChangeParticipation(Request request, bool bJoin)
+		JObject ChangeParticipation(Request request, bool join)
 		{
 			JObject player = SessionPlayer(request);
 			if (player == null)
@@ -71,13 +71,13 @@ namespace GameWebServer
 			JArray players = (JArray)tournament["players"];
 			string id = (string)player["_id"];
 			JToken entry = players.FirstOrDefault(p => (string)p == id);
-			if (bJoin && entry == null)
+			if (join && entry == null)
 				players.Add(id);
-			else if (!bJoin && entry != null)
+			else if (!join && entry != null)
 				entry.Remove();
 			tournament["num_players"] = players.Count;
 			tournament["started"] = players.Count > 0 && players.Count >= (double?)tournament["players_required"];
-			player["tournament_id"] = bJoin ? (string)tournament["_id"] : string.Empty;
+			player["tournament_id"] = join ? (string)tournament["_id"] : string.Empty;
 			Touch(player);
 			JObject answer = Ok();
 			answer["tournament"] = tournament;
@@ -109,8 +109,8 @@ namespace GameWebServer
 			if (leaderboard == null)
 				return Error(404, "No such " + category);
 			string clanId = (string)player["clan_info"]?["_id"] ?? string.Empty;
-			bool taking = kind == "tournaments" ? leaderboard["players"].Any(p => (string)p == (string)player["_id"]) : leaderboard["clans"].Any(c => (string)c == clanId);
-			if (request.Bool("check_participate") && !taking)
+			bool takingPart = kind == "tournaments" ? leaderboard["players"].Any(p => (string)p == (string)player["_id"]) : leaderboard["clans"].Any(c => (string)c == clanId);
+			if (request.Bool("check_participate") && !takingPart)
 				return Error(403, "Not taking part");
 			List<JObject> scores;
 			if (!LeaderboardScores.TryGetValue(id, out scores))

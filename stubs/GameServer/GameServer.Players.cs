@@ -78,11 +78,11 @@ namespace GameWebServer
 			JObject other = UserOf(request["user_id"]);
 			if (other == null)
 				return Error(404, "No such user");
-			string a = (string)user["_id"], b = (string)other["_id"];
-			FriendRequests.RemoveAll(r => (string)r["user_id_from"] == a && (string)r["user_id_to"] == b || (string)r["user_id_from"] == b && (string)r["user_id_to"] == a);
-			foreach (JToken id in IdList(user, "friends_list").Where(f => (string)f == b).ToList())
+			string userId = (string)user["_id"], otherId = (string)other["_id"];
+			FriendRequests.RemoveAll(r => (string)r["user_id_from"] == userId && (string)r["user_id_to"] == otherId || (string)r["user_id_from"] == otherId && (string)r["user_id_to"] == userId);
+			foreach (JToken id in IdList(user, "friends_list").Where(f => (string)f == otherId).ToList())
 				id.Remove();
-			foreach (JToken id in IdList(other, "friends_list").Where(f => (string)f == a).ToList())
+			foreach (JToken id in IdList(other, "friends_list").Where(f => (string)f == userId).ToList())
 				id.Remove();
 			Touch(user);
 			Touch(other);
