@@ -56,11 +56,11 @@ namespace UnityEngine
 		{
 			string file = FilePath;
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			Dictionary<string, Dictionary<string, string>> o = new Dictionary<string, Dictionary<string, string>>();
+			Dictionary<string, Dictionary<string, string>> stored = new Dictionary<string, Dictionary<string, string>>();
 			foreach (KeyValuePair<string, KeyValuePair<char, string>> p in s_Values)
-				o[p.Key] = new Dictionary<string, string> { { "t", p.Value.Key.ToString() }, { "v", p.Value.Value } };
+				stored[p.Key] = new Dictionary<string, string> { { "t", p.Value.Key.ToString() }, { "v", p.Value.Value } };
 			string tmp = file + ".tmp";
-			File.WriteAllText(tmp, JsonSerializer.Serialize(o, new JsonSerializerOptions { WriteIndented = true }));
+			File.WriteAllText(tmp, JsonSerializer.Serialize(stored, new JsonSerializerOptions { WriteIndented = true }));
 			File.Move(tmp, file, true);
 		}
 
