@@ -156,7 +156,7 @@ namespace AldaRex {
 
 		static void SendUpdate(string path, Hashtable data, Func<WWW,int> callbackFunction) {
 			PR_Clan instance = new PR_Clan ();
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			Post (path, data, instance.callBackUpdatePlayer);
 		}
 
@@ -173,8 +173,8 @@ namespace AldaRex {
 					}
 				}
 			}
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}

@@ -71,8 +71,8 @@ namespace AldaRex {
 			data.Add ("room_id", room_id);
 			data.Add ("percentage_to_reduce", percentage_to_reduce);
 
-			// Kept in mt so callBackUpdatePlayer can forward to it after refreshing the player.
-			mt = callbackFunction;
+			// Kept in callerCallback so callBackUpdatePlayer can forward to it after refreshing the player.
+			callerCallback = callbackFunction;
 
 			PR_Resource.Post ("/multiplayer_room/check_refunds", data, this.callBackUpdatePlayer);
 		}
@@ -106,8 +106,8 @@ namespace AldaRex {
 				
 			}
 
-			if(mt != null){
-				mt.Invoke (www);
+			if(callerCallback != null){
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}

@@ -300,7 +300,7 @@ namespace AldaRex {
 			PR_Player instance = new PR_Player();
 			Hashtable data = new Hashtable ();
 			AddAppDetails (ref data);
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			Get ("/player", data, instance.callBackUpdatePlayer);
 		}
 

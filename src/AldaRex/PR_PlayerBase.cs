@@ -94,7 +94,7 @@ namespace AldaRex {
 		}
 
 		protected void SendUpdate(string path, Hashtable data, Func<WWW,int> callbackFunction) {
-			mt = callbackFunction;
+			callerCallback = callbackFunction;
 			Post (path, data, callBackUpdatePlayer);
 		}
 
@@ -139,8 +139,8 @@ namespace AldaRex {
 					Debug.Log (www.text);
 				}
 			}
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}

@@ -23,7 +23,7 @@ namespace AldaRex {
 		/// <summary>
 		/// Caller's callback kept by requests that first handle the answer themselves.
 		/// </summary>
-		protected Func<WWW,int> mt = null;
+		protected Func<WWW,int> callerCallback = null;
 
 		static Runner s_Runner = null;
 

@@ -223,7 +223,7 @@ namespace AldaRex {
 		/// </summary>
 		public static Func<WWW,int> KeepUser(Func<WWW,int> callbackFunction) {
 			PR_User instance = new PR_User();
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			return instance.callbackKeepUser;
 		}
 
@@ -234,8 +234,8 @@ namespace AldaRex {
 				if (ret != null && statusCode == HTTP_OK)
 					StoreUser (ret);
 			}
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}
@@ -262,7 +262,7 @@ namespace AldaRex {
 			data.Add ("fb_id", fb_id);
 			data.Add ("fb_token", fb_token);
 			data.Add ("name", name);
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			Post ("/user/login_facebook", data, instance.callbackSession);
 		}
 
@@ -275,7 +275,7 @@ namespace AldaRex {
 			PR_User instance = new PR_User();
 			Hashtable data = new Hashtable ();
 			AddAppDetails (ref data);
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			instance.bAuthorize = true;
 			Post ("/user/authorize", data, instance.callbackSession);
 		}
@@ -291,7 +291,7 @@ namespace AldaRex {
 			AddAppDetails (ref data);
 			ClearSession ();
 			bSignedOut = true;
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			Post ("/user/logout", data, instance.callbackLogout);
 		}
 
@@ -378,16 +378,16 @@ namespace AldaRex {
 						GlobalVariables.Player = new PR_Player (player);
 				}
 			}
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}
 
 		int callbackLogout(WWW www) {
 			PR_Events.FireUserAuthorisedEvent (false);
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}
