@@ -13,11 +13,11 @@ public class LoadStartScene : MonoBehaviour {
         // For a time of 3, the rate is about 0.333 and the cutoff rises from 0 to just past 1 over
         // about 3 seconds. timeToComplete must be above zero.
         float rate = 1.0f / time;
-        float i = 0f;
-        while (i < 1)
+        float cutoff = 0f;
+        while (cutoff < 1)
         {
-            i += Time.deltaTime * rate;
-            gameObject.GetComponent<Renderer>().material.SetFloat("_Cutoff", i);
+            cutoff += Time.deltaTime * rate;
+            gameObject.GetComponent<Renderer>().material.SetFloat("_Cutoff", cutoff);
             yield return 0;
         }
     }

@@ -49,11 +49,11 @@ public class GameResources : MonoBehaviour {
         SFXs = new AudioClip[(int)SFXType.Count];
         for (int i = 0; i < (int)SFXType.Count; i++)
         {
-            string Name = ((SFXType)i).ToString();
+            string assetName = ((SFXType)i).ToString();
             // A missing asset leaves a null slot and prints a line instead of throwing. An asset
             // of another type at that path makes the cast throw.
-            SFXs[i] = (AudioClip)Resources.Load(path + Name);
-            CheckAudioClip(SFXs[i], Name);
+            SFXs[i] = (AudioClip)Resources.Load(path + assetName);
+            CheckAudioClip(SFXs[i], assetName);
         }
     }
 
@@ -64,9 +64,9 @@ public class GameResources : MonoBehaviour {
         Particles = new GameObject[(int)ParticleType.Count];
         for (int i = 0; i < (int)ParticleType.Count; i++)
         {
-            string Name = ((ParticleType)i).ToString();
-            Particles[i] = (GameObject)Resources.Load(path + Name);
-            CheckObject(Particles[i], Name);
+            string assetName = ((ParticleType)i).ToString();
+            Particles[i] = (GameObject)Resources.Load(path + assetName);
+            CheckObject(Particles[i], assetName);
         }
     }
 
@@ -74,28 +74,28 @@ public class GameResources : MonoBehaviour {
     /// Unity's bool conversion is false for both null and destroyed objects, so either one is
     /// reported.
     /// </summary>
-    public static void CheckObject(GameObject obj, string Name)
+    public static void CheckObject(GameObject obj, string assetName)
 	{
 		if(!obj)
 		{
-			print (Name + " : Not Loaded");
+			print (assetName + " : Not Loaded");
 		}
 	}
 
-	public static void CheckAudioClip(AudioClip obj, string Name)
+	public static void CheckAudioClip(AudioClip obj, string assetName)
 	{
 		if(!obj)
 		{
-			print (Name + " : Not Loaded");
+			print (assetName + " : Not Loaded");
 		}
 	}
 	
 	
-	public static void CheckGUISkins(GUISkin obj, string Name)
+	public static void CheckGUISkins(GUISkin obj, string assetName)
 	{
 		if(!obj)
 		{
-			print (Name + " : Not Loaded");
+			print (assetName + " : Not Loaded");
 		}
 	}
 }

@@ -94,10 +94,10 @@ namespace AldaRex {
 				// Hidden only when the request succeeds at the network level.
 				BusyIndicatorBox.instance.Hide ();
 				int statusCode = -1;
-				Hashtable ret = LoadData (www.text, out statusCode);
+				Hashtable player = LoadData (www.text, out statusCode);
 
 				if (statusCode == 200) {
-					PR_Profile.Player = ret.toJson ();
+					PR_Profile.Player = player.toJson ();
 					GlobalVariables.Player = PR_Player.Player;
 					PR_Events.FirePlayerRefreshEvent (true);
 				} else {

@@ -130,9 +130,9 @@ namespace AldaRex {
 		protected int callBackUpdatePlayer(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (statusCode == HTTP_OK && ret != null) {
-					PR_Profile.Player = ret.ToString (Newtonsoft.Json.Formatting.None);
+				JObject player = LoadJData (www.text, out statusCode);
+				if (statusCode == HTTP_OK && player != null) {
+					PR_Profile.Player = player.ToString (Newtonsoft.Json.Formatting.None);
 					GlobalVariables.Player = PR_Player.Player;
 					PR_Events.FirePlayerRefreshEvent (true);
 				} else {

@@ -230,9 +230,9 @@ namespace AldaRex {
 		int callbackKeepUser(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (ret != null && statusCode == HTTP_OK)
-					StoreUser (ret);
+				JObject user = LoadJData (www.text, out statusCode);
+				if (user != null && statusCode == HTTP_OK)
+					StoreUser (user);
 			}
 			if (callerCallback != null) {
 				callerCallback.Invoke (www);
@@ -366,14 +366,14 @@ namespace AldaRex {
 		int callbackSession(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (ret != null && statusCode == HTTP_OK) {
-					StoreSession (ret);
+				JObject data = LoadJData (www.text, out statusCode);
+				if (data != null && statusCode == HTTP_OK) {
+					StoreSession (data);
 					if (bAuthorize && PR_Player.Player != null)
 						Debug.Log ("Authorised : " + PR_Player.Player.name + " (player " + PR_Player.ID + ")");
-				} else if (ret != null && statusCode != 401 && statusCode != 402) {
+				} else if (data != null && statusCode != 401 && statusCode != 402) {
 					// a refused account: its player carries the reason
-					JObject player = PR_Utility.ParseHashtable (ret, "player");
+					JObject player = PR_Utility.ParseHashtable (data, "player");
 					if (player.Count > 0)
 						GlobalVariables.Player = new PR_Player (player);
 				}
@@ -395,9 +395,9 @@ namespace AldaRex {
 		int callbackUser(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (ret != null && statusCode == HTTP_OK) {
-					StoreUser (ret);
+				JObject user = LoadJData (www.text, out statusCode);
+				if (user != null && statusCode == HTTP_OK) {
+					StoreUser (user);
 					PR_Events.FireUserRefreshEvent (true);
 				}
 			}
