@@ -194,7 +194,7 @@ public class Box_SSOLogin : HUDBox
 			int code = -1;
 			Hashtable ht = PR_Resource.LoadData(www.text, out code);
 			
-			if (code != 200)
+			if (code != PR_Resource.HTTP_OK)
 			{
 				//could not generate referral code
 				UI_MessageBox.instance.Show(null, "Error", www.text, MessageBoxType.OK, -1);

@@ -77,7 +77,7 @@ public class ConfigurationsManager : MonoBehaviour
 		{
 			int status = -1;
 			JObject data = PR_Resource.LoadJData(www.text, out status);
-			if (status == 200)
+			if (status == PR_Resource.HTTP_OK)
 			{
 				configuration = data;
 				PR_Profile.Configuration = data.ToString(Newtonsoft.Json.Formatting.None);

@@ -96,7 +96,7 @@ namespace AldaRex {
 				int statusCode = -1;
 				Hashtable player = LoadData (www.text, out statusCode);
 
-				if (statusCode == 200) {
+				if (statusCode == HTTP_OK) {
 					PR_Profile.Player = player.toJson ();
 					GlobalVariables.Player = PR_Player.Player;
 					PR_Events.FirePlayerRefreshEvent (true);

@@ -41,7 +41,7 @@ namespace AldaRex {
 			}
 			int status = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out status);
-			if (status == 200) {
+			if (status == PR_Resource.HTTP_OK) {
 				// The package box is told by message, as the UI framework's buttons tell their listeners.
 				GameObject box = GameObject.Find ("Box_PromotionPackage");
 				if (box != null)

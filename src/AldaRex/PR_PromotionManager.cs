@@ -44,7 +44,7 @@ namespace AldaRex {
 			}
 			int status = -1;
 			JArray promotions = PR_Resource.LoadJDataArray (www.text, out status);
-			if (status != 200 || promotions == null || promotions.Count == 0)
+			if (status != PR_Resource.HTTP_OK || promotions == null || promotions.Count == 0)
 				return 0;
 
 			PR_Promotion promotion = new PR_Promotion (promotions [0] as JObject);
