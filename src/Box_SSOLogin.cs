@@ -173,7 +173,7 @@ public class Box_SSOLogin : HUDBox
 		if (string.IsNullOrEmpty(www.error))
 		{
 			int code = -1;
-			Hashtable ht = PR_Resource.LoadData(www.text, out code);
+			PR_Resource.LoadData(www.text, out code);
 			
 			PR_Profile.User = string.Empty;
 			PR_Profile.Player = string.Empty;
@@ -192,7 +192,7 @@ public class Box_SSOLogin : HUDBox
 		{
 			BusyIndicatorBox.instance.Hide();
 			int code = -1;
-			Hashtable ht = PR_Resource.LoadData(www.text, out code);
+			PR_Resource.LoadData(www.text, out code);
 			
 			if (code != PR_Resource.HTTP_OK)
 			{

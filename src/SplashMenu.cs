@@ -20,8 +20,7 @@ public class SplashMenu : Menu
         Application.targetFrameRate = 60;
         PR_NativeWrapper.Initialise("shankoemee_tournaments", "ShanKoeMee Tournaments");
         PR_NativeWrapper.InitialiseCODAPayment(codaAPIKey, codaEnvironment, codaCountry, codaCurrency, codaCountryCode, codaCurrencyCode);
-        int width = Screen.currentResolution.width;
-        if (width > 1300)
+        if (Screen.currentResolution.width > 1300)
         {
             Screen.SetResolution(1280, 720, true);
             QualitySettings.SetQualityLevel(2, true);

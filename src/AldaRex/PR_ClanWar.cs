@@ -41,15 +41,13 @@ namespace AldaRex
         /// </summary>
         public PR_ClanWar Clone()
         {
-            var new_clan_war = new PR_ClanWar()
+            return new PR_ClanWar()
             {
                 my_id = my_id,
                 slug = slug,
                 type = type,
                 secondary_type = secondary_type,
             };
-
-            return new_clan_war;
         }
 
         /// <summary>
@@ -57,50 +55,42 @@ namespace AldaRex
         /// </summary>
         public static void Participate(string clan_war_id, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.ParticipateInternal(clan_war_id, callbackFunction);
+            new PR_ClanWar().ParticipateInternal(clan_war_id, callbackFunction);
         }
 
         public static void LeaveClanWar(string clan_war_id, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.LeaveClanWarInternal(clan_war_id, callbackFunction);
+            new PR_ClanWar().LeaveClanWarInternal(clan_war_id, callbackFunction);
         }
 
         public static void CheckClanWar(string clan_war_id, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.CheckClanWarsInternal(clan_war_id, callbackFunction);
+            new PR_ClanWar().CheckClanWarsInternal(clan_war_id, callbackFunction);
         }
 
         public static void GetClanWars(string country_code, int page_index = 0, int count_per_page = 10, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.GetClanWarsInternal(country_code, page_index, count_per_page, callbackFunction);
+            new PR_ClanWar().GetClanWarsInternal(country_code, page_index, count_per_page, callbackFunction);
         }
 
         public static void UpdateClanWarMembers(string clan_war_id, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.UpdateClanWarMembersInternal(clan_war_id, callbackFunction);
+            new PR_ClanWar().UpdateClanWarMembersInternal(clan_war_id, callbackFunction);
         }
 
         public static void AddScores(string clan_war_id, string player_id, string country_code, string game_type, int scores_to_add, bool check_participate, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.AddScoresInternal(clan_war_id, player_id, country_code, game_type, scores_to_add, check_participate, callbackFunction);
+            new PR_ClanWar().AddScoresInternal(clan_war_id, player_id, country_code, game_type, scores_to_add, check_participate, callbackFunction);
         }
 
         public static void UpdateScores(string clan_war_id, string country_code, string game_type, int scores_to_update, bool bForce, bool check_participate, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.UpdateScoresInternal(clan_war_id, country_code, game_type, scores_to_update, bForce, check_participate, callbackFunction);
+            new PR_ClanWar().UpdateScoresInternal(clan_war_id, country_code, game_type, scores_to_update, bForce, check_participate, callbackFunction);
         }
 
         public static void LoadLeaderboard(string clan_war_id, string country_code, int page_index = 0, int count_per_page = 10, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.LoadLeaderboardInternal(clan_war_id, country_code, page_index, count_per_page, callbackFunction);
+            new PR_ClanWar().LoadLeaderboardInternal(clan_war_id, country_code, page_index, count_per_page, callbackFunction);
         }
 
         /// <summary>
@@ -109,8 +99,7 @@ namespace AldaRex
         /// </summary>
         public static void GetPlayerRank(string country_code, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            var clan_war = new PR_ClanWar();
-            clan_war.GetPlayerRankInternal(country_code, callbackFunction);
+            new PR_ClanWar().GetPlayerRankInternal(country_code, callbackFunction);
         }
 
         public void ParticipateInternal(string clan_war_id, Func<WWW, int> callbackFunction = null)

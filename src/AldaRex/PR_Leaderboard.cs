@@ -72,14 +72,13 @@ namespace AldaRex {
 		/// text stay at their defaults.
 		/// </summary>
 		public PR_Leaderboard Clone(){
-			PR_Leaderboard newLeaderboard = new PR_Leaderboard
+			return new PR_Leaderboard
 			{
 				my_id = this.my_id,
 				slug = this.slug,
 				type = this.type,
 				secondary_type = this.secondary_type
 			};
-			return newLeaderboard;
 		}
 
 		/// <summary>
@@ -160,8 +159,7 @@ namespace AldaRex {
 		// Static
 		//////////////////////////////////////////////////////////////////////////////////
 		public static void GetSortedPlayersCustomData(string custom_data_field,bool is_friends,int page_index = 0, int count_per_page = 10, Func<WWW,int> callbackFunction = null) {
-			PR_Leaderboard instance = new PR_Leaderboard();
-			instance.GetSortedPlayersCustomDataInternal (custom_data_field, is_friends,page_index,count_per_page, callbackFunction);
+			new PR_Leaderboard ().GetSortedPlayersCustomDataInternal (custom_data_field, is_friends,page_index,count_per_page, callbackFunction);
 		}
 		//////////////////////////////////////////////////////////////////////////////////
 		// Internal Methods

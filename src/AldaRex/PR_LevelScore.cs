@@ -69,29 +69,25 @@ namespace AldaRex {
 		/// Update current user's scores.
 		/// </summary>
 		public static void UpdateScores(int score, int levelIndex = -1, bool overwrite = false, Func<WWW,int> callbackFunction = null) {
-			PR_LevelScore instance = new PR_LevelScore();
-			instance.UpdateScoreInternal (score, levelIndex, overwrite, callbackFunction);
+			new PR_LevelScore ().UpdateScoreInternal (score, levelIndex, overwrite, callbackFunction);
 		}
 		/// <summary>
 		/// Get scores
 		/// </summary>
 		/// <param name="type">Type Ex: ScoreType.Global, ScoreType.Country, ScoreType.Friends</param>
 		public static void GetScores(ScoreType type, string country_code, string strFBIDs, int level_index, int page_index = 1, int count_per_page = 10, Func<WWW,int> callbackFunction = null) {
-			PR_LevelScore instance = new PR_LevelScore();
-			instance.GetScoresInternal (type, country_code, strFBIDs, level_index,page_index, count_per_page, callbackFunction);
+			new PR_LevelScore ().GetScoresInternal (type, country_code, strFBIDs, level_index,page_index, count_per_page, callbackFunction);
 		}
 		/// <summary>
 		/// Get player's ranking.
 		/// </summary>
 		/// <param name="type">Type Ex: ScoreType.Global, ScoreType.Country, ScoreType.Friends</param>
 		public static void GetRanking(ScoreType type, string country_code, string strFBIDs, int level_index, Func<WWW,int> callbackFunction = null) {
-			PR_LevelScore instance = new PR_LevelScore();
-			instance.GetRankingInternal (type, country_code, strFBIDs, level_index, callbackFunction);
+			new PR_LevelScore ().GetRankingInternal (type, country_code, strFBIDs, level_index, callbackFunction);
 		}
 
 		public static void GetPlayerScores(Func<WWW,int> callbackFunction = null) {
-			PR_LevelScore instance = new PR_LevelScore();
-			instance.GetPlayerScoresInternal (callbackFunction);
+			new PR_LevelScore ().GetPlayerScoresInternal (callbackFunction);
 		}
 		//////////////////////////////////////////////////////////////////////////////////
 		// Internal Methods

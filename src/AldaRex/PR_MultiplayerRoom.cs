@@ -34,18 +34,15 @@ namespace AldaRex {
 		}
 
 		public static void CreateOrUpdateRoom(string room_id, int bank_money, int bank_full_money, bool is_coins, Func<WWW,int> callbackFunction = null) {
-			PR_MultiplayerRoom instance = new PR_MultiplayerRoom();
-			instance.CreateOrUpdateRoomInternal (room_id,bank_money,bank_full_money,is_coins, callbackFunction);
+			new PR_MultiplayerRoom ().CreateOrUpdateRoomInternal (room_id,bank_money,bank_full_money,is_coins, callbackFunction);
 		}
 
 		public static void CheckRefundsForPlayer(string room_id, float percentage_to_reduce, Func<WWW,int> callbackFunction = null) {
-			PR_MultiplayerRoom instance = new PR_MultiplayerRoom();
-			instance.CheckRefundsForPlayerInternal (room_id, percentage_to_reduce, callbackFunction);
+			new PR_MultiplayerRoom ().CheckRefundsForPlayerInternal (room_id, percentage_to_reduce, callbackFunction);
 		}
 
 		public static void MarkAsRefunded(string room_id, string player_id, Func<WWW,int> callbackFunction = null) {
-			PR_MultiplayerRoom instance = new PR_MultiplayerRoom();
-			instance.MarkAsRefundedInternal (room_id, player_id, callbackFunction);
+			new PR_MultiplayerRoom ().MarkAsRefundedInternal (room_id, player_id, callbackFunction);
 		}
 
 		public void CreateOrUpdateRoomInternal(string room_id, int bank_money, int bank_full_money, bool is_coins, Func<WWW,int> callbackFunction = null) {

@@ -42,18 +42,15 @@ namespace AldaRex {
 		//////////////////////////////////////////////////////////////////////////////////
 
 		public static void GetItems(string type, string order_by, int order,int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {
-			PR_MySellableItem instance = new PR_MySellableItem ();
-			instance.GetItemsInternal (type, order_by, order, page_index, count_per_page, callbackFunction);
+			new PR_MySellableItem ().GetItemsInternal (type, order_by, order, page_index, count_per_page, callbackFunction);
 		}
 
 		public static void UpdateItem(int index, string sellable_item_id,Func<WWW,int> callbackFunction = null) {
-			PR_MySellableItem instance = new PR_MySellableItem ();
-			instance.UpdateItemInternal (index, sellable_item_id,callbackFunction);
+			new PR_MySellableItem ().UpdateItemInternal (index, sellable_item_id,callbackFunction);
 		}
 
 		public static void DeleteItem(string sellable_item_id,Func<WWW,int> callbackFunction = null) {
-			PR_MySellableItem instance = new PR_MySellableItem ();
-			instance.DeleteItemInternal (sellable_item_id,callbackFunction);
+			new PR_MySellableItem ().DeleteItemInternal (sellable_item_id,callbackFunction);
 		}
 
 

@@ -140,13 +140,11 @@ namespace AldaRex {
 		}
 
 		public static void GetNews(string news_type,string order_by = "updated_at", int order = -1, int page_index = 0, int count_per_page = 10, Func<WWW,int> callbackFunction = null) {
-			PR_News instance = new PR_News();
-			instance.GetNewsInternal ( news_type, order_by, order, page_index, count_per_page, callbackFunction);
+			new PR_News ().GetNewsInternal ( news_type, order_by, order, page_index, count_per_page, callbackFunction);
 		}
 			
 		public static void GetCategories(Func<WWW,int> callbackFunction = null) {
-			PR_News instance = new PR_News();
-			instance.GetCategoriesInternal (callbackFunction);
+			new PR_News ().GetCategoriesInternal (callbackFunction);
 		}
 
 		public void GetNewsInternal(string news_type,string order_by = "updated_at", int order = -1, int page_index = 0, int count_per_page = 10, Func<WWW,int> callbackFunction = null) {

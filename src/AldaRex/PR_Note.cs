@@ -43,8 +43,7 @@ namespace AldaRex {
 		// Static
 		//////////////////////////////////////////////////////////////////////////////////
 		public static void GetNotes(string order_by, int order,int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {
-			PR_Note instance = new PR_Note();
-			instance.GetNotesInternal (order_by, order, page_index, count_per_page, callbackFunction);
+			new PR_Note ().GetNotesInternal (order_by, order, page_index, count_per_page, callbackFunction);
 		}
 
 		public void GetNotesInternal(string order_by, int order,int page_index, int count_per_page, Func<WWW,int> callbackFunction = null) {

@@ -662,16 +662,14 @@ public class PR_Profile : BaseProfile {
 	/// negative value decrements.
 	/// </summary>
 	public static void IncrementIntValue(string key, int value) {
-		int resultValue = GetIntValue (key);
-		SetIntValue(key, resultValue + value);
+		SetIntValue(key, GetIntValue (key) + value);
 	}
 	/// <summary>
 	/// Same read-add-save pattern for floats; repeated small additions accumulate rounding error,
 	/// e.g. adding 0.1 ten times need not give exactly 1.0.
 	/// </summary>
 	public static void IncrementFloatValue(string key, float value) {
-		float resultValue = GetFloatValue (key);
-		SetFloatValue(key, resultValue + value);
+		SetFloatValue(key, GetFloatValue (key) + value);
 	}
 		
 

@@ -75,8 +75,7 @@ namespace AldaRex {
 				return (JObject)token;
 			if (token != null && token.Type == JTokenType.String) {
 				try {
-					JObject parsed = JObject.Parse((string)token);
-					return parsed;
+					return JObject.Parse((string)token);
 				} catch (Exception) {
 				}
 			}
