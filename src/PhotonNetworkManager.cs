@@ -139,7 +139,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
         bool bGameStarted = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.GameStarted);
         PR_Player player = GlobalVariables.Player != null ? GlobalVariables.Player : PR_Player.Player;
         string playerID = player != null ? player.my_id : PhotonNetwork.player.UserId;
-        long money = player != null ? (long)player.credits : 0;
+        long money = player != null ? player.credits : 0;
         if (string.IsNullOrEmpty(PhotonNetwork.player.NickName) && player != null)
         {
             PhotonNetwork.player.NickName = player.name;
@@ -523,7 +523,7 @@ public class PhotonNetworkManager : Photon.PunBehaviour
 
     public virtual bool CanPlayNextRound()
     {
-        return PlayerUtility.GetPlayerCreditsLeft() >= (int)GlobalVariables.MinBetAmount;
+        return PlayerUtility.GetPlayerCreditsLeft() >= GlobalVariables.MinBetAmount;
     }
 
     public void StartPlayerTimer()

@@ -67,7 +67,7 @@ namespace AldaRex {
 		public PR_News(JObject data) {
 			// Set only in this constructor, so an instance made with the parameterless one keeps
 			// the default social type.
-			this.socialType = global::SocialType.News;
+			this.socialType = SocialType.News;
 			SetData(data);
 		}
 
@@ -95,7 +95,7 @@ namespace AldaRex {
 			if(this.category_news.Count>0){
 				int index = 0;
 				foreach (JToken cat in this.category_news) {
-					if (((object)cat).GetType () == typeof(JObject)) {
+					if (cat.GetType () == typeof(JObject)) {
 						if (index == 0) {
 							this.strCategories += PR_Utility.ParseString ((JObject)cat, "mm");
 						} else {
