@@ -134,7 +134,7 @@ public class Box_SSOLogin : HUDBox
 		}
 	}
 	
-	IEnumerator SendAuthorisedEvent()
+	IEnumerator LogoutBehaviour()
 	{
 		BusyIndicatorBox.instance.Show();
 		AldaRex.PR_User.Logout(callbackLogout);

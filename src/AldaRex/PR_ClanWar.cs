@@ -93,13 +93,9 @@ namespace AldaRex
             new PR_ClanWar().LoadLeaderboardInternal(clan_war_id, country_code, page_index, count_per_page, callbackFunction);
         }
 
-        /// <summary>
-        /// The value passed as country_code is forwarded as the clan_war_id of the rankings
-        /// request, so callers must pass a competition id here.
-        /// </summary>
-        public static void GetPlayerRank(string country_code, Func<UnityEngine.WWW, int> callbackFunction = null)
+        public static void GetPlayerRank(string clan_war_id, Func<UnityEngine.WWW, int> callbackFunction = null)
         {
-            new PR_ClanWar().GetPlayerRankInternal(country_code, callbackFunction);
+            new PR_ClanWar().GetPlayerRankInternal(clan_war_id, callbackFunction);
         }
 
         public void ParticipateInternal(string clan_war_id, Func<WWW, int> callbackFunction = null)
@@ -126,12 +122,12 @@ namespace AldaRex
         /// <summary>
         /// Same request shape as participate, posted to the quit endpoint instead.
         /// </summary>
-        public void LeaveClanWarInternal(string clan_war, Func<WWW, int> callbackFunction = null)
+        public void LeaveClanWarInternal(string clan_war_id, Func<WWW, int> callbackFunction = null)
         {
             Hashtable parameters = new Hashtable();
             PR_Resource.AddAppDetails(ref parameters);
 
-            parameters.Add("clan_war_id", clan_war);
+            parameters.Add("clan_war_id", clan_war_id);
 
             if (callbackFunction == null)
             {

@@ -408,10 +408,9 @@ public class PR_Profile : BaseProfile {
 	}
 
 	/// <summary>
-	/// The property name and its key string are spelled differently from the field name; the stored
-	/// key is "prefTournamenRankings", and changing it loses saved data.
+	/// The stored key is spelled "prefTournamenRankings"; changing it loses saved data.
 	/// </summary>
-	public static string TournamenRankingst
+	public static string TournamentRankings
 	{
 		get 
 		{ 
