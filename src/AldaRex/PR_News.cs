@@ -36,10 +36,10 @@ namespace AldaRex {
 	////////////////////////////////////////////////////////////////////////
 	/// News
 	////////////////////////////////////////////////////////////////////////
+	/// <summary>
+	/// News article parsed from the server, with its categories joined into one display string.
+	/// </summary>
 	public class PR_News : BaseEnhancedScrollerData {
-		/// <summary>
-		/// News article parsed from the server, with its categories joined into one display string.
-		/// </summary>
 		public string title;
 		public string slug;
 		public string description; 

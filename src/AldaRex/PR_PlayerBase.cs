@@ -99,10 +99,6 @@ namespace AldaRex {
 		}
 
 		/// <summary>
-		/// On 200 the answer is the player: it is stored, copied to GlobalVariables and announced. The
-		/// caller's callback runs in every case.
-		/// </summary>
-		/// <summary>
 		/// Credits (or gems) for another player, who is no longer at the table (a round settled after it left).
 		/// </summary>
 		public static void AddCreditsForPlayer(string player_id, long amount, string reason, string detail, string game_type, Func<WWW,int> callbackFunction = null) {
@@ -127,6 +123,10 @@ namespace AldaRex {
 			Post ("/player/gems/add_for_player", data, callbackFunction);
 		}
 
+		/// <summary>
+		/// On 200 the answer is the player: it is stored, copied to GlobalVariables and announced. The
+		/// caller's callback runs in every case.
+		/// </summary>
 		protected int callBackUpdatePlayer(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
