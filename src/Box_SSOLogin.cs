@@ -134,7 +134,7 @@ public class Box_SSOLogin : HUDBox
 		}
 	}
 	
-	IEnumerator SendAuthorisedEvent()
+	IEnumerator LogoutBehaviour()
 	{
 		BusyIndicatorBox.instance.Show();
 		AldaRex.PR_User.Logout(callbackLogout);
@@ -173,7 +173,7 @@ public class Box_SSOLogin : HUDBox
 		if (string.IsNullOrEmpty(www.error))
 		{
 			int code = -1;
-			Hashtable ht = PR_Resource.LoadData(www.text, out code);
+			PR_Resource.LoadData(www.text, out code);
 			
 			PR_Profile.User = string.Empty;
 			PR_Profile.Player = string.Empty;
@@ -192,9 +192,9 @@ public class Box_SSOLogin : HUDBox
 		{
 			BusyIndicatorBox.instance.Hide();
 			int code = -1;
-			Hashtable ht = PR_Resource.LoadData(www.text, out code);
+			PR_Resource.LoadData(www.text, out code);
 			
-			if (code != 200)
+			if (code != PR_Resource.HTTP_OK)
 			{
 				//could not generate referral code
 				UI_MessageBox.instance.Show(null, "Error", www.text, MessageBoxType.OK, -1);

@@ -34,18 +34,15 @@ namespace AldaRex {
 		}
 
 		public static void CreateOrUpdateRoom(string room_id, int bank_money, int bank_full_money, bool is_coins, Func<WWW,int> callbackFunction = null) {
-			PR_MultiplayerRoom instance = new PR_MultiplayerRoom();
-			instance.CreateOrUpdateRoomInternal (room_id,bank_money,bank_full_money,is_coins, callbackFunction);
+			new PR_MultiplayerRoom ().CreateOrUpdateRoomInternal (room_id,bank_money,bank_full_money,is_coins, callbackFunction);
 		}
 
 		public static void CheckRefundsForPlayer(string room_id, float percentage_to_reduce, Func<WWW,int> callbackFunction = null) {
-			PR_MultiplayerRoom instance = new PR_MultiplayerRoom();
-			instance.CheckRefundsForPlayerInternal (room_id, percentage_to_reduce, callbackFunction);
+			new PR_MultiplayerRoom ().CheckRefundsForPlayerInternal (room_id, percentage_to_reduce, callbackFunction);
 		}
 
 		public static void MarkAsRefunded(string room_id, string player_id, Func<WWW,int> callbackFunction = null) {
-			PR_MultiplayerRoom instance = new PR_MultiplayerRoom();
-			instance.MarkAsRefundedInternal (room_id, player_id, callbackFunction);
+			new PR_MultiplayerRoom ().MarkAsRefundedInternal (room_id, player_id, callbackFunction);
 		}
 
 		public void CreateOrUpdateRoomInternal(string room_id, int bank_money, int bank_full_money, bool is_coins, Func<WWW,int> callbackFunction = null) {
@@ -71,8 +68,8 @@ namespace AldaRex {
 			data.Add ("room_id", room_id);
 			data.Add ("percentage_to_reduce", percentage_to_reduce);
 
-			// Kept in mt so callBackUpdatePlayer can forward to it after refreshing the player.
-			mt = callbackFunction;
+			// Kept in callerCallback so callBackUpdatePlayer can forward to it after refreshing the player.
+			callerCallback = callbackFunction;
 
 			PR_Resource.Post ("/multiplayer_room/check_refunds", data, this.callBackUpdatePlayer);
 		}
@@ -94,10 +91,10 @@ namespace AldaRex {
 				// Hidden only when the request succeeds at the network level.
 				BusyIndicatorBox.instance.Hide ();
 				int statusCode = -1;
-				Hashtable ret = LoadData (www.text, out statusCode);
+				Hashtable player = LoadData (www.text, out statusCode);
 
-				if (statusCode == 200) {
-					PR_Profile.Player = ret.toJson ();
+				if (statusCode == HTTP_OK) {
+					PR_Profile.Player = player.toJson ();
 					GlobalVariables.Player = PR_Player.Player;
 					PR_Events.FirePlayerRefreshEvent (true);
 				} else {
@@ -106,8 +103,8 @@ namespace AldaRex {
 				
 			}
 
-			if(mt != null){
-				mt.Invoke (www);
+			if(callerCallback != null){
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}

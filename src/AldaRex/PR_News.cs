@@ -36,10 +36,10 @@ namespace AldaRex {
 	////////////////////////////////////////////////////////////////////////
 	/// News
 	////////////////////////////////////////////////////////////////////////
+	/// <summary>
+	/// News article parsed from the server, with its categories joined into one display string.
+	/// </summary>
 	public class PR_News : BaseEnhancedScrollerData {
-		/// <summary>
-		/// News article parsed from the server, with its categories joined into one display string.
-		/// </summary>
 		public string title;
 		public string slug;
 		public string description; 
@@ -67,7 +67,7 @@ namespace AldaRex {
 		public PR_News(JObject data) {
 			// Set only in this constructor, so an instance made with the parameterless one keeps
 			// the default social type.
-			this.socialType = global::SocialType.News;
+			this.socialType = SocialType.News;
 			SetData(data);
 		}
 
@@ -95,7 +95,7 @@ namespace AldaRex {
 			if(this.category_news.Count>0){
 				int index = 0;
 				foreach (JToken cat in this.category_news) {
-					if (((object)cat).GetType () == typeof(JObject)) {
+					if (cat.GetType () == typeof(JObject)) {
 						if (index == 0) {
 							this.strCategories += PR_Utility.ParseString ((JObject)cat, "mm");
 						} else {
@@ -140,13 +140,11 @@ namespace AldaRex {
 		}
 
 		public static void GetNews(string news_type,string order_by = "updated_at", int order = -1, int page_index = 0, int count_per_page = 10, Func<WWW,int> callbackFunction = null) {
-			PR_News instance = new PR_News();
-			instance.GetNewsInternal ( news_type, order_by, order, page_index, count_per_page, callbackFunction);
+			new PR_News ().GetNewsInternal ( news_type, order_by, order, page_index, count_per_page, callbackFunction);
 		}
 			
 		public static void GetCategories(Func<WWW,int> callbackFunction = null) {
-			PR_News instance = new PR_News();
-			instance.GetCategoriesInternal (callbackFunction);
+			new PR_News ().GetCategoriesInternal (callbackFunction);
 		}
 
 		public void GetNewsInternal(string news_type,string order_by = "updated_at", int order = -1, int page_index = 0, int count_per_page = 10, Func<WWW,int> callbackFunction = null) {

@@ -94,14 +94,10 @@ namespace AldaRex {
 		}
 
 		protected void SendUpdate(string path, Hashtable data, Func<WWW,int> callbackFunction) {
-			mt = callbackFunction;
+			callerCallback = callbackFunction;
 			Post (path, data, callBackUpdatePlayer);
 		}
 
-		/// <summary>
-		/// On 200 the answer is the player: it is stored, copied to GlobalVariables and announced. The
-		/// caller's callback runs in every case.
-		/// </summary>
 		/// <summary>
 		/// Credits (or gems) for another player, who is no longer at the table (a round settled after it left).
 		/// </summary>
@@ -127,20 +123,24 @@ namespace AldaRex {
 			Post ("/player/gems/add_for_player", data, callbackFunction);
 		}
 
+		/// <summary>
+		/// On 200 the answer is the player: it is stored, copied to GlobalVariables and announced. The
+		/// caller's callback runs in every case.
+		/// </summary>
 		protected int callBackUpdatePlayer(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (statusCode == HTTP_OK && ret != null) {
-					PR_Profile.Player = ret.ToString (Newtonsoft.Json.Formatting.None);
+				JObject player = LoadJData (www.text, out statusCode);
+				if (statusCode == HTTP_OK && player != null) {
+					PR_Profile.Player = player.ToString (Newtonsoft.Json.Formatting.None);
 					GlobalVariables.Player = PR_Player.Player;
 					PR_Events.FirePlayerRefreshEvent (true);
 				} else {
 					Debug.Log (www.text);
 				}
 			}
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}

@@ -408,10 +408,9 @@ public class PR_Profile : BaseProfile {
 	}
 
 	/// <summary>
-	/// The property name and its key string are spelled differently from the field name; the stored
-	/// key is "prefTournamenRankings", and changing it loses saved data.
+	/// The stored key is spelled "prefTournamenRankings"; changing it loses saved data.
 	/// </summary>
-	public static string TournamenRankingst
+	public static string TournamentRankings
 	{
 		get 
 		{ 
@@ -662,16 +661,14 @@ public class PR_Profile : BaseProfile {
 	/// negative value decrements.
 	/// </summary>
 	public static void IncrementIntValue(string key, int value) {
-		int resultValue = GetIntValue (key);
-		SetIntValue(key, resultValue + value);
+		SetIntValue(key, GetIntValue (key) + value);
 	}
 	/// <summary>
 	/// Same read-add-save pattern for floats; repeated small additions accumulate rounding error,
 	/// e.g. adding 0.1 ten times need not give exactly 1.0.
 	/// </summary>
 	public static void IncrementFloatValue(string key, float value) {
-		float resultValue = GetFloatValue (key);
-		SetFloatValue(key, resultValue + value);
+		SetFloatValue(key, GetFloatValue (key) + value);
 	}
 		
 

@@ -223,19 +223,19 @@ namespace AldaRex {
 		/// </summary>
 		public static Func<WWW,int> KeepUser(Func<WWW,int> callbackFunction) {
 			PR_User instance = new PR_User();
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			return instance.callbackKeepUser;
 		}
 
 		int callbackKeepUser(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (ret != null && statusCode == HTTP_OK)
-					StoreUser (ret);
+				JObject user = LoadJData (www.text, out statusCode);
+				if (user != null && statusCode == HTTP_OK)
+					StoreUser (user);
 			}
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}
@@ -262,7 +262,7 @@ namespace AldaRex {
 			data.Add ("fb_id", fb_id);
 			data.Add ("fb_token", fb_token);
 			data.Add ("name", name);
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			Post ("/user/login_facebook", data, instance.callbackSession);
 		}
 
@@ -275,7 +275,7 @@ namespace AldaRex {
 			PR_User instance = new PR_User();
 			Hashtable data = new Hashtable ();
 			AddAppDetails (ref data);
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			instance.bAuthorize = true;
 			Post ("/user/authorize", data, instance.callbackSession);
 		}
@@ -291,7 +291,7 @@ namespace AldaRex {
 			AddAppDetails (ref data);
 			ClearSession ();
 			bSignedOut = true;
-			instance.mt = callbackFunction;
+			instance.callerCallback = callbackFunction;
 			Post ("/user/logout", data, instance.callbackLogout);
 		}
 
@@ -366,28 +366,28 @@ namespace AldaRex {
 		int callbackSession(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (ret != null && statusCode == HTTP_OK) {
-					StoreSession (ret);
+				JObject data = LoadJData (www.text, out statusCode);
+				if (data != null && statusCode == HTTP_OK) {
+					StoreSession (data);
 					if (bAuthorize && PR_Player.Player != null)
 						Debug.Log ("Authorised : " + PR_Player.Player.name + " (player " + PR_Player.ID + ")");
-				} else if (ret != null && statusCode != 401 && statusCode != 402) {
+				} else if (data != null && statusCode != 401 && statusCode != 402) {
 					// a refused account: its player carries the reason
-					JObject player = PR_Utility.ParseHashtable (ret, "player");
+					JObject player = PR_Utility.ParseHashtable (data, "player");
 					if (player.Count > 0)
 						GlobalVariables.Player = new PR_Player (player);
 				}
 			}
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}
 
 		int callbackLogout(WWW www) {
 			PR_Events.FireUserAuthorisedEvent (false);
-			if (mt != null) {
-				mt.Invoke (www);
+			if (callerCallback != null) {
+				callerCallback.Invoke (www);
 			}
 			return 0;
 		}
@@ -395,9 +395,9 @@ namespace AldaRex {
 		int callbackUser(WWW www) {
 			if (string.IsNullOrEmpty (www.error)) {
 				int statusCode = -1;
-				JObject ret = LoadJData (www.text, out statusCode);
-				if (ret != null && statusCode == HTTP_OK) {
-					StoreUser (ret);
+				JObject user = LoadJData (www.text, out statusCode);
+				if (user != null && statusCode == HTTP_OK) {
+					StoreUser (user);
 					PR_Events.FireUserRefreshEvent (true);
 				}
 			}
