@@ -107,7 +107,7 @@ public	class	BetAmountButton : PoolObject
          int exp = me.ExpToNextLevel(this.levelRequired - 1);  //  exp - to level needed
         this.txtPoints.SetText(string.Format("{0}/{1}", (int)me.exp, exp));
 
-        float amount = (float)((long)me.exp) / (float)exp;
+        float amount = (float)me.exp / exp;
         progressBar.SetAmount(amount);
 
         NumberOfHands = 3;
@@ -173,7 +173,7 @@ public	class	BetAmountButton : PoolObject
 
         // minBet times NumberOfHands is computed as int before being compared with the long
         // credit.
-        if (minBet * NumberOfHands > (long)GlobalVariables.Player.credits)
+        if (minBet * NumberOfHands > GlobalVariables.Player.credits)
         {
             string text = string.Format(Localisation.Instance.GetText("ID_NoteCredits"), minBet * NumberOfHands);
 

@@ -242,8 +242,7 @@ public class Box_ChooseDifficulty : HUDBox
 
         GlobalVariables.roomOptions.CustomRoomPropertiesForLobby = arrayLobbyProperties;
 
-        // The minimum bet is stored as a whole number, dropping any fraction.
-        GlobalVariables.roomData [PhotonEnums.Room.minimum_bet] = (int)GlobalVariables.MinBetAmount;
+        GlobalVariables.roomData [PhotonEnums.Room.minimum_bet] = GlobalVariables.MinBetAmount;
         switch (GlobalVariables.gameType) {
         case GameType.DiceTraditional:
             GlobalVariables.roomData [PhotonEnums.Room.game_type] = PhotonEnums.GameType.Dice;

@@ -153,7 +153,7 @@ public class Box_CreateNewPrivateRoom : HUDBox
 		}
 
         // Needs a balance of 20 times the minimum bank; with slider 2 in credits, 40000 credits.
-        if ((bGem && (long)GlobalVariables.Player.gems < minBankAmount * 20) || (!bGem && (long)GlobalVariables.Player.credits < minBankAmount * 20))
+        if ((bGem && GlobalVariables.Player.gems < minBankAmount * 20) || (!bGem && GlobalVariables.Player.credits < minBankAmount * 20))
 		{
 			UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_NotEnoughCredits", MessageBoxType.OK, -1, true);
 			return;

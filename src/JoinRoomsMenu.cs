@@ -176,7 +176,7 @@ public class JoinRoomsMenu : Menu
 
 
         ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable();
-        properties.Add(PhotonEnums.Room.MinimumBet, (int)GlobalVariables.MinBetAmount);
+        properties.Add(PhotonEnums.Room.MinimumBet, GlobalVariables.MinBetAmount);
         properties.Add(PhotonEnums.Room.Password, inputPassword.text);
 
         string name = inputRoomName.text;       

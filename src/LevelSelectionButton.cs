@@ -144,7 +144,7 @@ public class LevelSelectionButton : MonoBehaviour {
                             "game_started",    "winner_count", "bank_money", "minimum_bet" };
         GlobalVariables.roomOptions.customRoomPropertiesForLobby = props;
 
-		GlobalVariables.roomData[ PhotonEnums.Room.MinimumBet ] = (int)GlobalVariables.MinBetAmount;
+		GlobalVariables.roomData[ PhotonEnums.Room.MinimumBet ] = GlobalVariables.MinBetAmount;
 
         switch (this.gameType) {
             case GameType.DiceTraditional:          GlobalVariables.roomData[ PhotonEnums.Room.GameType ] = PhotonEnums.GameType.DiceTraditional;           break;

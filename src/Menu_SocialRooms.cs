@@ -84,10 +84,10 @@ public class Menu_SocialRooms : Menu
             var rawObject = Newtonsoft.Json.Linq.JObject.Parse(www.text);
             if (rawObject != null && rawObject["code"] != null)
             {
-                code = PR_Utility.ParseInt((Newtonsoft.Json.Linq.JObject)rawObject, "code");
+                code = PR_Utility.ParseInt(rawObject, "code");
                 if (code == 200)
                 {
-                    Newtonsoft.Json.Linq.JArray players = PR_Utility.ParseArray((Newtonsoft.Json.Linq.JObject)rawObject, "players", 0);
+                    Newtonsoft.Json.Linq.JArray players = PR_Utility.ParseArray(rawObject, "players", 0);
 
                     // Reset the list
                     foreach (FriendRoomSelectionButton child in roomsList)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 using AldaRex;
 
 public class RoomInfoManager : MonoBehaviour
@@ -132,7 +131,7 @@ public class RoomInfoManager : MonoBehaviour
 		{
 			GlobalVariables.roomData[PhotonEnums.Room.BetType] = "coins";
 		}
-		GlobalVariables.roomData[PhotonEnums.Room.MinimumBet] = (int)GlobalVariables.MinBetAmount;
+		GlobalVariables.roomData[PhotonEnums.Room.MinimumBet] = GlobalVariables.MinBetAmount;
 		GlobalVariables.roomData[PhotonEnums.Room.GameType] = GlobalVariables.gameType.ToString();
 		GlobalVariables.roomData[PhotonEnums.Room.Locale] = PR_Config.ServerLocale;
 		GlobalVariables.roomData[PhotonEnums.Room.VersionCode] = PR_Config.instance.curBundleVersion;
@@ -174,7 +173,7 @@ public class RoomInfoManager : MonoBehaviour
 		{
 			GlobalVariables.bIsCoins = true;
 		}
-		GlobalVariables.MinBetAmount = (ObscuredInt)PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.MinimumBet);
+		GlobalVariables.MinBetAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.MinimumBet);
 		StartCoroutine(LoadGame());
 		if(GlobalVariables.bLobbyRoomOwner)
 		{

@@ -358,14 +358,14 @@ public class TournamentMenu : Menu {
 		// Coins take priority over gems. iCost is the whole-number price used for the deduction
 		// below.
 		if (GlobalVariables.tournament.coins > 0) {
-			iCost = (int)GlobalVariables.tournament.coins;
+			iCost = GlobalVariables.tournament.coins;
 			if (GlobalVariables.Player.credits < GlobalVariables.tournament.coins) {
 				UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_NotEnoughCreditsToEnter", MessageBoxType.OK_CANCEL, 5, true);
 				return;
 			}
 		}
 		else if (GlobalVariables.tournament.gems > 0) {
-			iCost = (int)GlobalVariables.tournament.gems;
+			iCost = GlobalVariables.tournament.gems;
 			if (GlobalVariables.Player.gems < GlobalVariables.tournament.gems) {
 				UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_NotEnoughCreditsToEnter", MessageBoxType.OK_CANCEL, 5, true);
 				return;
