@@ -54,7 +54,7 @@ public class Box_AllGames : DashboardBox
 		{
 			int responseCode = -1;
 			JArray jarr = PR_Resource.LoadJDataArray (www.text, out responseCode);
-			if (responseCode == 200) 
+			if (responseCode == PR_Resource.HTTP_OK) 
 			{
 				_data.Clear ();
 				foreach (JObject jData in jarr) 

@@ -119,7 +119,7 @@ public class Box_BossFight : HUDBox
 		{
 			int statusCode = -1;
 			JObject dic = PR_Resource.LoadJData(www.text, out statusCode);
-			if(statusCode==200)
+			if(statusCode==PR_Resource.HTTP_OK)
 			{
 				PR_BossFight bf = new PR_BossFight(dic);
 				GlobalVariables.bossFight = bf;

@@ -130,7 +130,7 @@ public class Box_LeaderboardsFront : HUDBox
 
             JArray JData = PR_Resource.LoadJDataArray(www.text, out code);
 
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
 
                 // The loaded flag is set before parsing, so later tab switches use the cache

@@ -80,7 +80,7 @@ public class Box_MoreGames : HUDBox
 
 		// Cleared before the response code is checked, so a non-200 reply leaves no entries.
 		nb.Clear ();
-		if (responseCode == 200) {
+		if (responseCode == PR_Resource.HTTP_OK) {
 			foreach (JObject jObj in jarr) {
 
 				PR_Advertisement advertisement = new PR_Advertisement (jObj);

@@ -50,7 +50,7 @@ public class Box_PromotedGames : DashboardBox
 		int responseCode = -1;
 		JArray jarr = PR_Resource.LoadJDataArray (www.text, out responseCode);
 		// A non-200 reply keeps the previous entries.
-		if (responseCode == 200) 
+		if (responseCode == PR_Resource.HTTP_OK) 
 		{
 			_data.Clear();
 			foreach (JObject jObj in jarr) 

@@ -265,7 +265,7 @@ public class LeaderboardsMenu : Menu
                         
 			JObject s_JResult = PR_Resource.LoadJData(s_ResponseObj.text, out responseCode);
 			
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				int score = PR_Utility.ParseInt(s_JResult, "score");
 				int total = PR_Utility.ParseInt(s_JResult, "total");
@@ -318,7 +318,7 @@ public class LeaderboardsMenu : Menu
 			{
 			}
 			
-			if (responseCode == 200)
+			if (responseCode == PR_Resource.HTTP_OK)
 			{
 				JArray tournaments = PR_Utility.ParseArray(s_JData, "tournaments");
 				JArray clanWars = PR_Utility.ParseArray(s_JData, "clan_wars");
@@ -389,7 +389,7 @@ public class LeaderboardsMenu : Menu
 			{
 			}
 			
-			if (responseCode == 200)
+			if (responseCode == PR_Resource.HTTP_OK)
 			{
 				// Old rows are released only after a 200 response. After a failed request, the
 				// previous page stays visible under the error box.

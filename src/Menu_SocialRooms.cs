@@ -85,7 +85,7 @@ public class Menu_SocialRooms : Menu
             if (rawObject != null && rawObject["code"] != null)
             {
                 code = PR_Utility.ParseInt(rawObject, "code");
-                if (code == 200)
+                if (code == PR_Resource.HTTP_OK)
                 {
                     Newtonsoft.Json.Linq.JArray players = PR_Utility.ParseArray(rawObject, "players", 0);
 

@@ -774,7 +774,7 @@ public class MyMainMenu : Menu
             int status = -1;
             Hashtable jObj = PR_Resource.LoadData(www.text, out status);
 
-            if (status == 200)
+            if (status == PR_Resource.HTTP_OK)
             {
                 PR_Profile.CurRoomID = string.Empty;
             }

@@ -397,7 +397,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var jo = PR_Resource.LoadJData(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				// Set global tournament variable
 				GlobalVariables.playing_tournament = GlobalVariables.tournament.Clone();
 
@@ -434,7 +434,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var jo = PR_Resource.LoadJData(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				int iScore = PR_Utility.ParseInt(jo, "score");
 				int iTotal = PR_Utility.ParseInt(jo, "total");
 				int iRank = PR_Utility.ParseInt(jo, "rank");
@@ -466,7 +466,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var ja = PR_Resource.LoadJDataArray(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				// Clear added tournament items
 				foreach (TournamentItem t in tournamentItemsList) {
 					t.DeSpawn();
@@ -517,7 +517,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var ja = PR_Resource.LoadJDataArray(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				foreach (LeaderboardItem item in itemList) {
 					item.DeSpawn();
 				}
@@ -568,7 +568,7 @@ public class TournamentMenu : Menu {
 			if (jo["code"] != null) {
 
 				int iCode = PR_Utility.ParseInt(jo, "code");
-				if (iCode == 200) {
+				if (iCode == PR_Resource.HTTP_OK) {
 
 					var jTournament = PR_Utility.ParseHashtable(jo, "tournament");
 					// The player is replaced before AddScores runs, so AddScores reads
@@ -632,7 +632,7 @@ public class TournamentMenu : Menu {
 			if (jo["code"] != null) {
 
 				int iCode = PR_Utility.ParseInt(jo, "code");
-				if (iCode == 200) {
+				if (iCode == PR_Resource.HTTP_OK) {
 					var jPlayer = PR_Utility.ParseHashtable(jo, "player");
 					PR_Profile.Player = jPlayer.ToString();
 					GlobalVariables.Player = PR_Player.Player;

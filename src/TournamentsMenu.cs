@@ -256,7 +256,7 @@ public class TournamentsMenu : Menu
             int code = -1;
 
             JObject o = AldaRex.PR_Resource.LoadJData(www.text, out code);
-            if (code == 200)
+            if (code == AldaRex.PR_Resource.HTTP_OK)
             {
                 int score = AldaRex.PR_Utility.ParseInt(o, "score");
                 int total = AldaRex.PR_Utility.ParseInt(o, "total");
@@ -313,7 +313,7 @@ public class TournamentsMenu : Menu
 
             // A successful fetch replaces the shared list, so a repeated one does not add the
             // entries again.
-            if (code == 200)
+            if (code == AldaRex.PR_Resource.HTTP_OK)
             {
                 JArray a1 = AldaRex.PR_Utility.ParseArray(o, "tournaments");
                 JArray a2 = AldaRex.PR_Utility.ParseArray(o, "clan_wars");
@@ -394,7 +394,7 @@ public class TournamentsMenu : Menu
             {
             }
 
-            if (code == 200)
+            if (code == AldaRex.PR_Resource.HTTP_OK)
             {
                 foreach (LeaderboardItem item in itemsList)
                 {
