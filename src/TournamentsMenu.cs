@@ -20,11 +20,11 @@ public class TournamentsMenu : Menu
 
     AldaRex.PR_Leaderboard curLeaderboard = new AldaRex.PR_Leaderboard();
     /// <summary>
-    /// curLeaderboardPageIndex starts at -1 and only becomes a real index once LoadLeaderboard
+    /// curLeaderboardIndex starts at -1 and only becomes a real index once LoadLeaderboard
     /// runs. curPageIndex is zero-based and is sent to the server as the page number, while maxPage
     /// is recalculated from every item reply.
     /// </summary>
-    int curLeaderboardPageIndex = -1, curPageIndex, maxPage;
+    int curLeaderboardIndex = -1, curPageIndex, maxPage;
     bool bLeaderboardsLoaded;
     protected ArrayList itemsList = new ArrayList();
     protected ArrayList leaderboardItemsList = new ArrayList();
@@ -116,25 +116,25 @@ public class TournamentsMenu : Menu
     /// </summary>
     void onPrevious()
     {
-        curLeaderboardPageIndex--;
-        if (curLeaderboardPageIndex < 0)
+        curLeaderboardIndex--;
+        if (curLeaderboardIndex < 0)
         {
-            curLeaderboardPageIndex = GlobalVariables.leaderboardsList.Count - 1;
+            curLeaderboardIndex = GlobalVariables.leaderboardsList.Count - 1;
         }
 
-        LoadLeaderboard(curLeaderboardPageIndex);
+        LoadLeaderboard(curLeaderboardIndex);
         UpdatePageInfo();
     }
 
     void onNext()
     {
-        curLeaderboardPageIndex++;
-        if (curLeaderboardPageIndex >= GlobalVariables.leaderboardsList.Count)
+        curLeaderboardIndex++;
+        if (curLeaderboardIndex >= GlobalVariables.leaderboardsList.Count)
         {
-            curLeaderboardPageIndex = 0;
+            curLeaderboardIndex = 0;
         }
 
-        LoadLeaderboard(curLeaderboardPageIndex);
+        LoadLeaderboard(curLeaderboardIndex);
         UpdatePageInfo();
     }
 
@@ -152,7 +152,7 @@ public class TournamentsMenu : Menu
 
         // The page index is changed before the reload, so the request asks for the new page. The
         // label updates right away, before the reply comes in.
-        LoadLeaderboard(curLeaderboardPageIndex);
+        LoadLeaderboard(curLeaderboardIndex);
         UpdatePageInfo();
     }
 
@@ -164,7 +164,7 @@ public class TournamentsMenu : Menu
             curPageIndex = 0;
         }
 
-        LoadLeaderboard(curLeaderboardPageIndex);
+        LoadLeaderboard(curLeaderboardIndex);
         UpdatePageInfo();
     }
 
@@ -225,8 +225,8 @@ public class TournamentsMenu : Menu
         {
             curPageIndex = 0;
         }
-        curLeaderboardPageIndex = index;
-        curLeaderboard = GlobalVariables.leaderboardsList[curLeaderboardPageIndex];
+        curLeaderboardIndex = index;
+        curLeaderboard = GlobalVariables.leaderboardsList[curLeaderboardIndex];
         switch (curLeaderboard.category)
         {
             case "tournament":
@@ -255,12 +255,12 @@ public class TournamentsMenu : Menu
         {
             int code = -1;
 
-            JObject o = AldaRex.PR_Resource.LoadJData(www.text, out code);
+            JObject jData = AldaRex.PR_Resource.LoadJData(www.text, out code);
             if (code == AldaRex.PR_Resource.HTTP_OK)
             {
-                int score = AldaRex.PR_Utility.ParseInt(o, "score");
-                int total = AldaRex.PR_Utility.ParseInt(o, "total");
-                int rank = AldaRex.PR_Utility.ParseInt(o, "rank");
+                int score = AldaRex.PR_Utility.ParseInt(jData, "score");
+                int total = AldaRex.PR_Utility.ParseInt(jData, "total");
+                int rank = AldaRex.PR_Utility.ParseInt(jData, "rank");
 
                 txtYourScore.SetText(Localisation.instance.GetText("ID_YourScore") + " : " + score, false);
                 txtYourRank.SetText(Localisation.instance.GetText("ID_YourRank") + " : " + rank + "/" + total, false);
@@ -295,16 +295,16 @@ public class TournamentsMenu : Menu
 
         if (string.IsNullOrEmpty(www.error))
         {
-            JObject o = new JObject();
+            JObject jData = new JObject();
             int code = -1;
 
             try
             {
-                o = JObject.Parse(www.text);
+                jData = JObject.Parse(www.text);
 
-                if (o != null && o["code"] != null)
+                if (jData != null && jData["code"] != null)
                 {
-                    code = AldaRex.PR_Utility.ParseInt(o, "code");
+                    code = AldaRex.PR_Utility.ParseInt(jData, "code");
                 }
             }
             catch (Exception)
@@ -315,30 +315,30 @@ public class TournamentsMenu : Menu
             // entries again.
             if (code == AldaRex.PR_Resource.HTTP_OK)
             {
-                JArray a1 = AldaRex.PR_Utility.ParseArray(o, "tournaments");
-                JArray a2 = AldaRex.PR_Utility.ParseArray(o, "clan_wars");
-                JArray a3 = AldaRex.PR_Utility.ParseArray(o, "boss_fights");
+                JArray tournaments = AldaRex.PR_Utility.ParseArray(jData, "tournaments");
+                JArray clanWars = AldaRex.PR_Utility.ParseArray(jData, "clan_wars");
+                JArray bossFights = AldaRex.PR_Utility.ParseArray(jData, "boss_fights");
                 GlobalVariables.leaderboardsList.Clear();
 
                 // Tournaments
-                foreach (JObject o1 in a1)
+                foreach (JObject jTournament in tournaments)
                 {
-                    AldaRex.PR_Leaderboard info = new AldaRex.PR_Leaderboard(o1);
-                    GlobalVariables.leaderboardsList.Add(info);
+                    AldaRex.PR_Leaderboard leaderboard = new AldaRex.PR_Leaderboard(jTournament);
+                    GlobalVariables.leaderboardsList.Add(leaderboard);
                 }
 
                 // ClanWars
-                foreach (JObject o2 in a2)
+                foreach (JObject jClanWar in clanWars)
                 {
-                    AldaRex.PR_Leaderboard info = new AldaRex.PR_Leaderboard(o2);
-                    GlobalVariables.leaderboardsList.Add(info);
+                    AldaRex.PR_Leaderboard leaderboard = new AldaRex.PR_Leaderboard(jClanWar);
+                    GlobalVariables.leaderboardsList.Add(leaderboard);
                 }
 
                 // BossFights
-                foreach (JObject o3 in a3)
+                foreach (JObject jBossFight in bossFights)
                 {
-                    AldaRex.PR_Leaderboard info = new AldaRex.PR_Leaderboard(o3);
-                    GlobalVariables.leaderboardsList.Add(info);
+                    AldaRex.PR_Leaderboard leaderboard = new AldaRex.PR_Leaderboard(jBossFight);
+                    GlobalVariables.leaderboardsList.Add(leaderboard);
                 }
 
                 // Loads the first leaderboard automatically only on the first successful fetch.
@@ -378,16 +378,16 @@ public class TournamentsMenu : Menu
 
         if (string.IsNullOrEmpty(www.error))
         {
-            JObject o = new JObject();
+            JObject jData = new JObject();
             int code = -1;
 
             try
             {
-                o = JObject.Parse(www.text);
+                jData = JObject.Parse(www.text);
 
-                if (o != null && o["code"] != null)
+                if (jData != null && jData["code"] != null)
                 {
-                    code = AldaRex.PR_Utility.ParseInt(o, "code");
+                    code = AldaRex.PR_Utility.ParseInt(jData, "code");
                 }
             }
             catch (Exception)
@@ -402,19 +402,19 @@ public class TournamentsMenu : Menu
                 }
                 itemsList.Clear();
 
-                // x is the row's position within this page, not its overall rank, and it is passed
-                // to each item.
-                int x = 0;
+                // index is the row's position within this page, not its overall rank, and it is
+                // passed to each item.
+                int index = 0;
 
-                JArray a1 = AldaRex.PR_Utility.ParseArray(o, "message");
-                int count = AldaRex.PR_Utility.ParseInt(o, "count");
+                JArray scores = AldaRex.PR_Utility.ParseArray(jData, "message");
+                int count = AldaRex.PR_Utility.ParseInt(jData, "count");
 
                 // Rounds the server's total count up to whole pages of 10, with at least one page
                 // so the label never reads "Page 1/0". Example: a count of 23 gives (23 + 9) / 10
                 // = 3 pages, and a count of 0 gives 1.
                 maxPage = Mathf.Max(1, (count + 9) / 10);
                 UpdatePageInfo();
-                if (a1.Count > 0)
+                if (scores.Count > 0)
                 {
                     objNoPlayers.SetActive(false);
                 }
@@ -423,9 +423,9 @@ public class TournamentsMenu : Menu
                     objNoPlayers.SetActive(true);
                 }
 
-                foreach (JObject o1 in a1)
+                foreach (JObject jScore in scores)
                 {
-                    string category = AldaRex.PR_Utility.ParseString(o1, "category");
+                    string category = AldaRex.PR_Utility.ParseString(jScore, "category");
 
                     LeaderboardItem item = SpawnManager.instance.SpawnLeaderboardItem();
                     // A row with an unknown category is still spawned and added to the list, but
@@ -433,18 +433,18 @@ public class TournamentsMenu : Menu
                     switch (category)
                     {
                         case "tournament":
-                            AldaRex.PR_TournamentScore info = new AldaRex.PR_TournamentScore(o1);
-                            item.Initialise(x, info);
+                            AldaRex.PR_TournamentScore tournamentScore = new AldaRex.PR_TournamentScore(jScore);
+                            item.Initialise(index, tournamentScore);
                             break;
 
                         case "clan_war":
-                            AldaRex.PR_ClanWarScore info1 = new AldaRex.PR_ClanWarScore(o1);
-                            item.Initialise(x, info1);
+                            AldaRex.PR_ClanWarScore clanWarScore = new AldaRex.PR_ClanWarScore(jScore);
+                            item.Initialise(index, clanWarScore);
                             break;
 
                         case "boss_fight":
-                            AldaRex.PR_BossFightScore info2 = new AldaRex.PR_BossFightScore(o1);
-                            item.Initialise(x, info2);
+                            AldaRex.PR_BossFightScore bossFightScore = new AldaRex.PR_BossFightScore(jScore);
+                            item.Initialise(index, bossFightScore);
                             break;
                     }
 
@@ -454,7 +454,7 @@ public class TournamentsMenu : Menu
 
                     itemsList.Add(item);
 
-                    x++;
+                    index++;
                 }
             }
             else
