@@ -257,38 +257,38 @@ public class LeaderboardsMenu : Menu
 	/// <summary>
 	/// Fills in the player's own score and rank, shown as rank/total. The return value is always 0.
 	/// </summary>
-	protected virtual int callbackRank(WWW s_ResponseObj)
+	protected virtual int callbackRank(WWW www)
 	{
-		if (String.IsNullOrEmpty(s_ResponseObj.error))
+		if (String.IsNullOrEmpty(www.error))
 		{			
 			int responseCode = -1;
                         
-			JObject s_JResult = PR_Resource.LoadJData(s_ResponseObj.text, out responseCode);
+			JObject jData = PR_Resource.LoadJData(www.text, out responseCode);
 			
 			if(responseCode == PR_Resource.HTTP_OK)
 			{
-				int score = PR_Utility.ParseInt(s_JResult, "score");
-				int total = PR_Utility.ParseInt(s_JResult, "total");
-				int rank = PR_Utility.ParseInt(s_JResult, "rank");
+				int score = PR_Utility.ParseInt(jData, "score");
+				int total = PR_Utility.ParseInt(jData, "total");
+				int rank = PR_Utility.ParseInt(jData, "rank");
 
 				txtYourScore.SetText(Localisation.Instance.GetText("ID_YourScore") + " : " + score, false); 
 				txtYourRank.SetText(Localisation.Instance.GetText("ID_YourRank") + " : " + rank + "/" + total, false);
 			}
 			else
 			{
-				UI_MessageBox.Instance.Show(this.gameObject, "Error", s_ResponseObj.text, MessageBoxType.OK);
+				UI_MessageBox.Instance.Show(this.gameObject, "Error", www.text, MessageBoxType.OK);
 			}
 		}
 		else
 		{
 			if(!PR_Config.bReleaseVersion)
 			{
-				Debug.Log(s_ResponseObj.error);
+				Debug.Log(www.error);
 			}
 			// The busy indicator is hidden here only on a transport error. A server reply with any
 			// code leaves it as it was.
 			BusyIndicatorBox.Instance.Hide();
-			UI_MessageBox.Instance.Show(this.gameObject, "Error", s_ResponseObj.error, MessageBoxType.OK);
+			UI_MessageBox.Instance.Show(this.gameObject, "Error", www.error, MessageBoxType.OK);
 		}
 
 		return 0;
@@ -298,20 +298,20 @@ public class LeaderboardsMenu : Menu
 	/// Handles the list of all leaderboards. It replaces the shared GlobalVariables list, which an
 	/// earlier visit may have filled.
 	/// </summary>
-	protected virtual int callbackLeaderboards(WWW s_ResponseObj)
+	protected virtual int callbackLeaderboards(WWW www)
 	{
 		BusyIndicatorBox.Instance.Hide();
 
-		if (String.IsNullOrEmpty(s_ResponseObj.error))
+		if (String.IsNullOrEmpty(www.error))
 		{
-			JObject s_JData = new JObject();
+			JObject jData = new JObject();
 			int responseCode = -1;
 			try {
 				// A body that is not JSON, or that has no "code" field, leaves responseCode at -1.
 				// It then falls through to the error box, which shows the raw response text.
-				s_JData = JObject.Parse(s_ResponseObj.text);
-				if(s_JData != null && s_JData["code"] != null) {
-					responseCode = PR_Utility.ParseInt(s_JData, "code");
+				jData = JObject.Parse(www.text);
+				if(jData != null && jData["code"] != null) {
+					responseCode = PR_Utility.ParseInt(jData, "code");
 				}
 			}
 			catch(System.Exception)
@@ -320,29 +320,29 @@ public class LeaderboardsMenu : Menu
 			
 			if (responseCode == PR_Resource.HTTP_OK)
 			{
-				JArray tournaments = PR_Utility.ParseArray(s_JData, "tournaments");
-				JArray clanWars = PR_Utility.ParseArray(s_JData, "clan_wars");
-                JArray bossFights = PR_Utility.ParseArray(s_JData, "boss_fights");
+				JArray tournaments = PR_Utility.ParseArray(jData, "tournaments");
+				JArray clanWars = PR_Utility.ParseArray(jData, "clan_wars");
+                JArray bossFights = PR_Utility.ParseArray(jData, "boss_fights");
 				GlobalVariables.leaderboardsList.Clear();
 
                 // Order of appending is tournaments, then clan wars, then boss fights. Index 0,
                 // which is selected by default, is therefore the first tournament when any exists.
                 foreach(JObject jsonObj in tournaments)
 				{
-					PR_Leaderboard newObj = new PR_Leaderboard(jsonObj);
-					GlobalVariables.leaderboardsList.Add(newObj);
+					PR_Leaderboard leaderboard = new PR_Leaderboard(jsonObj);
+					GlobalVariables.leaderboardsList.Add(leaderboard);
 				}
 				
 				foreach(JObject jsonObj in clanWars)
 				{
-					PR_Leaderboard newObj = new PR_Leaderboard(jsonObj);
-					GlobalVariables.leaderboardsList.Add(newObj);
+					PR_Leaderboard leaderboard = new PR_Leaderboard(jsonObj);
+					GlobalVariables.leaderboardsList.Add(leaderboard);
 				}
 
                 foreach (JObject jsonObj in bossFights)
                 {
-                    PR_Leaderboard newObj = new PR_Leaderboard(jsonObj);
-                    GlobalVariables.leaderboardsList.Add(newObj);
+                    PR_Leaderboard leaderboard = new PR_Leaderboard(jsonObj);
+                    GlobalVariables.leaderboardsList.Add(leaderboard);
                 }
 
                 // Only the first successful load auto-selects leaderboard 0. Later responses just
@@ -360,29 +360,29 @@ public class LeaderboardsMenu : Menu
 			}
 			else
 			{
-				UI_MessageBox.Instance.Show(this.gameObject, "Error", s_ResponseObj.text, MessageBoxType.OK);
+				UI_MessageBox.Instance.Show(this.gameObject, "Error", www.text, MessageBoxType.OK);
 			}
 		}
 		else
 		{
-			UI_MessageBox.Instance.Show(this.gameObject, "Error", s_ResponseObj.error, MessageBoxType.OK);
+			UI_MessageBox.Instance.Show(this.gameObject, "Error", www.error, MessageBoxType.OK);
 		}
 
 		return 0;
 	}
 
-	protected virtual int callbackItems(WWW s_ResponseObj)
+	protected virtual int callbackItems(WWW www)
 	{
 		BusyIndicatorBox.Instance.Hide();
 
-		if (String.IsNullOrEmpty(s_ResponseObj.error))
+		if (String.IsNullOrEmpty(www.error))
 		{
-			JObject s_JData = new JObject();
+			JObject jData = new JObject();
 			int responseCode = -1;
 			try {
-				s_JData = JObject.Parse(s_ResponseObj.text);
-				if(s_JData != null && s_JData["code"] != null) {
-					responseCode = PR_Utility.ParseInt(s_JData, "code");
+				jData = JObject.Parse(www.text);
+				if(jData != null && jData["code"] != null) {
+					responseCode = PR_Utility.ParseInt(jData, "code");
 				}
 			}
 			catch(System.Exception)
@@ -401,8 +401,8 @@ public class LeaderboardsMenu : Menu
 
 				int index = 0;
 
-				JArray message = PR_Utility.ParseArray(s_JData, "message");
-                int totalCount = PR_Utility.ParseInt(s_JData, "count");
+				JArray scores = PR_Utility.ParseArray(jData, "message");
+                int totalCount = PR_Utility.ParseInt(jData, "count");
 
                 // Ceiling division by the page size of 10, which must match the size requested in
                 // LoadLeaderboard. For example, a count of 25 gives 2 full pages, and the
@@ -415,7 +415,7 @@ public class LeaderboardsMenu : Menu
 
 				UpdatePageInfo();
 
-				if(message.Count > 0)
+				if(scores.Count > 0)
 				{
 					objNoPlayers.SetActive(false);
 				} else {
@@ -423,7 +423,7 @@ public class LeaderboardsMenu : Menu
 				}
 
 				// index counts rows within this page only, starting again from 0 on every page.
-				foreach(JObject score in message)
+				foreach(JObject score in scores)
 				{
 					string type = PR_Utility.ParseString(score, "category");
 
@@ -461,12 +461,12 @@ public class LeaderboardsMenu : Menu
 			}
 			else
 			{
-				UI_MessageBox.Instance.Show(this.gameObject, "Error", s_ResponseObj.text, MessageBoxType.OK);
+				UI_MessageBox.Instance.Show(this.gameObject, "Error", www.text, MessageBoxType.OK);
 			}
 		}
 		else
 		{
-			UI_MessageBox.Instance.Show(this.gameObject, "Error", s_ResponseObj.error, MessageBoxType.OK);
+			UI_MessageBox.Instance.Show(this.gameObject, "Error", www.error, MessageBoxType.OK);
 		}
 		
 		return 0;
