@@ -38,9 +38,9 @@ public	class	BetAmountButton : PoolObject
     private GameObject      root;
 
     /// <summary>
-    /// Named as a lock, but true means unlocked: it enables play and hides objLocked.
+    /// True when the player's level opens this stake: it enables play and hides objLocked.
     /// </summary>
-    private bool            bLock;
+    private bool            bUnlocked;
 
     private int             NumberOfHands = 3;
 
@@ -58,8 +58,7 @@ public	class	BetAmountButton : PoolObject
     }
     void    UpdatePlayerCount()
     {
-        PhotonRoomInfoManager pm = PhotonRoomInfoManager.Instance;
-        txtPlayers.SetText(pm.GetPlayersCount(GlobalVariables.gameType, environmentType).ToString());
+        txtPlayers.SetText(PhotonRoomInfoManager.Instance.GetPlayersCount(GlobalVariables.gameType, environmentType).ToString());
     }
 
     /// <summary>
@@ -76,9 +75,9 @@ public	class	BetAmountButton : PoolObject
         Messenger<int>.RemoveListener("DifficultyChanged", DifficultyChanged);
     }
 
-    void    DifficultyChanged( int DifficultyChanged)
+    void    DifficultyChanged( int difficultyIndex)
     {
-        if (this.index == DifficultyChanged)    
+        if (this.index == difficultyIndex)    
         {
             CheckLock();
         }
@@ -89,7 +88,7 @@ public	class	BetAmountButton : PoolObject
     /// </summary>
     void CheckLock()
     {
-        objLocked.SetActive(!bLock);
+        objLocked.SetActive(!bUnlocked);
         vip.SetActive(bVIPRequired);
         vip.GetComponent<ItemAnimator>().ShowAnimations();
     }
@@ -104,19 +103,19 @@ public	class	BetAmountButton : PoolObject
 
          // Points target is the experience needed to reach levelRequired; a target of 0 makes the
          // progress ratio infinite or NaN.
-         int exp = me.ExpToNextLevel(this.levelRequired - 1);  //  exp - to level needed
-        this.txtPoints.SetText(string.Format("{0}/{1}", (int)me.exp, exp));
+         int expNeeded = me.ExpToNextLevel(this.levelRequired - 1);  //  exp - to level needed
+        this.txtPoints.SetText(string.Format("{0}/{1}", (int)me.exp, expNeeded));
 
-        float amount = (float)me.exp / exp;
+        float amount = (float)me.exp / expNeeded;
         progressBar.SetAmount(amount);
 
         NumberOfHands = 3;
 
         // A levelRequired of 0 means the button is always available.
         if (levelRequired == 0 || levelIndex >= levelRequired )
-            bLock = true;
+            bUnlocked = true;
         else
-            bLock = false;
+            bUnlocked = false;
 
         //  calculate per hand bet
         if (GlobalVariables.gameType == GameType.Show || 
@@ -135,8 +134,8 @@ public	class	BetAmountButton : PoolObject
         this.txtNote.SetText(text);
 
         vip.SetActive( bVIPRequired );
-        objLocked.SetActive(!bLock);
-        btnPlay.SetInteractable(bLock);
+        objLocked.SetActive(!bUnlocked);
+        btnPlay.SetInteractable(bUnlocked);
 
         UpdatePlayerCount();
 
