@@ -75,18 +75,18 @@ public class Box_BossFight : HUDBox
 		btnFight.SetInteractable(true);
 		txtTitle.Text = bossFight.localised_title;
 		imgIcon.LoadImage(bossFight.images.ParseString("icon_url_300", false), false, null);
-		int val = 0;
+		int amount = 0;
 		if(bossFight.credits > 0)
 		{
 			objCoins.SetActive(true);
-			val = bossFight.credits;
+			amount = bossFight.credits;
 		}
 		else if (bossFight.gems > 0)
 		{
 			objGems.SetActive(true);
-			val = bossFight.gems;
+			amount = bossFight.gems;
 		}
-		txtAmount.SetText(val.ToString(), false, ELanguage.None, false);
+		txtAmount.SetText(amount.ToString(), false, ELanguage.None, false);
 		remainingTime = bossFight.end_date;
 		txtTimeLeft.SetText(remainingTime.toHumanReadableTimeLeft(), true, ELanguage.None, false);
 		CancelInvoke ("ReduceTime");

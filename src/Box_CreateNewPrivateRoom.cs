@@ -119,12 +119,12 @@ public class Box_CreateNewPrivateRoom : HUDBox
             onBankAmountChanged(0.0f);
         }
     }
-	void onBankAmountChanged(float val)
+	void onBankAmountChanged(float sliderValue)
 	{
-        int minBankAmount   = (int)(val * 1000.0f);
+        int minBankAmount   = (int)(sliderValue * 1000.0f);
         if (bGem)
         {
-            minBankAmount = (int)(val * 5.0f);
+            minBankAmount = (int)(sliderValue * 5.0f);
         }
         txtBankAmount.SetText("Minimum : " + minBankAmount);
 	}

@@ -221,9 +221,9 @@ public class JoinRoomsMenu : Menu
         
     }
 
-    private void onPlayerNumChanged(float val)
+    private void onPlayerNumChanged(float playerCount)
     {
-        txtNoPlayers.SetText(string.Format("No of players : {0}", val), false, ELanguage.None, false);
+        txtNoPlayers.SetText(string.Format("No of players : {0}", playerCount), false, ELanguage.None, false);
     }
 
     private void onSearch()
@@ -231,10 +231,10 @@ public class JoinRoomsMenu : Menu
 
     }
 
-    private void onBetSelected(int val)
+    private void onBetSelected(int index)
     {
         int[] amounts = new int[] { 20, 50, 100, 300, 500, 1000 };
-        GlobalVariables.MinBetAmount = amounts[val];
+        GlobalVariables.MinBetAmount = amounts[index];
         Debug.Log("Bet chosen : " + GlobalVariables.MinBetAmount);
     }
     private void onRefresh()

@@ -95,18 +95,18 @@ public class LevelSelectionButton : MonoBehaviour {
         if (gameType == GameType.Roulette) {
             // Entering needs at least 1000 credits; the same check is repeated for Slot.
             if (GlobalVariables.Player.credits < 1000) {
-                string msgTile = Localisation.Instance.GetText ("ID_Warning");
+                string msgTitle = Localisation.Instance.GetText ("ID_Warning");
                 string msgContent = string.Format( Localisation.Instance.GetText("ID_NotEnoughCreditsToEnter"), 100 );
-                UI_MessageBox.Instance.Show (this.gameObject, msgTile, msgContent, MessageBoxType.OK_CANCEL, 3, false); // not enough credits
+                UI_MessageBox.Instance.Show (this.gameObject, msgTitle, msgContent, MessageBoxType.OK_CANCEL, 3, false); // not enough credits
                 return;
             }
 
             LoadRouletteGame();
         } else if (gameType == GameType.Slot) {
             if (GlobalVariables.Player.credits < 1000) {
-                string msgTile = Localisation.Instance.GetText ("ID_Warning");
+                string msgTitle = Localisation.Instance.GetText ("ID_Warning");
                 string msgContent = string.Format( Localisation.Instance.GetText("ID_NotEnoughCreditsToEnter"), 100 );
-                UI_MessageBox.Instance.Show (this.gameObject, msgTile, msgContent, MessageBoxType.OK_CANCEL, 3, false); // not enough credits
+                UI_MessageBox.Instance.Show (this.gameObject, msgTitle, msgContent, MessageBoxType.OK_CANCEL, 3, false); // not enough credits
                 return;
             }
 

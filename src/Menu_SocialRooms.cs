@@ -40,12 +40,12 @@ public class Menu_SocialRooms : Menu
         dataFriend.Clear();
         if (PhotonNetwork.Friends != null)
         {
-            foreach (var child in PhotonNetwork.Friends)
+            foreach (var friend in PhotonNetwork.Friends)
             {
-                if (child.IsOnline)
+                if (friend.IsOnline)
                 {
-                    ids.Add(child.Name);
-                    dataFriend[child.Name] = child;
+                    ids.Add(friend.Name);
+                    dataFriend[friend.Name] = friend;
                 }
             }
 
@@ -90,9 +90,9 @@ public class Menu_SocialRooms : Menu
                     Newtonsoft.Json.Linq.JArray players = PR_Utility.ParseArray(rawObject, "players", 0);
 
                     // Reset the list
-                    foreach (FriendRoomSelectionButton child in roomsList)
+                    foreach (FriendRoomSelectionButton box in roomsList)
                     {
-                        child.DeSpawn();
+                        box.DeSpawn();
                     }
                     roomsList.Clear();
 

@@ -211,8 +211,8 @@ public class MyMainMenu : Menu
         {
             // Already connected, so no connection callback will fire; request friend status
             // directly instead.
-            string[] frees = GlobalVariables.User.friends_list.ToArray();
-            PhotonNetwork.FindFriends(frees);
+            string[] friendIds = GlobalVariables.User.friends_list.ToArray();
+            PhotonNetwork.FindFriends(friendIds);
             inviteAccepted(true);
         }
     }
@@ -729,8 +729,8 @@ public class MyMainMenu : Menu
         // before the response may arrive; the count may lag one cycle.
         yield return new WaitForSeconds(4.0f);
 
-        string[] frees = GlobalVariables.User.friends_list.ToArray();
-        PhotonNetwork.FindFriends(frees);
+        string[] friendIds = GlobalVariables.User.friends_list.ToArray();
+        PhotonNetwork.FindFriends(friendIds);
         yield return new WaitForSeconds(1.0f);
 
         int onlineFriendsCount = 0;
@@ -772,7 +772,7 @@ public class MyMainMenu : Menu
             BusyIndicatorBox.instance.Hide();
 
             int status = -1;
-            Hashtable jObj = PR_Resource.LoadData(www.text, out status);
+            Hashtable data = PR_Resource.LoadData(www.text, out status);
 
             if (status == PR_Resource.HTTP_OK)
             {

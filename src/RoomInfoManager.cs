@@ -140,8 +140,8 @@ public class RoomInfoManager : MonoBehaviour
 
 		if(GlobalVariables.bLobbyRoomOwner)
 		{
-			string gameType = GlobalVariables.gameType.ToString()+"_";
-			curRoomName = gameType+Random.Range(100, 9999);
+			string roomNamePrefix = GlobalVariables.gameType.ToString()+"_";
+			curRoomName = roomNamePrefix+Random.Range(100, 9999);
 			PhotonNetwork.CreateRoom(curRoomName, GlobalVariables.roomOptions, TypedLobby.Default);
 		}
 		else
@@ -154,8 +154,8 @@ public class RoomInfoManager : MonoBehaviour
 	void onFailedJoinRandomRoom(bool val)
 	{
 		Debug.Log("Joining random failed! Possible of no room exist and now creating a new room");
-		string gameType = GlobalVariables.gameType.ToString()+"_";
-		curRoomName = gameType+Random.Range(100, 9999);
+		string roomNamePrefix = GlobalVariables.gameType.ToString()+"_";
+		curRoomName = roomNamePrefix+Random.Range(100, 9999);
 		PhotonNetwork.CreateRoom(curRoomName, GlobalVariables.roomOptions, TypedLobby.Default);
 	}
 

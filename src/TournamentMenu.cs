@@ -525,10 +525,10 @@ public class TournamentMenu : Menu {
 
 				// Rank is the zero-based position of the row in the server's response order.
 				int iRank = 0;
-				foreach (Newtonsoft.Json.Linq.JObject jprofile in ja) {
-					PR_TournamentScore profile = new PR_TournamentScore(jprofile);
+				foreach (Newtonsoft.Json.Linq.JObject jScore in ja) {
+					PR_TournamentScore score = new PR_TournamentScore(jScore);
 					LeaderboardItem nItem = SpawnManager.instance.SpawnLeaderboardItem();
-					nItem.Initialise (iRank, profile);
+					nItem.Initialise (iRank, score);
 					nItem.transform.SetParent(parentItems, false);
 					nItem.transform.localScale = new Vector3(1, 1, 1);
 					nItem.transform.localPosition = Vector3.zero;
