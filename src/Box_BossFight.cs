@@ -75,18 +75,18 @@ public class Box_BossFight : HUDBox
 		btnFight.SetInteractable(true);
 		txtTitle.Text = bossFight.localised_title;
 		imgIcon.LoadImage(bossFight.images.ParseString("icon_url_300", false), false, null);
-		int val = 0;
+		int amount = 0;
 		if(bossFight.credits > 0)
 		{
 			objCoins.SetActive(true);
-			val = bossFight.credits;
+			amount = bossFight.credits;
 		}
 		else if (bossFight.gems > 0)
 		{
 			objGems.SetActive(true);
-			val = bossFight.gems;
+			amount = bossFight.gems;
 		}
-		txtAmount.SetText(val.ToString(), false, ELanguage.None, false);
+		txtAmount.SetText(amount.ToString(), false, ELanguage.None, false);
 		remainingTime = bossFight.end_date;
 		txtTimeLeft.SetText(remainingTime.toHumanReadableTimeLeft(), true, ELanguage.None, false);
 		CancelInvoke ("ReduceTime");
@@ -119,7 +119,7 @@ public class Box_BossFight : HUDBox
 		{
 			int statusCode = -1;
 			JObject dic = PR_Resource.LoadJData(www.text, out statusCode);
-			if(statusCode==200)
+			if(statusCode==PR_Resource.HTTP_OK)
 			{
 				PR_BossFight bf = new PR_BossFight(dic);
 				GlobalVariables.bossFight = bf;

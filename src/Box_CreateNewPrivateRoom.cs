@@ -119,12 +119,12 @@ public class Box_CreateNewPrivateRoom : HUDBox
             onBankAmountChanged(0.0f);
         }
     }
-	void onBankAmountChanged(float val)
+	void onBankAmountChanged(float sliderValue)
 	{
-        int minBankAmount   = (int)(val * 1000.0f);
+        int minBankAmount   = (int)(sliderValue * 1000.0f);
         if (bGem)
         {
-            minBankAmount = (int)(val * 5.0f);
+            minBankAmount = (int)(sliderValue * 5.0f);
         }
         txtBankAmount.SetText("Minimum : " + minBankAmount);
 	}
@@ -153,7 +153,7 @@ public class Box_CreateNewPrivateRoom : HUDBox
 		}
 
         // Needs a balance of 20 times the minimum bank; with slider 2 in credits, 40000 credits.
-        if ((bGem && (long)GlobalVariables.Player.gems < minBankAmount * 20) || (!bGem && (long)GlobalVariables.Player.credits < minBankAmount * 20))
+        if ((bGem && GlobalVariables.Player.gems < minBankAmount * 20) || (!bGem && GlobalVariables.Player.credits < minBankAmount * 20))
 		{
 			UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_NotEnoughCredits", MessageBoxType.OK, -1, true);
 			return;

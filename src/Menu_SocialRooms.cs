@@ -40,12 +40,12 @@ public class Menu_SocialRooms : Menu
         dataFriend.Clear();
         if (PhotonNetwork.Friends != null)
         {
-            foreach (var child in PhotonNetwork.Friends)
+            foreach (var friend in PhotonNetwork.Friends)
             {
-                if (child.IsOnline)
+                if (friend.IsOnline)
                 {
-                    ids.Add(child.Name);
-                    dataFriend[child.Name] = child;
+                    ids.Add(friend.Name);
+                    dataFriend[friend.Name] = friend;
                 }
             }
 
@@ -84,15 +84,15 @@ public class Menu_SocialRooms : Menu
             var rawObject = Newtonsoft.Json.Linq.JObject.Parse(www.text);
             if (rawObject != null && rawObject["code"] != null)
             {
-                code = PR_Utility.ParseInt((Newtonsoft.Json.Linq.JObject)rawObject, "code");
-                if (code == 200)
+                code = PR_Utility.ParseInt(rawObject, "code");
+                if (code == PR_Resource.HTTP_OK)
                 {
-                    Newtonsoft.Json.Linq.JArray players = PR_Utility.ParseArray((Newtonsoft.Json.Linq.JObject)rawObject, "players", 0);
+                    Newtonsoft.Json.Linq.JArray players = PR_Utility.ParseArray(rawObject, "players", 0);
 
                     // Reset the list
-                    foreach (FriendRoomSelectionButton child in roomsList)
+                    foreach (FriendRoomSelectionButton box in roomsList)
                     {
-                        child.DeSpawn();
+                        box.DeSpawn();
                     }
                     roomsList.Clear();
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 using AldaRex;
 
 public class RoomInfoManager : MonoBehaviour
@@ -132,7 +131,7 @@ public class RoomInfoManager : MonoBehaviour
 		{
 			GlobalVariables.roomData[PhotonEnums.Room.BetType] = "coins";
 		}
-		GlobalVariables.roomData[PhotonEnums.Room.MinimumBet] = (int)GlobalVariables.MinBetAmount;
+		GlobalVariables.roomData[PhotonEnums.Room.MinimumBet] = GlobalVariables.MinBetAmount;
 		GlobalVariables.roomData[PhotonEnums.Room.GameType] = GlobalVariables.gameType.ToString();
 		GlobalVariables.roomData[PhotonEnums.Room.Locale] = PR_Config.ServerLocale;
 		GlobalVariables.roomData[PhotonEnums.Room.VersionCode] = PR_Config.instance.curBundleVersion;
@@ -141,8 +140,8 @@ public class RoomInfoManager : MonoBehaviour
 
 		if(GlobalVariables.bLobbyRoomOwner)
 		{
-			string gameType = GlobalVariables.gameType.ToString()+"_";
-			curRoomName = gameType+Random.Range(100, 9999);
+			string roomNamePrefix = GlobalVariables.gameType.ToString()+"_";
+			curRoomName = roomNamePrefix+Random.Range(100, 9999);
 			PhotonNetwork.CreateRoom(curRoomName, GlobalVariables.roomOptions, TypedLobby.Default);
 		}
 		else
@@ -155,8 +154,8 @@ public class RoomInfoManager : MonoBehaviour
 	void onFailedJoinRandomRoom(bool val)
 	{
 		Debug.Log("Joining random failed! Possible of no room exist and now creating a new room");
-		string gameType = GlobalVariables.gameType.ToString()+"_";
-		curRoomName = gameType+Random.Range(100, 9999);
+		string roomNamePrefix = GlobalVariables.gameType.ToString()+"_";
+		curRoomName = roomNamePrefix+Random.Range(100, 9999);
 		PhotonNetwork.CreateRoom(curRoomName, GlobalVariables.roomOptions, TypedLobby.Default);
 	}
 
@@ -174,7 +173,7 @@ public class RoomInfoManager : MonoBehaviour
 		{
 			GlobalVariables.bIsCoins = true;
 		}
-		GlobalVariables.MinBetAmount = (ObscuredInt)PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.MinimumBet);
+		GlobalVariables.MinBetAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.MinimumBet);
 		StartCoroutine(LoadGame());
 		if(GlobalVariables.bLobbyRoomOwner)
 		{

@@ -358,14 +358,14 @@ public class TournamentMenu : Menu {
 		// Coins take priority over gems. iCost is the whole-number price used for the deduction
 		// below.
 		if (GlobalVariables.tournament.coins > 0) {
-			iCost = (int)GlobalVariables.tournament.coins;
+			iCost = GlobalVariables.tournament.coins;
 			if (GlobalVariables.Player.credits < GlobalVariables.tournament.coins) {
 				UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_NotEnoughCreditsToEnter", MessageBoxType.OK_CANCEL, 5, true);
 				return;
 			}
 		}
 		else if (GlobalVariables.tournament.gems > 0) {
-			iCost = (int)GlobalVariables.tournament.gems;
+			iCost = GlobalVariables.tournament.gems;
 			if (GlobalVariables.Player.gems < GlobalVariables.tournament.gems) {
 				UI_MessageBox.instance.Show(gameObject, "ID_Warning", "ID_NotEnoughCreditsToEnter", MessageBoxType.OK_CANCEL, 5, true);
 				return;
@@ -397,7 +397,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var jo = PR_Resource.LoadJData(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				// Set global tournament variable
 				GlobalVariables.playing_tournament = GlobalVariables.tournament.Clone();
 
@@ -434,7 +434,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var jo = PR_Resource.LoadJData(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				int iScore = PR_Utility.ParseInt(jo, "score");
 				int iTotal = PR_Utility.ParseInt(jo, "total");
 				int iRank = PR_Utility.ParseInt(jo, "rank");
@@ -466,7 +466,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var ja = PR_Resource.LoadJDataArray(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				// Clear added tournament items
 				foreach (TournamentItem t in tournamentItemsList) {
 					t.DeSpawn();
@@ -517,7 +517,7 @@ public class TournamentMenu : Menu {
 			int iCode = -1;
 			var ja = PR_Resource.LoadJDataArray(www.text, out iCode);
 
-			if (iCode == 200) {
+			if (iCode == PR_Resource.HTTP_OK) {
 				foreach (LeaderboardItem item in itemList) {
 					item.DeSpawn();
 				}
@@ -525,10 +525,10 @@ public class TournamentMenu : Menu {
 
 				// Rank is the zero-based position of the row in the server's response order.
 				int iRank = 0;
-				foreach (Newtonsoft.Json.Linq.JObject jprofile in ja) {
-					PR_TournamentScore profile = new PR_TournamentScore(jprofile);
+				foreach (Newtonsoft.Json.Linq.JObject jScore in ja) {
+					PR_TournamentScore score = new PR_TournamentScore(jScore);
 					LeaderboardItem nItem = SpawnManager.instance.SpawnLeaderboardItem();
-					nItem.Initialise (iRank, profile);
+					nItem.Initialise (iRank, score);
 					nItem.transform.SetParent(parentItems, false);
 					nItem.transform.localScale = new Vector3(1, 1, 1);
 					nItem.transform.localPosition = Vector3.zero;
@@ -568,7 +568,7 @@ public class TournamentMenu : Menu {
 			if (jo["code"] != null) {
 
 				int iCode = PR_Utility.ParseInt(jo, "code");
-				if (iCode == 200) {
+				if (iCode == PR_Resource.HTTP_OK) {
 
 					var jTournament = PR_Utility.ParseHashtable(jo, "tournament");
 					// The player is replaced before AddScores runs, so AddScores reads
@@ -632,7 +632,7 @@ public class TournamentMenu : Menu {
 			if (jo["code"] != null) {
 
 				int iCode = PR_Utility.ParseInt(jo, "code");
-				if (iCode == 200) {
+				if (iCode == PR_Resource.HTTP_OK) {
 					var jPlayer = PR_Utility.ParseHashtable(jo, "player");
 					PR_Profile.Player = jPlayer.ToString();
 					GlobalVariables.Player = PR_Player.Player;
