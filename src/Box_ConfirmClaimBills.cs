@@ -65,7 +65,7 @@ public class Box_ConfirmClaimBills : HUDBox
 		base.Show ();
 		this.gift = gift;
 		// icon_type is used as an index into Icons, so its value must be within that array.
-		imgIcon.sprite = IconManager.instance.Icons [(int)gift.icon_type];
+		imgIcon.sprite = IconManager.instance.Icons [gift.icon_type];
 
 		string title = string.Format (Localisation.instance.GetText ("ID_ConfrmGiftForYourPhone"), phoneNum);
 		txtTitle.SetText (title); 

@@ -64,8 +64,8 @@ public class Box_ConfirmClaimGifts : HUDBox
 	{
 		base.Show ();
 		this.gift = gift;
-		// The cast icon_type must be a valid index into Icons.
-		imgIcon.sprite = IconManager.instance.Icons [(int)gift.icon_type];
+		// icon_type must be a valid index into Icons.
+		imgIcon.sprite = IconManager.instance.Icons [gift.icon_type];
 
 		string title = string.Format (Localisation.instance.GetText ("ID_ConfrmGiftForYourPhone"), phoneNum);
 		txtTitle.SetText (title); 

@@ -66,7 +66,7 @@ public class Box_ExchangeWithBullets : HUDBox
 		}
 
 		slider.Slider.minValue = 100;
-		slider.Slider.maxValue = (float)PR_Player.Credentials.biC;
+		slider.Slider.maxValue = PR_Player.Credentials.biC;
 		slider.Slider.value = 100;
 		
 		txtExchangeRate.text = "Exchange Rate 100 coins = " + fExchangeRate * 100 + " bullets";

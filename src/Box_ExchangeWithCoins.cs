@@ -64,7 +64,7 @@ public class Box_ExchangeWithCoins : HUDBox
 		int maxValue = (int)PR_Player.Credentials.biG;
 		maxValue = Mathf.Clamp(maxValue, 1, 4000);
 		
-		slider.Slider.maxValue = (float)(maxValue / 100);
+		slider.Slider.maxValue = maxValue / 100;
 		slider.Slider.minValue = 1;
 		slider.Slider.value = 1;
 		

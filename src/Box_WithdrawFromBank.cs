@@ -52,10 +52,10 @@ public class Box_WithdrawFromBank : HUDBox
 		objCoins.SetActive (false);
 		objGems.SetActive (false);
 
-		maxAmount = (int)(long)PR_Player.Player.bank_credits;
+		maxAmount = (int)PR_Player.Player.bank_credits;
 		if (!isCoin) {
 			objGems.SetActive (true);
-			maxAmount = (int)(long)PR_Player.Player.bank_gems;
+			maxAmount = (int)PR_Player.Player.bank_gems;
 		} else {
 			objCoins.SetActive (true);
 		}
