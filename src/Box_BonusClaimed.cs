@@ -103,8 +103,7 @@ public class Box_BonusClaimed : HUDBox
 		if (string.IsNullOrEmpty(www.error))
 		{
 			string msg = Localisation.instance.GetText("ID_HourlyBonusReady", ELanguage.Myanmar_Zawgyi);
-			int time = 3600;
-			PR_PushNotificationsManager.instance.ScheduleLocalNotifications(System.DateTime.Now.AddSeconds(time), msg, null, true);
+			PR_PushNotificationsManager.instance.ScheduleLocalNotifications(System.DateTime.Now.AddSeconds(3600), msg, null, true);
 		}
 		return 0;
 	}
@@ -114,8 +113,7 @@ public class Box_BonusClaimed : HUDBox
 		if (string.IsNullOrEmpty(www.error))
 		{
 			string msg = Localisation.instance.GetText("ID_DailyBonusReady", ELanguage.Myanmar_Zawgyi);
-			int time = 82800;
-			PR_PushNotificationsManager.instance.ScheduleLocalNotifications(System.DateTime.Now.AddSeconds(time), msg, null, true);
+			PR_PushNotificationsManager.instance.ScheduleLocalNotifications(System.DateTime.Now.AddSeconds(82800), msg, null, true);
 		}
 		return 0;
 	}

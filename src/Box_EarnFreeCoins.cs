@@ -47,8 +47,7 @@ public class Box_EarnFreeCoins : HUDBox
 		btnInviteFriends.AddEventListener(gameObject, "onInviteFriends", "onSelectionChanged");
 		btnWatchVideo.AddEventListener(gameObject, "onWatchVideo", "onSelectionChanged");
 
-		string ISO = PR_NativeWrapper.NetworkCountryISO;
-		if (ISO == "mm")
+		if (PR_NativeWrapper.NetworkCountryISO == "mm")
 		{
 			btnWatchVideo.gameObject.SetActive(false);
 		}

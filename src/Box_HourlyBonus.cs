@@ -92,10 +92,9 @@ public class Box_HourlyBonus : HUDBox
 				PR_PlayerBase.AddCredits(credits, "hourly_bonus", PR_Config.instance.appSKU, null);
 				PR_Player.UpdateHourlyLoginSyncedTime(callbackSync);
 				string message = string.Format (Localisation.instance.GetText ("ID_HourlyLoginBonusReady",ELanguage.Myanmar_Zawgyi), 600);
-				int time = 7200;
 
 				PR_PushNotificationsManager.instance.ScheduleLocalNotifications(
-					System.DateTime.Now.AddSeconds(time),
+					System.DateTime.Now.AddSeconds(7200),
 					message,
 					null, true);
 			}

@@ -26,8 +26,6 @@ public class DailyQuestManager : MonoBehaviour {
 
 		}
 
-		Hashtable retval = obj.toHashtable ();
-
 		if (obj [daily_quest_id] == null)
 			return 0;
 		else
@@ -65,8 +63,6 @@ public class DailyQuestManager : MonoBehaviour {
 			} catch (Exception) {
 
 			}
-
-			Hashtable retval = obj.toHashtable ();
 
 			if (obj [daily_quest_id] == null)
 				obj [daily_quest_id] = 1;
