@@ -98,17 +98,17 @@ public class Box_ClaimRewardPhoneBill : HUDBox
         if (string.IsNullOrEmpty(www.error))
         {
 
-            JObject JData = JObject.Parse(www.text);
+            JObject jData = JObject.Parse(www.text);
             int code = -1;
 
             // Success is decided by the "code" field inside the body, not by the HTTP status.
-            code = PR_Utility.ParseInt(JData, "code");
+            code = PR_Utility.ParseInt(jData, "code");
 
             if (code == 200)
             {
-                string Warning = Localisation.instance.GetText("ID_Warning");
-                string Result = string.Format(Localisation.instance.GetText("ID_BillRequestCompleted"), inputPhNo.text);
-                UI_MessageBox.instance.Show(gameObject, Warning, Result, MessageBoxType.OK, -1, false);
+                string title = Localisation.instance.GetText("ID_Warning");
+                string message = string.Format(Localisation.instance.GetText("ID_BillRequestCompleted"), inputPhNo.text);
+                UI_MessageBox.instance.Show(gameObject, title, message, MessageBoxType.OK, -1, false);
                 // The box hides only after a successful claim, so failures leave the number there
                 // to retry.
                 Hide();

@@ -95,15 +95,15 @@ public class Box_DailyBonus : Box_FacebookWrapper
 		if (string.IsNullOrEmpty(www.error))
 		{
 			int code = -1;
-			Hashtable ht = PR_Resource.LoadData(www.text, out code);
+			Hashtable result = PR_Resource.LoadData(www.text, out code);
 			if (code == 200)
 			{
 				Show();
             }
             else
             {
-                Hashtable ht2 = (Hashtable)MiniJSONL.jsonDecode(www.text);
-                GlobalVariables.dailyLoginBonusTime = PR_Utility.ParseString(ht2, "message");
+                Hashtable response = (Hashtable)MiniJSONL.jsonDecode(www.text);
+                GlobalVariables.dailyLoginBonusTime = PR_Utility.ParseString(response, "message");
             }
 		}
 		

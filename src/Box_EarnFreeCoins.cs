@@ -56,11 +56,11 @@ public class Box_EarnFreeCoins : HUDBox
 	public override void Show()
 	{
 		base.Show();
-		string extraCoinA = string.Format (Localisation.instance.GetText ("ID_Free_FBShare"), MyConfigurationsManager.instance.BonusFacebookShare);
-		string extraCoinB = string.Format (Localisation.instance.GetText ("ID_Free_FBInvite"), MyConfigurationsManager.instance.BonusFacebookInvite);
+		string shareBonusText = string.Format (Localisation.instance.GetText ("ID_Free_FBShare"), MyConfigurationsManager.instance.BonusFacebookShare);
+		string inviteBonusText = string.Format (Localisation.instance.GetText ("ID_Free_FBInvite"), MyConfigurationsManager.instance.BonusFacebookInvite);
 		
-		txtFBShare.SetText(extraCoinA, false, ELanguage.None, false);
-		txtFBInvite.SetText(extraCoinB, false, ELanguage.None, false);
+		txtFBShare.SetText(shareBonusText, false, ELanguage.None, false);
+		txtFBInvite.SetText(inviteBonusText, false, ELanguage.None, false);
 	}
 
 	protected override void OnScriptEnable()

@@ -53,8 +53,8 @@ public class Box_Easypoint : HUDBox
 		// Bonus is 30% of the item's credits, cast to int for display. For example, 100 credits
 		// gives 30 gems and 15 credits gives 4 (4.5 truncated).
 		bonus = GlobalVariables.iapItem.credits * 0.3f;
-		string mmsg = string.Format(Localisation.instance.GetText("ID_EasypointBonus"), (int)bonus, " gems");
-		txtBonus.SetText(mmsg, false, ELanguage.None, false);
+		string message = string.Format(Localisation.instance.GetText("ID_EasypointBonus"), (int)bonus, " gems");
+		txtBonus.SetText(message, false, ELanguage.None, false);
 	}
 	
 	protected override void onBack ()

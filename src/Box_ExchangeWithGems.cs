@@ -73,9 +73,9 @@ public class Box_ExchangeWithGems : HUDBox
         // division sets the top step. For example, 2550 credits gives a maximum of 25 steps, and
         // 4000 or more gives 40.
         slider.slider.minValue = 1;
-        int values = (int)PR_Player.Current.credits;
-        values = Mathf.Clamp(values, 1, 4000);
-        slider.slider.maxValue = values/100;
+        int maxCredits = (int)PR_Player.Current.credits;
+        maxCredits = Mathf.Clamp(maxCredits, 1, 4000);
+        slider.slider.maxValue = maxCredits/100;
         slider.slider.value = 1;
         
         // The rate is shown for 10 coins. For example, a rate of 0.5 reads "10 coins = 5 gems".
@@ -88,10 +88,10 @@ public class Box_ExchangeWithGems : HUDBox
     /// The cast to int happens before the multiply, so the slider value is used as whole steps. For
     /// example, with step 3 and rate 0.5, this shows 300 coins and 150 gems.
     /// </summary>
-    void onSliderChanged(float values)
+    void onSliderChanged(float val)
     {
-        txtCoins.text = ((int)values*100).ToString();
-        txtGems.text = ((int)(values * 100 * m_exchangeRate)).ToString();
+        txtCoins.text = ((int)val*100).ToString();
+        txtGems.text = ((int)(val * 100 * m_exchangeRate)).ToString();
     }
 
     public void onExchange()
@@ -105,14 +105,14 @@ public class Box_ExchangeWithGems : HUDBox
     }
 
 
-    protected int callbackExchange(WWW call)
+    protected int callbackExchange(WWW www)
     {
         BusyIndicatorBox.instance.Hide(); 
         
-        if (string.IsNullOrEmpty(call.error))
+        if (string.IsNullOrEmpty(www.error))
         {
             int responseCode = -1;
-            Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
+            Hashtable response = PR_Resource.LoadData(www.text, out responseCode);
             if (responseCode == 200)
             {
                 UI_MessageBox.instance.Show(null,
@@ -125,7 +125,7 @@ public class Box_ExchangeWithGems : HUDBox
             {
                 UI_MessageBox.instance.Show(null,
                     "Error",
-                    call.text,
+                    www.text,
                     MessageBoxType.OK,-1,false);
             }
         }
@@ -133,7 +133,7 @@ public class Box_ExchangeWithGems : HUDBox
         {
              UI_MessageBox.instance.Show(null,
                     "Error",
-                    call.error,
+                    www.error,
                     MessageBoxType.OK,-1,false);
         }
         // The return value is not used to signal success. The result is reported only through the

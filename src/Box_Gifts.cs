@@ -52,7 +52,7 @@ public class Box_Gifts : HUDBox {
 
             int code = -1;
 
-            JArray JData = PR_Resource.LoadJDataArray(www.text, out code);
+            JArray dataList = PR_Resource.LoadJDataArray(www.text, out code);
 
             if (code == 200)
             {
@@ -64,7 +64,7 @@ public class Box_Gifts : HUDBox {
                 }
                 itemList.Clear();
 
-                foreach (var data in JData)
+                foreach (var data in dataList)
                 {
                     // Each entry holds its gift under the "gift" key; the outer object is not
                     // used.

@@ -60,7 +60,7 @@ public class Box_HourlyBonus : HUDBox
 		if (string.IsNullOrEmpty(www.error))
 		{
 			int code = -1;
-			Hashtable ht = PR_Resource.LoadData(www.text, out code);
+			Hashtable result = PR_Resource.LoadData(www.text, out code);
 			if (code == 200)
 			{
 				btnClaim.SetInteractable(true);
@@ -69,8 +69,8 @@ public class Box_HourlyBonus : HUDBox
 			}
 			else
 			{
-				Hashtable ht2 = (Hashtable)MiniJSONL.jsonDecode(www.text);
-				txtTime.SetText(PR_Utility.ParseString(ht2, "message") + " left", false, ELanguage.None, false);
+				Hashtable response = (Hashtable)MiniJSONL.jsonDecode(www.text);
+				txtTime.SetText(PR_Utility.ParseString(response, "message") + " left", false, ELanguage.None, false);
 			}
 		}
 		
@@ -82,7 +82,7 @@ public class Box_HourlyBonus : HUDBox
 		if (string.IsNullOrEmpty(www.error))
 		{
 			int code = -1;
-			Hashtable ht = PR_Resource.LoadData(www.text, out code);
+			Hashtable result = PR_Resource.LoadData(www.text, out code);
 			if (code == 200)
 			{
 				btnClaim.SetInteractable(false);
@@ -101,8 +101,8 @@ public class Box_HourlyBonus : HUDBox
 			else
 			{
 				BusyIndicatorBox.instance.Hide();
-				Hashtable ht2 = (Hashtable)MiniJSONL.jsonDecode(www.text);
-				txtTime.SetText(PR_Utility.ParseString(ht2, "message") + " left", false, ELanguage.None, false);
+				Hashtable response = (Hashtable)MiniJSONL.jsonDecode(www.text);
+				txtTime.SetText(PR_Utility.ParseString(response, "message") + " left", false, ELanguage.None, false);
 			}
 		}
 		
