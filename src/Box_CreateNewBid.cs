@@ -48,7 +48,7 @@ public class Box_CreateNewBid : HUDBox
 	
 	PR_Auction auction;
 
-	int lastAmount;
+	int stepAmount;
 	int curAmount;
 	bool bIsCoin;
 		
@@ -82,14 +82,14 @@ public class Box_CreateNewBid : HUDBox
 				// With no bids, the opening is minimum plus 10%: minimum 1000 gives 1100, step
 				// 100.
 				curAmount 				= curAmount + auction.minimum_credits + (auction.minimum_credits / 10);
-				lastAmount				= auction.minimum_credits / 10;
+				stepAmount				= auction.minimum_credits / 10;
 				bIsCoin					= true;
 			}
 			else
 			{
 				objGems.gameObject.SetActive(true);
 				curAmount				= curAmount + auction.minimum_gems + (auction.minimum_gems / 10);
-				lastAmount				= auction.minimum_gems / 10;
+				stepAmount				= auction.minimum_gems / 10;
 				bIsCoin					= false;
 			}
 		}
@@ -99,7 +99,7 @@ public class Box_CreateNewBid : HUDBox
 			if(auction.highest_bid_credits > 0)
 			{
 				objCoins.gameObject.SetActive(true);
-				lastAmount 				= auction.minimum_credits / 10;
+				stepAmount 				= auction.minimum_credits / 10;
 				// Step stays one tenth of the minimum, not of the highest bid.
 				curAmount 				= auction.highest_bid_credits + (auction.highest_bid_credits / 10);
 				bIsCoin					= true;
@@ -107,7 +107,7 @@ public class Box_CreateNewBid : HUDBox
 			if(auction.highest_bid_gems > 0)
 			{
 				objGems.gameObject.SetActive(true);
-				lastAmount 				= auction.minimum_gems / 10;
+				stepAmount 				= auction.minimum_gems / 10;
 				curAmount 				= auction.highest_bid_gems + (auction.highest_bid_gems / 10);
 				bIsCoin					= false;
 			}
@@ -117,28 +117,28 @@ public class Box_CreateNewBid : HUDBox
 	}
 	void onMinus()
 	{
-		curAmount				-= lastAmount;
+		curAmount				-= stepAmount;
 		// Decreases never go below one step; with a minimum under 10 the step is 0 and the buttons
 		// do nothing.
-		curAmount				 = Mathf.Clamp(curAmount, lastAmount, 10000000);
+		curAmount				 = Mathf.Clamp(curAmount, stepAmount, 10000000);
 		
 		txtAmount.SetText(curAmount.ToString());
 	}
 	void onDoubleMinus()
 	{
-		curAmount				-= lastAmount * 5;
-		curAmount				 = Mathf.Clamp(curAmount, lastAmount, 10000000);
+		curAmount				-= stepAmount * 5;
+		curAmount				 = Mathf.Clamp(curAmount, stepAmount, 10000000);
 		
 		txtAmount.SetText(curAmount.ToString());
 	}
 	void onPlus()
 	{
-		curAmount				+= lastAmount;
+		curAmount				+= stepAmount;
 		txtAmount.SetText(curAmount.ToString());
 	}
 	void onDoublePlus()
 	{
-		curAmount				+= lastAmount * 5;
+		curAmount				+= stepAmount * 5;
 		txtAmount.SetText(curAmount.ToString());
 	}
 	void onCreateNewBid()
