@@ -186,7 +186,7 @@ public class Box_CreateNewAuction : HUDBox
 		
 		BusyIndicatorBox.instance.ShowWithoutBackground();
 		
-		// The 6 is passed unexplained.
+		// 6 is the auction's duration.
 		PR_Auction.CreateNewAuction(sellableItem.title.ParseString("en"), sellableItem.images.ParseString("icon_url_300"), type, 6, sellableItem.gems, sellableItem.credits, sell_item_id, gems, coins, callbackCreateAuction);
 	}
 	protected int callbackCreateAuction(WWW www)
