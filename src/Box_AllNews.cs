@@ -60,7 +60,7 @@ public class Box_AllNews : DashboardBox
 			JArray dataArray = PR_Resource.LoadJDataArray(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				dataList.Clear();
 		

@@ -72,7 +72,7 @@ public class Box_BlockedPlayers : HUDBox
 
             JArray JData = PR_Resource.LoadJDataArray(www.text, out code);
 
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
 
                 nb.Clear();

@@ -57,7 +57,7 @@ public class Box_CheckClanRequests : HUDBox
             int statusCode = -1;
             JArray jArr = PR_Resource.LoadJDataArray(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 if (jArr.Count > 0)
                 {

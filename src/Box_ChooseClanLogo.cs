@@ -168,7 +168,7 @@ public class Box_ChooseClanLogo : HUDBox
             int statusCode = -1;
             Hashtable dic = PR_Resource.LoadData(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 PR_Player.AddItem("pack_01", "icon_pack", "pack_01", callBackBuyPack);
 
@@ -198,7 +198,7 @@ public class Box_ChooseClanLogo : HUDBox
             int statusCode = -1;
             Hashtable dic = PR_Resource.LoadData(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 objBuyPack.SetActive(false);
                 UI_MessageBox.instance.Show(this.gameObject, "ID_Congratulations", "ID_ChatPackBought", MessageBoxType.OK, 0);

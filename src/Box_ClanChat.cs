@@ -176,7 +176,7 @@ public class Box_ClanChat : HUDBox
             int statusCode = -1;
             JArray jArr = PR_Resource.LoadJDataArray(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 adapterChat.ResetItems(new List<PR_ChatMessage>());
 

@@ -83,7 +83,7 @@ public class Box_ClanSearch : HUDBox
 
             JArray JData = PR_Resource.LoadJDataArray(www.text, out code);
 
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
 
                 // The list is cleared before the empty check, so a search with no match empties

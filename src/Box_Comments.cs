@@ -81,7 +81,7 @@ public class Box_Comments : HUDBox
 			ArrayList dataArray = PR_Resource.LoadDataArray(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				foreach (CommentItem item in arrCommentItem)
 				{
@@ -129,7 +129,7 @@ public class Box_Comments : HUDBox
 			Hashtable data = PR_Resource.LoadData(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				UI_MessageBox.Instance.Show(gameObject, "ID_Successful", "ID_CommentCreated", MessageBoxType.OK, 0, true);
 				

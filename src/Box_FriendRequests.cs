@@ -62,7 +62,7 @@ public class Box_FriendRequests : DashboardBox
             JArray JData = PR_Resource.LoadJDataArray(www.text, out code);
 
             // On a non-200 code the previous list stays in place and bInitialised is not set.
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
 
                 _data.Clear();

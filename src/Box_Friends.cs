@@ -62,7 +62,7 @@ public class Box_Friends : DashboardBox
 
             JArray JData = PR_Resource.LoadJDataArray(www.text, out code);
 
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
                 
                 // Cleared only on success, so a failed reload keeps the friends shown before.

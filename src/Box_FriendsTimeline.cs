@@ -61,7 +61,7 @@ public class Box_FriendsTimeline : DashboardBox
 
             JArray JData = PR_Resource.LoadJDataArray(www.text, out code);
 
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
                 
                 _data.Clear();

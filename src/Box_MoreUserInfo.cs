@@ -236,7 +236,7 @@ public class Box_MoreUserInfo : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 // The menu is already hidden by the time this callback runs, so this Hide only
                 // repeats it.
@@ -274,7 +274,7 @@ public class Box_MoreUserInfo : HUDBox
             
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
 
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 this.Hide();
                 PR_User.RefreshUserData();
@@ -303,7 +303,7 @@ public class Box_MoreUserInfo : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 // The message is shown before the refresh and Hide. Each callback orders these
                 // three steps differently.
@@ -334,7 +334,7 @@ public class Box_MoreUserInfo : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 this.Hide();
                 PR_User.RefreshUserData();

@@ -99,7 +99,7 @@ public class Box_NewPost : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 // m_postModel is still set here because Hide runs only after this branch. It
                 // therefore selects the edit message key.

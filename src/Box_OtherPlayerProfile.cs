@@ -267,7 +267,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
                 PR_Player p = new PR_Player(data);
 				InitialiseData (p);
 				CheckPlayer ();
@@ -286,7 +286,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_FriendRequestSent", false);
 			} else {
 				UI_MessageBox.instance.Show (gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
@@ -303,7 +303,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_FriendRemoved", false);
 				// Reloads by my_id only, unlike RefreshData which falls back to user_id.
 				PR_Player.GetPlayerInfo (player.my_id, callbackInfo);
@@ -322,7 +322,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_PlayerReported", false);
 			} else {
 				UI_MessageBox.instance.Show (gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
@@ -339,7 +339,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_UserBlocked", false);
 				PR_Player.GetPlayerInfo (player.my_id, callbackInfo);
 			} else {
@@ -357,7 +357,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_BlockRemoved", false);
 				PR_Player.GetPlayerInfo (player.my_id, callbackInfo);
 			} else {

@@ -257,7 +257,7 @@ public class Box_PrivateChat : HUDBox
             int statusCode = -1;
             JArray jArr = PR_Resource.LoadJDataArray(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 adapterChat.ResetItems(new List<PR_ChatMessage>());
 

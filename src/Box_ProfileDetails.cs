@@ -129,7 +129,7 @@ public class Box_ProfileDetails : HUDBox {
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
 			BusyIndicatorBox.instance.Hide ();
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
                 PR_Player p = new PR_Player(data);
 				InitialiseData (p);
 			} else {

@@ -114,7 +114,7 @@ public class Box_Report : HUDBox {
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				Hide ();
 				
 				// Stored only on success; Box_OtherPlayerProfile parses this time to enforce the

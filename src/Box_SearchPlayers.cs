@@ -86,7 +86,7 @@ public class Box_SearchPlayers : HUDBox
 
 			JArray jarr = PR_Resource.LoadJDataArray (www.text, out responseCode);
 
-			if (responseCode == 200) 
+			if (responseCode == PR_Resource.HTTP_OK) 
 			{
 				nb.Clear ();
 				foreach (JObject jData in jarr) 

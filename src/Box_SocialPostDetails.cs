@@ -187,7 +187,7 @@ public class Box_SocialPostDetails : HUDBox
             int retCode = -1;
 
             JObject jResult = AldaRex.PR_Resource.LoadJData(www.text, out retCode);
-            if (retCode == 200)
+            if (retCode == AldaRex.PR_Resource.HTTP_OK)
             {
                 socialPost = new AldaRex.PR_SocialPost(jResult);
 
@@ -222,7 +222,7 @@ public class Box_SocialPostDetails : HUDBox
 
             System.Collections.Hashtable jsonObject = AldaRex.PR_Resource.LoadData(www.text, out retCode);
 
-            if (retCode != 200)
+            if (retCode != AldaRex.PR_Resource.HTTP_OK)
             {
                 UI_MessageBox.Instance.Show(gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
             }

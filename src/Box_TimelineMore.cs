@@ -95,7 +95,7 @@ public class Box_TimelineMore : HUDBox
 
             System.Collections.Hashtable jsonObject = AldaRex.PR_Resource.LoadData(www.text, out retCode);
 
-            if (retCode == 200)
+            if (retCode == AldaRex.PR_Resource.HTTP_OK)
             {
                 Hide();
                 AldaRex.PR_User.RefreshUserData();

@@ -176,7 +176,7 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
 
             System.Collections.Hashtable jsonObject = AldaRex.PR_Resource.LoadData(www.text, out retCode);
 
-            if (retCode != 200)
+            if (retCode != AldaRex.PR_Resource.HTTP_OK)
             {
                 UI_MessageBox.Instance.Show(gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
             }
