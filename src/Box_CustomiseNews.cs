@@ -45,7 +45,7 @@ public class Box_CustomiseNews : DashboardBox
 		
 		onRefresh();
 		
-		Invoke("MakeCanInitialise", 200f/1000f);
+		Invoke("MakeCanInitialise", fInitialiseDelay);
 	}
 	
 	void OnDisable()
