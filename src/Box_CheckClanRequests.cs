@@ -65,9 +65,9 @@ public class Box_CheckClanRequests : HUDBox
                     
                     nb.Clear();
 
-                    foreach (JObject obj in jArr)
+                    foreach (JObject jRequest in jArr)
                     {
-                        PR_ClanRequest newItem = new PR_ClanRequest(obj);
+                        PR_ClanRequest newItem = new PR_ClanRequest(jRequest);
                         nb.Add(newItem);
                     }
 

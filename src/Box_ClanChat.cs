@@ -182,9 +182,9 @@ public class Box_ClanChat : HUDBox
 
                 List<PR_ChatMessage> newItems = new List<PR_ChatMessage>();
 
-                foreach (JObject obj in jArr)
+                foreach (JObject jMessage in jArr)
                 {
-                    PR_ChatMessage newMessage = new PR_ChatMessage(obj);
+                    PR_ChatMessage newMessage = new PR_ChatMessage(jMessage);
                     newItems.Add(newMessage);
                 }
 

@@ -72,8 +72,8 @@ public class Box_Friends : DashboardBox
                 foreach (var item in JData)
                 {
 
-                    PR_User newFriendRequest = new PR_User(item as JObject);
-                    _data.Add(newFriendRequest);
+                    PR_User newFriend = new PR_User(item as JObject);
+                    _data.Add(newFriend);
                 }
 
                 scroller.ReloadData();

@@ -70,24 +70,24 @@ public class Box_MoreUserInfo : HUDBox
         Show(player.toPRUser(), screenPos);
     }
 
-    public void Show(PR_ChatMessage player, Vector3 screenPos)
+    public void Show(PR_ChatMessage message, Vector3 screenPos)
     {
         base.Show();
 
         PR_User user = new PR_User();
         // The in-game name is the sender's name; the id is the sender's player (the server takes either id).
-        user.userInGameName = player.player_name;
-        user.ID = player.player_id;
+        user.userInGameName = message.player_name;
+        user.ID = message.player_id;
         Show(user, screenPos);
     }
 
-    public void Show(ChatMessage player, Vector3 screenPos)
+    public void Show(ChatMessage message, Vector3 screenPos)
     {
         base.Show();
 
         PR_User user = new PR_User();
-        user.userInGameName = player.PhotonID;
-        user.ID = player.PRUserID;
+        user.userInGameName = message.PhotonID;
+        user.ID = message.PRUserID;
         Show(user, screenPos);
     }
 

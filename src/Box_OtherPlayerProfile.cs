@@ -255,8 +255,8 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		for (int i = 0; i < 5; i++) {
 			objStars[i].localScale = Vector3.zero;
 		}
-		int scale = rankPoints % 5;
-		for (int i = 0; i < scale; i++) {
+		int litStars = rankPoints % 5;
+		for (int i = 0; i < litStars; i++) {
 			objStars[i].localScale = Vector3.one;
 		}
 	}

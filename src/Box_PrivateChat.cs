@@ -59,7 +59,7 @@ public class Box_PrivateChat : HUDBox
         btnSubmit.AddEventListener(this.gameObject, "onSubmit", "onSelectionChanged");
         btnSticker.AddEventListener(this.gameObject, "onSticker", "onSelectionChanged");
 
-        inputField.onEndEdit.AddListener(delegate(string a)
+        inputField.onEndEdit.AddListener(delegate(string text)
         {
             LockInput(inputField);
         });
@@ -263,9 +263,9 @@ public class Box_PrivateChat : HUDBox
 
                 List<PR_ChatMessage> newItems = new List<PR_ChatMessage>();
 
-                foreach (JObject obj in jArr)
+                foreach (JObject jMessage in jArr)
                 {
-                    PR_ChatMessage newMessage = new PR_ChatMessage(obj);
+                    PR_ChatMessage newMessage = new PR_ChatMessage(jMessage);
                     newItems.Add(newMessage);
                 }
 

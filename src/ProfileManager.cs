@@ -35,51 +35,51 @@ public class ProfileManager : MonoBehaviour {
     {
         int id = -1;
 
-        string _result = player.itemListString();
+        string itemList = player.itemListString();
         // Checks run from highest index down, so a player owning several cars gets the
         // highest-ranked one; matching is by substring, so a key contained in another item's name
         // also matches.
-        if (_result.Contains("car_ferrari"))
+        if (itemList.Contains("car_ferrari"))
         {
             id = 10;
         }
-        else if (_result.Contains("car_chevrolet"))
+        else if (itemList.Contains("car_chevrolet"))
         {
             id = 9;
         }
-        else if (_result.Contains("car_nissangtr"))
+        else if (itemList.Contains("car_nissangtr"))
         {
             id = 8;
         }
-        else if (_result.Contains("car_nissanfairlady"))
+        else if (itemList.Contains("car_nissanfairlady"))
         {
             id = 7;
         }
-        else if (_result.Contains("car_mitsubishievo"))
+        else if (itemList.Contains("car_mitsubishievo"))
         {
             id = 6;
         }
-        else if (_result.Contains("car_lexus"))
+        else if (itemList.Contains("car_lexus"))
         {
             id = 5;
         }
-        else if (_result.Contains("car_mark2"))
+        else if (itemList.Contains("car_mark2"))
         {
             id = 4;
         }
-        else if (_result.Contains("car_mazdarx8"))
+        else if (itemList.Contains("car_mazdarx8"))
         {
             id = 3;
         }
-        else if (_result.Contains("car_hondacivic"))
+        else if (itemList.Contains("car_hondacivic"))
         {
             id = 2;
         }
-        else if (_result.Contains("car_hondafit"))
+        else if (itemList.Contains("car_hondafit"))
         {
             id = 1;
         }
-        else if (_result.Contains("car_suzukiswift"))
+        else if (itemList.Contains("car_suzukiswift"))
         {
             id = 0;
         }
