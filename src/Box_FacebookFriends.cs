@@ -63,9 +63,8 @@ public class Box_FacebookFriends : DashboardBox
             JObject jObj = Newtonsoft.Json.JsonConvert.DeserializeObject<JObject>(result.RawResult);
             
             //get the data part
-            JArray friends = new JArray();
             // Graph API list responses place their entries under "data".
-            friends = jObj.ParseArray ("data", 0);
+            JArray friends = jObj.ParseArray ("data", 0);
             
             // Cleared only after a successful response has been parsed into jObj.
             _data.Clear();

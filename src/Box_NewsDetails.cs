@@ -99,8 +99,7 @@ public class Box_NewsDetails : HUDBox
         Vector3 vPos = contents.anchoredPosition3D;
         // Targets y equal to minus half the height. For example, content 800 high is moved to y =
         // -400 over 0.5 seconds.
-        float height = -contents.rect.height * 0.5f;
-        vPos.y = height;
+        vPos.y = -contents.rect.height * 0.5f;
 
         LeanTween.value(this.gameObject, onValueUpdate, contents.anchoredPosition3D, vPos, 0.5f)
             .setEase(LeanTweenType.easeOutQuart);

@@ -268,8 +268,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
 			if (result == PR_Resource.HTTP_OK) {
-                PR_Player p = new PR_Player(data);
-				InitialiseData (p);
+				InitialiseData (new PR_Player(data));
 				CheckPlayer ();
 			} else {
 				UI_MessageBox.instance.Show (null, "Error", www.text, MessageBoxType.OK, -1, false);

@@ -112,9 +112,7 @@ public class Box_PrivateChat : HUDBox
     {
         if (inputField.text != string.Empty)
         {
-            string inputText = inputField.text;
-
-            curChatMessage = inputText;
+            curChatMessage = inputField.text;
 
             onSubmit();
         }

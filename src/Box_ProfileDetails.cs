@@ -130,8 +130,7 @@ public class Box_ProfileDetails : HUDBox {
 			JObject data = PR_Resource.LoadJData (www.text, out result);
 			BusyIndicatorBox.instance.Hide ();
 			if (result == PR_Resource.HTTP_OK) {
-                PR_Player p = new PR_Player(data);
-				InitialiseData (p);
+				InitialiseData (new PR_Player(data));
 			} else {
 				Hide ();
 				UI_MessageBox.instance.Show (null, "Warning!", www.text, MessageBoxType.OK, -1, false);
