@@ -82,16 +82,16 @@ public class Box_NewPost : HUDBox
         // Edit versus create is decided by whether a model is still held from Show.
         if (m_postModel != null)
         {
-            PR_SocialPost.UpdatePost(m_postModel.ID,inputFieldTitle.text, inputFieldPostDetails.text, "post", callbackAddComment);
+            PR_SocialPost.UpdatePost(m_postModel.ID,inputFieldTitle.text, inputFieldPostDetails.text, "post", callbackSubmit);
         }
         else
         {
-            PR_SocialPost.AddNewPost(inputFieldTitle.text, inputFieldPostDetails.text, "post", callbackAddComment);
+            PR_SocialPost.AddNewPost(inputFieldTitle.text, inputFieldPostDetails.text, "post", callbackSubmit);
         }
     }
 
 
-    int callbackAddComment(WWW call)
+    int callbackSubmit(WWW call)
     {
         BusyIndicatorBox.instance.Hide();
 
