@@ -112,7 +112,7 @@ public class Box_ChooseClanLogo : HUDBox
 
             item.transform.SetParent(parentItems, false);
             item.transform.localPosition = Vector3.zero;
-            item.transform.localScale = new Vector3(1, 1, 1);
+            item.transform.localScale = Vector3.one;
 
             items.Add(item);
         }
@@ -145,7 +145,7 @@ public class Box_ChooseClanLogo : HUDBox
 
             item.transform.SetParent(parentItems, false);
             item.transform.localPosition = Vector3.zero;
-            item.transform.localScale = new Vector3(1, 1, 1);
+            item.transform.localScale = Vector3.one;
 
             items.Add(item);
         }

@@ -96,8 +96,8 @@ public class Box_Comments : HUDBox
 
 					CommentItem commentItem = SpawnManager.Instance.SpawnCommentItem(Vector3.zero);
 					commentItem.transform.SetParent(spawnPoint, false);
-					commentItem.transform.localScale = new Vector3(1f, 1f, 1f);
-					commentItem.transform.localPosition = new Vector3(0f, 0f, 0f);
+					commentItem.transform.localScale = Vector3.one;
+					commentItem.transform.localPosition = Vector3.zero;
 					
 					commentItem.Initialise(commentObj);
 					

@@ -104,7 +104,7 @@ public class Box_CustomiseNews : DashboardBox
 					newsCategoryItem.Initialise(newsCategoryObj);
 					
 					newsCategoryItem.transform.SetParent(parentItems, false);
-					newsCategoryItem.transform.localScale = new Vector3(1f, 1f, 1f);
+					newsCategoryItem.transform.localScale = Vector3.one;
 					
 					arrNewsCategoryItem.Add(newsCategoryItem);
 				}
