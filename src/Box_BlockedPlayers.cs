@@ -48,7 +48,7 @@ public class Box_BlockedPlayers : HUDBox
 
         BusyIndicatorBox.instance.ShowWithoutBackground();
 
-        PR_User.GetBlockedUsers(0, 30, callbackFindUsers);
+        PR_User.GetBlockedUsers(0, 30, callbackBlockedUsers);
     }
 
 	/// <summary>
@@ -60,7 +60,7 @@ public class Box_BlockedPlayers : HUDBox
         Box_MoreProfile.instance.Show();
 	}
 
-    int callbackFindUsers(WWW www)
+    int callbackBlockedUsers(WWW www)
     {
 
         BusyIndicatorBox.instance.Hide();

@@ -155,9 +155,9 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
     {
         if (socialPost.user.id == AldaRex.PR_User.MyDetails.id)
         {
-            Vector3 p = transform.GetComponent<RectTransform>().anchoredPosition3D;
-            p.x += 400;
-            Box_TimelineMore.Instance.Show(socialPost, p);
+            Vector3 position = transform.GetComponent<RectTransform>().anchoredPosition3D;
+            position.x += 400;
+            Box_TimelineMore.Instance.Show(socialPost, position);
 
         }
         else
