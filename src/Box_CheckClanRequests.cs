@@ -57,7 +57,7 @@ public class Box_CheckClanRequests : HUDBox
             int statusCode = -1;
             JArray jArr = PR_Resource.LoadJDataArray(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 if (jArr.Count > 0)
                 {
@@ -65,9 +65,9 @@ public class Box_CheckClanRequests : HUDBox
                     
                     nb.Clear();
 
-                    foreach (JObject obj in jArr)
+                    foreach (JObject jRequest in jArr)
                     {
-                        PR_ClanRequest newItem = new PR_ClanRequest(obj);
+                        PR_ClanRequest newItem = new PR_ClanRequest(jRequest);
                         nb.Add(newItem);
                     }
 

@@ -176,15 +176,15 @@ public class Box_ClanChat : HUDBox
             int statusCode = -1;
             JArray jArr = PR_Resource.LoadJDataArray(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 adapterChat.ResetItems(new List<PR_ChatMessage>());
 
                 List<PR_ChatMessage> newItems = new List<PR_ChatMessage>();
 
-                foreach (JObject obj in jArr)
+                foreach (JObject jMessage in jArr)
                 {
-                    PR_ChatMessage newMessage = new PR_ChatMessage(obj);
+                    PR_ChatMessage newMessage = new PR_ChatMessage(jMessage);
                     newItems.Add(newMessage);
                 }
 

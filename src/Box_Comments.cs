@@ -81,7 +81,7 @@ public class Box_Comments : HUDBox
 			ArrayList dataArray = PR_Resource.LoadDataArray(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				foreach (CommentItem item in arrCommentItem)
 				{
@@ -96,8 +96,8 @@ public class Box_Comments : HUDBox
 
 					CommentItem commentItem = SpawnManager.Instance.SpawnCommentItem(Vector3.zero);
 					commentItem.transform.SetParent(spawnPoint, false);
-					commentItem.transform.localScale = new Vector3(1f, 1f, 1f);
-					commentItem.transform.localPosition = new Vector3(0f, 0f, 0f);
+					commentItem.transform.localScale = Vector3.one;
+					commentItem.transform.localPosition = Vector3.zero;
 					
 					commentItem.Initialise(commentObj);
 					
@@ -129,7 +129,7 @@ public class Box_Comments : HUDBox
 			Hashtable data = PR_Resource.LoadData(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				UI_MessageBox.Instance.Show(gameObject, "ID_Successful", "ID_CommentCreated", MessageBoxType.OK, 0, true);
 				

@@ -45,7 +45,7 @@ public class Box_CustomiseNews : DashboardBox
 		
 		onRefresh();
 		
-		Invoke("MakeCanInitialise", 200f/1000f);
+		Invoke("MakeCanInitialise", fInitialiseDelay);
 	}
 	
 	void OnDisable()
@@ -87,7 +87,7 @@ public class Box_CustomiseNews : DashboardBox
 			JArray dataArray = PR_Resource.LoadJDataArray(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				foreach (NewsCategoryItem item in arrNewsCategoryItem)
 				{
@@ -104,7 +104,7 @@ public class Box_CustomiseNews : DashboardBox
 					newsCategoryItem.Initialise(newsCategoryObj);
 					
 					newsCategoryItem.transform.SetParent(parentItems, false);
-					newsCategoryItem.transform.localScale = new Vector3(1f, 1f, 1f);
+					newsCategoryItem.transform.localScale = Vector3.one;
 					
 					arrNewsCategoryItem.Add(newsCategoryItem);
 				}

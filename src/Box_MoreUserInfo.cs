@@ -70,24 +70,24 @@ public class Box_MoreUserInfo : HUDBox
         Show(player.toPRUser(), screenPos);
     }
 
-    public void Show(PR_ChatMessage player, Vector3 screenPos)
+    public void Show(PR_ChatMessage message, Vector3 screenPos)
     {
         base.Show();
 
         PR_User user = new PR_User();
         // The in-game name is the sender's name; the id is the sender's player (the server takes either id).
-        user.userInGameName = player.player_name;
-        user.ID = player.player_id;
+        user.userInGameName = message.player_name;
+        user.ID = message.player_id;
         Show(user, screenPos);
     }
 
-    public void Show(ChatMessage player, Vector3 screenPos)
+    public void Show(ChatMessage message, Vector3 screenPos)
     {
         base.Show();
 
         PR_User user = new PR_User();
-        user.userInGameName = player.PhotonID;
-        user.ID = player.PRUserID;
+        user.userInGameName = message.PhotonID;
+        user.ID = message.PRUserID;
         Show(user, screenPos);
     }
 
@@ -236,7 +236,7 @@ public class Box_MoreUserInfo : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 // The menu is already hidden by the time this callback runs, so this Hide only
                 // repeats it.
@@ -274,7 +274,7 @@ public class Box_MoreUserInfo : HUDBox
             
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
 
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 this.Hide();
                 PR_User.RefreshUserData();
@@ -303,7 +303,7 @@ public class Box_MoreUserInfo : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 // The message is shown before the refresh and Hide. Each callback orders these
                 // three steps differently.
@@ -334,7 +334,7 @@ public class Box_MoreUserInfo : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(call.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 this.Hide();
                 PR_User.RefreshUserData();

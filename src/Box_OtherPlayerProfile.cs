@@ -255,8 +255,8 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		for (int i = 0; i < 5; i++) {
 			objStars[i].localScale = Vector3.zero;
 		}
-		int scale = rankPoints % 5;
-		for (int i = 0; i < scale; i++) {
+		int litStars = rankPoints % 5;
+		for (int i = 0; i < litStars; i++) {
 			objStars[i].localScale = Vector3.one;
 		}
 	}
@@ -267,9 +267,8 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
-			if (result == 200) {
-                PR_Player p = new PR_Player(data);
-				InitialiseData (p);
+			if (result == PR_Resource.HTTP_OK) {
+				InitialiseData (new PR_Player(data));
 				CheckPlayer ();
 			} else {
 				UI_MessageBox.instance.Show (null, "Error", www.text, MessageBoxType.OK, -1, false);
@@ -286,7 +285,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_FriendRequestSent", false);
 			} else {
 				UI_MessageBox.instance.Show (gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
@@ -303,7 +302,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_FriendRemoved", false);
 				// Reloads by my_id only, unlike RefreshData which falls back to user_id.
 				PR_Player.GetPlayerInfo (player.my_id, callbackInfo);
@@ -322,7 +321,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_PlayerReported", false);
 			} else {
 				UI_MessageBox.instance.Show (gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
@@ -339,7 +338,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_UserBlocked", false);
 				PR_Player.GetPlayerInfo (player.my_id, callbackInfo);
 			} else {
@@ -357,7 +356,7 @@ public class Box_OtherPlayerProfile : Box_MyProfile
 		if (string.IsNullOrEmpty (www.error)) {
 			int result = -1;
 			Hashtable data = PR_Resource.LoadData (www.text, out result);
-			if (result == 200) {
+			if (result == PR_Resource.HTTP_OK) {
 				ToastBox.instance.Show ("ID_BlockRemoved", false);
 				PR_Player.GetPlayerInfo (player.my_id, callbackInfo);
 			} else {

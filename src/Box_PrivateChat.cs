@@ -59,7 +59,7 @@ public class Box_PrivateChat : HUDBox
         btnSubmit.AddEventListener(this.gameObject, "onSubmit", "onSelectionChanged");
         btnSticker.AddEventListener(this.gameObject, "onSticker", "onSelectionChanged");
 
-        inputField.onEndEdit.AddListener(delegate(string a)
+        inputField.onEndEdit.AddListener(delegate(string text)
         {
             LockInput(inputField);
         });
@@ -112,9 +112,7 @@ public class Box_PrivateChat : HUDBox
     {
         if (inputField.text != string.Empty)
         {
-            string inputText = inputField.text;
-
-            curChatMessage = inputText;
+            curChatMessage = inputField.text;
 
             onSubmit();
         }
@@ -257,15 +255,15 @@ public class Box_PrivateChat : HUDBox
             int statusCode = -1;
             JArray jArr = PR_Resource.LoadJDataArray(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 adapterChat.ResetItems(new List<PR_ChatMessage>());
 
                 List<PR_ChatMessage> newItems = new List<PR_ChatMessage>();
 
-                foreach (JObject obj in jArr)
+                foreach (JObject jMessage in jArr)
                 {
-                    PR_ChatMessage newMessage = new PR_ChatMessage(obj);
+                    PR_ChatMessage newMessage = new PR_ChatMessage(jMessage);
                     newItems.Add(newMessage);
                 }
 

@@ -129,9 +129,8 @@ public class Box_ProfileDetails : HUDBox {
 			int result = -1;
 			JObject data = PR_Resource.LoadJData (www.text, out result);
 			BusyIndicatorBox.instance.Hide ();
-			if (result == 200) {
-                PR_Player p = new PR_Player(data);
-				InitialiseData (p);
+			if (result == PR_Resource.HTTP_OK) {
+				InitialiseData (new PR_Player(data));
 			} else {
 				Hide ();
 				UI_MessageBox.instance.Show (null, "Warning!", www.text, MessageBoxType.OK, -1, false);

@@ -155,9 +155,9 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
     {
         if (socialPost.user.id == AldaRex.PR_User.MyDetails.id)
         {
-            Vector3 p = transform.GetComponent<RectTransform>().anchoredPosition3D;
-            p.x += 400;
-            Box_TimelineMore.Instance.Show(socialPost, p);
+            Vector3 position = transform.GetComponent<RectTransform>().anchoredPosition3D;
+            position.x += 400;
+            Box_TimelineMore.Instance.Show(socialPost, position);
 
         }
         else
@@ -176,7 +176,7 @@ public class PR_TimelineItem : EnhancedScrollerCellViewItem
 
             System.Collections.Hashtable jsonObject = AldaRex.PR_Resource.LoadData(www.text, out retCode);
 
-            if (retCode != 200)
+            if (retCode != AldaRex.PR_Resource.HTTP_OK)
             {
                 UI_MessageBox.Instance.Show(gameObject, "Error", www.text, MessageBoxType.OK, -1, false);
             }
