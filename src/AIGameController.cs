@@ -55,7 +55,7 @@ public class AIGameController : MonoBehaviour
         {
             return false;
         }
-        return GlobalVariables.Player.credits < (int)GlobalVariables.MinBetAmount * 3;
+        return GlobalVariables.Player.credits < GlobalVariables.MinBetAmount * 3;
     }
 
     private IEnumerator GoToTable()

@@ -55,15 +55,15 @@ public class Box_BetWindow : Box_CardBet
 	public override void Show()
 	{
 		base.Show();
-		btnBet01.SetText(((int)GlobalVariables.MinBetAmount).toShortCurrency(true), false, ELanguage.None, false);
-		btnBet02.SetText(((int)GlobalVariables.MinBetAmount*3).toShortCurrency(true), false, ELanguage.None, false);
-		btnBet03.SetText(((int)GlobalVariables.MinBetAmount*5).toShortCurrency(true), false, ELanguage.None, false);
-		btnBet04.SetText(((int)GlobalVariables.MinBetAmount*10).toShortCurrency(true), false, ELanguage.None, false);
-		btnBet05.SetText(((int)GlobalVariables.MinBetAmount*15).toShortCurrency(true), false, ELanguage.None, false);
-		btnBet06.SetText(((int)GlobalVariables.MinBetAmount*20).toShortCurrency(true), false, ELanguage.None, false);
-		btnBet07.SetText(((int)GlobalVariables.MinBetAmount*30).toShortCurrency(true), false, ELanguage.None, false);
+		btnBet01.SetText(GlobalVariables.MinBetAmount.toShortCurrency(true), false, ELanguage.None, false);
+		btnBet02.SetText((GlobalVariables.MinBetAmount*3).toShortCurrency(true), false, ELanguage.None, false);
+		btnBet03.SetText((GlobalVariables.MinBetAmount*5).toShortCurrency(true), false, ELanguage.None, false);
+		btnBet04.SetText((GlobalVariables.MinBetAmount*10).toShortCurrency(true), false, ELanguage.None, false);
+		btnBet05.SetText((GlobalVariables.MinBetAmount*15).toShortCurrency(true), false, ELanguage.None, false);
+		btnBet06.SetText((GlobalVariables.MinBetAmount*20).toShortCurrency(true), false, ELanguage.None, false);
+		btnBet07.SetText((GlobalVariables.MinBetAmount*30).toShortCurrency(true), false, ELanguage.None, false);
 		int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
-		maxBetAmount = (int)GlobalVariables.MinBetAmount*50;
+		maxBetAmount = GlobalVariables.MinBetAmount*50;
 		if(maxBetAmount>bankMoney)
 		{
 			maxBetAmount = bankMoney;
@@ -77,7 +77,7 @@ public class Box_BetWindow : Box_CardBet
 		if(GlobalVariables.controllerType != default(ControllerType))
 		{
 			yield return new WaitForSeconds(UnityEngine.Random.Range(4, 6));
-			int minBetAmount = (int)GlobalVariables.MinBetAmount;
+			int minBetAmount = GlobalVariables.MinBetAmount;
 			int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
 			int maxBetToPlace = bankMoney/2;
 			float betToPlace = maxBetToPlace;
@@ -122,49 +122,49 @@ public class Box_BetWindow : Box_CardBet
 	void onBet01()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)GlobalVariables.MinBetAmount);
+		Box_MyAvater.instance.onPlaceBet(GlobalVariables.MinBetAmount);
 	}
 
 	void onBet02()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)GlobalVariables.MinBetAmount*3);
+		Box_MyAvater.instance.onPlaceBet(GlobalVariables.MinBetAmount*3);
 	}
 
 	void onBet03()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)GlobalVariables.MinBetAmount*5);
+		Box_MyAvater.instance.onPlaceBet(GlobalVariables.MinBetAmount*5);
 	}
 
 	void onBet04()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)GlobalVariables.MinBetAmount*10);
+		Box_MyAvater.instance.onPlaceBet(GlobalVariables.MinBetAmount*10);
 	}
 
 	void onBet05()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)GlobalVariables.MinBetAmount*15);
+		Box_MyAvater.instance.onPlaceBet(GlobalVariables.MinBetAmount*15);
 	}
 
 	void onBet06()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)GlobalVariables.MinBetAmount*20);
+		Box_MyAvater.instance.onPlaceBet(GlobalVariables.MinBetAmount*20);
 	}
 
 	void onBet07()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)GlobalVariables.MinBetAmount*30);
+		Box_MyAvater.instance.onPlaceBet(GlobalVariables.MinBetAmount*30);
 	}
 
 	void onBet08()
 	{
 		Hide();
-		Box_MyAvater.instance.onPlaceBet((int)maxBetAmount);
+		Box_MyAvater.instance.onPlaceBet(maxBetAmount);
 	}
 
 	int callbackUpdateCredits(WWW www)

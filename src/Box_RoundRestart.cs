@@ -92,7 +92,7 @@ public class Box_RoundRestart : HUDBox
                 PhotonEnums.Room.CurBetAmount,
                 PhotonEnums.Room.CurRoundIndex}, new object[] { string.Empty, 
                 true, 
-                (int)GlobalVariables.MinBetAmount, 
+                GlobalVariables.MinBetAmount, 
                 0});
         }
 

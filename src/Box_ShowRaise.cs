@@ -146,12 +146,12 @@ public class Box_ShowRaise : HUDBox
 			// here.
 			if (betAmount == -2)
 			{
-				betAmount = (int)GlobalVariables.MinBetAmount;
+				betAmount = GlobalVariables.MinBetAmount;
 			}
 
 			// Bet as a multiple of the minimum, e.g. bet 400 with minimum 100 gives 4, kept within
 			// 1..50.
-			int num2 = betAmount / (int)GlobalVariables.MinBetAmount;
+			int num2 = betAmount / GlobalVariables.MinBetAmount;
 			num2 = Mathf.Clamp(num2, 1, 50);
 
 			slider.slider.minValue = 1f;
@@ -169,17 +169,17 @@ public class Box_ShowRaise : HUDBox
 				}
 				if (num3 < 50)
 				{
-					slider.slider.maxValue = (float)num3;
+					slider.slider.maxValue = num3;
 				}
 			}
-			slider.slider.value = (float)num2;
+			slider.slider.value = num2;
 
-			txtRaiseMoney.text = MyUtility.toShortCurrency((int)slider.Value * (int)GlobalVariables.MinBetAmount);
+			txtRaiseMoney.text = MyUtility.toShortCurrency((int)slider.Value * GlobalVariables.MinBetAmount);
 			txtMoney.text = MyUtility.toShortCurrency(betAmount);
 
 			if (bRaised)
 			{
-				slider.slider.minValue = (float)num2;
+				slider.slider.minValue = num2;
 				string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.MoneyRaisedPlayer);
 				PhotonPlayer photonPlayer = null;
 				if (roomProperties != null)
@@ -198,7 +198,7 @@ public class Box_ShowRaise : HUDBox
 
 			// Raising is disabled when credits cannot cover the bet or the bet already reaches the
 			// slider ceiling in money.
-			if ((long)GlobalVariables.Player.credits < (long)betAmount || betAmount >= (int)GlobalVariables.MinBetAmount * slider.slider.maxValue)
+			if (GlobalVariables.Player.credits < betAmount || betAmount >= GlobalVariables.MinBetAmount * slider.slider.maxValue)
 			{
 				btnRaiseDouble.SetInteractable(false);
 			}
@@ -241,7 +241,7 @@ public class Box_ShowRaise : HUDBox
 		btnAccept.SetInteractable(false);
 		btnRaiseDouble.SetInteractable(false);
 
-		yield return new WaitForSeconds((float)Random.Range(2, 5));
+		yield return new WaitForSeconds(Random.Range(2, 5));
 
 		int myScores = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.EstimatedScores);
 		string strMyCards = PhotonUtility.GetPlayerProperties<string>(PhotonNetwork.player, PhotonEnums.Player.Cards);
@@ -291,7 +291,7 @@ public class Box_ShowRaise : HUDBox
 		// Any bet other than exactly the minimum counts as a raise.
 		bool hasSomeoneRaised = curBetAmount == GlobalVariables.MinBetAmount ? false : true;
 		// Small raise means at most 8 times the minimum, e.g. 800 with minimum 100.
-		bool raisedSmall = curBetAmount <= (int)GlobalVariables.MinBetAmount * 8 ? true : false;
+		bool raisedSmall = curBetAmount <= GlobalVariables.MinBetAmount * 8 ? true : false;
 		bool containsAce = strMyCards.Contains("Ace");
 
 		int finalCardsCountToCheck = 4;
@@ -329,7 +329,7 @@ public class Box_ShowRaise : HUDBox
 				{
 					onAccept();
 				}
-				else if (curBetAmount <= (int)GlobalVariables.MinBetAmount * 12)
+				else if (curBetAmount <= GlobalVariables.MinBetAmount * 12)
 				{
 					onAccept();
 				}
@@ -369,7 +369,7 @@ public class Box_ShowRaise : HUDBox
 					onRaiseDouble();
 				}
 			}
-			else if (curBetAmount <= (int)GlobalVariables.MinBetAmount * 12)
+			else if (curBetAmount <= GlobalVariables.MinBetAmount * 12)
 			{
 				onAccept();
 			}
@@ -418,7 +418,7 @@ public class Box_ShowRaise : HUDBox
 		btnAccept.SetInteractable(false);
 		btnRaiseDouble.SetInteractable(false);
 
-		yield return new WaitForSeconds((float)Random.Range(2, 5));
+		yield return new WaitForSeconds(Random.Range(2, 5));
 
 		int myScores = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.EstimatedScores);
 		string strMyCards = PhotonUtility.GetPlayerProperties<string>(PhotonNetwork.player, PhotonEnums.Player.Cards);
@@ -463,7 +463,7 @@ public class Box_ShowRaise : HUDBox
 		int numCards = PhotonCardgameManager.instance.GetNumCardsFromProperties();
 		int curBetAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
 		bool hasSomeoneRaised = curBetAmount == GlobalVariables.MinBetAmount ? false : true;
-		bool raisedSmall = curBetAmount <= (int)GlobalVariables.MinBetAmount * 10 ? true : false;
+		bool raisedSmall = curBetAmount <= GlobalVariables.MinBetAmount * 10 ? true : false;
 		bool containsAce = strMyCards.Contains("Ace");
 
 		int finalCardsCountToCheck = 5;
@@ -544,7 +544,7 @@ public class Box_ShowRaise : HUDBox
 	/// </summary>
 	void onSliderChanged(float val)
 	{
-		int money = (int)val * (int)GlobalVariables.MinBetAmount;
+		int money = (int)val * GlobalVariables.MinBetAmount;
 
 		int playerCreditsLeft = PlayerUtility.GetPlayerCreditsLeft();
 		if (money >= playerCreditsLeft)
@@ -573,7 +573,7 @@ public class Box_ShowRaise : HUDBox
 		int betAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
 		if (betAmount <= 0)
 		{
-			betAmount = (int)GlobalVariables.MinBetAmount;
+			betAmount = GlobalVariables.MinBetAmount;
 		}
 
 		int betMoney = betAmount - GlobalVariables.moneyPaidForTheRound;
@@ -586,7 +586,7 @@ public class Box_ShowRaise : HUDBox
 
 			PhotonShowManager.instance.AddRoundDebtForPlayer(PhotonNetwork.player, debt);
 		}
-		GlobalVariables.moneyPaidForTheRound = (int)GlobalVariables.moneyPaidForTheRound + betMoney;
+		GlobalVariables.moneyPaidForTheRound = GlobalVariables.moneyPaidForTheRound + betMoney;
 
 		int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
 		// Empties MoneyRaisedPlayer so a plain accept shows no raiser to the next player.
@@ -631,7 +631,7 @@ public class Box_ShowRaise : HUDBox
 	/// </summary>
 	void onRaiseDouble()
 	{
-		int raisedMoney = (int)slider.slider.value * (int)GlobalVariables.MinBetAmount;
+		int raisedMoney = (int)slider.slider.value * GlobalVariables.MinBetAmount;
 
 		int betMoney = raisedMoney - GlobalVariables.moneyPaidForTheRound;
 
