@@ -100,7 +100,7 @@ public class Box_ShowRaise : HUDBox
 		if (playerCreditsLeft <= 0)
 		{
 			// Unpaid difference, e.g. bet 500 with 200 already paid gives 300 of debt.
-			int num = betAmount - GlobalVariables.moneyPaidForTheRound;
+			int debt = betAmount - GlobalVariables.moneyPaidForTheRound;
 			GlobalVariables.moneyPaidForTheRound = betAmount;
 			PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player, new string[]
 			{
@@ -116,7 +116,7 @@ public class Box_ShowRaise : HUDBox
 			// Debt is only recorded while some player can still collect it.
 			if (PhotonShowManager.instance.GetNumberOfPlayersWhoStillHasMoney() > 0)
 			{
-				PhotonShowManager.instance.AddRoundDebtForPlayer(PhotonNetwork.player, num);
+				PhotonShowManager.instance.AddRoundDebtForPlayer(PhotonNetwork.player, debt);
 			}
 			StartCoroutine(PhotonShowManager.instance.GoToNextDecision(0, PhotonNetwork.player, 1f));
 		}
@@ -151,8 +151,8 @@ public class Box_ShowRaise : HUDBox
 
 			// Bet as a multiple of the minimum, e.g. bet 400 with minimum 100 gives 4, kept within
 			// 1..50.
-			int num2 = betAmount / GlobalVariables.MinBetAmount;
-			num2 = Mathf.Clamp(num2, 1, 50);
+			int betMultiple = betAmount / GlobalVariables.MinBetAmount;
+			betMultiple = Mathf.Clamp(betMultiple, 1, 50);
 
 			slider.slider.minValue = 1f;
 			slider.slider.maxValue = 20f;
@@ -162,37 +162,37 @@ public class Box_ShowRaise : HUDBox
 				slider.slider.maxValue = 50f;
 				// Slider ceiling follows what the player can afford: credits / 1000 in coins or
 				// credits / 5 otherwise, capped at 50. For 12000 coins that is 12.
-				int num3 = playerCreditsLeft / 1000;
+				int affordableMultiple = playerCreditsLeft / 1000;
 				if (!GlobalVariables.bIsCoins)
 				{
-					num3 = playerCreditsLeft / 5;
+					affordableMultiple = playerCreditsLeft / 5;
 				}
-				if (num3 < 50)
+				if (affordableMultiple < 50)
 				{
-					slider.slider.maxValue = num3;
+					slider.slider.maxValue = affordableMultiple;
 				}
 			}
-			slider.slider.value = num2;
+			slider.slider.value = betMultiple;
 
 			txtRaiseMoney.text = MyUtility.toShortCurrency((int)slider.Value * GlobalVariables.MinBetAmount);
 			txtMoney.text = MyUtility.toShortCurrency(betAmount);
 
 			if (bRaised)
 			{
-				slider.slider.minValue = num2;
-				string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.MoneyRaisedPlayer);
-				PhotonPlayer photonPlayer = null;
-				if (roomProperties != null)
+				slider.slider.minValue = betMultiple;
+				string raisedPlayerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.MoneyRaisedPlayer);
+				PhotonPlayer raisedPlayer = null;
+				if (raisedPlayerID != null)
 				{
-					photonPlayer = PhotonUtility.GetPhotonPlayerFromID(roomProperties);
+					raisedPlayer = PhotonUtility.GetPhotonPlayerFromID(raisedPlayerID);
 				}
-				if (photonPlayer == null)
+				if (raisedPlayer == null)
 				{
 					txtMoney.text = "Someone raised " + MyUtility.toShortCurrency(betAmount);
 				}
 				else
 				{
-					txtMoney.text = photonPlayer.NickName + " raised " + MyUtility.toShortCurrency(betAmount);
+					txtMoney.text = raisedPlayer.NickName + " raised " + MyUtility.toShortCurrency(betAmount);
 				}
 			}
 
@@ -722,10 +722,10 @@ public class Box_ShowRaise : HUDBox
 		{
 			BusyIndicatorBox.instance.Hide();
 
-			int nError = -1;
+			int statusCode = -1;
 
-			Hashtable htResponse = PR_Resource.LoadData(www.text, out nError);
-			if (nError == 200)
+			Hashtable htResponse = PR_Resource.LoadData(www.text, out statusCode);
+			if (statusCode == 200)
 			{
 				int nMoney = PlayerUtility.GetPlayerCreditsLeft();
 				Debug.Log("Credits now: " + nMoney);
