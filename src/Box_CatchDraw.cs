@@ -365,16 +365,16 @@ public class Box_CatchDraw : Box_CardDecision
 		Invoke("CheckButtons", 0.5f);
 	}
 	/// <summary>
-	/// bVal2 forces check-only (draw disabled), overriding the bVal result.
+	/// bFinished forces check-only (draw disabled), overriding the bKeepCard result.
 	/// </summary>
 	void CheckButtons()
 	{
-		bool bVal	= false;
-		bool bVal2	= false;
+		bool bKeepCard	= false;
+		bool bFinished	= false;
 
-		bVal	= PhotonCardgameManager.instance.CanKeepCard(out bVal2);
+		bKeepCard	= PhotonCardgameManager.instance.CanKeepCard(out bFinished);
 		
-		if(bVal)
+		if(bKeepCard)
 		{
 			btnCheck.SetInteractable(true);
 			btnDraw.SetInteractable(true);
@@ -385,7 +385,7 @@ public class Box_CatchDraw : Box_CardDecision
 			btnDraw.SetInteractable(true);
 		}
 		
-		if(bVal2)
+		if(bFinished)
 		{
 			btnDraw.SetInteractable(false);
 			btnCheck.SetInteractable(true);
@@ -490,18 +490,18 @@ public class Box_CatchDraw : Box_CardDecision
 	}
 	void CheckDealerButtons()
 	{
-		bool bVal	= false;
-		bool bVal2	= false;
+		bool bKeepCard	= false;
+		bool bFinished	= false;
 
 		if(PhotonCardgameManager.instance == null)
 		{
-			bVal	= false;
+			bKeepCard	= false;
 			return;
 		}
 
-		bVal	= PhotonCardgameManager.instance.CanKeepCard(out bVal2);
+		bKeepCard	= PhotonCardgameManager.instance.CanKeepCard(out bFinished);
 		
-		if(bVal)
+		if(bKeepCard)
 		{
 			int numCards		= AvaterCardManager.instance.GetNumCards();
 			int numThreeCards	= PhotonNetworkManager.instance.GetThreeCardsPlayers(PhotonNetwork.player);
@@ -525,7 +525,7 @@ public class Box_CatchDraw : Box_CardDecision
 			btnCatchThreeCards.SetInteractable(false);
 		}
 		
-		if(bVal2)
+		if(bFinished)
 		{
 			btnDraw.SetInteractable(false);
 			btnCatchThreeCards.SetInteractable(false);
