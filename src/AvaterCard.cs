@@ -390,14 +390,14 @@ public class AvaterCard : Photon.MonoBehaviour {
         {
             if (card.Trim() != string.Empty)
             {
-                int tempCardValue = 1;
-                CardType curCardType = CardsManager.instance.GetCardTypeAndPoints(card, out tempCardValue);
-                if (tempCardValue > point)
+                int cardValue = 1;
+                CardType curCardType = CardsManager.instance.GetCardTypeAndPoints(card, out cardValue);
+                if (cardValue > point)
                 {
-                    point = tempCardValue;
+                    point = cardValue;
                     finalCardType = curCardType;
                 }
-                else if (tempCardValue == point)
+                else if (cardValue == point)
                 {
                     if (curCardType > finalCardType)
                     {
@@ -480,7 +480,7 @@ public class AvaterCard : Photon.MonoBehaviour {
     public int CalculateScoresforBuuGyee()
     {
         int score = 0;
-        int orignScores = 0;
+        int fullHandScores = 0;
         List<int> indices = new List<int>();
         string cardTypes = string.Empty;
         string cardScores = string.Empty;
@@ -527,9 +527,9 @@ public class AvaterCard : Photon.MonoBehaviour {
             {
                 remScore += cards[idx].points;
             }
-            orignScores += cards[idx].points;
+            fullHandScores += cards[idx].points;
         }
-        if(orignScores < 10)
+        if(fullHandScores < 10)
         {
             handValue = BuGyiHandValue.BuLay;
             remScore = 11;
@@ -789,7 +789,7 @@ public class AvaterCard : Photon.MonoBehaviour {
         if (this.myPlayer == null)
             return -1;
 
-        int[] cardType = new int[4];
+        int[] cardTypeCounts = new int[4];
         int score = 0;
         int cardCount = 0;
         int sameTypeCount = 0;
@@ -805,7 +805,7 @@ public class AvaterCard : Photon.MonoBehaviour {
                 cardCount++;
                 cardTypes += card.cardType + ",";
                 cardScores += card.points.ToString() + ",";
-                cardType[(int)card.cardType]++;
+                cardTypeCounts[(int)card.cardType]++;
                 if(cardPoints == CardPoints.None)
                 {
                     cardPoints = card.cardPoints;
@@ -1022,8 +1022,8 @@ public class AvaterCard : Photon.MonoBehaviour {
 
     public int CalculateScoresTexasPoker(bool bFinal)
     {
-        int[] points = new int[14];
-        int[] cardType = new int[4];
+        int[] pointCounts = new int[14];
+        int[] cardTypeCounts = new int[4];
         string cardTypes = string.Empty;
         string cardScores = string.Empty;
         List<CardType> cardTypeList = new List<CardType>();
@@ -1036,8 +1036,8 @@ public class AvaterCard : Photon.MonoBehaviour {
                 {
                     cardTypes += card.cardType + ",";
                     cardScores += card.points.ToString() + ",";
-                    points[card.points]++;
-                    cardType[(int)card.cardType]++;
+                    pointCounts[card.points]++;
+                    cardTypeCounts[(int)card.cardType]++;
                     cardTypeList.Add(card.cardType);
                     cardList.Add(card);
                 }
@@ -1055,8 +1055,8 @@ public class AvaterCard : Photon.MonoBehaviour {
                 {
                     cardTypes += card.cardType + ",";
                     cardScores += card.points.ToString() + ",";
-                    points[card.points]++;
-                    cardType[(int)card.cardType]++;
+                    pointCounts[card.points]++;
+                    cardTypeCounts[(int)card.cardType]++;
                     cardTypeList.Add(card.cardType);
                     cardList.Add(card);
                 }
@@ -1151,23 +1151,23 @@ public class AvaterCard : Photon.MonoBehaviour {
         }
 
         bool onePairUsed = false;
-        int oneFourKind = -1;
-        int oneThreeKind = -1;
+        int firstGroupPoints = -1;
+        int secondGroupPoints = -1;
 
-        for (int idx = 0; idx < points.Length; idx++)
+        for (int idx = 0; idx < pointCounts.Length; idx++)
         {
-            if (points[idx] == 4)
+            if (pointCounts[idx] == 4)
             {
                 scores = TexasPointType.FourKinds;
-                oneFourKind = idx;
+                firstGroupPoints = idx;
             }
-            else if (points[idx] == 3 && scores != TexasPointType.FourKinds)
+            else if (pointCounts[idx] == 3 && scores != TexasPointType.FourKinds)
             {
                 if (onePairUsed)
                 {
-                    oneThreeKind = idx;
+                    secondGroupPoints = idx;
                     secondScore = TexasPointType.ThreeKinds;
-                    switch (oneThreeKind)
+                    switch (secondGroupPoints)
                     {
                         case 1:
                             pointTypeTemp = TexasPointType.OnePairAce;
@@ -1212,18 +1212,18 @@ public class AvaterCard : Photon.MonoBehaviour {
                 }
                 else
                 {
-                    oneFourKind = idx;
+                    firstGroupPoints = idx;
                     scores = TexasPointType.ThreeKinds;
                     onePairUsed = true;
                 }
             }
-            else if (points[idx] == 2 && scores != TexasPointType.FourKinds && secondScore != TexasPointType.ThreeKinds)
+            else if (pointCounts[idx] == 2 && scores != TexasPointType.FourKinds && secondScore != TexasPointType.ThreeKinds)
             {
                 if (onePairUsed)
                 {
-                    oneThreeKind = idx;
+                    secondGroupPoints = idx;
                     secondScore = TexasPointType.OnePair;
-                    switch (oneThreeKind)
+                    switch (secondGroupPoints)
                     {
                         case 1:
                             pointTypeTemp = TexasPointType.OnePairAce;
@@ -1268,7 +1268,7 @@ public class AvaterCard : Photon.MonoBehaviour {
                 }
                 else
                 {
-                    oneFourKind = idx;
+                    firstGroupPoints = idx;
                     scores = TexasPointType.OnePair;
                     onePairUsed = true;
                 }
@@ -1278,16 +1278,16 @@ public class AvaterCard : Photon.MonoBehaviour {
             (scores == TexasPointType.OnePair && secondScore == TexasPointType.ThreeKinds))
         {
             // the triple names the full house; of two triples the higher (an ace, else the later one)
-            int realIdx;
-            if (scores == TexasPointType.ThreeKinds && (secondScore == TexasPointType.OnePair || oneFourKind == 1))
+            int triplePoints;
+            if (scores == TexasPointType.ThreeKinds && (secondScore == TexasPointType.OnePair || firstGroupPoints == 1))
             {
-                realIdx = oneFourKind;
+                triplePoints = firstGroupPoints;
             }
             else
             {
-                realIdx = oneThreeKind;
+                triplePoints = secondGroupPoints;
             }
-            switch (realIdx)
+            switch (triplePoints)
             {
                 case 1:
                     scores = TexasPointType.FullHouseAce;
@@ -1335,55 +1335,55 @@ public class AvaterCard : Photon.MonoBehaviour {
         }
         else if (scores == TexasPointType.OnePair && secondScore == TexasPointType.OnePair)
         {
-            if (oneThreeKind == 1 || oneFourKind == 1)
+            if (secondGroupPoints == 1 || firstGroupPoints == 1)
             {
                 scores = TexasPointType.TwoPairsAce;
             }
-            else if (oneThreeKind == 13 || oneFourKind == 13)
+            else if (secondGroupPoints == 13 || firstGroupPoints == 13)
             {
                 scores = TexasPointType.TwoPairsKing;
             }
-            else if (oneThreeKind == 12 || oneFourKind == 12)
+            else if (secondGroupPoints == 12 || firstGroupPoints == 12)
             {
                 scores = TexasPointType.TwoPairsQueen;
             }
-            else if (oneThreeKind == 11 || oneFourKind == 11)
+            else if (secondGroupPoints == 11 || firstGroupPoints == 11)
             {
                 scores = TexasPointType.TwoPairsJack;
             }
-            else if (oneThreeKind == 10 || oneFourKind == 10)
+            else if (secondGroupPoints == 10 || firstGroupPoints == 10)
             {
                 scores = TexasPointType.TwoPairs10;
             }
-            else if (oneThreeKind == 9 || oneFourKind == 9)
+            else if (secondGroupPoints == 9 || firstGroupPoints == 9)
             {
                 scores = TexasPointType.TwoPairs09;
             }
-            else if (oneThreeKind == 8 || oneFourKind == 8)
+            else if (secondGroupPoints == 8 || firstGroupPoints == 8)
             {
                 scores = TexasPointType.TwoPairs08;
             }
-            else if (oneThreeKind == 7 || oneFourKind == 7)
+            else if (secondGroupPoints == 7 || firstGroupPoints == 7)
             {
                 scores = TexasPointType.TwoPairs07;
             }
-            else if (oneThreeKind == 6 || oneFourKind == 6)
+            else if (secondGroupPoints == 6 || firstGroupPoints == 6)
             {
                 scores = TexasPointType.TwoPairs06;
             }
-            else if (oneThreeKind == 5 || oneFourKind == 5)
+            else if (secondGroupPoints == 5 || firstGroupPoints == 5)
             {
                 scores = TexasPointType.TwoPairs05;
             }
-            else if (oneThreeKind == 4 || oneFourKind == 4)
+            else if (secondGroupPoints == 4 || firstGroupPoints == 4)
             {
                 scores = TexasPointType.TwoPairs04;
             }
-            else if (oneThreeKind == 3 || oneFourKind == 3)
+            else if (secondGroupPoints == 3 || firstGroupPoints == 3)
             {
                 scores = TexasPointType.TwoPairs03;
             }
-            else if (oneThreeKind == 2 || oneFourKind == 2)
+            else if (secondGroupPoints == 2 || firstGroupPoints == 2)
             {
                 scores = TexasPointType.TwoPairs02;
             }
@@ -1396,7 +1396,7 @@ public class AvaterCard : Photon.MonoBehaviour {
         // Update Scores Texas
         if(scores == TexasPointType.FourKinds && secondScore == TexasPointType.None)
         {
-            switch(oneFourKind)
+            switch(firstGroupPoints)
             {
                 case 2:
                     scores = TexasPointType.FourKind02;
@@ -1440,7 +1440,7 @@ public class AvaterCard : Photon.MonoBehaviour {
             }
         } else if(scores == TexasPointType.ThreeKinds && secondScore == TexasPointType.None)
         {
-            switch (oneFourKind)
+            switch (firstGroupPoints)
             {
                 case 2:
                     scores = TexasPointType.ThreeKind02;
@@ -1484,7 +1484,7 @@ public class AvaterCard : Photon.MonoBehaviour {
             }
         } else if(scores == TexasPointType.OnePair && secondScore == TexasPointType.None)
         {
-            switch (oneFourKind)
+            switch (firstGroupPoints)
             {
                 case 2:
                     scores = TexasPointType.OnePair02;
@@ -1528,9 +1528,9 @@ public class AvaterCard : Photon.MonoBehaviour {
             }
         }
 
-        for (int idx = 0; idx < cardType.Length; idx++)
+        for (int idx = 0; idx < cardTypeCounts.Length; idx++)
         {
-            if (cardType[idx] >= 5)
+            if (cardTypeCounts[idx] >= 5)
             {
                 switch(idx)
                 {
@@ -1563,7 +1563,7 @@ public class AvaterCard : Photon.MonoBehaviour {
                 bContainsFlush = true;
                 // a straight flush is a run of the flush's own suit; a straight of mixed suits stays below the flush
                 highestOneForStraight = null;
-                straight = isStraight(cardsArray.Where(card => cardType[(int)card.cardType] >= 5).ToArray(), ref highestOneForStraight);
+                straight = isStraight(cardsArray.Where(card => cardTypeCounts[(int)card.cardType] >= 5).ToArray(), ref highestOneForStraight);
             }
 
             // This ordering is very important.
@@ -1751,7 +1751,7 @@ public class AvaterCard : Photon.MonoBehaviour {
         int index = 0;
         int[] listOfScores = new int[PhotonNetwork.playerList.Length];
         ArrayList matchedScores = new ArrayList();
-        ArrayList matcheredPlayers = new ArrayList();
+        ArrayList matchedPlayers = new ArrayList();
         
         // Get the list of scores and temporary scores first.
         foreach (PhotonPlayer player in PhotonNetwork.playerList)
@@ -1784,7 +1784,7 @@ public class AvaterCard : Photon.MonoBehaviour {
                 if (curScore == maxScore)
                 {
                     matchedScores.Add(player.UserId);
-                    matcheredPlayers.Add(player);
+                    matchedPlayers.Add(player);
                     if (player.UserId == PhotonNetwork.player.UserId)
                     {
                         bContainsLocal = true;
@@ -1793,28 +1793,28 @@ public class AvaterCard : Photon.MonoBehaviour {
             }
         } // End of for each statement
 
-        if(bContainsLocal && matcheredPlayers.Count > 1)
+        if(bContainsLocal && matchedPlayers.Count > 1)
         {
-            int highCardPointsLocal = PhotonUtility.GetPlayerProperties<int>((PhotonPlayer)matcheredPlayers[0], PhotonEnums.Player.HighCardPoints01);
-            int highCardPointsOther = PhotonUtility.GetPlayerProperties<int>((PhotonPlayer)matcheredPlayers[1], PhotonEnums.Player.HighCardPoints01);
+            int highCardPointsLocal = PhotonUtility.GetPlayerProperties<int>((PhotonPlayer)matchedPlayers[0], PhotonEnums.Player.HighCardPoints01);
+            int highCardPointsOther = PhotonUtility.GetPlayerProperties<int>((PhotonPlayer)matchedPlayers[1], PhotonEnums.Player.HighCardPoints01);
             Debug.Log("Player 01 high card 01 : " + highCardPointsLocal);
             Debug.Log("Player 02 high card 01 : " + highCardPointsOther);
             if(highCardPointsLocal > highCardPointsOther)
             {
-                return (PhotonPlayer)matcheredPlayers[0];
+                return (PhotonPlayer)matchedPlayers[0];
             }
             else if (highCardPointsOther > highCardPointsLocal)
             {
-                return (PhotonPlayer)matcheredPlayers[1];
+                return (PhotonPlayer)matchedPlayers[1];
             }
             else
             {
-                return (PhotonPlayer)matcheredPlayers[0];
+                return (PhotonPlayer)matchedPlayers[0];
             }
         }
         else
         {
-            return (PhotonPlayer)matcheredPlayers[0];
+            return (PhotonPlayer)matchedPlayers[0];
         }
     }
 

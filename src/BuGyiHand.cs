@@ -133,7 +133,7 @@ public class BuGyiHand
 		}
 
 		int totalHand = 0;
-		int tempTotalHand = 0;
+		int fullHandTotal = 0;
 		for (int i = 0; i < cards.Count; i++)
 		{
 			if (!bestIndices.Contains(i))
@@ -141,10 +141,10 @@ public class BuGyiHand
 				totalHand += cards[i].points;
 			}
 
-			tempTotalHand += cards[i].points;			 
+			fullHandTotal += cards[i].points;			 
 		}
 
-		if (tempTotalHand < 10)
+		if (fullHandTotal < 10)
 		{
 			handValue = BuGyiHandValue.BuLay;
 			totalHand = 11;
