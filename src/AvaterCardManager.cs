@@ -408,10 +408,10 @@ public class AvaterCardManager : MonoBehaviour {
 		return winningPoints;
 	}
 
-	public void CalculateScoresforShow(bool bFinal, string cardInfos)
+	public void CalculateScoresTexasPoker(bool bFinal, string cardInfos)
 	{
-		HandValue handValueShow = HandValue.HighCard;
-		int winningPoints = avaterCard.CalculateScoresTexasPoker(bFinal, cardInfos, out handValueShow);
+		HandValue handValue = HandValue.HighCard;
+		avaterCard.CalculateScoresTexasPoker(bFinal, cardInfos, out handValue);
 	}
 
 	public bool IsCardSynced()

@@ -216,7 +216,7 @@ public class PhotonTexasPokerManager : PhotonShowManager
 
     private void UpdatePokerScores()
     {
-        AvaterCardManager.instance.CalculateScoresforShow(false, string.Empty);
+        AvaterCardManager.instance.CalculateScoresTexasPoker(false, string.Empty);
     }
 
     #endregion

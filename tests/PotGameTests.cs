@@ -230,7 +230,7 @@ public class PotGameTests : TableTests
 			PhotonUtility.SetPlayerProperties(PhotonNetwork.player, PhotonEnums.Player.Cards, round[0]);
 			PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankerCards, "Spade_Four,Diamond_Jack,Heart_Jack,Heart_Nine,Heart_King");
 			Host.Run(0.5f);
-			AvaterCardManager.instance.CalculateScoresforShow(false, string.Empty);
+			AvaterCardManager.instance.CalculateScoresTexasPoker(false, string.Empty);
 			table.MakeGameRoundFinished();
 			Assert.True(Host.RunUntil(() => DailyQuestManager.GetNumTimesCompleted(round[1]) == 1, 10), string.Join("\n", Log()));
 			Host.Run(20);
