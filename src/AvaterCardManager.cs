@@ -447,12 +447,12 @@ public class AvaterCardManager : MonoBehaviour {
 		int numPoints = 0;
 		List<CardBrief> cardInfo = new List<CardBrief>();
 		string[] arrCardInfos = strCardInfos.Split (',');
-		foreach (string cardInfos in arrCardInfos) {
-			string[] arrCardInfo = cardInfos.Split ('_');
+		foreach (string strCardInfo in arrCardInfos) {
+			string[] arrCardInfo = strCardInfo.Split ('_');
 			if (arrCardInfo.Length > 1)
 			{
 				int points = -1;
-				CardType cardType = CardsManager.instance.GetCardTypeAndPoints (cardInfos, out points);
+				CardType cardType = CardsManager.instance.GetCardTypeAndPoints (strCardInfo, out points);
 				if (points == 14) {
 					numPoints += 1;
 				} else {
@@ -478,12 +478,12 @@ public class AvaterCardManager : MonoBehaviour {
 		int numPoints = 0;
 		List<CardBrief> cardInfo = new List<CardBrief>();
 		string[] arrCardInfos = strCardInfos.Split (',');
-		foreach (string cardInfos in arrCardInfos) {
-			string[] arrCardInfo = cardInfos.Split ('_');
+		foreach (string strCardInfo in arrCardInfos) {
+			string[] arrCardInfo = strCardInfo.Split ('_');
 			if (arrCardInfo.Length > 1)
 			{
 				int points = -1;
-				CardType cardType = CardsManager.instance.GetCardTypeAndPoints (cardInfos, out points);
+				CardType cardType = CardsManager.instance.GetCardTypeAndPoints (strCardInfo, out points);
 				if (points == 14) {
 					numPoints += 1;
 				} else {
@@ -494,7 +494,7 @@ public class AvaterCardManager : MonoBehaviour {
 			}
 		}
 
-		int playableCards = 0;
+		int blackjackScore = 0;
 		int activeCards = 0;
 		foreach (CardBrief cardBrief in cardInfo) 
 		{
@@ -528,15 +528,15 @@ public class AvaterCardManager : MonoBehaviour {
 			}
 			if (points != -1)
 			{
-				playableCards += points;
+				blackjackScore += points;
 			}
 		}
 
-		if (playableCards > 21) 
+		if (blackjackScore > 21) 
 		{
 			if (bUsed10)
 			{
-				playableCards -= 9;
+				blackjackScore -= 9;
 			}
 		}
 
@@ -544,40 +544,40 @@ public class AvaterCardManager : MonoBehaviour {
 		{
 			if (cardInfo [0].points == 1 && cardInfo [1].points == 1) 
 			{
-				playableCards = 99;
+				blackjackScore = 99;
 			} 
 			else if (cardInfo [0].points == 1 && cardInfo [1].points == 10) 
 			{
-				playableCards = 98;
+				blackjackScore = 98;
 			} 
 			else if (cardInfo [0].points == 10 && cardInfo [1].points == 1) 
 			{
-				playableCards = 98;
+				blackjackScore = 98;
 			}
 		}
 
 		if (activeCards == 5) 
 		{
-			if (playableCards <= 21) 
+			if (blackjackScore <= 21) 
 			{
-				playableCards = 97;
+				blackjackScore = 97;
 			}
 		}
 
-		if (playableCards == 0) 
+		if (blackjackScore == 0) 
 		{
-			playableCards = numPoints;
+			blackjackScore = numPoints;
 		}
 
-		return playableCards;
+		return blackjackScore;
 	}
 
 	public int CalculateMultiplePoints(List<CardBrief> cards)
 	{
 		int[] numCardType = new int[4]{0,0,0,0};
 		int numCardCount = 0;
-		int stepCount = 0;
-		int nextStep = -1;
+		int samePointsCount = 0;
+		int firstCardPoints = -1;
 		CardType cardType = CardType.None;
 		int cardTypeCount = 0;
 
@@ -588,12 +588,12 @@ public class AvaterCardManager : MonoBehaviour {
 				numCardCount++;
 				numCardType [(int)card.cardType]++;
 
-				if (nextStep == -1) {
-					nextStep = card.points;
-					stepCount++;
+				if (firstCardPoints == -1) {
+					firstCardPoints = card.points;
+					samePointsCount++;
 				} else {
-					if (nextStep == card.points) {
-						stepCount++;
+					if (firstCardPoints == card.points) {
+						samePointsCount++;
 					}
 				}
 
@@ -619,7 +619,7 @@ public class AvaterCardManager : MonoBehaviour {
 			multipleValue = 1;
 		}
 
-		if (stepCount == 3) 
+		if (samePointsCount == 3) 
 		{
 			multipleValue = 5;
 		}
@@ -674,7 +674,7 @@ public class AvaterCardManager : MonoBehaviour {
 	{
 		string[] strEarlyScores = new string[6] {"","","","","",""};
 
-		for (int i = 0; i < 6; i++) 
+		for (int i = 0; i < PhotonNetworkManager.MaxSlots; i++) 
 		{
 			PhotonPlayer curPlayer =  PhotonUtility.GetPhotonPlayerFromSlotIndex (i);
 			if (curPlayer != null) 
