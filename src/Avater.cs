@@ -411,7 +411,7 @@ public class Avater : Photon.MonoBehaviour
     /// </summary>
     public void AddCard(int cardIndex, string strCardType)
     {
-        if (cardIndex >= 0 && cardIndex < _strCardTypes.Length && !_strCardTypes.ToArray().Contains(strCardType))
+        if (cardIndex >= 0 && cardIndex < _strCardTypes.Length && !_strCardTypes.Contains(strCardType))
         {
             _curCardIndex = cardIndex;
             _strCardTypes[cardIndex] = strCardType;
@@ -1242,12 +1242,12 @@ public class Avater : Photon.MonoBehaviour
         switch (GlobalVariables.gameType)
         {
             case GameType.ShanKoeMee:
-                int m_score = PhotonUtility.GetPlayerProperties<int>(myPlayer, PhotonEnums.Player.Multiple);
+                int multiple = PhotonUtility.GetPlayerProperties<int>(myPlayer, PhotonEnums.Player.Multiple);
                 int scores = PhotonUtility.GetPlayerProperties<int>(myPlayer, PhotonEnums.Player.Scores);
                 int numCards = AvaterCardManager.instance.GetNumCards();
 
                 if (numCards <= 2 &&
-                    m_score != 5 && m_score != 3)
+                    multiple != 5 && multiple != 3)
                 {
                     if (scores == 8 || scores == 9)
                     {
@@ -1256,7 +1256,7 @@ public class Avater : Photon.MonoBehaviour
                     }
                 }
 
-                switch (m_score)
+                switch (multiple)
                 {
                     case 2:
                         Show2X(false);
@@ -1328,11 +1328,11 @@ public class Avater : Photon.MonoBehaviour
         List<string> shouldWinUserIDs = new List<string>();
         // Each entry is cast to PhotonPlayer; an entry of any other type throws
         // InvalidCastException.
-        foreach (PhotonPlayer tempPlayer in winnerList)
+        foreach (PhotonPlayer winner in winnerList)
         {
-            if (tempPlayer != null)
+            if (winner != null)
             {
-                shouldWinUserIDs.Add(tempPlayer.UserId);
+                shouldWinUserIDs.Add(winner.UserId);
             }
         }
 
@@ -1392,14 +1392,14 @@ public class Avater : Photon.MonoBehaviour
         if (dealer.UserId == myPlayer.UserId) return;
 
         bool bPlayerWon = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, myPlayer);        
-        int m_score = PhotonUtility.GetPlayerProperties<int>(myPlayer, PhotonEnums.Player.Multiple);
+        int multiple = PhotonUtility.GetPlayerProperties<int>(myPlayer, PhotonEnums.Player.Multiple);
         int scores = PhotonUtility.GetPlayerProperties<int>(myPlayer, PhotonEnums.Player.Scores);
         int numCards = AvaterCardManager.instance.GetNumCards();
 
         if (bPlayerWon)
         {
             if (numCards <= 2 &&
-                m_score != 5 && m_score != 3)
+                multiple != 5 && multiple != 3)
             {
                 if (scores == 8 || scores == 9)
                 {
@@ -1414,7 +1414,7 @@ public class Avater : Photon.MonoBehaviour
             ShowLost();
         }
 
-        switch (m_score)
+        switch (multiple)
         {
             case 2:
                 Show2X(false);
@@ -1452,8 +1452,7 @@ public class Avater : Photon.MonoBehaviour
         {
             // The int is cast straight to the Emoji enum. The sender plays it on Box_MyAvater
             // instead.
-            Emoji emoji = (Emoji)type;
-            objEmoji.Play(emoji);
+            objEmoji.Play((Emoji)type);
         }        
     }
 
@@ -1665,10 +1664,10 @@ public class Avater : Photon.MonoBehaviour
         // and parentTransform where they are.
         if (slotIndex >= 0 && slotIndex < PhotonNetworkManager.instance.spawnPoints.Count())
         {
-            Transform tempTransform = PhotonNetworkManager.instance.spawnPoints[slotIndex];
-            transform.SetParent(tempTransform, false);
+            Transform spawnPoint = PhotonNetworkManager.instance.spawnPoints[slotIndex];
+            transform.SetParent(spawnPoint, false);
             transform.localPosition = new Vector3(0, 0, 0);
-            parentTransform = tempTransform.GetComponent<RectTransform>();
+            parentTransform = spawnPoint.GetComponent<RectTransform>();
         }
 
         if (_bVIP)
