@@ -74,7 +74,7 @@ public class Box_BetWindow : Box_CardBet
 
 	IEnumerator DoAIBehaviours()
 	{
-		if(GlobalVariables.controllerType != default(ControllerType))
+		if(GlobalVariables.controllerType != ControllerType.Player)
 		{
 			yield return new WaitForSeconds(UnityEngine.Random.Range(4, 6));
 			int minBetAmount = GlobalVariables.MinBetAmount;

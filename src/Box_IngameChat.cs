@@ -84,9 +84,7 @@ public class Box_IngameChat : BottomTabBox
     {
         if (inputField.text != string.Empty)
         {
-            string inputText = inputField.text;
-
-            curChatMessage = inputText;
+            curChatMessage = inputField.text;
 
             onSubmit();
         }

@@ -96,9 +96,9 @@ public class Box_ViewCard : HUDBox
 				}
 				break;
 			case GameType.Blackjack:
-				int scores2 = AvaterCardManager.instance.CalculateBlackJackScores (allMyCards);
-				Debug.Log ("Trying to hide view card - " + allCards.Count + " : " + minValue + " : " + scores2);
-				if (curPlayer == PhotonNetwork.player.UserId && scores2 < 21 && allCards.Count < 5 && allCards.Count > 2) {
+				int blackjackScores = AvaterCardManager.instance.CalculateBlackJackScores (allMyCards);
+				Debug.Log ("Trying to hide view card - " + allCards.Count + " : " + minValue + " : " + blackjackScores);
+				if (curPlayer == PhotonNetwork.player.UserId && blackjackScores < 21 && allCards.Count < 5 && allCards.Count > 2) {
 					Invoke ("ShowDecision", 1);
 				} else {
 					Debug.Log ("Skipping decision box - " + curPlayer + " : " + PhotonNetwork.player.UserId);

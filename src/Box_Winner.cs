@@ -135,7 +135,7 @@ public class Box_Winner : HUDBox
 
 	Sprite GetCardSprite( string cardType, int cardPoint)
 	{
-		Sprite[] card = null;
+		Sprite[] sprites = null;
 		CardType type = CardType.Club;
 		try 
 		{
@@ -147,23 +147,23 @@ public class Box_Winner : HUDBox
 		switch( type )
 		{
 			case CardType.Club:
-				card = collectionClubs;
+				sprites = collectionClubs;
 				break;
 			case CardType.Diamond:
-				card = collectionDiamonds;
+				sprites = collectionDiamonds;
 				break;
 			case CardType.Heart:
-				card = collectionHearts;
+				sprites = collectionHearts;
 				break;
 			case CardType.Spade:
-				card = collectionSpades;
+				sprites = collectionSpades;
 				break;
 		}
 		int card_no = cardPoint-1;
 		if ( card_no > -1 && card_no < 52 )
 		{
-			return card[card_no];
+			return sprites[card_no];
 		}
-		return card[0];
+		return sprites[0];
 	}
 }
