@@ -1285,7 +1285,6 @@ public class Avater : Photon.MonoBehaviour
     {
         if (myPlayer == null || !_bActive) return;
 
-        List<string> shouldWinUserIDs = new List<string>();
         string winnerUserID = winnersList[0].userID;
 
         if (myPlayer.UserId == winnerUserID)
@@ -1302,7 +1301,6 @@ public class Avater : Photon.MonoBehaviour
     {
         if (myPlayer == null || !_bActive) return;
 
-        List<string> shouldWinUserIDs = new List<string>();
         string winnerUserID = winnersList[0].userID;
 
         if (myPlayer.UserId == winnerUserID)

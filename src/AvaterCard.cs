@@ -651,7 +651,6 @@ public class AvaterCard : Photon.MonoBehaviour {
         Rank highestRank = Rank.Two;
 		HandValue handValue = HandValue.HighCard;
         HandValue handValueAll = HandValue.HighCard;
-        List<CardBrief> bestCards = new List<CardBrief>();
         string strBestCards = string.Empty;
 		if(cardBriefForHighestHand.Count == 5) 
 		{
@@ -885,8 +884,6 @@ public class AvaterCard : Photon.MonoBehaviour {
 
     public List<PokerHandComparer> CalculateWinnersShowAndPoker()
     {
-        int[] listOfScores = new int[PhotonNetwork.playerList.Length];
-        ArrayList matchedScores = new ArrayList();
         List<PokerHandComparer> pokerHandComparers = new List<PokerHandComparer>();
 
         foreach (PhotonPlayer player in PhotonNetwork.playerList)
@@ -954,8 +951,6 @@ public class AvaterCard : Photon.MonoBehaviour {
 
     public List<BuGyiHandComparer> CalculateWinnersBuGyi()
     {
-        int[] listOfScores = new int[PhotonNetwork.playerList.Length];
-        ArrayList matchedScores = new ArrayList();
         List<BuGyiHandComparer> buGyiComparers = new List<BuGyiHandComparer>();
 
         foreach (PhotonPlayer player in PhotonNetwork.playerList)
@@ -1705,7 +1700,6 @@ public class AvaterCard : Photon.MonoBehaviour {
             else
             {
                 handValue = hand.EvaluatePokerHands(cardBriefs, out bestCards, out straightIndex, out flushIndex, out scores);
-                StringBuilder builder = new StringBuilder();
                 foreach(CardBrief brief in bestCards)
                 {
                     strBestCards += brief.cardInfoType.ToString() + ",";

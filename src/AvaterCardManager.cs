@@ -445,7 +445,6 @@ public class AvaterCardManager : MonoBehaviour {
 	public int CalculateShanKoeMeeScores(string strCardInfos)
 	{
 		int numPoints = 0;
-		List<CardBrief> cardInfo = new List<CardBrief>();
 		string[] arrCardInfos = strCardInfos.Split (',');
 		foreach (string strCardInfo in arrCardInfos) {
 			string[] arrCardInfo = strCardInfo.Split ('_');

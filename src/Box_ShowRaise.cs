@@ -92,7 +92,6 @@ public class Box_ShowRaise : HUDBox
 		Box_WaitingNextRound.instance.Hide();
 
 		int betAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
-		int myDeckID = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex);
 		player = GlobalVariables.Player;
 		int playerCreditsLeft = PlayerUtility.GetPlayerCreditsLeft();
 		// With no credits left the panel is never shown: the unpaid part of the bet is recorded as
@@ -255,7 +254,6 @@ public class Box_ShowRaise : HUDBox
 		catch (System.Exception) { }
 
 		int maxScores = myScores;
-		string maxScoresPlayerID = PhotonNetwork.player.UserId;
 		HandValue maxHandValue = myHandValue;
 		HandValue minHandValue = HandValue.Flush;
 		// Finds the active opponent with the highest score; maxHandValue is that opponent's hand,
@@ -431,7 +429,6 @@ public class Box_ShowRaise : HUDBox
 		catch (System.Exception) { }
 
 		int maxScores = myScores;
-		string maxScoresPlayerID = PhotonNetwork.player.UserId;
 		BuGyiHandValue maxHandValue = myHandValue;
 		BuGyiHandValue minHandValue = BuGyiHandValue.BuLay;
 		foreach (PhotonPlayer p in PhotonNetwork.playerList)

@@ -47,14 +47,10 @@ public class Box_WaitingNextRound : HUDBox
 	{
 		if (FB.IsLoggedIn) {
 			BusyIndicatorBox.instance.Show ();
-			string appLink = Config_Links.GetStoreLink ();
-			string icon = Config_Links.Icon_Link;
-			string title = Localisation.instance.GetText ("ID_Show");
 			string message = Localisation.instance.GetText ("ID_SharingMessage");
-			string[] filters = {};
-			List<object> filters2 = new List<object>() { "app_non_users" };
+			List<object> filters = new List<object>() { "app_non_users" };
 
-			FB.AppRequest(message, null, filters2, null, 0, string.Empty, string.Empty, onInviteResult);
+			FB.AppRequest(message, null, filters, null, 0, string.Empty, string.Empty, onInviteResult);
 		} else {
 			AldaRex.AldaRex.LoginWithFacebook();
 			bSharing = true;

@@ -71,7 +71,6 @@ public class Box_Winner : HUDBox
 		txtAmount.SetText (MyUtility.GetBankerCurrency (roundMoney));
 		txtGiftPoints.SetText ("x " + giftPointsWon.ToString ());
 
-		string fbID = PhotonUtility.GetPlayerProperties<string> (winner, PhotonEnums.Player.FacebookID);
 		imgIcon.AssignDefault (defaultSprite);
 		imgIcon.LoadImage (MyUtility.ProfileIconURL (winner), false);
 
@@ -88,7 +87,6 @@ public class Box_Winner : HUDBox
 		}
 
 		int index = 0;
-		string bestCards = PhotonUtility.GetPlayerProperties<string> (winner, PhotonEnums.Player.BestCards);
 		foreach (string info in playerCard.Split(new char[] { ',' }))
 		{
 			if ( !string.IsNullOrEmpty( info.Trim() ) )
@@ -109,7 +107,6 @@ public class Box_Winner : HUDBox
 		if (GlobalVariables.gameType == GameType.TexasPoker) {
 			playerCard = PhotonUtility.GetPlayerProperties<string> (PhotonNetwork.player, PhotonEnums.Player.BestCards);
 		}
-		bestCards = PhotonUtility.GetPlayerProperties<string> (PhotonNetwork.player, PhotonEnums.Player.BestCards);
 		foreach (string info in playerCard.Split(new char[] { ',' }))
 		{
 			if ( !string.IsNullOrEmpty( info.Trim() ) )
