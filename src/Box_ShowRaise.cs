@@ -92,7 +92,6 @@ public class Box_ShowRaise : HUDBox
 		Box_WaitingNextRound.instance.Hide();
 
 		int betAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
-		int myDeckID = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.SlotIndex);
 		player = GlobalVariables.Player;
 		int playerCreditsLeft = PlayerUtility.GetPlayerCreditsLeft();
 		// With no credits left the panel is never shown: the unpaid part of the bet is recorded as
@@ -100,7 +99,7 @@ public class Box_ShowRaise : HUDBox
 		if (playerCreditsLeft <= 0)
 		{
 			// Unpaid difference, e.g. bet 500 with 200 already paid gives 300 of debt.
-			int num = betAmount - GlobalVariables.moneyPaidForTheRound;
+			int debt = betAmount - GlobalVariables.moneyPaidForTheRound;
 			GlobalVariables.moneyPaidForTheRound = betAmount;
 			PhotonUtility.SetPlayerPropertiesArray(PhotonNetwork.player, new string[]
 			{
@@ -116,7 +115,7 @@ public class Box_ShowRaise : HUDBox
 			// Debt is only recorded while some player can still collect it.
 			if (PhotonShowManager.instance.GetNumberOfPlayersWhoStillHasMoney() > 0)
 			{
-				PhotonShowManager.instance.AddRoundDebtForPlayer(PhotonNetwork.player, num);
+				PhotonShowManager.instance.AddRoundDebtForPlayer(PhotonNetwork.player, debt);
 			}
 			StartCoroutine(PhotonShowManager.instance.GoToNextDecision(0, PhotonNetwork.player, 1f));
 		}
@@ -146,13 +145,13 @@ public class Box_ShowRaise : HUDBox
 			// here.
 			if (betAmount == -2)
 			{
-				betAmount = (int)GlobalVariables.MinBetAmount;
+				betAmount = GlobalVariables.MinBetAmount;
 			}
 
 			// Bet as a multiple of the minimum, e.g. bet 400 with minimum 100 gives 4, kept within
 			// 1..50.
-			int num2 = betAmount / (int)GlobalVariables.MinBetAmount;
-			num2 = Mathf.Clamp(num2, 1, 50);
+			int betMultiple = betAmount / GlobalVariables.MinBetAmount;
+			betMultiple = Mathf.Clamp(betMultiple, 1, 50);
 
 			slider.slider.minValue = 1f;
 			slider.slider.maxValue = 20f;
@@ -162,43 +161,43 @@ public class Box_ShowRaise : HUDBox
 				slider.slider.maxValue = 50f;
 				// Slider ceiling follows what the player can afford: credits / 1000 in coins or
 				// credits / 5 otherwise, capped at 50. For 12000 coins that is 12.
-				int num3 = playerCreditsLeft / 1000;
+				int affordableMultiple = playerCreditsLeft / 1000;
 				if (!GlobalVariables.bIsCoins)
 				{
-					num3 = playerCreditsLeft / 5;
+					affordableMultiple = playerCreditsLeft / 5;
 				}
-				if (num3 < 50)
+				if (affordableMultiple < 50)
 				{
-					slider.slider.maxValue = (float)num3;
+					slider.slider.maxValue = affordableMultiple;
 				}
 			}
-			slider.slider.value = (float)num2;
+			slider.slider.value = betMultiple;
 
-			txtRaiseMoney.text = MyUtility.toShortCurrency((int)slider.Value * (int)GlobalVariables.MinBetAmount);
+			txtRaiseMoney.text = MyUtility.toShortCurrency((int)slider.Value * GlobalVariables.MinBetAmount);
 			txtMoney.text = MyUtility.toShortCurrency(betAmount);
 
 			if (bRaised)
 			{
-				slider.slider.minValue = (float)num2;
-				string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.MoneyRaisedPlayer);
-				PhotonPlayer photonPlayer = null;
-				if (roomProperties != null)
+				slider.slider.minValue = betMultiple;
+				string raisedPlayerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.MoneyRaisedPlayer);
+				PhotonPlayer raisedPlayer = null;
+				if (raisedPlayerID != null)
 				{
-					photonPlayer = PhotonUtility.GetPhotonPlayerFromID(roomProperties);
+					raisedPlayer = PhotonUtility.GetPhotonPlayerFromID(raisedPlayerID);
 				}
-				if (photonPlayer == null)
+				if (raisedPlayer == null)
 				{
 					txtMoney.text = "Someone raised " + MyUtility.toShortCurrency(betAmount);
 				}
 				else
 				{
-					txtMoney.text = photonPlayer.NickName + " raised " + MyUtility.toShortCurrency(betAmount);
+					txtMoney.text = raisedPlayer.NickName + " raised " + MyUtility.toShortCurrency(betAmount);
 				}
 			}
 
 			// Raising is disabled when credits cannot cover the bet or the bet already reaches the
 			// slider ceiling in money.
-			if ((long)GlobalVariables.Player.credits < (long)betAmount || betAmount >= (int)GlobalVariables.MinBetAmount * slider.slider.maxValue)
+			if (GlobalVariables.Player.credits < betAmount || betAmount >= GlobalVariables.MinBetAmount * slider.slider.maxValue)
 			{
 				btnRaiseDouble.SetInteractable(false);
 			}
@@ -241,7 +240,7 @@ public class Box_ShowRaise : HUDBox
 		btnAccept.SetInteractable(false);
 		btnRaiseDouble.SetInteractable(false);
 
-		yield return new WaitForSeconds((float)Random.Range(2, 5));
+		yield return new WaitForSeconds(Random.Range(2, 5));
 
 		int myScores = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.EstimatedScores);
 		string strMyCards = PhotonUtility.GetPlayerProperties<string>(PhotonNetwork.player, PhotonEnums.Player.Cards);
@@ -255,7 +254,6 @@ public class Box_ShowRaise : HUDBox
 		catch (System.Exception) { }
 
 		int maxScores = myScores;
-		string maxScoresPlayerID = PhotonNetwork.player.UserId;
 		HandValue maxHandValue = myHandValue;
 		HandValue minHandValue = HandValue.Flush;
 		// Finds the active opponent with the highest score; maxHandValue is that opponent's hand,
@@ -291,7 +289,7 @@ public class Box_ShowRaise : HUDBox
 		// Any bet other than exactly the minimum counts as a raise.
 		bool hasSomeoneRaised = curBetAmount == GlobalVariables.MinBetAmount ? false : true;
 		// Small raise means at most 8 times the minimum, e.g. 800 with minimum 100.
-		bool raisedSmall = curBetAmount <= (int)GlobalVariables.MinBetAmount * 8 ? true : false;
+		bool raisedSmall = curBetAmount <= GlobalVariables.MinBetAmount * 8 ? true : false;
 		bool containsAce = strMyCards.Contains("Ace");
 
 		int finalCardsCountToCheck = 4;
@@ -329,7 +327,7 @@ public class Box_ShowRaise : HUDBox
 				{
 					onAccept();
 				}
-				else if (curBetAmount <= (int)GlobalVariables.MinBetAmount * 12)
+				else if (curBetAmount <= GlobalVariables.MinBetAmount * 12)
 				{
 					onAccept();
 				}
@@ -369,7 +367,7 @@ public class Box_ShowRaise : HUDBox
 					onRaiseDouble();
 				}
 			}
-			else if (curBetAmount <= (int)GlobalVariables.MinBetAmount * 12)
+			else if (curBetAmount <= GlobalVariables.MinBetAmount * 12)
 			{
 				onAccept();
 			}
@@ -418,7 +416,7 @@ public class Box_ShowRaise : HUDBox
 		btnAccept.SetInteractable(false);
 		btnRaiseDouble.SetInteractable(false);
 
-		yield return new WaitForSeconds((float)Random.Range(2, 5));
+		yield return new WaitForSeconds(Random.Range(2, 5));
 
 		int myScores = PhotonUtility.GetPlayerProperties<int>(PhotonNetwork.player, PhotonEnums.Player.EstimatedScores);
 		string strMyCards = PhotonUtility.GetPlayerProperties<string>(PhotonNetwork.player, PhotonEnums.Player.Cards);
@@ -431,7 +429,6 @@ public class Box_ShowRaise : HUDBox
 		catch (System.Exception) { }
 
 		int maxScores = myScores;
-		string maxScoresPlayerID = PhotonNetwork.player.UserId;
 		BuGyiHandValue maxHandValue = myHandValue;
 		BuGyiHandValue minHandValue = BuGyiHandValue.BuLay;
 		foreach (PhotonPlayer p in PhotonNetwork.playerList)
@@ -463,7 +460,7 @@ public class Box_ShowRaise : HUDBox
 		int numCards = PhotonCardgameManager.instance.GetNumCardsFromProperties();
 		int curBetAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
 		bool hasSomeoneRaised = curBetAmount == GlobalVariables.MinBetAmount ? false : true;
-		bool raisedSmall = curBetAmount <= (int)GlobalVariables.MinBetAmount * 10 ? true : false;
+		bool raisedSmall = curBetAmount <= GlobalVariables.MinBetAmount * 10 ? true : false;
 		bool containsAce = strMyCards.Contains("Ace");
 
 		int finalCardsCountToCheck = 5;
@@ -544,7 +541,7 @@ public class Box_ShowRaise : HUDBox
 	/// </summary>
 	void onSliderChanged(float val)
 	{
-		int money = (int)val * (int)GlobalVariables.MinBetAmount;
+		int money = (int)val * GlobalVariables.MinBetAmount;
 
 		int playerCreditsLeft = PlayerUtility.GetPlayerCreditsLeft();
 		if (money >= playerCreditsLeft)
@@ -573,7 +570,7 @@ public class Box_ShowRaise : HUDBox
 		int betAmount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurBetAmount);
 		if (betAmount <= 0)
 		{
-			betAmount = (int)GlobalVariables.MinBetAmount;
+			betAmount = GlobalVariables.MinBetAmount;
 		}
 
 		int betMoney = betAmount - GlobalVariables.moneyPaidForTheRound;
@@ -586,7 +583,7 @@ public class Box_ShowRaise : HUDBox
 
 			PhotonShowManager.instance.AddRoundDebtForPlayer(PhotonNetwork.player, debt);
 		}
-		GlobalVariables.moneyPaidForTheRound = (int)GlobalVariables.moneyPaidForTheRound + betMoney;
+		GlobalVariables.moneyPaidForTheRound = GlobalVariables.moneyPaidForTheRound + betMoney;
 
 		int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
 		// Empties MoneyRaisedPlayer so a plain accept shows no raiser to the next player.
@@ -631,7 +628,7 @@ public class Box_ShowRaise : HUDBox
 	/// </summary>
 	void onRaiseDouble()
 	{
-		int raisedMoney = (int)slider.slider.value * (int)GlobalVariables.MinBetAmount;
+		int raisedMoney = (int)slider.slider.value * GlobalVariables.MinBetAmount;
 
 		int betMoney = raisedMoney - GlobalVariables.moneyPaidForTheRound;
 
@@ -722,10 +719,10 @@ public class Box_ShowRaise : HUDBox
 		{
 			BusyIndicatorBox.instance.Hide();
 
-			int nError = -1;
+			int statusCode = -1;
 
-			Hashtable htResponse = PR_Resource.LoadData(www.text, out nError);
-			if (nError == 200)
+			Hashtable htResponse = PR_Resource.LoadData(www.text, out statusCode);
+			if (statusCode == 200)
 			{
 				int nMoney = PlayerUtility.GetPlayerCreditsLeft();
 				Debug.Log("Credits now: " + nMoney);

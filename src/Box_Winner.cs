@@ -71,7 +71,6 @@ public class Box_Winner : HUDBox
 		txtAmount.SetText (MyUtility.GetBankerCurrency (roundMoney));
 		txtGiftPoints.SetText ("x " + giftPointsWon.ToString ());
 
-		string fbID = PhotonUtility.GetPlayerProperties<string> (winner, PhotonEnums.Player.FacebookID);
 		imgIcon.AssignDefault (defaultSprite);
 		imgIcon.LoadImage (MyUtility.ProfileIconURL (winner), false);
 
@@ -88,7 +87,6 @@ public class Box_Winner : HUDBox
 		}
 
 		int index = 0;
-		string bestCards = PhotonUtility.GetPlayerProperties<string> (winner, PhotonEnums.Player.BestCards);
 		foreach (string info in playerCard.Split(new char[] { ',' }))
 		{
 			if ( !string.IsNullOrEmpty( info.Trim() ) )
@@ -109,7 +107,6 @@ public class Box_Winner : HUDBox
 		if (GlobalVariables.gameType == GameType.TexasPoker) {
 			playerCard = PhotonUtility.GetPlayerProperties<string> (PhotonNetwork.player, PhotonEnums.Player.BestCards);
 		}
-		bestCards = PhotonUtility.GetPlayerProperties<string> (PhotonNetwork.player, PhotonEnums.Player.BestCards);
 		foreach (string info in playerCard.Split(new char[] { ',' }))
 		{
 			if ( !string.IsNullOrEmpty( info.Trim() ) )
@@ -135,7 +132,7 @@ public class Box_Winner : HUDBox
 
 	Sprite GetCardSprite( string cardType, int cardPoint)
 	{
-		Sprite[] card = null;
+		Sprite[] sprites = null;
 		CardType type = CardType.Club;
 		try 
 		{
@@ -147,23 +144,23 @@ public class Box_Winner : HUDBox
 		switch( type )
 		{
 			case CardType.Club:
-				card = collectionClubs;
+				sprites = collectionClubs;
 				break;
 			case CardType.Diamond:
-				card = collectionDiamonds;
+				sprites = collectionDiamonds;
 				break;
 			case CardType.Heart:
-				card = collectionHearts;
+				sprites = collectionHearts;
 				break;
 			case CardType.Spade:
-				card = collectionSpades;
+				sprites = collectionSpades;
 				break;
 		}
 		int card_no = cardPoint-1;
 		if ( card_no > -1 && card_no < 52 )
 		{
-			return card[card_no];
+			return sprites[card_no];
 		}
-		return card[0];
+		return sprites[0];
 	}
 }
