@@ -191,7 +191,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
         }
 
         PR_Player player = GlobalVariables.Player;
-        int minBetRequired = (int)GlobalVariables.MinBetAmount * multiplier;
+        int minBetRequired = GlobalVariables.MinBetAmount * multiplier;
         int player_credits_left = PlayerUtility.GetPlayerCreditsLeft();
 
         if (!IsDealer())
@@ -211,7 +211,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
     public bool CanBeDealer()
     {
         int dealerMultiplier = 10;
-        int minBetAmountShouldHave = (int)GlobalVariables.MinBetAmount * dealerMultiplier;
+        int minBetAmountShouldHave = GlobalVariables.MinBetAmount * dealerMultiplier;
         int playerCreditsLeft = PlayerUtility.GetPlayerCreditsLeft();
         if (playerCreditsLeft > minBetAmountShouldHave)
         {
@@ -804,7 +804,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
                 ResetRoomProperties(false);
                 PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, PhotonNetwork.player.UserId);
 
-                int dealerStartMoney = (int)GlobalVariables.MinBetAmount * 10;
+                int dealerStartMoney = GlobalVariables.MinBetAmount * 10;
                 PlayerUtility.AddCredits(-dealerStartMoney, GlobalVariables.gameType.ToString(), "banker", callbackUpdateCredits);
                 PhotonNetworkManager.instance.AddChips(AvaterManager.instance.GetTextSpawnpointPosition(), dealerStartMoney);
 
@@ -873,7 +873,7 @@ public class PhotonCardgameManager : PhotonNetworkManager
 
     private void DoubleCheckBankMoneySet()
     {
-        int bankMoney = (int)GlobalVariables.MinBetAmount * 10;
+        int bankMoney = GlobalVariables.MinBetAmount * 10;
         PhotonUtility.SetRoomProperties(PhotonEnums.Room.BankMoney, bankMoney);
     }
 
@@ -1375,8 +1375,8 @@ public class PhotonCardgameManager : PhotonNetworkManager
 
         ExitGames.Client.Photon.Hashtable playerProperties = PhotonNetwork.player.CustomProperties;
 
-        playerProperties[PhotonEnums.Player.Money] = (long)player.credits - (int)GlobalVariables.MinBetAmount;
-        playerProperties[PhotonEnums.Player.CurBetMoney] = (int)GlobalVariables.MinBetAmount;
+        playerProperties[PhotonEnums.Player.Money] = player.credits - GlobalVariables.MinBetAmount;
+        playerProperties[PhotonEnums.Player.CurBetMoney] = GlobalVariables.MinBetAmount;
         playerProperties[PhotonEnums.Player.Cards] = string.Empty;
         playerProperties[PhotonEnums.Player.NumCards] = 0;
         playerProperties[PhotonEnums.Player.Folded] = false;
@@ -1384,9 +1384,9 @@ public class PhotonCardgameManager : PhotonNetworkManager
         PhotonNetwork.player.SetCustomProperties(playerProperties, null, false);
 
 
-        Debug.Log("Ante: " + (int)GlobalVariables.MinBetAmount + " into the pot");
-        PlayerUtility.AddCredits(-(int)GlobalVariables.MinBetAmount, GlobalVariables.gameType.ToString(), PhotonNetwork.room.Name, callbackUpdateCredits);
-        AddChips(AvaterManager.instance.GetTextSpawnpointPosition(), (int)(GlobalVariables.MinBetAmount));
+        Debug.Log("Ante: " + GlobalVariables.MinBetAmount + " into the pot");
+        PlayerUtility.AddCredits(-GlobalVariables.MinBetAmount, GlobalVariables.gameType.ToString(), PhotonNetwork.room.Name, callbackUpdateCredits);
+        AddChips(AvaterManager.instance.GetTextSpawnpointPosition(), GlobalVariables.MinBetAmount);
 
         StartCoroutine(DistributeCards());
         Invoke("SetTotalBankMoney", 1.0f);

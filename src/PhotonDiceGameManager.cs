@@ -235,13 +235,13 @@ public class PhotonDiceGameManager : PhotonNetworkManager
         }
         // Every remaining client takes the minimum bet from its own credits, locally and through
         // AddCredits, and the master then sums the bank.
-        PhotonUtility.SetPlayerPropertiesArray (PhotonNetwork.player, new string[]{ PhotonEnums.Player.Money, PhotonEnums.Player.CurBetMoney }, new object[]{ (long)GlobalVariables.Player.credits - (int)GlobalVariables.MinBetAmount, (int)GlobalVariables.MinBetAmount });
-        Debug.Log ("Stake " + (int)GlobalVariables.MinBetAmount + " paid, round started by " + startingPlayer.NickName);
+        PhotonUtility.SetPlayerPropertiesArray (PhotonNetwork.player, new string[]{ PhotonEnums.Player.Money, PhotonEnums.Player.CurBetMoney }, new object[]{ GlobalVariables.Player.credits - GlobalVariables.MinBetAmount, GlobalVariables.MinBetAmount });
+        Debug.Log ("Stake " + GlobalVariables.MinBetAmount + " paid, round started by " + startingPlayer.NickName);
         int cur_credits = PlayerUtility.GetPlayerCreditsLeft ();
         // Worked example: 1000 credits left and a minimum bet of 50 leave 950.
-        GlobalVariables.Player.credits = (long)(cur_credits - (int)GlobalVariables.MinBetAmount);
+        GlobalVariables.Player.credits = cur_credits - GlobalVariables.MinBetAmount;
         AldaRex.PR_Events.FirePlayerRefreshEvent(true);
-        PlayerUtility.AddCredits (-(int)GlobalVariables.MinBetAmount, GlobalVariables.gameType.ToString(), PhotonNetwork.room.Name, callbackUpdateCredits);
+        PlayerUtility.AddCredits (-GlobalVariables.MinBetAmount, GlobalVariables.gameType.ToString(), PhotonNetwork.room.Name, callbackUpdateCredits);
         PhotonNetworkManager.instance.AddChips (AvaterManager.instance.GetTextSpawnpointPosition (), -1);
         int player_slot_index 	= PhotonUtility.GetPlayerProperties<int> (startingPlayer, PhotonEnums.Player.SlotIndex);
         if (PhotonNetwork.isMasterClient) {

@@ -285,7 +285,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			Debug.Log("Check warnings!");
 			if (!bWarningStarted)
 			{
-				if (bankMoney >= (int)GlobalVariables.MinBetAmount * 10 * 3)
+				if (bankMoney >= GlobalVariables.MinBetAmount * 10 * 3)
 				{
 					PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningStarted, true);
 					photonView.RPC(PhotonEnums.RPC.WarningStartedRPC, PhotonTargets.All, dealer);
@@ -502,12 +502,12 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 					}
 					if (GlobalVariables.bIsCoins)
 					{
-						PR_PlayerBase.AddCreditsForPlayer(playerProperties2, playerCreditDifference - (int)GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+						PR_PlayerBase.AddCreditsForPlayer(playerProperties2, playerCreditDifference - GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
 					}
 
 					else
 					{
-						PR_PlayerBase.AddGemsForPlayer(playerProperties2, playerGemsDifference - (int)GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+						PR_PlayerBase.AddGemsForPlayer(playerProperties2, playerGemsDifference - GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
 					}
 
                 if (PR_Profile.CurRoomID != string.Empty)
@@ -695,7 +695,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		{
 			string playerProperties = PhotonUtility.GetPlayerProperties<string>(disconnectedPlayer, PhotonEnums.Player.PlayerID);
 			int val = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
-			val = Mathf.Clamp(val, 0, (int)GlobalVariables.MinBetAmount * 10);
+			val = Mathf.Clamp(val, 0, GlobalVariables.MinBetAmount * 10);
 			if (PhotonNetwork.player != null && disconnectedPlayer.UserId == PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer))
 			{
 				if (GlobalVariables.bIsCoins)
@@ -953,7 +953,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			bool bWonBank = false;
 			if (!bWarningStarted)
 			{
-				if (bankMoney >= (int)GlobalVariables.MinBetAmount * 10 * 3)
+				if (bankMoney >= GlobalVariables.MinBetAmount * 10 * 3)
 				{
 					PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningStarted, true);
 					photonView.RPC(PhotonEnums.RPC.WarningStartedRPC, PhotonTargets.All, dealer);

@@ -107,7 +107,7 @@ public class PhotonShowManager : PhotonCardgameManager
 			cardsWthType = Shuffle ();
 			SyncCardsWithServer ();
 			
-			PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, (int)GlobalVariables.MinBetAmount);
+			PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, GlobalVariables.MinBetAmount);
 			ResetMoneyPaid ();
 			
 			Debug.Log ("Distributing cards for the first round!");
@@ -195,7 +195,7 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		UpdateBankMoney ();
 		
-		PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, (int)GlobalVariables.MinBetAmount);
+		PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, GlobalVariables.MinBetAmount);
 		ResetMoneyPaid ();
 		
 		if (PhotonNetwork.isMasterClient) {
@@ -416,7 +416,7 @@ public class PhotonShowManager : PhotonCardgameManager
 			numPlayers = 2;
 		
 		int bankMoneyPerPlayer = bankMoney * numPlayers / 1000 / winnerList.Count;
-		int totalBetAmountPerPlayer = -((int)GlobalVariables.playerBetMoney * (numPlayers - 1)) / 1000;
+		int totalBetAmountPerPlayer = -(GlobalVariables.playerBetMoney * (numPlayers - 1)) / 1000;
 		
 		if(PhotonNetwork.isMasterClient && earlyWinner != null)
 		{
@@ -1117,7 +1117,7 @@ public class PhotonShowManager : PhotonCardgameManager
 				PhotonUtility.AddOfflineGameEvent(PhotonNetwork.player);
 				ExitGames.Client.Photon.Hashtable roomProperities = PhotonNetwork.room.CustomProperties;
 				int bankedMoney = PhotonUtility.ParseInt(roomProperities, PhotonEnums.Room.BankMoney);
-				float fee = (float)bankedMoney * GlobalVariables.commision;
+				float fee = bankedMoney * GlobalVariables.commision;
 				
 				if(GlobalVariables.Player.isVIP())
 					fee = 0;

@@ -55,7 +55,7 @@ public class PhotonTexasPokerManager : PhotonShowManager
     {
         PhotonUtility.SetRoomProperties(PhotonEnums.Room.IsDistributingCards, true);
         UpdateBankMoney();
-        PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurBetAmount, (int)GlobalVariables.MinBetAmount);
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurBetAmount, GlobalVariables.MinBetAmount);
         ResetMoneyPaid();
         SerialiseCards();
 
