@@ -69,46 +69,46 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			PhotonUtility.SetRoomProperties(PhotonEnums.Room.Indexes, nextPlayerIndexes);
 			cardsWthType = Shuffle();
 			SyncCardsWithServer();
-			System.Collections.Hashtable hashtable = new System.Collections.Hashtable();
+			System.Collections.Hashtable usedCardsTable = new System.Collections.Hashtable();
 			Debug.Log("Dealer Distributing Cards");
 			int[] array = nextPlayerIndexes;
-			foreach (int num in array)
+			foreach (int slotIndex in array)
 			{
-				PhotonPlayer photonPlayerFromSlotIndex = PhotonUtility.GetPhotonPlayerFromSlotIndex(num);
-				if (photonPlayerFromSlotIndex != null)
+				PhotonPlayer player = PhotonUtility.GetPhotonPlayerFromSlotIndex(slotIndex);
+				if (player != null)
 				{
-					bool playerProperties = PhotonUtility.GetPlayerProperties<bool>(photonPlayerFromSlotIndex, PhotonEnums.Player.Active);
-					bool playerProperties2 = PhotonUtility.GetPlayerProperties<bool>(photonPlayerFromSlotIndex, PhotonEnums.Player.NextRoundIn);
-					int playerProperties3 = PhotonUtility.GetPlayerProperties<int>(photonPlayerFromSlotIndex, PhotonEnums.Player.NumCards);
-					if (playerProperties && playerProperties2)
+					bool bActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
+					bool bNextRoundIn = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.NextRoundIn);
+					int numCards = PhotonUtility.GetPlayerProperties<int>(player, PhotonEnums.Player.NumCards);
+					if (bActive && bNextRoundIn)
 					{
-						int num2 = 2;
+						int reqNumCards = 2;
 						if (GlobalVariables.gameType == GameType.KoeMee)
 						{
-							num2 = 3;
+							reqNumCards = 3;
 						}
-						if (playerProperties3 < num2)
+						if (numCards < reqNumCards)
 						{
-							string value = cardsWthType[curCardIndex] + "," + cardsWthType[curCardIndex + 1];
-							if (num2 == 3)
+							string strCards = cardsWthType[curCardIndex] + "," + cardsWthType[curCardIndex + 1];
+							if (reqNumCards == 3)
 							{
-								value = value + "," + cardsWthType[curCardIndex + 2];
+								strCards = strCards + "," + cardsWthType[curCardIndex + 2];
 							}
-							hashtable[photonPlayerFromSlotIndex.UserId] = value;
-							storedCards[photonPlayerFromSlotIndex.UserId] = value;
-							curCardIndex += num2;
+							usedCardsTable[player.UserId] = strCards;
+							storedCards[player.UserId] = strCards;
+							curCardIndex += reqNumCards;
 						}
 					}
 				}
 			}
-			photonView.RPC(PhotonEnums.RPC.CardReceivedRPC, PhotonTargets.All, AldaRex.PR_Extensions.toJson(hashtable), nextPlayerIndexes);
+			photonView.RPC(PhotonEnums.RPC.CardReceivedRPC, PhotonTargets.All, AldaRex.PR_Extensions.toJson(usedCardsTable), nextPlayerIndexes);
 			PhotonUtility.SetRoomPropertiesArray(new string[2]
 			{
 				PhotonEnums.Room.FirstTimeCards,
 				PhotonEnums.Room.CurCardIndex
 			}, new object[2]
 			{
-				AldaRex.PR_Extensions.toJson(hashtable),
+				AldaRex.PR_Extensions.toJson(usedCardsTable),
 				curCardIndex
 			});
 			yield return new WaitForSeconds(1f);
@@ -118,39 +118,39 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 				SyncCardsWithServer();
 			}
 			yield return new WaitForSeconds(4f);
-			int[] array2 = new int[6];
-			PhotonPlayer[] array3 = new PhotonPlayer[6];
-			List<PhotonPlayer> list = new List<PhotonPlayer>();
-			List<string> list2 = new List<string>();
-			AvaterCardManager.instance.CalculateEarlyScores(GameType.ShanKoeMee, ref array2, ref array3);
-			int num3 = 0;
-			foreach (int num4 in array2)
+			int[] earlyScores = new int[6];
+			PhotonPlayer[] earlyPlayers = new PhotonPlayer[6];
+			List<PhotonPlayer> winnerList = new List<PhotonPlayer>();
+			List<string> winnerIDList = new List<string>();
+			AvaterCardManager.instance.CalculateEarlyScores(GameType.ShanKoeMee, ref earlyScores, ref earlyPlayers);
+			int index = 0;
+			foreach (int score in earlyScores)
 			{
 				if (GlobalVariables.gameType == GameType.ShanKoeMee)
 				{
-					if ((num4 == 8 || num4 == 9) && array3[num3] != null)
+					if ((score == 8 || score == 9) && earlyPlayers[index] != null)
 					{
-						list.Add(array3[num3]);
-						list2.Add(array3[num3].UserId);
+						winnerList.Add(earlyPlayers[index]);
+						winnerIDList.Add(earlyPlayers[index].UserId);
 					}
 				}
-				else if (GlobalVariables.gameType != GameType.KoeMee && GlobalVariables.gameType == GameType.Blackjack && (num4 == 98 || num4 == 99) && array3[num3] != null)
+				else if (GlobalVariables.gameType != GameType.KoeMee && GlobalVariables.gameType == GameType.Blackjack && (score == 98 || score == 99) && earlyPlayers[index] != null)
 				{
-					list.Add(array3[num3]);
-					list2.Add(array3[num3].UserId);
+					winnerList.Add(earlyPlayers[index]);
+					winnerIDList.Add(earlyPlayers[index].UserId);
 				}
-				num3++;
+				index++;
 			}
 			yield return new WaitForSeconds(0.5f);
-			if (list2.Contains(PhotonNetwork.player.UserId))
+			if (winnerIDList.Contains(PhotonNetwork.player.UserId))
 			{
 				yield return new WaitForSeconds(5f);
 				MakeGameRoundFinished();
 				yield break;
 			}
-			if (list2.Count > 0)
+			if (winnerIDList.Count > 0)
 			{
-				string[] winnerIDs = list2.ToArray();
+				string[] winnerIDs = winnerIDList.ToArray();
 				photonView.RPC(PhotonEnums.RPC.EarlyWinnersRPC, PhotonTargets.All, PhotonNetwork.player, winnerIDs);
 				yield return new WaitForSeconds(5f);
 				int numNextRoundPlayers = GetNumNextRoundPlayers();
@@ -158,8 +158,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 				if (numNextRoundPlayers <= 1)
 				{
 					yield return new WaitForSeconds(3f);
-					int roomProperties = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
-					if (roomProperties <= 0)
+					int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+					if (bankMoney <= 0)
 					{
 						PhotonNetworkManager.instance.ChangeDealer();
 					}
@@ -215,8 +215,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		bRoundEndBehaviourStarting = true;
 		earlyCardsAssigned = false;
 		Box_CatchDraw.instance.Hide();
-		bool playerProperties = PhotonUtility.GetPlayerProperties<bool>(PhotonNetwork.player, PhotonEnums.Player.Active);
-		if (!playerProperties)
+		bool bActive = PhotonUtility.GetPlayerProperties<bool>(PhotonNetwork.player, PhotonEnums.Player.Active);
+		if (!bActive)
 		{
 			Debug.Log("Player is not active and resetting properties for next round");
 			ResetPlayerProperties();
@@ -230,8 +230,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			AvaterCardManager.instance.ShowAllCardPoints();
 		}
 		yield return new WaitForSeconds(3f);
-		string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
-		PhotonPlayer dealer = PhotonUtility.GetPhotonPlayerFromID(roomProperties);
+		string dealerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+		PhotonPlayer dealer = PhotonUtility.GetPhotonPlayerFromID(dealerID);
 		string finalScoresString = GetFinalScoresString();
 		AvaterManager.instance.ShowAvaterFinalScores(finalScoresString);
 		Box_MyAvater.instance.ShowFinalScores(finalScoresString);
@@ -249,29 +249,29 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		// a dealer who left the table has given the bets back: nothing to settle against
 		if (PhotonNetwork.isMasterClient && dealer != null)
 		{
-			List<PhotonPlayer> list = new List<PhotonPlayer>();
+			List<PhotonPlayer> players = new List<PhotonPlayer>();
 			PhotonPlayer[] playerList = PhotonNetwork.playerList;
 			foreach (PhotonPlayer photonPlayer in playerList)
 			{
-				bool playerProperties2 = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
-				if (dealer.UserId != photonPlayer.UserId && playerProperties2)
+				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
+				if (dealer.UserId != photonPlayer.UserId && playerActive)
 				{
-					list.Add(photonPlayer);
+					players.Add(photonPlayer);
 				}
 			}
-			list.Sort(new SortByScoreHelper());
+			players.Sort(new SortByScoreHelper());
 			Debug.Log("Masterclient checking winning money for each players sorted by highest scores");
 			float delay = 0.5f;
-			foreach (PhotonPlayer player in list)
+			foreach (PhotonPlayer player in players)
 			{
 				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
 				if (playerActive)
 				{
 					Debug.Log("Now Preparing to calculate whether won or lost");
-					bool flag = false;
+					bool bWon = false;
 					bool bDraw = false;
-					flag = CalculateWinLost(dealer, player, out bDraw);
-					AddWinningMoneyBankGame(player, dealer, flag, bDraw, delay);
+					bWon = CalculateWinLost(dealer, player, out bDraw);
+					AddWinningMoneyBankGame(player, dealer, bWon, bDraw, delay);
 					delay += 1f;
 					yield return new WaitForSeconds(0.5f);
 				}
@@ -294,10 +294,10 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			}
 			else
 			{
-				int num = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WarningCount);
-				num++;
-				PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningCount, num);
-				if (num >= 3)
+				int warningCount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WarningCount);
+				warningCount++;
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningCount, warningCount);
+				if (warningCount >= 3)
 				{
 					bDealerFinished = true;
 					if (bankMoney > 0)
@@ -320,11 +320,11 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
             if (bDealerFinished)
 			{
 				Debug.Log("Dealer finished and now changing to a new dealer");
-				int playerProperties3 = PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.SlotIndex);
-				int nextSlotIndex = GetNextSlotIndexFromIndex(playerProperties3);
-				PhotonPlayer photonPlayerFromSlot = GetPhotonPlayerFromSlot(nextSlotIndex);
-				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, photonPlayerFromSlot.UserId);
-				photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, dealer, photonPlayerFromSlot,bWonBank);
+				int dealerSlotIndex = PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.SlotIndex);
+				int nextSlotIndex = GetNextSlotIndexFromIndex(dealerSlotIndex);
+				PhotonPlayer nextDealer = GetPhotonPlayerFromSlot(nextSlotIndex);
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, nextDealer.UserId);
+				photonView.RPC(PhotonEnums.RPC.ChangeDealerRPC, PhotonTargets.All, dealer, nextDealer,bWonBank);
 			}
 			else
 			{
@@ -361,8 +361,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		}
 		yield return new WaitForSeconds(3f);
 		earlyCardsAssigned = false;
-		string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
-		PhotonPlayer dealer = PhotonUtility.GetPhotonPlayerFromID(roomProperties);
+		string dealerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+		PhotonPlayer dealer = PhotonUtility.GetPhotonPlayerFromID(dealerID);
 		string finalScoresString = GetFinalScoresString();
 		AvaterManager.instance.ShowAvaterFinalScores(finalScoresString);
 		yield return new WaitForSeconds(1f);
@@ -395,8 +395,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		if (PhotonNetwork.isMasterClient)
 		{
 			ResetRoundProperties();
-			int playerProperties = PhotonUtility.GetPlayerProperties<int>(surrenderedPlayer, PhotonEnums.Player.CurBetMoney);
-			AddBankMoney(playerProperties);
+			int betMoney = PhotonUtility.GetPlayerProperties<int>(surrenderedPlayer, PhotonEnums.Player.CurBetMoney);
+			AddBankMoney(betMoney);
 		}
 		yield return new WaitForSeconds(2f);
 		photonView.RPC(PhotonEnums.RPC.UpdateBankMoneyRPC, PhotonTargets.All);
@@ -426,11 +426,11 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			if (dealerPlayerScores <= 3 && dealerNumCards < 3)
 			{
 				Debug.Log("Dealer requirement not fulfill and preparing to draw!");
-				int roomProperties = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurCardIndex);
-				string strCards = cardsWthType[roomProperties].ToString();
-				string text = dealerCards + "," + strCards;
-				int multiple = CalculateMultiplePoints(text);
-				int scores = AvaterCardManager.instance.CalculateShanKoeMeeScores(text);
+				int cardIndex = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurCardIndex);
+				string strCards = cardsWthType[cardIndex].ToString();
+				string newDealerCards = dealerCards + "," + strCards;
+				int multiple = CalculateMultiplePoints(newDealerCards);
+				int scores = AvaterCardManager.instance.CalculateShanKoeMeeScores(newDealerCards);
 				Debug.Log("Drawing a new card for the dealer : " + strCards);
 				Debug.Log("Dealer New Scores : " + scores);
 				PhotonUtility.SetPlayerPropertiesArray(dealerPlayer, new string[4]
@@ -441,14 +441,14 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 					PhotonEnums.Player.Multiple
 				}, new object[4]
 				{
-					text,
+					newDealerCards,
 					3,
 					scores,
 					multiple
 				});
 				dealerPlayerMultiple = multiple;
-				roomProperties++;
-				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, roomProperties);
+				cardIndex++;
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, cardIndex);
 				delayTime += 0.5f;
 				Debug.Log("Dealer drawing card completed");
 			}
@@ -468,16 +468,16 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		{
 			try
 			{
-				int playerProperties = PhotonUtility.GetPlayerProperties<int>(myDisconnectedPlayer, PhotonEnums.Player.CurBetMoney);
-				string playerProperties2 = PhotonUtility.GetPlayerProperties<string>(myDisconnectedPlayer, PhotonEnums.Player.PlayerID);
-				string playerProperties3 = PhotonUtility.GetPlayerProperties<string>(myDisconnectedPlayer, PhotonEnums.Player.Cards);
+				int betMoney = PhotonUtility.GetPlayerProperties<int>(myDisconnectedPlayer, PhotonEnums.Player.CurBetMoney);
+				string playerID = PhotonUtility.GetPlayerProperties<string>(myDisconnectedPlayer, PhotonEnums.Player.PlayerID);
+				string playerCards = PhotonUtility.GetPlayerProperties<string>(myDisconnectedPlayer, PhotonEnums.Player.Cards);
 				int myDisconnectedPlayerMulitple = PhotonUtility.GetPlayerProperties<int>(myDisconnectedPlayer, PhotonEnums.Player.Multiple);
-				Debug.Log("Disconnected Player BetMoney : " + playerProperties);
+				Debug.Log("Disconnected Player BetMoney : " + betMoney);
 				bool bDraw = false;
 				bool bWon = CalculateWinLost(dealerPlayer, myDisconnectedPlayer, out bDraw);
-				int wonAmount = playerProperties * (myDisconnectedPlayerMulitple + 1);
-                float com = wonAmount * GlobalVariables.commision;
-                GlobalVariables.finalCommision = (int)com;
+				int wonAmount = betMoney * (myDisconnectedPlayerMulitple + 1);
+                float fee = wonAmount * GlobalVariables.commision;
+                GlobalVariables.finalCommision = (int)fee;
 					
 				int wonGemsAmount = wonAmount;
 
@@ -492,79 +492,79 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 					int playerCreditDifference = wonAmount;
 					int playerGemsDifference = wonGemsAmount;
 
-					if (offlineBankMoney < (wonAmount - playerProperties))
+					if (offlineBankMoney < (wonAmount - betMoney))
 					{
-						playerCreditDifference = offlineBankMoney + playerProperties;
+						playerCreditDifference = offlineBankMoney + betMoney;
 					}
-					if (offlineBankMoney < (wonGemsAmount - playerProperties))
+					if (offlineBankMoney < (wonGemsAmount - betMoney))
 					{
-						playerGemsDifference = offlineBankMoney + playerProperties;
+						playerGemsDifference = offlineBankMoney + betMoney;
 					}
 					if (GlobalVariables.bIsCoins)
 					{
-						PR_PlayerBase.AddCreditsForPlayer(playerProperties2, playerCreditDifference - GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+						PR_PlayerBase.AddCreditsForPlayer(playerID, playerCreditDifference - GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
 					}
 
 					else
 					{
-						PR_PlayerBase.AddGemsForPlayer(playerProperties2, playerGemsDifference - GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+						PR_PlayerBase.AddGemsForPlayer(playerID, playerGemsDifference - GlobalVariables.finalCommision, "disconnected_round", "won", GlobalVariables.gameType.ToString());
 					}
 
                 if (PR_Profile.CurRoomID != string.Empty)
                     {
-                        PR_MultiplayerRoom.MarkAsRefunded(PR_Profile.CurRoomID, playerProperties2);
+                        PR_MultiplayerRoom.MarkAsRefunded(PR_Profile.CurRoomID, playerID);
                     }
 					
 					if (GlobalVariables.bIsCoins)
-						SendAddBankMoneyRPC(-wonAmount+playerProperties);
+						SendAddBankMoneyRPC(-wonAmount+betMoney);
 					else
-						SendAddBankMoneyRPC(-wonGemsAmount+playerProperties);
+						SendAddBankMoneyRPC(-wonGemsAmount+betMoney);
 
 					Debug.Log("Disconnected Player won the round while disconnected and adding game event");
 
-					wonAmount -= playerProperties;
+					wonAmount -= betMoney;
 
 					if (GlobalVariables.bIsCoins)
 					{
-						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, playerCreditDifference - playerProperties);
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerID, playerCards, string.Empty, playerCreditDifference - betMoney);
 					}
 					else
 					{
-						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, 0, playerGemsDifference - playerProperties);
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerID, playerCards, string.Empty, 0, playerGemsDifference - betMoney);
 					}
 				}
 				else
 				{
-					int lostAmount = playerProperties;
+					int lostAmount = betMoney;
 					if (dealerPlayerMultiple > 1)
 					{
-						playerProperties *= dealerPlayerMultiple - 1;
-						lostAmount += playerProperties;
+						betMoney *= dealerPlayerMultiple - 1;
+						lostAmount += betMoney;
 					
 						if (GlobalVariables.bIsCoins){
-							PR_PlayerBase.AddCreditsForPlayer(playerProperties2, -playerProperties, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+							PR_PlayerBase.AddCreditsForPlayer(playerID, -betMoney, "disconnected_round", "won", GlobalVariables.gameType.ToString());
 
 						}
 						else
 						{
-							PR_PlayerBase.AddGemsForPlayer(playerProperties2, -playerProperties, "disconnected_round", "won", GlobalVariables.gameType.ToString());
+							PR_PlayerBase.AddGemsForPlayer(playerID, -betMoney, "disconnected_round", "won", GlobalVariables.gameType.ToString());
 						}
 					}
 						SendAddBankMoneyRPC(lostAmount);
 					Debug.Log("Disconnected player lost the round and Adding game event for him");
 					if (GlobalVariables.bIsCoins)
 					{
-						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, -lostAmount);
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerID, playerCards, string.Empty, -lostAmount);
 					}
 					else
 					{
-						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerProperties2, playerProperties3, string.Empty, 0, -lostAmount);
+						PR_GameEvent.AddGameEvent(GlobalVariables.gameType.ToString(), dealerPlayerID, strNewDealerCards, string.Empty, playerID, playerCards, string.Empty, 0, -lostAmount);
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Debug.Log(ex2.Message);
+				Debug.Log(ex.Message);
 			}
 			// settled once: the next round does not settle it again
 			this.disconnectedPlayers.Remove(myDisconnectedPlayer);
@@ -594,56 +594,56 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 
 	public int CalculateScoresFromCards(List<Card> cards)
 	{
-		int num = 0;
-		int num2 = 0;
-		string empty = string.Empty;
-		string empty2 = string.Empty;
+		int scores = 0;
+		int numCards = 0;
+		string strCardTypes = string.Empty;
+		string strCardPoints = string.Empty;
 		foreach (Card card in cards)
 		{
 			if (card.gameObject.activeSelf)
 			{
-				num += card.points;
-				num2++;
-				empty = empty + card.cardType + ",";
-				empty2 = empty2 + card.points.ToString() + ",";
+				scores += card.points;
+				numCards++;
+				strCardTypes = strCardTypes + card.cardType + ",";
+				strCardPoints = strCardPoints + card.points.ToString() + ",";
 			}
 		}
-		if (num2 < 3)
+		if (numCards < 3)
 		{
 			return 0;
 		}
-		if (num >= 30)
+		if (scores >= 30)
 		{
-			num -= 30;
+			scores -= 30;
 		}
-		if (num >= 20)
+		if (scores >= 20)
 		{
-			num -= 20;
+			scores -= 20;
 		}
-		else if (num >= 10)
+		else if (scores >= 10)
 		{
-			num -= 10;
+			scores -= 10;
 		}
-		return num;
+		return scores;
 	}
 
 	public int CalculateMultiplePoints(string strCardInfos)
 	{
-		List<CardBrief> list = new List<CardBrief>();
+		List<CardBrief> cards = new List<CardBrief>();
 		string[] array = strCardInfos.Split(',');
 		string[] array2 = array;
-		foreach (string text in array2)
+		foreach (string strCardInfo in array2)
 		{
-			string[] array3 = text.Split('_');
-			if (array3.Length > 1)
+			string[] split = strCardInfo.Split('_');
+			if (split.Length > 1)
 			{
 				int pointSize = -1;
-				CardType cardTypeAndPoints = CardsManager.instance.GetCardTypeAndPoints(text, out pointSize);
-				CardBrief item = new CardBrief(cardTypeAndPoints, pointSize);
-				list.Add(item);
+				CardType cardType = CardsManager.instance.GetCardTypeAndPoints(strCardInfo, out pointSize);
+				CardBrief item = new CardBrief(cardType, pointSize);
+				cards.Add(item);
 			}
 		}
-		return AvaterCardManager.instance.CalculateMultiplePoints(list);
+		return AvaterCardManager.instance.CalculateMultiplePoints(cards);
 	}
 
 	protected override IEnumerator CallThreeCardsBehaviors(PhotonPlayer dealer)
@@ -689,34 +689,34 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 	protected override IEnumerator DisconnectedPlayerBehavior(PhotonPlayer disconnectedPlayer)
 	{
         int numPlayers = GetNumActivePlayers();
-		string roomProperties = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+		string dealerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
 
 		if (PhotonNetwork.isMasterClient)
 		{
-			string playerProperties = PhotonUtility.GetPlayerProperties<string>(disconnectedPlayer, PhotonEnums.Player.PlayerID);
-			int val = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
-			val = Mathf.Clamp(val, 0, GlobalVariables.MinBetAmount * 10);
+			string playerID = PhotonUtility.GetPlayerProperties<string>(disconnectedPlayer, PhotonEnums.Player.PlayerID);
+			int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+			bankMoney = Mathf.Clamp(bankMoney, 0, GlobalVariables.MinBetAmount * 10);
 			if (PhotonNetwork.player != null && disconnectedPlayer.UserId == PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer))
 			{
 				if (GlobalVariables.bIsCoins)
 				{
-					PR_PlayerBase.AddCreditsForPlayer(playerProperties, val, "refund_credits", "banker", GlobalVariables.gameType.ToString());
+					PR_PlayerBase.AddCreditsForPlayer(playerID, bankMoney, "refund_credits", "banker", GlobalVariables.gameType.ToString());
 				}
 				else
 				{
-					PR_PlayerBase.AddGemsForPlayer(playerProperties, val,"refund_gems", "banker", GlobalVariables.gameType.ToString());
+					PR_PlayerBase.AddGemsForPlayer(playerID, bankMoney,"refund_gems", "banker", GlobalVariables.gameType.ToString());
 				}
 				// the bank is back with its dealer: his client's check at the main menu gives it no second time
-				PR_MultiplayerRoom.MarkAsRefunded(PhotonNetwork.room.Name, playerProperties);
+				PR_MultiplayerRoom.MarkAsRefunded(PhotonNetwork.room.Name, playerID);
 			}
-			if (roomProperties == PhotonNetwork.player.UserId)
+			if (dealerID == PhotonNetwork.player.UserId)
 			{
-				ChangeMasterClient(roomProperties);
+				ChangeMasterClient(dealerID);
 			}
 		}
 		if (IsDealer())
 		{
-			if (disconnectedPlayer.UserId != roomProperties)
+			if (disconnectedPlayer.UserId != dealerID)
 			{
 				Debug.Log("Added disconnected player : " + disconnectedPlayer.UserId);
 				disconnectedPlayers.Add(disconnectedPlayer);
@@ -726,13 +726,13 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			int disconnectedPlayerNumCards = PhotonUtility.GetPlayerProperties<int>(disconnectedPlayer, PhotonEnums.Player.NumCards);
 			if (disconnectedPlayerScores <= 3 && disconnectedPlayerNumCards < 3)
 			{
-				int scores = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurCardIndex);
-				if (scores < cardsWthType.Count)
+				int cardIndex = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurCardIndex);
+				if (cardIndex < cardsWthType.Count)
 				{
-					string strCards = cardsWthType[scores].ToString();
-					string text = PhotonUtility.GetPlayerProperties<string>(disconnectedPlayer, PhotonEnums.Player.Cards) + "," + strCards;
-					int newMultiplePoints = CalculateMultiplePoints(text);
-					int newScores = AvaterCardManager.instance.CalculateShanKoeMeeScores(text);
+					string strCards = cardsWthType[cardIndex].ToString();
+					string newCards = PhotonUtility.GetPlayerProperties<string>(disconnectedPlayer, PhotonEnums.Player.Cards) + "," + strCards;
+					int newMultiplePoints = CalculateMultiplePoints(newCards);
+					int newScores = AvaterCardManager.instance.CalculateShanKoeMeeScores(newCards);
 					Debug.Log("Drawing a new card for the player " + strCards + " and new multiple points " + newMultiplePoints);
 					Debug.Log("Player new scores " + newScores);
 					PhotonUtility.SetPlayerPropertiesArray(disconnectedPlayer, new string[4]
@@ -743,13 +743,13 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 						PhotonEnums.Player.Multiple
 					}, new object[4]
 					{
-						text,
+						newCards,
 						3,
 						newScores,
 						newMultiplePoints
 					});
-					scores++;
-					PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, scores);
+					cardIndex++;
+					PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurCardIndex, cardIndex);
 					Debug.Log("Drawing card completed");
 					yield return new WaitForSeconds(1f);
 				}
@@ -761,8 +761,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		}
 		StartCoroutine(base.DisconnectedPlayerBehavior(disconnectedPlayer));
 		yield return new WaitForSeconds(1f);
-		string roomProperties2 = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurPlayer);
-		if (disconnectedPlayer.UserId == roomProperties2)
+		string curPlayerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurPlayer);
+		if (disconnectedPlayer.UserId == curPlayerID)
 		{
 			GoToNextPlayerTurn();
 		}
@@ -806,16 +806,16 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 
 	private string GetFinalScoresString()
 	{
-		string empty;
+		string strFinalScores;
 		if (GlobalVariables.gameType == GameType.ShanKoeMee || GlobalVariables.gameType == GameType.KoeMee)
 		{
-			empty = AvaterCardManager.instance.GetFinalScoresString(GameType.ShanKoeMee, true);
+			strFinalScores = AvaterCardManager.instance.GetFinalScoresString(GameType.ShanKoeMee, true);
 		}
 		else
 		{
-			empty = AvaterCardManager.instance.GetFinalScoresString(GameType.Blackjack, true);
+			strFinalScores = AvaterCardManager.instance.GetFinalScoresString(GameType.Blackjack, true);
 		}
-		return empty;
+		return strFinalScores;
 	}
 
 	protected override void ResetPlayerProperties()
@@ -844,12 +844,12 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		{
 			Debug.Log("Going to next player's turn");
 		}
-		int[] roomProperties = PhotonUtility.GetRoomProperties<int[]>(PhotonEnums.Room.Indexes);
-		string roomProperties2 = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
+		int[] indexes = PhotonUtility.GetRoomProperties<int[]>(PhotonEnums.Room.Indexes);
+		string dealerID = PhotonUtility.GetRoomProperties<string>(PhotonEnums.Room.CurDealer);
 		int curPlayerIndex = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.CurPlayerIndex);
 		curPlayerIndex++;
 		PhotonPlayer nextPlayer = null;
-		int playerIndex = GetNextActivePlayerIndex(ref curPlayerIndex, roomProperties, out nextPlayer);
+		int playerIndex = GetNextActivePlayerIndex(ref curPlayerIndex, indexes, out nextPlayer);
 
 		if (nextPlayer != null)
 		{
@@ -907,42 +907,42 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		yield return new WaitForSeconds(2f);
 		if (isDealer)
 		{
-			List<PhotonPlayer> list = new List<PhotonPlayer>();
+			List<PhotonPlayer> players = new List<PhotonPlayer>();
 			PhotonPlayer[] playerList = PhotonNetwork.playerList;
 			foreach (PhotonPlayer photonPlayer in playerList)
 			{
-				bool playerProperties = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
-				if (dealer.UserId != photonPlayer.UserId && playerProperties)
+				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
+				if (dealer.UserId != photonPlayer.UserId && playerActive)
 				{
-					list.Add(photonPlayer);
+					players.Add(photonPlayer);
 				}
 			}
-			list.Sort(new SortByScoreHelper());
+			players.Sort(new SortByScoreHelper());
 			float delay = 0.5f;
-			foreach (PhotonPlayer player in list)
+			foreach (PhotonPlayer player in players)
 			{
 				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(player, PhotonEnums.Player.Active);
 				if (playerActive)
 				{
-					bool flag = false;
+					bool bWon = false;
 					bool bDraw = false;
 					switch (GlobalVariables.gameType)
 					{
 						case GameType.ShanKoeMee:
-							flag = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
+							bWon = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
 							break;
 						case GameType.Blackjack:
-							flag = AvaterCardManager.instance.IsPlayerWonForTwentyOne(dealer, player, out bDraw);
+							bWon = AvaterCardManager.instance.IsPlayerWonForTwentyOne(dealer, player, out bDraw);
 							break;
 						case GameType.KoeMee:
-							flag = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
+							bWon = AvaterCardManager.instance.IsPlayerWonForShanKoeMee(dealer, player);
 							break;
 					}
-					if (flag)
+					if (bWon)
 					{
 						delay += 1f;
 					}
-					AddWinningMoneyBankGame(player, dealer, flag, bDraw, delay);
+					AddWinningMoneyBankGame(player, dealer, bWon, bDraw, delay);
 				}
 			}
 			yield return new WaitForSeconds(2f);
@@ -962,10 +962,10 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			}
 			else
 			{
-				int num = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WarningCount);
-				num++;
-				PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningCount, num);
-				if (num >= 3)
+				int warningCount = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.WarningCount);
+				warningCount++;
+				PhotonUtility.SetRoomProperties(PhotonEnums.Room.WarningCount, warningCount);
+				if (warningCount >= 3)
 				{
 					bDealerFinished = true;
 					if (bankMoney > 0)
@@ -986,8 +986,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			}
 			if (bDealerFinished)
 			{
-				int playerProperties2 = PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.SlotIndex);
-				int nextSlotIndex = GetNextSlotIndexFromIndex(playerProperties2);
+				int dealerSlotIndex = PhotonUtility.GetPlayerProperties<int>(dealer, PhotonEnums.Player.SlotIndex);
+				int nextSlotIndex = GetNextSlotIndexFromIndex(dealerSlotIndex);
 				PhotonPlayer nextDealer = GetPhotonPlayerFromSlot(nextSlotIndex);
 				PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurDealer, nextDealer.UserId);
 				Debug.Log("Next dealer to chage : " + nextDealer.NickName);
