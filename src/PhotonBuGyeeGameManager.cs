@@ -92,8 +92,7 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
         }
         yield return new WaitForSeconds(3);
 
-        List<BuGyiHandComparer> winnersList = new List<BuGyiHandComparer>();
-        winnersList = AvaterCardManager.instance.CalculateWinnersBuGyi();
+        List<BuGyiHandComparer> winnersList = AvaterCardManager.instance.CalculateWinnersBuGyi();
         foreach (BuGyiHandComparer comparer in winnersList)
         {
             LogHand(comparer.userID, comparer.handValue.ToString(), comparer.totalHandVal);

@@ -71,8 +71,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			SyncCardsWithServer();
 			System.Collections.Hashtable usedCardsTable = new System.Collections.Hashtable();
 			Debug.Log("Dealer Distributing Cards");
-			int[] array = nextPlayerIndexes;
-			foreach (int slotIndex in array)
+			foreach (int slotIndex in nextPlayerIndexes)
 			{
 				PhotonPlayer player = PhotonUtility.GetPhotonPlayerFromSlotIndex(slotIndex);
 				if (player != null)
@@ -250,8 +249,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		if (PhotonNetwork.isMasterClient && dealer != null)
 		{
 			List<PhotonPlayer> players = new List<PhotonPlayer>();
-			PhotonPlayer[] playerList = PhotonNetwork.playerList;
-			foreach (PhotonPlayer photonPlayer in playerList)
+			foreach (PhotonPlayer photonPlayer in PhotonNetwork.playerList)
 			{
 				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
 				if (dealer.UserId != photonPlayer.UserId && playerActive)
@@ -268,9 +266,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 				if (playerActive)
 				{
 					Debug.Log("Now Preparing to calculate whether won or lost");
-					bool bWon = false;
 					bool bDraw = false;
-					bWon = CalculateWinLost(dealer, player, out bDraw);
+					bool bWon = CalculateWinLost(dealer, player, out bDraw);
 					AddWinningMoneyBankGame(player, dealer, bWon, bDraw, delay);
 					delay += 1f;
 					yield return new WaitForSeconds(0.5f);
@@ -279,8 +276,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			yield return new WaitForSeconds(2f);
 			bool bDealerFinished = false;
 			bool bWarningStarted = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.WarningStarted);
-			int bankMoney = 0;
-			bankMoney = offlineBankMoney;
+			int bankMoney = offlineBankMoney;
 			bool bWonBank = false;
 			Debug.Log("Check warnings!");
 			if (!bWarningStarted)
@@ -630,17 +626,14 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 	public int CalculateMultiplePoints(string strCardInfos)
 	{
 		List<CardBrief> cards = new List<CardBrief>();
-		string[] array = strCardInfos.Split(',');
-		string[] array2 = array;
-		foreach (string strCardInfo in array2)
+		foreach (string strCardInfo in strCardInfos.Split(','))
 		{
 			string[] split = strCardInfo.Split('_');
 			if (split.Length > 1)
 			{
 				int pointSize = -1;
 				CardType cardType = CardsManager.instance.GetCardTypeAndPoints(strCardInfo, out pointSize);
-				CardBrief item = new CardBrief(cardType, pointSize);
-				cards.Add(item);
+				cards.Add(new CardBrief(cardType, pointSize));
 			}
 		}
 		return AvaterCardManager.instance.CalculateMultiplePoints(cards);
@@ -908,8 +901,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 		if (isDealer)
 		{
 			List<PhotonPlayer> players = new List<PhotonPlayer>();
-			PhotonPlayer[] playerList = PhotonNetwork.playerList;
-			foreach (PhotonPlayer photonPlayer in playerList)
+			foreach (PhotonPlayer photonPlayer in PhotonNetwork.playerList)
 			{
 				bool playerActive = PhotonUtility.GetPlayerProperties<bool>(photonPlayer, PhotonEnums.Player.Active);
 				if (dealer.UserId != photonPlayer.UserId && playerActive)
@@ -948,8 +940,7 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 			yield return new WaitForSeconds(2f);
 			bool bDealerFinished = false;
 			bool bWarningStarted = PhotonUtility.GetRoomProperties<bool>(PhotonEnums.Room.WarningStarted);
-			int bankMoney = 0;
-			bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
+			int bankMoney = PhotonUtility.GetRoomProperties<int>(PhotonEnums.Room.BankMoney);
 			bool bWonBank = false;
 			if (!bWarningStarted)
 			{

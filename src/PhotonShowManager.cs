@@ -512,8 +512,7 @@ public class PhotonShowManager : PhotonCardgameManager
 
 		yield return new WaitForSeconds (3f);
 		
-		List<PokerHandComparer> winnersList = new List<PokerHandComparer>();
-		winnersList = AvaterCardManager.instance.CalculateWinnersShowAndPoker();
+		List<PokerHandComparer> winnersList = AvaterCardManager.instance.CalculateWinnersShowAndPoker();
 		foreach (PokerHandComparer hand in winnersList)
 		{
 			LogHand (hand.userID, hand.handValue.ToString (), hand.totalHandVal);
