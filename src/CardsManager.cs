@@ -48,7 +48,7 @@ public class CardsManager : MonoBehaviour
 		{
 			cardType = (CardType)System.Enum.Parse(typeof(CardType), split[0], true);
 			CardPoints cardPoints = (CardPoints)System.Enum.Parse(typeof(CardPoints), split[1], true);
-			points = cardPoints == CardPoints.Ace ? 14 : (int)cardPoints;
+			points = cardPoints == CardPoints.Ace ? (int)Rank.Ace : (int)cardPoints;
 		}
 		catch (System.Exception)
 		{

@@ -37,7 +37,7 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
     protected override List<CardInfoType> Shuffle()
     {
         List<CardInfoType> cards = new List<CardInfoType>();
-        for (int i = 0; i < 52; i++)
+        for (int i = 0; i < NUMBER_OF_CARDS; i++)
         {
             string strType = ((CardInfoType)i).ToString();
             if (strType.Contains("Jack") || strType.Contains("Queen") || strType.Contains("King"))

@@ -117,8 +117,8 @@ public class PhotonShanKoeMeeManager : PhotonCardgameManager
 				SyncCardsWithServer();
 			}
 			yield return new WaitForSeconds(4f);
-			int[] earlyScores = new int[6];
-			PhotonPlayer[] earlyPlayers = new PhotonPlayer[6];
+			int[] earlyScores = new int[MaxSlots];
+			PhotonPlayer[] earlyPlayers = new PhotonPlayer[MaxSlots];
 			List<PhotonPlayer> winnerList = new List<PhotonPlayer>();
 			List<string> winnerIDList = new List<string>();
 			AvaterCardManager.instance.CalculateEarlyScores(GameType.ShanKoeMee, ref earlyScores, ref earlyPlayers);

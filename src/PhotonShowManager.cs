@@ -51,7 +51,7 @@ public class PhotonShowManager : PhotonCardgameManager
 	{
 		List<CardInfoType> cards = new List<CardInfoType> ();
 		
-		for (int i = 0; i < 52; i++)
+		for (int i = 0; i < NUMBER_OF_CARDS; i++)
 		{
 			CardInfoType cardInfoType = (CardInfoType)i;
 			

@@ -36,7 +36,7 @@ public class PhotonTexasPokerManager : PhotonShowManager
     {
         List<CardInfoType> cards = new List<CardInfoType>();
 
-        for (int i = 0; i < 52; i++)
+        for (int i = 0; i < NUMBER_OF_CARDS; i++)
         {
             string str = ((CardInfoType)i).ToString();
             cards.Add((CardInfoType)i);
