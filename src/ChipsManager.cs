@@ -153,29 +153,29 @@ public class ChipsManager : MonoBehaviour
 
     private void CreateChip(Vector3 origPos, int origValue, int randomSeed)
     {
-        var chill = SpawnManager.instance.SpawnChip(origPos);
-        chipsList.Add(chill);
+        var chip = SpawnManager.instance.SpawnChip(origPos);
+        chipsList.Add(chip);
         // Only 1000, 5000 and 10000 are passed in. Each chip goes into the size list that
         // RemoveChips later draws from.
         if (origValue == 1000)
         {
-            chill.Initialise(ChipType.Hundred);
-            chipsList1000.Add(chill);
+            chip.Initialise(ChipType.Hundred);
+            chipsList1000.Add(chip);
         }
         else if (origValue == 5000)
         {
-            chill.Initialise(ChipType.FiveHundreds);
-            chipsList5000.Add(chill);
+            chip.Initialise(ChipType.FiveHundreds);
+            chipsList5000.Add(chip);
         }
         else if (origValue == 10000)
         {
-            chill.Initialise(ChipType.OneThousand);
-            chipsList10000.Add(chill);
+            chip.Initialise(ChipType.OneThousand);
+            chipsList10000.Add(chip);
         }
-        chill.transform.SetParent(parentItem, false);
-        chill.transform.localPosition = new Vector3(0, 0, 0);
-        chill.transform.localScale = new Vector3(1f, 1f, 1f);
-        chill.rectTransform.anchoredPosition3D = origPos;
+        chip.transform.SetParent(parentItem, false);
+        chip.transform.localPosition = new Vector3(0, 0, 0);
+        chip.transform.localScale = new Vector3(1f, 1f, 1f);
+        chip.rectTransform.anchoredPosition3D = origPos;
 
         Vector3 targetPos = transformFinalPlace.anchoredPosition3D;
 
@@ -183,15 +183,15 @@ public class ChipsManager : MonoBehaviour
         {
             // Picks one of two x positions, about 860 apart give or take 140, so the chips form
             // two heaps. Each heap is spread by ±60 vertically.
-            float minDist = targetPos.x - 430 + Random.Range(-70, 70);
-            float maxDist = targetPos.x + 430 + Random.Range(-70, 70);
+            float leftX = targetPos.x - 430 + Random.Range(-70, 70);
+            float rightX = targetPos.x + 430 + Random.Range(-70, 70);
             if (Random.Range(0, 2) == 0)
             {
-                targetPos.x = minDist;
+                targetPos.x = leftX;
             }
             else
             {
-                targetPos.x = maxDist;
+                targetPos.x = rightX;
             }
 
             targetPos.y += Random.Range(-60, 60);
@@ -202,7 +202,7 @@ public class ChipsManager : MonoBehaviour
             targetPos.y += Random.Range(-60, 60);
         }
 
-        chill.rectTransform.DOAnchorPos3D(targetPos, 0.5f).SetEase(Ease.OutQuart);
+        chip.rectTransform.DOAnchorPos3D(targetPos, 0.5f).SetEase(Ease.OutQuart);
     }
 
     /// <summary>

@@ -147,9 +147,9 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
     {
         List<PokerHandComparer> bestList = new List<PokerHandComparer>();
 
-        foreach (BuGyiHandComparer com in comparers)
+        foreach (BuGyiHandComparer comparer in comparers)
         {
-            bestList.Add(new PokerHandComparer(com.userID, com.playerID, com.totalHandVal, com.handValue, com.rankOrders));
+            bestList.Add(new PokerHandComparer(comparer.userID, comparer.playerID, comparer.totalHandVal, comparer.handValue, comparer.rankOrders));
         }
         return bestList;
     }

@@ -106,9 +106,9 @@ public class PhotonCardgameManager : PhotonNetworkManager
             }
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            foreach (CardInfoType m in cardsWthType)
+            foreach (CardInfoType card in cardsWthType)
             {
-                sb.Append(m.ToString() + ",");
+                sb.Append(card.ToString() + ",");
             }
 
             PhotonUtility.SetRoomProperties(PhotonEnums.Room.Cards, sb.ToString());

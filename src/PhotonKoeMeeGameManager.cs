@@ -72,11 +72,11 @@ public class PhotonKoeMeeGameManager : PhotonShanKoeMeeManager
     void IncreaseCompletedCount (int amount) {
         bPlacingBet = true;
 
-        int numCmpleted = PhotonUtility.GetRoomProperties<int> (PhotonEnums.Room.NumCompletedTurns);
-        numCmpleted += amount;
+        int numCompleted = PhotonUtility.GetRoomProperties<int> (PhotonEnums.Room.NumCompletedTurns);
+        numCompleted += amount;
         // Held reports are folded into this write, so the counter restarts from zero.
         tempIncreaseCount = 0;
-        PhotonUtility.SetRoomProperties (PhotonEnums.Room.NumCompletedTurns, numCmpleted);
+        PhotonUtility.SetRoomProperties (PhotonEnums.Room.NumCompletedTurns, numCompleted);
         StartCoroutine (CheckIncreaseCounts (2.0f));
 
     }

@@ -125,10 +125,10 @@ public class PhotonShowManager : PhotonCardgameManager
 					if(GlobalVariables.gameType == GameType.BuuGyi)
 						reqNumCards = 4;
 					if (bActive && numCards < reqNumCards) {
-						string cardIndex = string.Join (",", cardsWthType.GetRange (curCardIndex, reqNumCards));
+						string strCards = string.Join (",", cardsWthType.GetRange (curCardIndex, reqNumCards));
 						
-						usedCardsTable [player.UserId] = cardIndex;
-						storedCards [player.UserId] = cardIndex;
+						usedCardsTable [player.UserId] = strCards;
+						storedCards [player.UserId] = strCards;
 						curCardIndex += reqNumCards;
 					}
 				}
@@ -249,9 +249,9 @@ public class PhotonShowManager : PhotonCardgameManager
 								reqNumCards = 5;
 							
 							if (numCards < reqNumCards) {
-								string cardIndex = cardsWthType [curCardIndex].ToString ();
+								string strCard = cardsWthType [curCardIndex].ToString ();
 								
-								usedCardsTable [player.UserId] = cardIndex;
+								usedCardsTable [player.UserId] = strCard;
 								curCardIndex += 1;
 							} 
 						}
