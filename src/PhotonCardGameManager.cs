@@ -461,14 +461,13 @@ public class PhotonCardgameManager : PhotonNetworkManager
 
     protected virtual List<CardInfoType> Shuffle()
     {
-        List<CardInfoType> cardsWthType = new List<CardInfoType>();
+        List<CardInfoType> cards = new List<CardInfoType>();
         for (int i = 0; i < NUMBER_OF_CARDS; i++)
         {
-            string strType = ((CardInfoType)i).ToString();
-            cardsWthType.Add((CardInfoType)i);
+            cards.Add((CardInfoType)i);
         }
-        cardsWthType.Shuffle();
-        return cardsWthType;
+        cards.Shuffle();
+        return cards;
     }
 
     public virtual void DrawCard(PhotonPlayer curPlayer)

@@ -38,7 +38,6 @@ public class PhotonTexasPokerManager : PhotonShowManager
 
         for (int i = 0; i < NUMBER_OF_CARDS; i++)
         {
-            string str = ((CardInfoType)i).ToString();
             cards.Add((CardInfoType)i);
         }
         cards.Shuffle();
