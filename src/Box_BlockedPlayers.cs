@@ -75,7 +75,7 @@ public class Box_BlockedPlayers : HUDBox
             if (code == 200)
             {
 
-                nb.Clear();
+                rows.Clear();
 
                 foreach (var item in JData)
                 {
@@ -88,7 +88,7 @@ public class Box_BlockedPlayers : HUDBox
                         continue;
                     }
 
-                    nb.Add(newUser);
+                    rows.Add(newUser);
                 }
 
                 scroller.ReloadData();

@@ -63,12 +63,12 @@ public class Box_CheckClanRequests : HUDBox
                 {
                     Show();
                     
-                    nb.Clear();
+                    rows.Clear();
 
                     foreach (JObject obj in jArr)
                     {
                         PR_ClanRequest newItem = new PR_ClanRequest(obj);
-                        nb.Add(newItem);
+                        rows.Add(newItem);
                     }
 
                     scroller.ReloadData();

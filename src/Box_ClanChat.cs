@@ -84,7 +84,7 @@ public class Box_ClanChat : HUDBox
             return;
         }
 
-        nb.Clear();
+        rows.Clear();
 
         PR_Clan myClan = new PR_Clan(GlobalVariables.Player.clan_info);
         txtTitle.SetText(myClan.name, false, ELanguage.None);

@@ -61,13 +61,13 @@ public class Box_ClanRequests : HUDBox
             {
                 // The list is cleared only on HTTP_OK. On any failure the previous requests stay
                 // on screen.
-                nb.Clear();
+                rows.Clear();
                 
                 foreach (JObject j in retVal)
                 {
                     PR_ClanRequest request = new PR_ClanRequest(j);
                     
-                    nb.Add(request);
+                    rows.Add(request);
                 }
                 
                 scroller.ReloadData(0);

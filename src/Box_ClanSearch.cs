@@ -88,13 +88,13 @@ public class Box_ClanSearch : HUDBox
 
                 // The list is cleared before the empty check, so a search with no match empties
                 // the scroller.
-                nb.Clear();
+                rows.Clear();
 
                 foreach (var item in JData)
                 {
 
                     PR_Clan newClan = new PR_Clan(item as JObject);
-                    nb.Add(newClan);
+                    rows.Add(newClan);
                 }
 
                 if(JData.Count <= 0)

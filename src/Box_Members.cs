@@ -65,7 +65,7 @@ public class Box_Members : HUDBox
             if (error_code == PR_Resource.HTTP_OK)
             {
                 // Cleared only on HTTP_OK, so failures leave the earlier members on screen.
-                nb.Clear();
+                rows.Clear();
                 
                 //parse each data from array
                 foreach (JObject j in retVal)
@@ -73,7 +73,7 @@ public class Box_Members : HUDBox
                     PR_Player member = new PR_Player(j);
 
 
-                    nb.Add(member);
+                    rows.Add(member);
                 }
                 
                 //nothing returned

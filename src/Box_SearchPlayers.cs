@@ -88,14 +88,14 @@ public class Box_SearchPlayers : HUDBox
 
 			if (responseCode == 200) 
 			{
-				nb.Clear ();
+				rows.Clear ();
 				foreach (JObject jData in jarr) 
 				{
 					PR_User newUser = new PR_User (jData);
 
 					// The signed-in player is left out so they never appear in their own results.
 					if(newUser.my_id != PR_User.User.my_id)
-						nb.Add(newUser);
+						rows.Add(newUser);
 				}
 				scroller.ReloadData(0);
 			} 

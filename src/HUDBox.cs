@@ -12,7 +12,7 @@ public class HUDBox : MonoBehaviour
 	public UI_Button btnBack;
 
 	// the rows of a list box and its scroller
-	protected EnhancedUI.SmallList<AldaRex.PR_Resource> nb = new EnhancedUI.SmallList<AldaRex.PR_Resource>();
+	protected EnhancedUI.SmallList<AldaRex.PR_Resource> rows = new EnhancedUI.SmallList<AldaRex.PR_Resource>();
 	public EnhancedUI.EnhancedScroller.EnhancedScroller scroller;
 
 	// true while the box is shown

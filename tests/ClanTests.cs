@@ -112,8 +112,8 @@ public class ClanTests : IDisposable
 	// the rows of a list box
 	static PR_Resource[] Rows(HUDBox box)
 	{
-		var nb = (EnhancedUI.SmallList<PR_Resource>)typeof(HUDBox).GetField("nb", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
-		return Enumerable.Range(0, nb.Count).Select(i => nb[i]).ToArray();
+		var rows = (EnhancedUI.SmallList<PR_Resource>)typeof(HUDBox).GetField("rows", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+		return Enumerable.Range(0, rows.Count).Select(i => rows[i]).ToArray();
 	}
 
 	static string Message()
