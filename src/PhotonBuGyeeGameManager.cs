@@ -37,7 +37,7 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
     protected override List<CardInfoType> Shuffle()
     {
         List<CardInfoType> cards = new List<CardInfoType>();
-        for (int i = 0; i < 52; i++)
+        for (int i = 0; i < NUMBER_OF_CARDS; i++)
         {
             string strType = ((CardInfoType)i).ToString();
             if (strType.Contains("Jack") || strType.Contains("Queen") || strType.Contains("King"))
@@ -92,8 +92,7 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
         }
         yield return new WaitForSeconds(3);
 
-        List<BuGyiHandComparer> winnersList = new List<BuGyiHandComparer>();
-        winnersList = AvaterCardManager.instance.CalculateWinnersBuGyi();
+        List<BuGyiHandComparer> winnersList = AvaterCardManager.instance.CalculateWinnersBuGyi();
         foreach (BuGyiHandComparer comparer in winnersList)
         {
             LogHand(comparer.userID, comparer.handValue.ToString(), comparer.totalHandVal);
@@ -148,9 +147,9 @@ public class PhotonBuGyeeGameManager : PhotonShowManager
     {
         List<PokerHandComparer> bestList = new List<PokerHandComparer>();
 
-        foreach (BuGyiHandComparer com in comparers)
+        foreach (BuGyiHandComparer comparer in comparers)
         {
-            bestList.Add(new PokerHandComparer(com.userID, com.playerID, com.totalHandVal, com.handValue, com.rankOrders));
+            bestList.Add(new PokerHandComparer(comparer.userID, comparer.playerID, comparer.totalHandVal, comparer.handValue, comparer.rankOrders));
         }
         return bestList;
     }

@@ -51,7 +51,7 @@ public class PhotonShowManager : PhotonCardgameManager
 	{
 		List<CardInfoType> cards = new List<CardInfoType> ();
 		
-		for (int i = 0; i < 52; i++)
+		for (int i = 0; i < NUMBER_OF_CARDS; i++)
 		{
 			CardInfoType cardInfoType = (CardInfoType)i;
 			
@@ -107,7 +107,7 @@ public class PhotonShowManager : PhotonCardgameManager
 			cardsWthType = Shuffle ();
 			SyncCardsWithServer ();
 			
-			PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, (int)GlobalVariables.MinBetAmount);
+			PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, GlobalVariables.MinBetAmount);
 			ResetMoneyPaid ();
 			
 			Debug.Log ("Distributing cards for the first round!");
@@ -125,10 +125,10 @@ public class PhotonShowManager : PhotonCardgameManager
 					if(GlobalVariables.gameType == GameType.BuuGyi)
 						reqNumCards = 4;
 					if (bActive && numCards < reqNumCards) {
-						string cardIndex = string.Join (",", cardsWthType.GetRange (curCardIndex, reqNumCards));
+						string strCards = string.Join (",", cardsWthType.GetRange (curCardIndex, reqNumCards));
 						
-						usedCardsTable [player.UserId] = cardIndex;
-						storedCards [player.UserId] = cardIndex;
+						usedCardsTable [player.UserId] = strCards;
+						storedCards [player.UserId] = strCards;
 						curCardIndex += reqNumCards;
 					}
 				}
@@ -195,7 +195,7 @@ public class PhotonShowManager : PhotonCardgameManager
 		
 		UpdateBankMoney ();
 		
-		PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, (int)GlobalVariables.MinBetAmount);
+		PhotonUtility.SetRoomProperties (PhotonEnums.Room.CurBetAmount, GlobalVariables.MinBetAmount);
 		ResetMoneyPaid ();
 		
 		if (PhotonNetwork.isMasterClient) {
@@ -249,9 +249,9 @@ public class PhotonShowManager : PhotonCardgameManager
 								reqNumCards = 5;
 							
 							if (numCards < reqNumCards) {
-								string cardIndex = cardsWthType [curCardIndex].ToString ();
+								string strCard = cardsWthType [curCardIndex].ToString ();
 								
-								usedCardsTable [player.UserId] = cardIndex;
+								usedCardsTable [player.UserId] = strCard;
 								curCardIndex += 1;
 							} 
 						}
@@ -416,7 +416,7 @@ public class PhotonShowManager : PhotonCardgameManager
 			numPlayers = 2;
 		
 		int bankMoneyPerPlayer = bankMoney * numPlayers / 1000 / winnerList.Count;
-		int totalBetAmountPerPlayer = -((int)GlobalVariables.playerBetMoney * (numPlayers - 1)) / 1000;
+		int totalBetAmountPerPlayer = -(GlobalVariables.playerBetMoney * (numPlayers - 1)) / 1000;
 		
 		if(PhotonNetwork.isMasterClient && earlyWinner != null)
 		{
@@ -512,8 +512,7 @@ public class PhotonShowManager : PhotonCardgameManager
 
 		yield return new WaitForSeconds (3f);
 		
-		List<PokerHandComparer> winnersList = new List<PokerHandComparer>();
-		winnersList = AvaterCardManager.instance.CalculateWinnersShowAndPoker();
+		List<PokerHandComparer> winnersList = AvaterCardManager.instance.CalculateWinnersShowAndPoker();
 		foreach (PokerHandComparer hand in winnersList)
 		{
 			LogHand (hand.userID, hand.handValue.ToString (), hand.totalHandVal);
@@ -1117,7 +1116,7 @@ public class PhotonShowManager : PhotonCardgameManager
 				PhotonUtility.AddOfflineGameEvent(PhotonNetwork.player);
 				ExitGames.Client.Photon.Hashtable roomProperities = PhotonNetwork.room.CustomProperties;
 				int bankedMoney = PhotonUtility.ParseInt(roomProperities, PhotonEnums.Room.BankMoney);
-				float fee = (float)bankedMoney * GlobalVariables.commision;
+				float fee = bankedMoney * GlobalVariables.commision;
 				
 				if(GlobalVariables.Player.isVIP())
 					fee = 0;

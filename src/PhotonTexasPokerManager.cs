@@ -36,9 +36,8 @@ public class PhotonTexasPokerManager : PhotonShowManager
     {
         List<CardInfoType> cards = new List<CardInfoType>();
 
-        for (int i = 0; i < 52; i++)
+        for (int i = 0; i < NUMBER_OF_CARDS; i++)
         {
-            string str = ((CardInfoType)i).ToString();
             cards.Add((CardInfoType)i);
         }
         cards.Shuffle();
@@ -55,7 +54,7 @@ public class PhotonTexasPokerManager : PhotonShowManager
     {
         PhotonUtility.SetRoomProperties(PhotonEnums.Room.IsDistributingCards, true);
         UpdateBankMoney();
-        PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurBetAmount, (int)GlobalVariables.MinBetAmount);
+        PhotonUtility.SetRoomProperties(PhotonEnums.Room.CurBetAmount, GlobalVariables.MinBetAmount);
         ResetMoneyPaid();
         SerialiseCards();
 
