@@ -32,7 +32,7 @@ public class Box_MoreGames : HUDBox
 	public Transform parentItem;
 	public ArrayList itemList;
 	public EnhancedUI.EnhancedScroller.EnhancedScroller scroller;
-	private EnhancedUI.SmallList<PR_Advertisement> nb = new EnhancedUI.SmallList<PR_Advertisement>();
+	private EnhancedUI.SmallList<PR_Advertisement> rows = new EnhancedUI.SmallList<PR_Advertisement>();
 	#endregion
 
 	#region Override
@@ -79,14 +79,14 @@ public class Box_MoreGames : HUDBox
 		JArray jarr = PR_Resource.LoadJDataArray (www.text, out responseCode);
 
 		// Cleared before the response code is checked, so a non-200 reply leaves no entries.
-		nb.Clear ();
+		rows.Clear ();
 		if (responseCode == PR_Resource.HTTP_OK) {
 			foreach (JObject jObj in jarr) {
 
 				PR_Advertisement advertisement = new PR_Advertisement (jObj);
 				// Ads whose IsInstalled is true are skipped.
 				if(advertisement.IsInstalled == false)
-					nb.Add (advertisement);
+					rows.Add (advertisement);
 			}
 			scroller.ReloadData (0);
 		}
