@@ -174,7 +174,7 @@ public class Box_BetWindow : Box_CardBet
 			BusyIndicatorBox.instance.Hide();
 			int statusCode = -1;
 			Hashtable dic = PR_Resource.LoadData(www.text, out statusCode);
-			if(statusCode == 200)
+			if(statusCode == PR_Resource.HTTP_OK)
 			{
 				int val = PlayerUtility.GetPlayerCreditsLeft();
 				PhotonUtility.SetPlayerProperties (PhotonNetwork.player, PhotonEnums.Player.Money, (long)val);

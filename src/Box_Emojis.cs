@@ -108,7 +108,7 @@ public class Box_Emojis : HUDBox
 			int status = -1;
 			JArray dataList = PR_Resource.LoadJDataArray(www.text, out status);
 			
-			if(status == 200)
+			if(status == PR_Resource.HTTP_OK)
 			{
 				InitialiseGifts(dataList);
 				// The flag is set only after a 200 reply, so a failed fetch is retried on the next

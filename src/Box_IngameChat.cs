@@ -246,7 +246,7 @@ public class Box_IngameChat : BottomTabBox
             int statusCode = -1;
             JArray jArr = PR_Resource.LoadJDataArray(www.text, out statusCode);
 
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 bHistoryReceived = true;
                 bChatFirstTimeReceived = true;

@@ -722,7 +722,7 @@ public class Box_ShowRaise : HUDBox
 			int statusCode = -1;
 
 			Hashtable htResponse = PR_Resource.LoadData(www.text, out statusCode);
-			if (statusCode == 200)
+			if (statusCode == PR_Resource.HTTP_OK)
 			{
 				int nMoney = PlayerUtility.GetPlayerCreditsLeft();
 				Debug.Log("Credits now: " + nMoney);

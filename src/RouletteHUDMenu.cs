@@ -201,7 +201,7 @@ public class RouletteHUDMenu : Menu
 
             int statusCode = -1;
             Hashtable json = PR_Resource.LoadData(www.text, out statusCode);
-            if (statusCode == 200)
+            if (statusCode == PR_Resource.HTTP_OK)
             {
                 // the answer is the player with his credits
                 PR_Player player = GlobalVariables.Player;
