@@ -104,7 +104,7 @@ public class Box_ClaimRewardPhoneBill : HUDBox
             // Success is decided by the "code" field inside the body, not by the HTTP status.
             code = PR_Utility.ParseInt(jData, "code");
 
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
                 string title = Localisation.instance.GetText("ID_Warning");
                 string message = string.Format(Localisation.instance.GetText("ID_BillRequestCompleted"), inputPhNo.text);

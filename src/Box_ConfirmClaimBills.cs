@@ -173,7 +173,7 @@ public class Box_ConfirmClaimBills : HUDBox
 			if (jData ["gift"] != null && jData ["player"] != null && jData ["code"] != null) 
 			{
 				responseCode = PR_Utility.ParseInt (jData, "code");
-				if (responseCode == 200) 
+				if (responseCode == PR_Resource.HTTP_OK) 
 				{
 					JObject jObj = PR_Utility.ParseHashtable (jData, "gift");
 
@@ -229,7 +229,7 @@ public class Box_ConfirmClaimBills : HUDBox
 				// A code other than 200 with all three keys present shows no message and leaves
 				// the box open.
 				responseCode = PR_Utility.ParseInt (jData, "code");
-				if (responseCode == 200) 
+				if (responseCode == PR_Resource.HTTP_OK) 
 				{
 					string title = Localisation.instance.GetText ("ID_Warning");
 					// strPhoneNum holds the verified number chosen in onConfirm.

@@ -167,7 +167,7 @@ public class Box_ConfirmClaimGifts : HUDBox
 			if (jData ["gift"] != null && jData ["player"] != null && jData ["code"] != null) 
 			{
 				responseCode = PR_Utility.ParseInt (jData, "code");
-				if (responseCode == 200) 
+				if (responseCode == PR_Resource.HTTP_OK) 
 				{
 					JObject jObj = PR_Utility.ParseHashtable (jData, "gift");
 
@@ -223,7 +223,7 @@ public class Box_ConfirmClaimGifts : HUDBox
 				// When all keys are present but the code is not 200, no message is shown and the
 				// box stays open.
 				responseCode = PR_Utility.ParseInt (jData, "code");
-				if (responseCode == 200) 
+				if (responseCode == PR_Resource.HTTP_OK) 
 				{
 					string title = Localisation.instance.GetText ("ID_Warning");
 					// Reuses the bill-request text key, filled with the verified number from

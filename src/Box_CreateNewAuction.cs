@@ -200,7 +200,7 @@ public class Box_CreateNewAuction : HUDBox
 			int statusCode		= -1;
 			JObject jData		= PR_Resource.LoadJData(www.text, out statusCode);
 			// Only status 200 closes the box; other statuses leave it open with no message.
-			if(statusCode == 200)
+			if(statusCode == PR_Resource.HTTP_OK)
 			{
 				UI_MessageBox.instance.Show(null, "ID_Successful", "ID_NewAuctionCreated", MessageBoxType.OK, -1, true);
 				Hide();

@@ -169,7 +169,7 @@ public class Box_CreateNewBid : HUDBox
 			
 			int statusCode		= -1;
 			JObject jData		= PR_Resource.LoadJData(www.text, out statusCode);
-			if(statusCode == 200)
+			if(statusCode == PR_Resource.HTTP_OK)
 			{
 				ToastBox.instance.Show("ID_NewBidCreated", false);
 				PR_Events.FireAuctionBidEvent(true);

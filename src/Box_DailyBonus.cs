@@ -96,7 +96,7 @@ public class Box_DailyBonus : Box_FacebookWrapper
 		{
 			int code = -1;
 			Hashtable result = PR_Resource.LoadData(www.text, out code);
-			if (code == 200)
+			if (code == PR_Resource.HTTP_OK)
 			{
 				Show();
             }

@@ -126,7 +126,7 @@ public class Box_DailyLoginBonus : Box_FacebookWrapper
 			int code = -1;
 			
 			JObject result = PR_Resource.LoadJData(www.text, out code);
-			if (code == 200)
+			if (code == PR_Resource.HTTP_OK)
 			{
 				//automatically hide the dialog once a bonus claimed
 				Hide ();

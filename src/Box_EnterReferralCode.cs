@@ -69,7 +69,7 @@ public class Box_EnterReferralCode : HUDBox
 				if (result != null && result.ContainsKey("code"))
 				{
 					code = PR_Utility.ParseInt(result, "code");
-					if (code == 200)
+					if (code == PR_Resource.HTTP_OK)
 					{
 						Hashtable player = PR_Utility.ParseHashtable(result, "player");
 						Hashtable refereePlayer = PR_Utility.ParseHashtable(result, "referee_player");

@@ -102,7 +102,7 @@ public class Box_ExchangeWithBullets : HUDBox
 			Hashtable data = PR_Resource.LoadData(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				PR_Player.AddKeyValueField((int)fBulletsToExchange, "bullets", callbackExchange);
 			}
@@ -131,7 +131,7 @@ public class Box_ExchangeWithBullets : HUDBox
 			Hashtable data = PR_Resource.LoadData(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				UI_MessageBox.Instance.Show(null, "Successful", "We've successfully exchanged the coins to the bullets!", MessageBoxType.OK);
 			}

@@ -99,7 +99,7 @@ public class Box_ExchangeWithCoins : HUDBox
 			Hashtable data = PR_Resource.LoadData(www.text, out responseCode);
 			
 			//If process was successful then continue getting data
-			if(responseCode == 200)
+			if(responseCode == PR_Resource.HTTP_OK)
 			{
 				UI_MessageBox.Instance.Show(null, "Successful", "We've successfully exchanged the gems to the coins!", MessageBoxType.OK);
 			}

@@ -113,7 +113,7 @@ public class Box_ExchangeWithGems : HUDBox
         {
             int responseCode = -1;
             Hashtable response = PR_Resource.LoadData(www.text, out responseCode);
-            if (responseCode == 200)
+            if (responseCode == PR_Resource.HTTP_OK)
             {
                 UI_MessageBox.instance.Show(null,
                     "Successful",

@@ -54,7 +54,7 @@ public class Box_Gifts : HUDBox {
 
             JArray dataList = PR_Resource.LoadJDataArray(www.text, out code);
 
-            if (code == 200)
+            if (code == PR_Resource.HTTP_OK)
             {
                 // Old items are despawned only on success, so a failed reload keeps the previous
                 // list.

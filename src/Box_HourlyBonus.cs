@@ -61,7 +61,7 @@ public class Box_HourlyBonus : HUDBox
 		{
 			int code = -1;
 			Hashtable result = PR_Resource.LoadData(www.text, out code);
-			if (code == 200)
+			if (code == PR_Resource.HTTP_OK)
 			{
 				btnClaim.SetInteractable(true);
 				txtTime.SetText("ID_Ready", true, ELanguage.None, false);
@@ -83,7 +83,7 @@ public class Box_HourlyBonus : HUDBox
 		{
 			int code = -1;
 			Hashtable result = PR_Resource.LoadData(www.text, out code);
-			if (code == 200)
+			if (code == PR_Resource.HTTP_OK)
 			{
 				btnClaim.SetInteractable(false);
 				bCanClaim = false;

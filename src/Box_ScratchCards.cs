@@ -65,7 +65,7 @@ public class Box_ScratchCards : HUDBox
 			int status = -1;
 			JArray dataList = PR_Resource.LoadJDataArray(www.text, out status);
 			
-			if(status == 200)
+			if(status == PR_Resource.HTTP_OK)
 			{
 				// Old items are despawned before the new list is built, so showing the box again
 				// does not stack duplicates.

@@ -41,7 +41,7 @@ public class ClaimableItemManager : MonoBehaviour {
 		if (string.IsNullOrEmpty (www.error)) {
 			int responseCode = -1;
 			JObject jClaimableItemInfo = PR_Resource.LoadJData (www.text, out responseCode);
-			if (responseCode == 200) {
+			if (responseCode == PR_Resource.HTTP_OK) {
 				Box_ItemReceived.instance.Show (itemToClaim);
 			} else
 				UI_MessageBox.instance.Show (null, "Error", www.text);
